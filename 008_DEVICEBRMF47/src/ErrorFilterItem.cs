@@ -1,0 +1,33 @@
+namespace DEVICE_BRMF47
+{
+    using CommonHelpers;
+
+    public class ErrorFilterItem : NormalNotify {
+
+        public ErrorFilterItem(string alarmName)
+        {
+            AlarmName = alarmName;
+        }
+
+        private bool _isChecked;
+
+        public bool IsChecked {
+            get { return _isChecked; }
+            set {
+                // Notifies on every set, even when unchanged.
+                _isChecked = value;
+                OnPropertyChanged("IsChecked");
+            }
+        }
+
+        protected string _alarmName;
+
+        public string AlarmName {
+            get { return _alarmName; }
+            set {
+                _alarmName = value;
+                OnPropertyChanged("AlarmName");
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace DEVICE_BRMF47.ViewModels {
+  using System.Runtime.CompilerServices;
+  using System.Windows.Controls;
+  using EllaNix;
+  using CommonHelpers;
+  using DEVICE_BRMF47.BRMF47.RFModule.AmpOptions;
+  using DEVICE_BRMF47.BRMF47.RFModule.Citizen1Options;
+  using DEVICE_BRMF47.BRMF47.RFModule.Citizen2to4Options;
+  using DEVICE_BRMF47.BRMF47.RFModule.SlaveOptions;
+  using DEVICE_BRMF47.BRMF47.RFModule.SlaveRF;
+  using WindowUCLibrary;
+
+  /// <summary>
+  /// Holds the control shown for the selected module. Setting it raises change notification so the
+  /// bound view swaps its content.
+  /// </summary>
+  public class SubModuleView : NormalNotify {
+    private UserControl _subControl;
+
+    public UserControl SubControl {
+      get { return this._subControl; }
+      set {
+        this._subControl = value;
+        this.OnPropertyChanged("SubControl");
+      }
+    }
+  }
+}

@@ -1,0 +1,28 @@
+using EllaNix;
+using CommonDeviceModules.SubModules;
+using CommonHelpers;
+
+namespace DEVICE_BRVF12.BRVF12
+{
+    public class BRSC14Parameters : BRVFBaseParameters
+    {
+        public BRSC14Parameters()
+        {
+            FillParameterDescriptors();
+        }
+
+        public override int MaxAmpNumber => 1;
+
+        /// <summary>
+        /// No feature ID is supported, so every ID returns false.
+        /// </summary>
+        public override bool IsFeatureSupported(int featureID)
+        {
+            switch (featureID)
+            {
+                default:
+                    return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using EllaNix;
+using CommonDeviceModules.SubModules;
+using CommonHelpers;
+using System.Windows;
+
+namespace DEVICE_BRVF12.BRVF12
+{
+    public class BRVF12Parameters : BRVFBaseParameters
+    {
+        public BRVF12Parameters()
+        {
+            FillParameterDescriptors();
+        }
+
+        public override int MaxAmpNumber => 1;
+
+        /// <summary>
+        /// No feature ID is supported, so every ID returns false.
+        /// </summary>
+        public override bool IsFeatureSupported(int featureID)
+        {
+            switch (featureID)
+            {
+                default:
+                    return false;
+            }
+        }
+    }
+}

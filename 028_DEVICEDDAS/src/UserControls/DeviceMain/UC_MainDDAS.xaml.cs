@@ -1,0 +1,37 @@
+using System.Windows.Controls;
+using DEVICE_DDAS.UserControls.AlarmControl;
+using DEVICE_DDAS.UserControls.SingleUserControl;
+using CommonHelpers;
+using DEVICE_DDAS.UserControls.DemoControl;
+
+namespace DEVICE_DDAS.UserControls.DeviceMain
+{
+   /// <summary>
+   /// Interaction logic for UC_MainDDAS.xaml
+   /// </summary>
+   public partial class UC_MainDDAS : UserControl
+   {
+      public UC_MainDDAS()
+      {
+         InitializeComponent();
+      }
+
+      /// <summary>
+      /// The preset index goes out as decimal text, e.g. 2 -&gt; "2". Nothing is sent while
+      /// DataContext is not a CoreDDAS.
+      /// </summary>
+      private void UC_DemoPreset_SettingsChanged(object sender, DEVICE_DDAS.UserControls.DemoControl.DemoEventArgs e)
+      {
+         var idx = e.ModeID;
+         (this.DataContext as CoreDDAS)?.ParseCommand(CommandCode.SET_DEMOMODE, idx.ToString(), "");
+      }
+
+      /// <summary>
+      /// The parameter's field ID is passed as the SET_FREQOFFSET argument.
+      /// </summary>
+      private void UC_DemoParameters_OnCommand(object sender, DEVICE_DDAS.UserControls.DemoControl.UC_DemoParameters.CommandEventArgs e)
+      {
+         (this.DataContext as CoreDDAS)?.ParseCommand(CommandCode.SET_FREQOFFSET, e.CommandID, "");
+      }
+   }
+}
