@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelveTro;
-using SNMPChannel = MelveTro.SNMPChannel;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;

@@ -7,7 +7,6 @@ using CommonDeviceModules;
 using CommonHelpers;
 using DEVICE_BRPL38;
 using MelveTro.SNMPChannel;
-using SNMPChannel = MelveTro.SNMPChannel;
 
 namespace DEVICE_BRPL38.ParameterBlocks
 {

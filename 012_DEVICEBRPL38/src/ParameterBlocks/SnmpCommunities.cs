@@ -8,7 +8,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using SNMPChannel = MelveTro.SNMPChannel;
 
 namespace DEVICE_BRPL38.ParameterBlocks
 {
