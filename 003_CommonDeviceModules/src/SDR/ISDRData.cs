@@ -24,5 +24,11 @@ namespace CommonDeviceModules.SDR
         string UplinkModuleType { get; }
 
         string DownlinkModuleType { get; }
+
+        bool IsSpectrumAnalyzerInstalled { get; }
+        bool IsISOLMeasurementInstalled { get; }
+        bool IsUnibandSupported { get; }
+        bool IsTimedMuteSupported { get; }
+        int MaxBandNumber { get; }
     }
 }

@@ -598,6 +598,35 @@ namespace CommonDeviceModules.TetraDKFparameters
         }
 
         /// <summary>
+        /// The integer-id overload changes nothing and reports false.
+        /// </summary>
+        public bool SetValue(int paramID, int linkID, int rangeID, string paramvalue, params object[] options)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Spin checks are not supported through this class, and both overloads throw.
+        /// </summary>
+        public bool IsValidSpin(double newvalue, string fieldID, string linkID, string rangeID, params object[] options)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool IsValidSpin(double newvalue, int fieldID, int linkID, int rangeID, params object[] options)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Only the string-id overload is usable; this one throws.
+        /// </summary>
+        public bool ValidateValue(int paramID, int linkID, int rangeID, string paramvalue, out string validvalue, params object[] options)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Snaps a value down onto the grid min + k*step and formats it. For example, ADAPGAINLEVEL
         /// (min 0, step 1, "0.00") turns 7.8 into "7.00".
         /// </summary>
@@ -606,7 +635,7 @@ namespace CommonDeviceModules.TetraDKFparameters
             decimal minparam, stepparam, newvalue = 0;
             minparam = (decimal)(GetMin(paramID, String.Empty, String.Empty));
             newvalue = (double)actvalue < GetMin(paramID, String.Empty, String.Empty) ? (decimal)GetMin(paramID, String.Empty, String.Empty) : actvalue;
-            newvalue = (double)actvalue > GetMax(paramID, String.Empty, String.Empty) ? (decimal)GetMax(paramID, String.Empty, String.Empty) : actvalue;
+            newvalue = (double)newvalue > GetMax(paramID, String.Empty, String.Empty) ? (decimal)GetMax(paramID, String.Empty, String.Empty) : newvalue;
             stepparam = (decimal)GetStep(paramID, String.Empty, String.Empty);
             // The int cast truncates toward zero, so values between grid points round down. A
             // quotient outside the int range throws OverflowException.

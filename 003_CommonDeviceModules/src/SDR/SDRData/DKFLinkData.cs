@@ -1,6 +1,5 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
-using CommonDeviceModules.DeviceCommon.FactoryAndIniFile;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
@@ -239,7 +238,7 @@ namespace CommonDeviceModules.SDR.SDRData
 
             // Other links return here, so their supply current and temperature alarm levels are
             // never set by this method.
-            if (Link != LinkID.link1 && Link != LinkID.link2)
+            if (Link != LinkID.UPLINK && Link != LinkID.DOWNLINK)
                 return;
 
             SupplyCurrentDKF.FieldObject.SetAlarmLevel(alarmlist[0] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
@@ -255,7 +254,7 @@ namespace CommonDeviceModules.SDR.SDRData
             string snmppre = ""; // név előtagolásra 
             // link1 gets its own base OID and every other link shares the second one. Board fields
             // use the same base as device fields.
-            string deviceinst = _link == LinkID.link1 ? "1.3.6.1.4.1.38142.5.1.1.1.100.15.1" : "1.3.6.1.4.1.38142.5.1.1.1.100.15.5"; // eszköz és board elérési cím
+            string deviceinst = _link == LinkID.UPLINK ? "1.3.6.1.4.1.38142.5.1.1.1.100.15.1" : "1.3.6.1.4.1.38142.5.1.1.1.100.15.5"; // eszköz és board elérési cím
             string boardinst = deviceinst;
 
             // Only fields added to this list are synced by SyncData, checked by IsBlockError and
@@ -679,7 +678,7 @@ namespace CommonDeviceModules.SDR.SDRData
         {
             int limit = (int)mode;
             var localChanels = _channels?.Where(x => x.ChannelIndex <= limit).ToList();
-            if (mode == DKFChannelMode.Ch1)
+            if (mode == DKFChannelMode.CHANNELMODE1)
                 return localChanels?.Where(x => x.ChannelIndex != 0).ToList();
             else
                 return localChanels;

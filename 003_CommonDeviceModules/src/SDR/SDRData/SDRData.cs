@@ -19,24 +19,6 @@ using MelveTro.SNMPChannel;
 namespace CommonDeviceModules.SDR.SDRData
 {
     /// <summary>
-    /// Read view of the SDR block: feature flags, band limit, module types and link data, plus
-    /// feature switching.
-    /// </summary>
-    public interface ISDRData
-    {
-        bool IsSpectrumAnalyzerInstalled { get;}
-        bool IsISOLMeasurementInstalled { get; }
-        bool IsUnibandSupported { get;}
-        bool IsTimedMuteSupported { get;  }
-        int MaxBandNumber { get; }
-        string UplinkModuleType { get; }
-        string DownlinkModuleType { get; }
-        bool ModifyFeature(int featureId, bool isEnabled);
-        ISDRLinkData UplinkData { get; }
-        ISDRLinkData DowninkData { get; }
-    }
-
-    /// <summary>
     /// SDR Parameter Block
     /// </summary>
     public class SDRData : DevParamBlock,ISDRData

@@ -1,6 +1,6 @@
 using System;
 
-namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
+namespace CommonDeviceModules.SDR
 {
 	public class DKFStateChangedEventArgs : EventArgs
 	{
