@@ -1,5 +1,5 @@
 using CommonHelpers;
-using SmallUCLibrary.ParamComboBoxWTabControlWCollection;
+using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
