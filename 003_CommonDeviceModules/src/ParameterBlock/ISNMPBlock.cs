@@ -9,7 +9,7 @@ namespace CommonDeviceModules.ParameterBlock
     public interface ISNMPBlock
     {
         List<SNMPCommandField> GetFields();
-        List<object> GetSNMPFields();
+        List<object> GetSNMPFields(bool isFactory = true, bool isIni = true);
         /// <summary>
         /// By default this call refreshes automatically and does not force a refresh.
         /// </summary>

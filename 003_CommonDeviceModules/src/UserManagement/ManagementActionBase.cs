@@ -9,19 +9,19 @@ namespace CommonDeviceModules.UserManagement
 	/// </summary>
 	public class ManagementActionBase : IManagementActionConfig
 	{
-		private IPAddress TargetIp
+		internal IPAddress TargetIp
 		{
 			get;
 			set;
 		}
 
-		private Dictionary<string, string> ConnectionParameters
+		internal Dictionary<string, string> ConnectionParameters
 		{
 			get;
 			set;
 		}
 
-		private UserDisplay SourceUser
+		internal UserDisplay SourceUser
 		{
 			get;
 			set;

@@ -4,45 +4,45 @@ namespace CommonDeviceModules.UserManagement
 	/// Settings for creating a user from a template user. They are read from the first parameter of
 	/// the new-user action.
 	/// </summary>
-	internal class NewUserConfig
+	public class NewUserConfig
 	{
-		internal UserDisplay TemplateUser
+		public UserDisplay TemplateUser
 		{
 			get;
 			set;
 		}
 
-		internal string TemplatePrivkey
+		public string TemplatePrivkey
 		{
 			get;
 			set;
 		}
 
-		internal string TemplateAuthKey
+		public string TemplateAuthKey
 		{
 			get;
 			set;
 		}
 
-		internal string NewUserName
+		public string NewUserName
 		{
 			get;
 			set;
 		}
 
-		internal string UserAuthKey
+		public string UserAuthKey
 		{
 			get;
 			set;
 		}
 
-		internal string UserPrivKey
+		public string UserPrivKey
 		{
 			get;
 			set;
 		}
 
-		internal string NewUserPrivLevel
+		public string NewUserPrivLevel
 		{
 			get;
 			set;

@@ -1,5 +1,5 @@
 using MelveTro.SNMPChannel;
-using DEVICE_BRMF55.ViewModels;
+using CommonDeviceModules.Views;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -83,7 +83,7 @@ namespace CommonDeviceModules.UserManagement
 			}
 		}
 
-		public UserManagementData(Dictionary<string, string> connectionParameters, Func<Delegate, object[], object> asyncDispatcher = null, Func<Delegate, object[], object> syncDispatcher = null)
+		public UserManagementData(Dictionary<string, string> connectionParameters = null, Func<Delegate, object[], object> asyncDispatcher = null, Func<Delegate, object[], object> syncDispatcher = null)
 		{
 			this._asyncDispatcher = asyncDispatcher;
 			this._syncDispatcher = syncDispatcher;
@@ -93,6 +93,77 @@ namespace CommonDeviceModules.UserManagement
 			this._v3usernames = new List<string>();
 			this._bheusers = new Dictionary<string, int>();
 			this._wizardView = new UserWizardView(null, this.Users, new UserWizardView.OnNewUser(this.OnAddNewUser));
+		}
+
+		private bool OnAddNewUser(NewUserConfig newUserConfig)
+		{
+			return this.Addaction(UserManagementData.ActionID.NEWUSERWIZARD, null, newUserConfig);
+		}
+
+		/// <summary>
+		/// Runs a fixed script against a factory-fresh device. It clones "sha1-aes" into the new
+		/// admin, replaces both "defaultKey" keys, enables the clone and gives it privilege "4".
+		/// Only then does it disable "sha1-NoPriv" and "sha1-aes", so a working account stays on
+		/// the device at every step. It blocks the calling thread.
+		/// </summary>
+		public void DoFactoryFirstTimeSetup(string newAdminName, string newAuthKey, string newPrivKey, Dictionary<string, string> connectionParameters, IPAddress ip)
+		{
+			int SleepTime = 1500;
+			RefreshSleep();
+
+			var user = UserByUserName("sha1-aes");
+			SNMPv3UserManagement.CloneUser(ip, connectionParameters, user.SourceUser, newAdminName);
+			Thread.Sleep(SleepTime);
+
+			// Each step looks the user up again because a refresh replaces all UserDisplay
+			// objects.
+			RefreshSleep();
+			var newUser = UserByUserName(newAdminName);
+			SNMPv3UserManagement.ChangeAuthPassword(ip, connectionParameters, newUser.SourceUser, "defaultKey", newAuthKey);
+			RefreshSleep();
+
+			var newUser1 = UserByUserName(newAdminName);
+			SNMPv3UserManagement.ChangePrivPassword(ip, connectionParameters, newUser1.SourceUser, "defaultKey", newPrivKey);
+			RefreshSleep();
+
+			var newUser2 = UserByUserName(newAdminName);
+			SNMPv3UserManagement.EnableUser(ip, connectionParameters, newUser2.SourceUser);
+			RefreshSleep();
+
+			newUser2 = UserByUserName(newAdminName);
+			SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newUser2.SourceUser, "4", newUser2.UserIXVEFENPrivOid);
+			RefreshSleep();
+
+			var newUser3 = UserByUserName("sha1-NoPriv");
+			SNMPv3UserManagement.DisableUser(ip, connectionParameters, newUser3.SourceUser);
+			RefreshSleep();
+
+			newUser3 = UserByUserName("sha1-aes");
+			SNMPv3UserManagement.DisableUser(ip, connectionParameters, newUser3.SourceUser);
+
+			void RefreshSleep()
+			{
+				Thread.Sleep(SleepTime);
+				this.RefreshUsers(null, ip, connectionParameters);
+				Thread.Sleep(SleepTime);
+			}
+
+			// Reads Users through the sync dispatcher, so the read cannot overlap the Clear/Add
+			// calls RefreshUsers queued. Returns null if no user has the name.
+			UserDisplay UserByUserName(string userName)
+			{
+				List<UserDisplay> userList = null;
+				Action action = () => userList = this.Users.Where(x => x.UserName == userName).ToList();
+				if (this._syncDispatcher != null)
+				{
+					this._syncDispatcher(action, null);
+				}
+				else
+				{
+					action();
+				}
+				return userList?.FirstOrDefault();
+			}
 		}
 
 		private bool AddNewUser(IManagementActionConfig actionConfig, params object[] parameters)
@@ -327,6 +398,45 @@ namespace CommonDeviceModules.UserManagement
 				}
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// The form the devices call: the target address and the connection parameters at 0 and
+		/// 1, then the action's own values (new user name, old and new key, or privilege). The
+		/// config of the action is built from them and the selected user.
+		/// </summary>
+		public bool Addaction(UserManagementData.ActionID actaction, params object[] actionparameters)
+		{
+			ManagementActionBase actionConfig = null;
+			switch (actaction)
+			{
+				case UserManagementData.ActionID.CLONEUSER:
+					actionConfig = new CloneActionConfig() { NewUserName = actionparameters[2] as string };
+					break;
+				case UserManagementData.ActionID.ENABLEUSER:
+					actionConfig = new EnableUserActionConfig();
+					break;
+				case UserManagementData.ActionID.DISABLEUSER:
+					actionConfig = new DisbaleUserActionConfig();
+					break;
+				case UserManagementData.ActionID.DELETEUSER:
+					actionConfig = new DeleteActionConfig();
+					break;
+				case UserManagementData.ActionID.CHANGEAUTHKEY:
+					actionConfig = new ChangePassActionConfig() { OldPass = actionparameters[2] as string, NewPass = actionparameters[3] as string };
+					break;
+				case UserManagementData.ActionID.CHANGEBHEPRIV:
+					int.TryParse(actionparameters[2] as string, out int newPrivlevel);
+					actionConfig = new ChangePrivlevelActionConfig() { NewPrivlevel = newPrivlevel };
+					break;
+			}
+			if (actionConfig != null)
+			{
+				actionConfig.TargetIp = actionparameters[0] as IPAddress;
+				actionConfig.ConnectionParameters = actionparameters[1] as Dictionary<string, string>;
+				actionConfig.SourceUser = this._selecteduser;
+			}
+			return this.Addaction(actaction, actionConfig, actionparameters);
 		}
 
 		/// <summary>

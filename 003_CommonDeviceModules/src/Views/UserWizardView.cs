@@ -1,13 +1,13 @@
 using EllaNix;
 using CommonHelpers;
-using DEVICE_BRMF55.BRMF55.UserManagement;
+using CommonDeviceModules.UserManagement;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using WindowUCLibrary;
 using WindowUCLibrary.SNMPWizzard;
 
-namespace DEVICE_BRMF55.ViewModels
+namespace CommonDeviceModules.Views
 {
     /// <summary>
     /// Wizard view model that creates an SNMP user from an existing user as a template and hands
@@ -33,9 +33,9 @@ namespace DEVICE_BRMF55.ViewModels
         /// <summary>
         /// Returns true when the user was created. ApplyNewUser passes this result on.
         /// </summary>
-        internal delegate bool OnNewUser(NewUserConfig userconfig);
+        public delegate bool OnNewUser(NewUserConfig userconfig);
 
-        internal UserWizardView(List<string> userPrivLevels, ObservableCollection<UserDisplay> users, OnNewUser onNewUser)
+        public UserWizardView(List<string> userPrivLevels, ObservableCollection<UserDisplay> users, OnNewUser onNewUser)
         {
             _onNewUser = onNewUser;
             // A null list is replaced by three default levels. The list is copied, so later
