@@ -58,7 +58,7 @@ namespace MelveTro
         /// <returns>
         /// bool: true if the send succeeded
         /// </returns>
-        bool Send(List<object> data, Dictionary<string, string> sendparameters);
+        bool Send(List<object> data, Dictionary<string, string> sendparameters = null);
         /// <returns>True if connected</returns>
         bool IsConnected();
         /// <summary>

@@ -69,7 +69,7 @@ namespace MelveTro
         /// <param name="privtype">The SNMP V3 Private Key Encryption Type</param>
         /// <param name="authtype">The SNMP V3 Authentication Key Encryption Type</param>
         public SNMPConfig(SNMPVersions snmpversion, string ipaddress, int snmpport, string readcommunity,
-            string writecommunity, SNMPv3Security authmode, string username, string privkey, string authkey,
+            string writecommunity, SNMPv3Security authmode = SNMPv3Security.NoAuthNoPriv, string username = "", string privkey = "", string authkey = "",
             SNMPv3PrivModes privtype = SNMPv3PrivModes.AES, SNMPv3AuthModes authtype = SNMPv3AuthModes.MD5)
         {
             _snmpport = snmpport;

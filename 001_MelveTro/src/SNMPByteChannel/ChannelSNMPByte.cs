@@ -90,7 +90,7 @@ namespace MelveTro.SNMPByteChannel
 
         /// <summary>
         /// Only request ids found in _pendingGetRequests are handled. Entries stay in the
-        /// dictionary after handling. OIDs are compared as exact dotted strings.
+        /// dictionary after handling. OIDs are compared as dotted strings, a leading dot ignored.
         /// </summary>
         private void HandleResponse(ISnmpMessage message)
         {
@@ -101,7 +101,7 @@ namespace MelveTro.SNMPByteChannel
                 {
                     foreach (var received in message.Pdu().Variables)
                     {
-                        pendingFields.Where(x => x.GetOid() == received.Id.ToString()).FirstOrDefault().ParseFieldValue(received.Data.ToString());
+                        pendingFields.Where(x => x.GetOid().TrimStart('.') == received.Id.ToString()).FirstOrDefault().ParseFieldValue(received.Data.ToString());
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace MelveTro.SNMPByteChannel
                     case SNMPVersions.SNMPv3:
                         // The v3 path does its own network exchange and writes values into the
                         // fields. Its return value is always null.
-                        return ConvertGetRequestV3(fieldlist, null);
+                        return ConvertGetRequestV3(fieldlist, config.GetIP());
                 }
             }
             return null;
@@ -230,7 +230,7 @@ namespace MelveTro.SNMPByteChannel
         /// Returns null when no config is given. The discovery report supplies the engine values
         /// the v3 message needs.
         /// </summary>
-        private static GetRequestMessage ConfigGetRequestv3(SNMPConfig actconfig, ReportMessage report, List<Variable> fields)
+        internal static GetRequestMessage ConfigGetRequestv3(SNMPConfig actconfig, ReportMessage report, List<Variable> fields)
         {
             GetRequestMessage ret = null;
             if (actconfig != null)
@@ -314,7 +314,7 @@ namespace MelveTro.SNMPByteChannel
         }
 
         /// <summary>
-        /// Runs discovery on port 161 with a 3000 ms timeout, then the get with a 1500 ms timeout.
+        /// Runs discovery on the configured port with a 3000 ms timeout, then the get with a 1500 ms timeout.
         /// Values go into the fields. The result is always null.
         /// </summary>
         private byte[] ConvertGetRequestV3(List<ISNMP> fieldlist, IPAddress targetip)
@@ -322,10 +322,11 @@ namespace MelveTro.SNMPByteChannel
             try
             {
                 var act = Messenger.GetNextDiscovery(SnmpType.GetRequestPdu);
+                int port = SNMPConfig.GetConfig(_connectionParameters).GetPort();
                 ReportMessage report = null;
                 try
                 {
-                    report = act.GetResponse(3000, new IPEndPoint(targetip, 161));
+                    report = act.GetResponse(3000, new IPEndPoint(targetip, port));
                 }
                 catch (Exception ex)
                 {
@@ -334,7 +335,7 @@ namespace MelveTro.SNMPByteChannel
 
                 if (report != null)
                 {
-                    foreach (var field in new List<List<ISNMP>>() { null })
+                    foreach (var field in new List<List<ISNMP>>() { fieldlist })
                     {
                         List<Variable> vars = new List<Variable>();
                         foreach (var item in field)
@@ -344,7 +345,7 @@ namespace MelveTro.SNMPByteChannel
                         var message = ConfigGetRequestv3(SNMPConfig.GetConfig(_connectionParameters), report, vars);
                         try
                         {
-                            var response = message.GetResponse(1500, new IPEndPoint(targetip, 161));
+                            var response = message.GetResponse(1500, new IPEndPoint(targetip, port));
                             // A nonzero error index means some OID failed. With several fields
                             // each one is retried alone, so one bad OID does not block the others.
                             // A single failing field gets the string "Null".
