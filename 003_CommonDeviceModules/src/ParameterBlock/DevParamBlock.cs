@@ -30,7 +30,7 @@ namespace CommonDeviceModules.ParameterBlock
     #endregion
 
     #region constructor
-    public DevParamBlock(Dictionary<string, string> parameters, IParam deviceparameters = null)
+    public DevParamBlock(Dictionary<string, string> parameters, IParam deviceparameters = null, BlockConfig blockConfig = null)
     {
       _deviceparameters = deviceparameters;
     }
