@@ -32,9 +32,9 @@ namespace CommonHelpers
         /// Fields built here have no converters, no group or name id, a null FactoryText and a zero
         /// idle time, so CmdOn reports a command as soon as it is set.
         /// </summary>
-        public CommandField(string DisplayName, string unit, string id, string separator, IParam props, string defaultstring = "---", Visibility controlvisible = Visibility.Visible)
+        public CommandField(string DisplayName = "", string unit = "", string id = "", string separator = "", IParam props = null, string defaultstring = "---", Visibility visible = Visibility.Visible)
         {
-            _controlvisible = controlvisible;
+            _controlvisible = visible;
             _unit = unit;
             _displayname = DisplayName;
             _updatecount = 0;
@@ -61,7 +61,7 @@ namespace CommonHelpers
         /// The config's IsEnabled is not read here. The field starts disabled, and EnableMe turns
         /// it on once MomText leaves the default.
         /// </summary>
-        public CommandField(CommandFieldConfig cfieldconfig, IParam props, string defaultstring = "---")
+        public CommandField(CommandFieldConfig cfieldconfig, IParam props = null, string defaultstring = "---")
         {
             _controlvisible = cfieldconfig == null ? Visibility.Visible : cfieldconfig.ControlVisible;
             _unit = cfieldconfig == null ? "" : cfieldconfig.Unit;
@@ -761,16 +761,16 @@ namespace CommonHelpers
         }
 
         /// <summary>
-        /// MomText always takes the new value. The display follows at once when forcesync is set,
+        /// MomText always takes the new value. The display follows at once when force is set,
         /// or when it still shows the default (or null) and overwriteIfDefault is set. Otherwise it
         /// follows only after UpdateCount has counted down, with no pending command and no
         /// supressupdate.
         /// </summary>
-        public void SetMomValue(string mom, bool supressupdate = false, bool forcesync = false, bool overwriteIfDefault = true)
+        public void SetMomValue(string mom, bool supressupdate = false, bool force = false, bool overwriteIfDefault = true)
         {
             lock (_syncobject)
             {
-                if (forcesync || (overwriteIfDefault && (MomDisplayText?.Equals(DefaultValue) ?? false || MomDisplayText == null)))
+                if (force || (overwriteIfDefault && (MomDisplayText?.Equals(DefaultValue) ?? false || MomDisplayText == null)))
                 {
                     if (_fieldvalueconv != null)
                     {

@@ -123,7 +123,7 @@ namespace CommonHelpers
         /// <param name="pnt">Left top point</param>
         /// <param name="parent">Parent window</param>
         /// <param name="isFreeWindow">Window is perceived as free window. No relationship to parent</param>
-        public void StartNormal(Point pnt, Window parent, bool isFreeWindow)
+        public void StartNormal(Point pnt, Window parent = null, bool isFreeWindow = true)
         {
             // At most one window per SubWindow. A repeated call brings the existing window to the
             // front instead of creating another.
