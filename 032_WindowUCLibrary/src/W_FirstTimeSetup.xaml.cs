@@ -1,4 +1,3 @@
-using MIBLibrary;
 using SmallUCLibrary;
 using System;
 using System.Collections.ObjectModel;
