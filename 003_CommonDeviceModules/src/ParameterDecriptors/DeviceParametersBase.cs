@@ -39,10 +39,10 @@ namespace CommonDeviceModules.ParameterDecriptors
         public static SolidColorBrush BROWN = Brushes.SandyBrown;
 
         #region Constants
-        public const string OffIMG = "pack://application:,,,/DEVICE_OPTICAL_SLAVE;component/UserControls/Images/cross.png";
-        public const string OnIMG = "pack://application:,,,/DEVICE_OPTICAL_SLAVE;component/UserControls/Images/tick.png";
-        public const string ArrowLeftIMG = "pack://application:,,,/DEVICE_OPTICAL_SLAVE;component/UserControls/Images/arrow_left.png";
-        public const string ArrowRightIMG = "pack://application:,,,/DEVICE_OPTICAL_SLAVE;component/UserControls/Images/arrow_right.png";
+        public const string OffIMG = "pack://application:,,,/CommonDeviceModules;component/Images/cross.png";
+        public const string OnIMG = "pack://application:,,,/CommonDeviceModules;component/Images/tick.png";
+        public const string ArrowLeftIMG = "pack://application:,,,/CommonDeviceModules;component/Images/arrow_left.png";
+        public const string ArrowRightIMG = "pack://application:,,,/CommonDeviceModules;component/Images/arrow_right.png";
         public const string RO_USER = "0";
         public const string RW_USER = "1";
         public const string SA_USER = "2";
