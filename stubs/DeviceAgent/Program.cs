@@ -1,0 +1,31 @@
+// Device stand-in (not part of the product): starts the agent from the command line.
+using System;
+using System.Threading;
+
+namespace DeviceAgent
+{
+    public static class Program
+    {
+        /// <summary>
+        /// DeviceAgent PORT DATAFILE [READCOMMUNITY] [WRITECOMMUNITY]; runs until Ctrl+C.
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: DeviceAgent PORT DATAFILE [READCOMMUNITY] [WRITECOMMUNITY]");
+                return 2;
+            }
+            var table = Agent.LoadTable(args[1]);
+            using (var agent = new Agent(table, args.Length > 2 ? args[2] : "public", args.Length > 3 ? args[3] : "private"))
+            {
+                agent.Start(int.Parse(args[0]));
+                Console.WriteLine("DeviceAgent: {0} OIDs from {1} on 127.0.0.1:{2}", table.Count, args[1], agent.Port);
+                var stop = new ManualResetEvent(false);
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+                stop.WaitOne();
+            }
+            return 0;
+        }
+    }
+}
