@@ -142,7 +142,7 @@ namespace DEVICE_BRMF47
             newAdminUser3 = getEntryFormUsers(newAdminName);
             // The OID comes from the user's BHE row, which is attached only when the last refresh
             // matched this user name in the BHE table.
-            SNMPv3UserManagement.ChangeBHEPriv(ip, connectionParameters, newAdminUser3.SourceUser, "4", newAdminUser3.UserBHEPrivOid);
+            SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newAdminUser3.SourceUser, "4", newAdminUser3.UserBHEPrivOid);
             //Must wait for 2 or 3 seconds after user priv changes for the changes to take effect.  Otherwise priv user management will fails
 
             refreshAction();
@@ -211,7 +211,7 @@ namespace DEVICE_BRMF47
 
             //8 - change BHE value
             newAdminUser3 = getEntryFormUsers(userConfig.NewUserName);
-            SNMPv3UserManagement.ChangeBHEPriv(ip, connectionParameters, newAdminUser3.SourceUser, "4", newAdminUser3.UserBHEPrivOid);
+            SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newAdminUser3.SourceUser, "4", newAdminUser3.UserBHEPrivOid);
             //Must wait for 2 or 3 seconds after user priv changes for the changes to take effect.  Otherwise priv user management will fails
 
             refreshAction();
@@ -398,7 +398,7 @@ namespace DEVICE_BRMF47
 
                 if (ip != null && connectionParameters != null && targetUser != null)
                 {
-                    SNMPv3UserManagement.ChangeBHEPriv(ip, connectionParameters, targetUser.SourceUser,
+                    SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, targetUser.SourceUser,
                         bheprivValue, targetUser.UserBHEPrivOid);
                 }
             }
@@ -548,7 +548,7 @@ namespace DEVICE_BRMF47
                     // The device reads run on the calling thread, not the dispatcher.
                     List<SNMPv3User> user = SNMPv3UserManagement.GetUserTable(ip, connectionParamters);
 
-                    Dictionary<int, Dictionary<int, UserParameterInfo>> priv = SNMPv3UserManagement.GetBHETable(ip, connectionParamters);
+                    Dictionary<int, Dictionary<int, UserParameterInfo>> priv = SNMPv3UserManagement.GetIXVEFENTable(ip, connectionParamters);
 
                     Dictionary<string, string[]> userBheIndexValue = new Dictionary<string, string[]>();
 

@@ -408,7 +408,7 @@ namespace DEVICE_BRMF55
             RefreshSleep();
 
             newUser2 = UserByUserName(newAdminName);
-            SNMPv3UserManagement.ChangeBHEPriv(ip, connectionParameters, newUser2.SourceUser, "4", newUser2.UserBHEPrivOid);
+            SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newUser2.SourceUser, "4", newUser2.UserBHEPrivOid);
             RefreshSleep();
 
             var newUser3 = UserByUserName("sha1-NoPriv");
@@ -523,7 +523,7 @@ namespace DEVICE_BRMF55
                     string newpriv = parameters[3] as string;
                     if (ip != null && connectionParameters != null && sourceuser != null)
                     {
-                        SNMPv3UserManagement.ChangeBHEPriv(ip, connectionParameters, sourceuser.SourceUser, newpriv, sourceuser.UserBHEPrivOid);
+                        SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, sourceuser.SourceUser, newpriv, sourceuser.UserBHEPrivOid);
                     }
                 }
             }
@@ -632,7 +632,7 @@ namespace DEVICE_BRMF55
                             Users.Clear();
                         }));
                         var usertable = SNMPv3UserManagement.GetUserTable(ip, connectionParameters);
-                        var bhetable = MelveTro.SNMPChannel.SNMPv3UserManagement.GetBHETable(ip, connectionParameters);
+                        var bhetable = MelveTro.SNMPChannel.SNMPv3UserManagement.GetIXVEFENTable(ip, connectionParameters);
                         var dicbhetable = new Dictionary<string, string[]>();
                         if (bhetable != null)
                         {
