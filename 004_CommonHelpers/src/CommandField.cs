@@ -28,11 +28,15 @@ namespace CommonHelpers
         private string _defaultstring;
 
 
+        public CommandField(string DisplayName = "") : this(DisplayName, "", "", "")
+        {
+        }
+
         /// <summary>
         /// Fields built here have no converters, no group or name id, a null FactoryText and a zero
         /// idle time, so CmdOn reports a command as soon as it is set.
         /// </summary>
-        public CommandField(string DisplayName = "", string unit = "", string id = "", string separator = "", IParam props = null, string defaultstring = "---", Visibility visible = Visibility.Visible)
+        public CommandField(string DisplayName, string unit, string id, string separator, IParam props = null, string defaultstring = "---", Visibility visible = Visibility.Visible)
         {
             _controlvisible = visible;
             _unit = unit;
