@@ -14,6 +14,11 @@ namespace MelveTro
         SNMPV3,
         USB,
         REVERSETCPIP,
-        NMSTCP
+        NMSTCP,
+        HTTP,
+        Telnet,
+        Optic_UDP,
+        Optic_TCP,
+        NONE
     }
 }

@@ -43,5 +43,5 @@ namespace EllaNix
     /// <summary>
     /// These are the keys of the commandParameters dictionary passed to IModuleCore.ParseCommand.
     /// </summary>
-    public enum CommandParameterID { Directory, FileLabel, NewTabIndex }
+    public enum CommandParameterID { Directory, FileLabel, NewTabIndex, CONFIG_COMPARISON_DATA, VERSION, INDENT }
 }

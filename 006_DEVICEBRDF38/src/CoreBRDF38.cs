@@ -552,8 +552,8 @@ namespace DEVICE_BRDF38
 				iniMismatch |= block.Item2.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
 				setMismatch |= block.Item2.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
 			}
-			returnValue.Add(ParameterState.INI_OK, !iniMismatch);
-			returnValue.Add(ParameterState.SET_OK, !setMismatch);
+			returnValue.Add(ParameterState.ReadIniEqual, !iniMismatch);
+			returnValue.Add(ParameterState.ReadSetEqual, !setMismatch);
 			return returnValue;
 		}
 
@@ -726,7 +726,7 @@ namespace DEVICE_BRDF38
 						// "Site_X_123". Without a name it is "X_123".
 						if (commandParameters != null
                             && commandParameters.TryGetValue(CommandParameterID.CONFIG_COMPARISON_DATA, out var comparisonData)
-                            && commandParameters.TryGetValue(CommandParameterID.CONFIG_DEVICE_NAME, out var deviceName))
+                            && commandParameters.TryGetValue(CommandParameterID.FileLabel, out var deviceName))
 						{//modify filepath if config device name is provided
                             var deviceNameValue = deviceName?.ToString();
                             var filepath = string.IsNullOrEmpty(deviceNameValue) ? devtype : $"{deviceName}_{devtype}";
@@ -786,9 +786,9 @@ namespace DEVICE_BRDF38
 			// reports the error at once.
 			if (_failedcycles > _faillimit)
 			{
-				return PluginState.CONNECTED_ERROR;
+				return PluginState.ERROR;
 			}
-			return PluginState.CONNECTED_OK;
+			return PluginState.RUNNING;
 		}
 		public void Windowreq(WindowCodes window)
 		{

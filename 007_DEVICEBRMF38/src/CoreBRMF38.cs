@@ -471,16 +471,16 @@ namespace DEVICE_BRMF38
                 switch (_connectionparameters["SNMPSECURITY"])
                 {
                     case "NANP":
-                        security = SNMPv3Security.NANP;
+                        security = SNMPv3Security.NoAuthNoPriv;
                         break;
                     case "ANP":
-                        security = SNMPv3Security.ANP;
+                        security = SNMPv3Security.AuthNoPriv;
                         break;
                     case "AP":
-                        security = SNMPv3Security.AP;
+                        security = SNMPv3Security.AuthPriv;
                         break;
                     default:
-                        security = SNMPv3Security.NANP;
+                        security = SNMPv3Security.NoAuthNoPriv;
                         break;
                 }
                 switch (_connectionparameters["SNMPPRIVPROT"])
@@ -508,13 +508,13 @@ namespace DEVICE_BRMF38
                         break;
                 }
                 // Convert.ToInt32 throws on a non-numeric PORT, and nothing here catches it.
-                config = new SNMPConfig(SNMPVersions.SNMPV3, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), "", "", security,
+                config = new SNMPConfig(SNMPVersions.SNMPv3, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), "", "", security,
                     _connectionparameters["SNMPUSER"], _connectionparameters["SNMPPRIV"], _connectionparameters["SNMPAUTH"], privMode, authMode);
             }
             else
             {
                 config = new SNMPConfig((SNMPVersions)1, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), _connectionparameters["READCOMMUNITY"], _connectionparameters["WRITECOMMUNITY"],
-                    SNMPv3Security.NANP, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
+                    SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
             }
 
             if (new SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)4, config, "", -1, 2, 5000).TryGetValue(this.ActTargetIP, out reply) && reply.ToString() != string.Empty)
@@ -788,8 +788,8 @@ namespace DEVICE_BRMF38
                 try
                 {
                     // Submodule states use the same inverted meaning, hence the negation.
-                    hasConfigMismatch |= !state[ParameterState.IniMismatch];
-                    hasSetMismatch |= !state[ParameterState.SetMismatch];
+                    hasConfigMismatch |= !state[ParameterState.ReadIniEqual];
+                    hasSetMismatch |= !state[ParameterState.ReadSetEqual];
                 }
                 catch (Exception)
                 {
@@ -797,8 +797,8 @@ namespace DEVICE_BRMF38
                 }
             }
 
-            pstate.Add(ParameterState.IniMismatch, !hasConfigMismatch);
-            pstate.Add(ParameterState.SetMismatch, !hasSetMismatch);
+            pstate.Add(ParameterState.ReadIniEqual, !hasConfigMismatch);
+            pstate.Add(ParameterState.ReadSetEqual, !hasSetMismatch);
 
             return pstate;
         }
@@ -1276,11 +1276,11 @@ namespace DEVICE_BRMF38
             // _failedcycles back to 0.
             if (_failedcycles <= _faillimit)
             {
-                return PluginState.ACTIV;
+                return PluginState.RUNNING;
             }
             else
             {
-                return PluginState.ERRORLOCK;
+                return PluginState.ERROR;
             }
         }
         #endregion

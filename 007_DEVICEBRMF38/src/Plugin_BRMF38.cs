@@ -34,7 +34,7 @@ namespace DEVICE_BRMF38
             if (_device != null)
                 return _device.GetCoreState();
 
-            return PluginState.Error;
+            return PluginState.ERROR;
         }
 
         /// <summary>
@@ -104,15 +104,15 @@ namespace DEVICE_BRMF38
             {
                 new SupportedDevice("BRMF38", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.ETH, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
                 }),
                 new SupportedDevice("BRMF65", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.ETH, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
                 }),
                 new SupportedDevice("BRMF36", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.ETH, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
                 })
             };
         }
@@ -135,7 +135,7 @@ namespace DEVICE_BRMF38
             {
                 case CommunicationChannels.NONE:
                 case CommunicationChannels.USB:
-                case CommunicationChannels.ETH:
+                case CommunicationChannels.TCPIP:
                     messages = new List<IDetectMessage> {new DetectMessage(actchannel, channelparameters)};
                     return true;
                 default:
@@ -217,15 +217,15 @@ namespace DEVICE_BRMF38
             {
 
                 // handle module specific
-                if (moduleState.ContainsKey(ParameterState.C))
+                if (moduleState.ContainsKey(ParameterState.SystemConfigStateValid))
                 {
                     string message;
-                    moduleState[ParameterState.C] = IsConfigValid(out message);
+                    moduleState[ParameterState.SystemConfigStateValid] = IsConfigValid(out message);
                 }
                 else
                 {
                     string message;
-                    moduleState.Add(ParameterState.C, IsConfigValid(out message));
+                    moduleState.Add(ParameterState.SystemConfigStateValid, IsConfigValid(out message));
                 }
 
                 // determine module level state

@@ -913,7 +913,7 @@ namespace DEVICE_BRMF47
         {
             if(_failedcycles > _faillimit)
             {
-                return PluginState.FAIL;
+                return PluginState.ERROR;
             }
             else
             {
@@ -1164,16 +1164,16 @@ namespace DEVICE_BRMF47
                 switch (_connectionparameters["SNMPSECURITY"])
                 {
                     case "NANP":
-                        auth_mode = SNMPv3Security.NoAuthentication_NoPrivacy;
+                        auth_mode = SNMPv3Security.NoAuthNoPriv;
                         break;
                     case "ANP":
-                        auth_mode = SNMPv3Security.Authentication_NoPrivacy;
+                        auth_mode = SNMPv3Security.AuthNoPriv;
                         break;
                     case "AP":
-                        auth_mode = SNMPv3Security.Authentication_Privacy;
+                        auth_mode = SNMPv3Security.AuthPriv;
                         break;
                     default:
-                        auth_mode = SNMPv3Security.NoAuthentication_NoPrivacy;
+                        auth_mode = SNMPv3Security.NoAuthNoPriv;
                         break;
                 }
 
@@ -1206,14 +1206,14 @@ namespace DEVICE_BRMF47
                 }
 
                 // Convert.ToInt32 throws on a non-numeric PORT.
-                config = new SNMPConfig(SNMPVersions.V3, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), "", "",
+                config = new SNMPConfig(SNMPVersions.SNMPv3, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), "", "",
                     auth_mode, _connectionparameters["SNMPUSER"], _connectionparameters["SNMPPRIV"], _connectionparameters["SNMPAUTH"],
                     priv_prot, auth_prot);
             }
             else
             {
-                config = new SNMPConfig(SNMPVersions.V1, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), _connectionparameters["READCOMMUNITY"], _connectionparameters["WRITECOMMUNITY"],
-                SNMPv3Security.NoAuthentication_NoPrivacy, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
+                config = new SNMPConfig(SNMPVersions.SNMPv1, _connectionparameters["IP"], Convert.ToInt32(_connectionparameters["PORT"]), _connectionparameters["READCOMMUNITY"], _connectionparameters["WRITECOMMUNITY"],
+                SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
             }
 
             string product_type = "";

@@ -887,8 +887,8 @@ namespace DEVICE_BRMF55
 				// A submodule state missing either key throws and is skipped.
 				try
 				{
-					nor |= (!subMdlState[ParameterState.Normal]);
-					mis |= (!subMdlState[ParameterState.Mismatch]);
+					nor |= (!subMdlState[ParameterState.ReadSetEqual]);
+					mis |= (!subMdlState[ParameterState.ReadIniEqual]);
 				}
 				catch (Exception)
 				{
@@ -896,8 +896,8 @@ namespace DEVICE_BRMF55
 				}
 			}
 
-			dic.Add(ParameterState.Normal, !nor);
-			dic.Add(ParameterState.Mismatch, !mis);
+			dic.Add(ParameterState.ReadSetEqual, !nor);
+			dic.Add(ParameterState.ReadIniEqual, !mis);
 			return dic;
 		}
 
@@ -1318,7 +1318,7 @@ namespace DEVICE_BRMF55
                         foreach (var m in submodules)
                         {
                             res &= (m as IModuleCore)?.ParseCommand(command,
-                                                                    parameters[CommandParameterID.FILENAME].ToString(),
+                                                                    parameters[CommandParameterID.FileLabel].ToString(),
                                                                     commandvalue2,
                                                                     parameters) == true;
                         }
@@ -1390,9 +1390,9 @@ namespace DEVICE_BRMF55
             // NotResponding only once failures exceed the limit. With 6, the seventh failed read
             // without a success in between flips the state.
             if (_failedcycles > _faillimit)
-                return PluginState.NotResponding;
+                return PluginState.ERROR;
 
-            return PluginState.Normal;
+            return PluginState.RUNNING;
         }
 
         public bool Start(Dictionary<string, string> startparameters)
@@ -2543,21 +2543,21 @@ namespace DEVICE_BRMF55
                 switch (sectxt)
                 {
                     case "NANP":
-                        sec = SNMPv3Security.NANP;
+                        sec = SNMPv3Security.NoAuthNoPriv;
                         break;
 
                     case "ANP":
-                        sec = SNMPv3Security.ANP;
+                        sec = SNMPv3Security.AuthNoPriv;
                         break;
 
                     case "AP":
-                        sec = SNMPv3Security.AP;
+                        sec = SNMPv3Security.AuthPriv;
                         break;
 
                     // Unknown security text falls back to NANP; unknown privacy and auth texts
                     // fall back to None.
                     default:
-                        sec = SNMPv3Security.NANP;
+                        sec = SNMPv3Security.NoAuthNoPriv;
                         break;
                 }
 
@@ -2595,7 +2595,7 @@ namespace DEVICE_BRMF55
                 }
 
                 config = new SNMPConfig(
-                                    SNMPVersions.V3,
+                                    SNMPVersions.SNMPv3,
                                 _connectionparameters["IP"],
                                 System.Convert.ToInt32(_connectionparameters["PORT"]),
                                 "",
@@ -2610,7 +2610,7 @@ namespace DEVICE_BRMF55
             else
             {
                 config = new SNMPConfig(
-                                SNMPVersions.V2c,
+                                SNMPVersions.SNMPv2c,
                                 _connectionparameters["IP"],
                                 System.Convert.ToInt32(_connectionparameters["PORT"]),
                                 _connectionparameters["READCOMMUNITY"],

@@ -874,19 +874,19 @@ namespace DEVICE_BRMF55
                 switch (parameters["SNMPSECURITY"])
                 {
                     case "NANP":
-                        sec = SNMPv3Security.NANP;
+                        sec = SNMPv3Security.NoAuthNoPriv;
                         break;
 
                     case "ANP":
-                        sec = SNMPv3Security.ANP;
+                        sec = SNMPv3Security.AuthNoPriv;
                         break;
 
                     case "AP":
-                        sec = SNMPv3Security.AP;
+                        sec = SNMPv3Security.AuthPriv;
                         break;
 
                     default:
-                        sec = SNMPv3Security.NANP;
+                        sec = SNMPv3Security.NoAuthNoPriv;
                         break;
                 }
                 switch (parameters["SNMPPRIVPROT"])
@@ -900,7 +900,7 @@ namespace DEVICE_BRMF55
                         break;
 
                     default:
-                        priv = SNMPv3PrivModes.NoPrivacy;
+                        priv = SNMPv3PrivModes.None;
                         break;
                 }
                 switch (parameters["SNMPAUTHPROT"])
@@ -917,7 +917,7 @@ namespace DEVICE_BRMF55
                         auth = SNMPv3AuthModes.None;
                         break;
                 }
-                snmpconfig = new SNMPConfig(SNMPVersions.Version3, parameters["IP"],
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"],
                                             Convert.ToInt32(parameters["PORT"]), "", "", sec,
                                             parameters["SNMPUSER"],
                                             parameters["SNMPPRIV"],
@@ -929,9 +929,9 @@ namespace DEVICE_BRMF55
             }
             else
             {
-                snmpconfig = new SNMPConfig(SNMPVersions.Version2, parameters["IP"],
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"],
                                             Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"],
-                                            parameters["WRITECOMMUNITY"], SNMPv3Security.NANP, "", "", "");
+                                            parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "");
                 _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig);
                 _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig);
             }
@@ -993,8 +993,8 @@ namespace DEVICE_BRMF55
         public List<CommunicationChannels> GetSupportedChannels()
         {
             List<CommunicationChannels> chanels = new List<CommunicationChannels>();
-            chanels.Add(CommunicationChannels.SNMP);
-            chanels.Add(CommunicationChannels.SNMPv3);
+            chanels.Add(CommunicationChannels.SNMPV2);
+            chanels.Add(CommunicationChannels.SNMPV3);
             return chanels;
         }
 
@@ -1034,7 +1034,7 @@ namespace DEVICE_BRMF55
 
         DetectMessageType IDetectMessage.GetMessageType()
         {
-            return DetectMessageType.SpecialSNMP;
+            return DetectMessageType.EXECUTEABLE;
         }
     }
 }

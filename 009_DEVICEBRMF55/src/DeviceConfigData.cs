@@ -240,8 +240,8 @@ namespace DEVICE_BRMF55
         }
       }
       // Both entries are always added. They hold empty strings if the dialog was cancelled.
-      paramDictionary.Add(EllaNix.CommandParameterID.SelectionFolder, (object)directoryName);
-      paramDictionary.Add(EllaNix.CommandParameterID.SelectionFileName, (object)filenamewithoutextension);
+      paramDictionary.Add(EllaNix.CommandParameterID.Directory, (object)directoryName);
+      paramDictionary.Add(EllaNix.CommandParameterID.FileLabel, (object)filenamewithoutextension);
       return result;
     }
     public bool OpenFile(params object[] parameters)

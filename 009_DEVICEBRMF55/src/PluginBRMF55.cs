@@ -126,7 +126,7 @@ namespace DEVICE_BRMF55
             // false with a null list.
             switch (actchannel)
             {
-                case CommunicationChannels.TCP_IP:
+                case CommunicationChannels.TCPIP:
                 case CommunicationChannels.UDP:
                 case CommunicationChannels.Optic_UDP:
                 case CommunicationChannels.Optic_TCP:
@@ -206,15 +206,15 @@ namespace DEVICE_BRMF55
 
             if (stateList != null)
             {
-                if (stateList.ContainsKey(ParameterState.ConfigurationChanged))
+                if (stateList.ContainsKey(ParameterState.SystemConfigStateValid))
                 {
                     String message;
-                    stateList[ParameterState.ConfigurationChanged] = IsConfigValid(out message);
+                    stateList[ParameterState.SystemConfigStateValid] = IsConfigValid(out message);
                 }
                 else
                 {
                     String message;
-                    stateList.Add(ParameterState.ConfigurationChanged, IsConfigValid(out message));
+                    stateList.Add(ParameterState.SystemConfigStateValid, IsConfigValid(out message));
                 }
 
                 // The result is the AND of all entries. With no Device it stays true and
@@ -237,15 +237,15 @@ namespace DEVICE_BRMF55
             {
                 CommunicationChannels.Optic_UDP,
                 CommunicationChannels.Optic_TCP,
-                CommunicationChannels.TCP_IP
+                CommunicationChannels.TCPIP
             };
             // Each model lists the channels it can be detected on.
             devices.Add(new SupportedDevice("BRMF55", supportedFrames));
-            devices.Add(new SupportedDevice("BRMF63", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP, CommunicationChannels.TCP_IP }));
+            devices.Add(new SupportedDevice("BRMF63", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP, CommunicationChannels.TCPIP }));
             devices.Add(new SupportedDevice("BRMF57", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP, CommunicationChannels.UDP }));
             devices.Add(new SupportedDevice("BRMF56", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP, CommunicationChannels.UDP }));
             devices.Add(new SupportedDevice("BRMF54", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP }));
-            devices.Add(new SupportedDevice("BRMF52", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP, CommunicationChannels.TCP_IP, CommunicationChannels.UDP })); 
+            devices.Add(new SupportedDevice("BRMF52", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP, CommunicationChannels.TCPIP, CommunicationChannels.UDP })); 
             devices.Add(new SupportedDevice("BRMF50", new List<CommunicationChannels> { CommunicationChannels.Optic_UDP, CommunicationChannels.Optic_TCP })); 
 
             return devices;

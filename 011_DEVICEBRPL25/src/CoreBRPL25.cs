@@ -679,9 +679,9 @@ namespace DEVICE_BRPL25
       public PluginState GetCoreState()
       {
          if (_failedcycles <= _faillimit)
-            return PluginState.Run;
+            return PluginState.RUNNING;
          else
-            return PluginState.Stop;
+            return PluginState.ERROR;
       }
 
 

@@ -722,7 +722,7 @@ namespace DEVICE_BRPL38
             // OK up to _faillimit consecutive failed reads. With a limit of 3, the fourth failure
             // in a row reports ERROR. One successful DeviceWork resets the count to 0.
             if(_failedcycles <= _faillimit)
-                return PluginState.OK;
+                return PluginState.RUNNING;
             else
                 return PluginState.ERROR;
         }

@@ -628,11 +628,11 @@ namespace DEVICE_BRSC10
                 // successful read resets the count.
                 if (_failedcycles <= _faillimit)
                 {
-                    return EllaNix.PluginState.Active;
+                    return EllaNix.PluginState.RUNNING;
                 }
                 else
                 {
-                    return EllaNix.PluginState.Warning;
+                    return EllaNix.PluginState.ERROR;
                 }
         }
 

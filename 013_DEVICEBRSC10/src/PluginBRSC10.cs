@@ -29,7 +29,7 @@ namespace DEVICE_BRSC10
         #region Plugin Interface
         public PluginState GetPluginState()
         {
-            return _device?.GetCoreState() ?? PluginState.egray;
+            return _device?.GetCoreState() ?? PluginState.INITIAL;
         }
         public bool StartPlugin(IConnection connection, params object[] parameters)
         {

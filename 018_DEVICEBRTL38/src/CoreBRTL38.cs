@@ -753,11 +753,11 @@ namespace DEVICE_BRTL38
         {
             if (_failedcycles <= _faillimit)
             {
-                return PluginState.OK;
+                return PluginState.RUNNING;
             }
             else
             {
-                return PluginState.Failed;
+                return PluginState.ERROR;
             }
         }
 

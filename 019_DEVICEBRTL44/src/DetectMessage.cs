@@ -76,7 +76,7 @@ namespace DEVICE_BRTL44
                         priv = SNMPv3PrivModes.DES;
                         break;
                     case "AES":
-                        priv = SNMPv3PrivModes.AES128;
+                        priv = SNMPv3PrivModes.AES;
                         break;
                     default:
                         priv = SNMPv3PrivModes.None;
@@ -122,7 +122,7 @@ namespace DEVICE_BRTL44
             {
                 SNMPVersions version;
 
-                version = SNMPVersions.SNMPv2;
+                version = SNMPVersions.SNMPv2c;
                 snmpconfig = new SNMPConfig(version,
                                             parameters["IP"],
                                             Convert.ToInt32(parameters["PORT"]),
@@ -268,8 +268,8 @@ namespace DEVICE_BRTL44
         public List<CommunicationChannels> GetSupportedChannels()
         {
             List<CommunicationChannels> retvals = new List<MelveTro.CommunicationChannels>();
-            retvals.Add(MelveTro.CommunicationChannels.SNMPTransmitter);
-            retvals.Add(MelveTro.CommunicationChannels.SNMPReceiver);
+            retvals.Add(MelveTro.CommunicationChannels.SNMPV2);
+            retvals.Add(MelveTro.CommunicationChannels.SNMPV3);
             return retvals;
         }
 
@@ -338,7 +338,7 @@ namespace DEVICE_BRTL44
 
         DetectMessageType IDetectMessage.GetMessageType()
         {
-            return DetectMessageType.SNMP;
+            return DetectMessageType.EXECUTEABLE;
         }
     }
 }

@@ -57,7 +57,7 @@ namespace DEVICE_BRTL44
             if (_device != null)
                 return _device.GetCoreState();
             else
-                return PluginState.Stopped;
+                return PluginState.STOPPED;
         }
 
         public bool StartPlugin(IConnection connection, params object[] parameters)
@@ -101,9 +101,9 @@ namespace DEVICE_BRTL44
             switch (actchannel)
             {
                 case CommunicationChannels.Telnet: //Telnet/Serial message is based on the HWType
-                case CommunicationChannels.SerialPort:
+                case CommunicationChannels.SERIAL:
                 case CommunicationChannels.HTTP: //HTTP/Serial message is based on the HWType
-                case CommunicationChannels.TCP: //TCP/Serial message is based on the HWType
+                case CommunicationChannels.TCPIP: //TCP/Serial message is based on the HWType
                     messages = new List<IDetectMessage>();
                     messages.Add(new DetectMessage(actchannel, channelparameters));
                     return true;
@@ -194,7 +194,7 @@ namespace DEVICE_BRTL44
                 hasvalidStates = false;
                 // Added only when the configuration is unsaved, so the dictionary is otherwise
                 // empty.
-                parameterStates.Add(ParameterState.SYNC_ERROR, Device.IsConfigSaved());
+                parameterStates.Add(ParameterState.SystemConfigStateValid, Device.IsConfigSaved());
             }
 
 
@@ -208,24 +208,24 @@ namespace DEVICE_BRTL44
         public List<SupportedDevice> GetSupportedDevices()
         {
             return new List<SupportedDevice>() {
-                new SupportedDevice("BRTS34",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.Telnet, CommunicationChannels.TCP }),
-                new SupportedDevice("BRTS35",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
-                new SupportedDevice("BRTL39",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.Telnet, CommunicationChannels.TCP}),
-                new SupportedDevice("BRTL35",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.TCP}),
-                new SupportedDevice("BRTL44",new List<CommunicationChannels>() { CommunicationChannels.SNMP, CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.Telnet, CommunicationChannels.TCP }),
-                new SupportedDevice("BRTL47",new List<CommunicationChannels>() { CommunicationChannels.SNMP, CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.Telnet, CommunicationChannels.TCP }),
-                new SupportedDevice("BRTL48",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.Telnet, CommunicationChannels.TCP }),
-                new SupportedDevice("BRTL42",new List<CommunicationChannels>() { CommunicationChannels.SNMP, CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.Telnet, CommunicationChannels.TCP }),
+                new SupportedDevice("BRTS34",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.Telnet, CommunicationChannels.TCPIP }),
+                new SupportedDevice("BRTS35",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
+                new SupportedDevice("BRTL39",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.Telnet, CommunicationChannels.TCPIP}),
+                new SupportedDevice("BRTL35",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.TCPIP}),
+                new SupportedDevice("BRTL44",new List<CommunicationChannels>() { CommunicationChannels.SNMPV2, CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.Telnet, CommunicationChannels.TCPIP }),
+                new SupportedDevice("BRTL47",new List<CommunicationChannels>() { CommunicationChannels.SNMPV2, CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.Telnet, CommunicationChannels.TCPIP }),
+                new SupportedDevice("BRTL48",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.Telnet, CommunicationChannels.TCPIP }),
+                new SupportedDevice("BRTL42",new List<CommunicationChannels>() { CommunicationChannels.SNMPV2, CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.Telnet, CommunicationChannels.TCPIP }),
 
-                new SupportedDevice("BRTM39",new List<CommunicationChannels>() { CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SerialPort, CommunicationChannels.SNMP}),
-                new SupportedDevice("BRTM32",new List<CommunicationChannels>() { CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
-               new SupportedDevice("BRTM38",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
-                new SupportedDevice("BRTM47",new List<CommunicationChannels>() { CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
+                new SupportedDevice("BRTM39",new List<CommunicationChannels>() { CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SERIAL, CommunicationChannels.SNMPV2}),
+                new SupportedDevice("BRTM32",new List<CommunicationChannels>() { CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
+               new SupportedDevice("BRTM38",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
+                new SupportedDevice("BRTM47",new List<CommunicationChannels>() { CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
 
-                new SupportedDevice("BRTL34",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
-                new SupportedDevice("BRTL31",new List<CommunicationChannels>() { CommunicationChannels.TCP, CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SerialPort }),
-                new SupportedDevice("BRTL37",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
-                new SupportedDevice("BRTM36",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SerialPort}),
+                new SupportedDevice("BRTL34",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
+                new SupportedDevice("BRTL31",new List<CommunicationChannels>() { CommunicationChannels.TCPIP, CommunicationChannels.Telnet, CommunicationChannels.HTTP, CommunicationChannels.SERIAL }),
+                new SupportedDevice("BRTL37",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
+                new SupportedDevice("BRTM36",new List<CommunicationChannels>() { CommunicationChannels.HTTP, CommunicationChannels.SERIAL}),
 
             };
         }

@@ -580,9 +580,9 @@ namespace DEVICE_BRTM19V1
             // not matter what state we are in if it is a command
 
             if (_failedcycles > _faillimit)
-                return PluginState.OFFLINE;
+                return PluginState.ERROR;
             else
-                return PluginState.ONLINE;
+                return PluginState.RUNNING;
         }
 
         /// <summary>

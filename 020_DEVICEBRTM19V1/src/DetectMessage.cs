@@ -51,7 +51,7 @@ namespace DEVICE_BRTM19V1
                         secmod = SNMPv3Security.AuthNoPriv;
                         break;
                     case "AP":
-                        secmod = SNMPv3Security.AuthAndPriv;
+                        secmod = SNMPv3Security.AuthPriv;
                         break;
                     default:
                         secmod = SNMPv3Security.NoAuthNoPriv;
@@ -88,7 +88,7 @@ namespace DEVICE_BRTM19V1
 
                 // v3 uses the user, auth and priv settings instead of communities, so both
                 // community strings are empty.
-                snmpconfig = new SNMPConfig(SNMPVersions.V3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "",
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "",
                     secmod, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], privmode, authmode);
 
                 _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0",(byte)SNMPCommandsDef.SNMP_GET, snmpconfig,"",-1,2,timeoutms>0?timeoutms:5000);
@@ -99,7 +99,7 @@ namespace DEVICE_BRTM19V1
             {
                 // v1 reads the read and write communities; the v3 settings passed here are fixed
                 // values.
-                snmpconfig = new SNMPConfig(SNMPVersions.V1, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"],
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv1, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"],
                     SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
 
                 _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SNMPCommandsDef.SNMP_GET, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
@@ -129,7 +129,7 @@ namespace DEVICE_BRTM19V1
 
         public List<CommunicationChannels> GetSupportedChannels()
         {
-            return new List<CommunicationChannels>() { CommunicationChannels.NETWORK_SNMP_V1, CommunicationChannels.NETWORK_SNMP_V3 };
+            return new List<CommunicationChannels>() { CommunicationChannels.SNMPV2, CommunicationChannels.SNMPV3 };
         }
 
         public bool ExecuteMessage(Dictionary<string, string> executionparameters, IConnection actConnection)
@@ -170,7 +170,7 @@ namespace DEVICE_BRTM19V1
 
         DetectMessageType IDetectMessage.GetMessageType()
         {
-            return DetectMessageType.STANDARD;
+            return DetectMessageType.EXECUTEABLE;
         }
     }
 }

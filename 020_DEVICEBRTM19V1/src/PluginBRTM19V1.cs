@@ -77,8 +77,8 @@ namespace DEVICE_BRTM19V1
         {
             switch (actchannel)
             {
-                case CommunicationChannels.NETWORK_SNMP_V1:
-                case CommunicationChannels.NETWORK_SNMP_V3:
+                case CommunicationChannels.SNMPV2:
+                case CommunicationChannels.SNMPV3:
                     messages = new List<IDetectMessage>();
                     messages.Add(new DetectMessage(actchannel, channelparameters));
                     return true;

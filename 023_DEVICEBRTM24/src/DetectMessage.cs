@@ -58,13 +58,13 @@ namespace DEVICE_BRTM24
                 switch (spriv)
                 {
                     case "DES":
-                        snmpsecpriv = SNMPv3PrivModes.PrivDES;
+                        snmpsecpriv = SNMPv3PrivModes.DES;
                         break;
                     case "AES":
-                        snmpsecpriv = SNMPv3PrivModes.PrivAES;
+                        snmpsecpriv = SNMPv3PrivModes.AES;
                         break;
                     default:
-                        snmpsecpriv = SNMPv3PrivModes.NoPriv;
+                        snmpsecpriv = SNMPv3PrivModes.None;
                         break;
                 }
                 string sauth = parameters["SNMPAUTHPROT"];
@@ -72,23 +72,23 @@ namespace DEVICE_BRTM24
                 switch (sauth)
                 {
                     case "MD5":
-                        snmpsecauth = SNMPv3AuthModes.AuthMD5;
+                        snmpsecauth = SNMPv3AuthModes.MD5;
                         break;
                     case "SHA1":
-                        snmpsecauth = SNMPv3AuthModes.AuthSHA1;
+                        snmpsecauth = SNMPv3AuthModes.SHA1;
                         break;
                     default:
-                        snmpsecauth = SNMPv3AuthModes.NoAuth;
+                        snmpsecauth = SNMPv3AuthModes.None;
                         break;
                 }
                 // Convert.ToInt32 throws on a non-numeric PORT. v3 passes empty community strings.
-                snmpconfig = new SNMPConfig(SNMPVersions.Ver3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", snmpsecmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], snmpsecpriv, snmpsecauth);
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", snmpsecmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], snmpsecpriv, snmpsecauth);
                 _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 5000);
                 _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 5000);
             }
             else
             {
-                snmpconfig = new SNMPConfig(SNMPVersions.Ver2, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"]);
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"]);
                 _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 3000);
                 _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 3000);
             }
@@ -101,7 +101,7 @@ namespace DEVICE_BRTM24
         }
         public List<CommunicationChannels> GetSupportedChannels()
         {
-            return new List<CommunicationChannels> { CommunicationChannels.SNMPMANV3, CommunicationChannels.SNMPAGTV3 };
+            return new List<CommunicationChannels> { CommunicationChannels.SNMPV3 };
         }
         /// <summary>
         /// Wird aufgerufen, wenn die Nachricht über den definierten Kanal gesendet werden soll
@@ -147,7 +147,7 @@ namespace DEVICE_BRTM24
 
         DetectMessageType IDetectMessage.GetMessageType()
         {
-            return DetectMessageType.NewBRCMDetect;
+            return DetectMessageType.EXECUTEABLE;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace DEVICE_BRTM24
         }
         public EllaNix.PluginState GetPluginState()
         {
-            return Device != null ? Device.GetCoreState() : PluginState.Notset;
+            return Device != null ? Device.GetCoreState() : PluginState.INITIAL;
         }
         public bool StartPlugin(IConnection connection, params object[] parameters)
         {
@@ -71,7 +71,7 @@ namespace DEVICE_BRTM24
         {
             // Only the SNMP agent and manager channels produce a probe. Any other channel returns
             // false with a null list.
-            if (actchannel == CommunicationChannels.SNMPAGT || actchannel == CommunicationChannels.SNMPMAN)
+            if (actchannel == CommunicationChannels.SNMPV2)
             {
 
                 messages = new List<MelveTro.IDetectMessage>();
@@ -117,7 +117,7 @@ namespace DEVICE_BRTM24
 
         public List<EllaNix.SupportedDevice> GetSupportedDevices()
         {
-            return new List<SupportedDevice> { new SupportedDevice("BRTM24", new List<CommunicationChannels> { CommunicationChannels.SNMPAGT , CommunicationChannels.SNMPMAN }) };
+            return new List<SupportedDevice> { new SupportedDevice("BRTM24", new List<CommunicationChannels> { CommunicationChannels.SNMPV2 }) };
         }
 
         public bool GetDeviceIDs(out Dictionary<string, string> uniqueIDs)

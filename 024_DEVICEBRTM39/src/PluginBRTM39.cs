@@ -80,8 +80,8 @@ namespace DEVICE_BRTM39
             // messages.
             switch (actchannel)
             {
-                case CommunicationChannels.RS232:
-                case CommunicationChannels.TCP:
+                case CommunicationChannels.SERIAL:
+                case CommunicationChannels.TCPIP:
                     messages = new List<IDetectMessage>();
                     messages.Add(new DetectMessage(actchannel, channelparameters));
                     return true;
@@ -144,11 +144,11 @@ namespace DEVICE_BRTM39
         {
             return new List<SupportedDevice>()
             {
-                new SupportedDevice("BRTM48", new List<CommunicationChannels> { CommunicationChannels.TCP, CommunicationChannels.RS232  }),
-                new SupportedDevice("BRTM47", new List<CommunicationChannels> { CommunicationChannels.TCP, CommunicationChannels.RS232  }),
-                new SupportedDevice("MAR-24", new List<CommunicationChannels> { CommunicationChannels.TCP, CommunicationChannels.RS232  }),
-                new SupportedDevice("BRTM37", new List<CommunicationChannels> { CommunicationChannels.TCP, CommunicationChannels.RS232  }),
-                new SupportedDevice("BRTM32", new List<CommunicationChannels> { CommunicationChannels.TCP, CommunicationChannels.RS232  })
+                new SupportedDevice("BRTM48", new List<CommunicationChannels> { CommunicationChannels.TCPIP, CommunicationChannels.SERIAL  }),
+                new SupportedDevice("BRTM47", new List<CommunicationChannels> { CommunicationChannels.TCPIP, CommunicationChannels.SERIAL  }),
+                new SupportedDevice("MAR-24", new List<CommunicationChannels> { CommunicationChannels.TCPIP, CommunicationChannels.SERIAL  }),
+                new SupportedDevice("BRTM37", new List<CommunicationChannels> { CommunicationChannels.TCPIP, CommunicationChannels.SERIAL  }),
+                new SupportedDevice("BRTM32", new List<CommunicationChannels> { CommunicationChannels.TCPIP, CommunicationChannels.SERIAL  })
             };
         }
 

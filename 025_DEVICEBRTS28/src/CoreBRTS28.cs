@@ -489,8 +489,8 @@ namespace DEVICE_BRTS28
             // fourth failed read in a row gives STATE_FAIL. A successful read resets the count to
             // zero.
             if(_failedcycles <= _faillimit)
-                return PluginState.STATE_OK;
-            return PluginState.STATE_FAIL;
+                return PluginState.RUNNING;
+            return PluginState.ERROR;
         }
 
         public bool Start(Dictionary<string, string> startparameters)

@@ -737,10 +737,10 @@ namespace DEVICE_BRTS31
             // ERR until a successful refresh or StopWorker resets the count.
             if (_failedcycles <= _faillimit)
             {
-                return PluginState.RUN;
+                return PluginState.RUNNING;
             }
 
-            return PluginState.ERR;
+            return PluginState.ERROR;
         }
 
         /// <summary>

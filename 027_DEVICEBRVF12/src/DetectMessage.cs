@@ -35,7 +35,7 @@ namespace DEVICE_BRVF12
             int.TryParse(VerStr, out temp);
 
 
-            if (actchennel == CommunicationChannels.MelveTro_ChannelV3)
+            if (actchennel == CommunicationChannels.SNMPV3)
             {                
                 SNMPv3Security secmode;
                 string actmode = parameters["SNMPSECURITY"];
@@ -44,16 +44,16 @@ namespace DEVICE_BRVF12
                 switch (actmode)
                 {
                     case "NANP":
-                        secmode = SNMPv3Security.NONE;
+                        secmode = SNMPv3Security.NoAuthNoPriv;
                         break;
                     case "ANP":
-                        secmode = SNMPv3Security.AUTH;
+                        secmode = SNMPv3Security.AuthNoPriv;
                         break;
                     case "AP":
-                        secmode = SNMPv3Security.PRIV;
+                        secmode = SNMPv3Security.AuthPriv;
                         break;
                     default:
-                        secmode = SNMPv3Security.NONE;
+                        secmode = SNMPv3Security.NoAuthNoPriv;
                         break;
                 }
                 SNMPv3PrivModes privmode;
@@ -67,7 +67,7 @@ namespace DEVICE_BRVF12
                         privmode = SNMPv3PrivModes.AES;
                         break;
                     default :
-                        privmode = SNMPv3PrivModes.NONE;
+                        privmode = SNMPv3PrivModes.None;
                         break;
                 }
                 SNMPv3AuthModes authmode;
@@ -81,10 +81,10 @@ namespace DEVICE_BRVF12
                         authmode = SNMPv3AuthModes.SHA1;
                         break;
                     default :
-                        authmode = SNMPv3AuthModes.none;
+                        authmode = SNMPv3AuthModes.None;
                         break;
                 }
-                snmpconfig = new SNMPConfig(SNMPVersions.SNMPV3, parameters["IP"], Convert.ToInt32(parameters["PORT"]),
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]),
                     "", "", secmode,
                     parameters["SNMPUSER"],
                     parameters["SNMPPRIV"],
@@ -98,8 +98,8 @@ namespace DEVICE_BRVF12
             }
             else
             {
-                snmpconfig = new SNMPConfig(SNMPVersions.SNMPV1, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"],
-                    parameters["WRITECOMMUNITY"], SNMPv3Security.NONE, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv1, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"],
+                    parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
                 _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig, "", -1, 2, 1500);
                 _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig, "", -1, 2, 1500);
                 _hwVersion = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.2.25.0", 4, snmpconfig, "", -1, 2, 1500);
@@ -148,7 +148,7 @@ namespace DEVICE_BRVF12
 
         public byte[] GetByteMessage() { return null; }
 
-        public List<CommunicationChannels> GetSupportedChannels() { return new List<CommunicationChannels>() { { CommunicationChannels.EthernetChannel } }; }
+        public List<CommunicationChannels> GetSupportedChannels() { return new List<CommunicationChannels>() { { CommunicationChannels.SNMPV2 } }; }
 
         public bool ExecuteMessage(Dictionary<string, string> executionparameters, IConnection actConnection)
         {
@@ -198,7 +198,7 @@ namespace DEVICE_BRVF12
             return false;
         }
 
-        DetectMessageType IDetectMessage.GetMessageType() { return DetectMessageType.BROADCAST; }
+        DetectMessageType IDetectMessage.GetMessageType() { return DetectMessageType.EXECUTEABLE; }
     
     }
 }

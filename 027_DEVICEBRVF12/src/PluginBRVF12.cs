@@ -83,8 +83,8 @@ namespace DEVICE_BRVF12
         {
             switch (actchannel)
             {
-                case CommunicationChannels.ETHERNET:
-                case CommunicationChannels.WIFI:
+                case CommunicationChannels.SNMPV2:
+                case CommunicationChannels.SNMPV3:
                     messages = new List<IDetectMessage>();
                     messages.Add(new DetectMessage(actchannel, channelparameters));
                     return true;
@@ -158,9 +158,9 @@ namespace DEVICE_BRVF12
             // type names.
             return new List<SupportedDevice>
             {
-                new SupportedDevice("BRVF12", new List<CommunicationChannels> { CommunicationChannels.ETHERNET }),
-                new SupportedDevice("BRSC14", new List<CommunicationChannels> { CommunicationChannels.ETHERNET }),
-                new SupportedDevice("BRRV10", new List<CommunicationChannels> { CommunicationChannels.ETHERNET })
+                new SupportedDevice("BRVF12", new List<CommunicationChannels> { CommunicationChannels.SNMPV2 }),
+                new SupportedDevice("BRSC14", new List<CommunicationChannels> { CommunicationChannels.SNMPV2 }),
+                new SupportedDevice("BRRV10", new List<CommunicationChannels> { CommunicationChannels.SNMPV2 })
             };
         }
 

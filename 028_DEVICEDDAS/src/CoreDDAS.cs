@@ -758,11 +758,11 @@ namespace DEVICE_DDAS
             // StopWorker resets the count.
             if (_failedcycles > _faillimit)
             {
-                return PluginState.Suspended;
+                return PluginState.ERROR;
             }
             else
             {
-                return PluginState.On;
+                return PluginState.RUNNING;
             }
         }
 

@@ -526,8 +526,8 @@ namespace RF_SWITCH
                 devmismatch |= item.Item2.IsParameterMismatch(DevParamBlock.CheckMode.BLOCK);
 
             }
-            ret.Add(ParameterState.CONFIGURATION, !configmismatch);
-            ret.Add(ParameterState.DEVICE, !devmismatch);
+            ret.Add(ParameterState.ReadIniEqual, !configmismatch);
+            ret.Add(ParameterState.ReadSetEqual, !devmismatch);
             return ret;
         }
         #region ProcessSwitches
@@ -584,7 +584,7 @@ namespace RF_SWITCH
                 // A missing or unparsable SNMPVERSION counts as not SNMPv3.
                 int snmpversion = -1;
                 int.TryParse(connParams["SNMPVERSION"], out snmpversion);
-                if (snmpversion == (int)SNMPVersions.SNMPV3)
+                if (snmpversion == (int)CommunicationChannels.SNMPV3)
                 {
                     isMIBv3 = true;
                 }
@@ -762,7 +762,7 @@ namespace RF_SWITCH
                     }
                     object indent2;
                     object filename2;
-                    if (commandParameters != null && commandParameters.TryGetValue(CommandParameterID.INDENT, out indent2) && commandParameters.TryGetValue(CommandParameterID.FILENAME, out filename2))
+                    if (commandParameters != null && commandParameters.TryGetValue(CommandParameterID.INDENT, out indent2) && commandParameters.TryGetValue(CommandParameterID.FileLabel, out filename2))
                     {
                         // A non-empty FILENAME is prefixed. For example, "site" gives "site_"
                         // followed by the standard name.
@@ -813,9 +813,9 @@ namespace RF_SWITCH
         {
             if (this._failedcycles <= this._faillimit)
             {
-                return PluginState.OK;
+                return PluginState.RUNNING;
             }
-            return PluginState.DEVICE_ERROR;
+            return PluginState.ERROR;
         }
         #endregion
         #region Start - Stop
@@ -927,7 +927,7 @@ namespace RF_SWITCH
                     {
                         int snmpversion = -1;
                         int.TryParse(connParams["SNMPVERSION"], out snmpversion);
-                        if (snmpversion == (int)SNMPVersions.SNMPV3)
+                        if (snmpversion == (int)CommunicationChannels.SNMPV3)
                         {
                             isMIBv3 = true;
                         }
@@ -1391,7 +1391,7 @@ namespace RF_SWITCH
                         {
                             int snmpversion = -1;
                             int.TryParse(connParams["SNMPVERSION"], out snmpversion);
-                            if (snmpversion == (int)SNMPVersions.SNMPV3)
+                            if (snmpversion == (int)CommunicationChannels.SNMPV3)
                             {
                                 isMIBv3 = true;
                             }

@@ -1092,12 +1092,12 @@ namespace DEVICE_BRTL33
             switch (intres)
             {
                 case 0:
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     {  return OFF_STR_HUN; }
                     else
                     {  return OFF_STR; } 
                 case 1:
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     {  return ON_STR_HUN; }
                     else
                     { return ON_STR; }
@@ -1105,7 +1105,7 @@ namespace DEVICE_BRTL33
                 // 255 gets its own error text in both languages. Any other unknown value shows
                 // N/A.
                 case 255:
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     {  return "HIBA"; }
                     else
                     { return "ERROR"; }
@@ -1140,7 +1140,7 @@ namespace DEVICE_BRTL33
             Int32 intres = 0;
             Int32.TryParse(str, out intres);
 
-            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
             {
                 switch (intres)
                 {
@@ -1169,7 +1169,7 @@ namespace DEVICE_BRTL33
             Int32 intres = 0;
             Int32.TryParse(str, out intres);
 
-            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
             {
                 switch (intres)
                 {
@@ -1198,7 +1198,7 @@ namespace DEVICE_BRTL33
             Int32 intres = 0;
             Int32.TryParse(str, out intres);
 
-            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
             {
                 switch (intres)
                 {
@@ -1228,7 +1228,7 @@ namespace DEVICE_BRTL33
             Int32 intres = 0;
             Int32.TryParse(str, out intres);
 
-            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
             {
                 switch (intres)
                 {
@@ -1261,7 +1261,7 @@ namespace DEVICE_BRTL33
             Int32 intres = 0;
             Int32.TryParse(str, out intres);
 
-            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
             {
                 switch (intres)
                 {
@@ -1302,7 +1302,7 @@ namespace DEVICE_BRTL33
             Int32 intres = 0;
             Int32.TryParse(str, out intres);
 
-            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+            if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
             {
                 switch (intres)
                 {
@@ -1388,12 +1388,12 @@ namespace DEVICE_BRTL33
             switch (intres)
             {
                 case 0:
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     { return BRTL33Parameters.DISABLED_STR_HUN; }
                     else
                     { return BRTL33Parameters.DISABLED_STR; } 
                 case 1:
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     { return BRTL33Parameters.ENABLED_STR_HUN; }
                     else
                     { return BRTL33Parameters.ENABLED_STR; }
@@ -1497,7 +1497,7 @@ namespace DEVICE_BRTL33
                 case 2:
                     return "OVERPOWER";
                 case 3:
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HU)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     { return BRTL33Parameters.OFF_STR_HUN; }
                     else
                     { return BRTL33Parameters.OFF_STR; }

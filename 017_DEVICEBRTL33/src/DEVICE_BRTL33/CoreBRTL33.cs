@@ -139,7 +139,7 @@ namespace DEVICE_BRTL33
         /// </summary>
         protected bool MakeAnotherCycle { get; set; }
 
-        public static Language CurrentLanguage = Language.ENG;
+        public static Language CurrentLanguage = Language.English;
 
         BRTL33Parameters _deviceparameters;
         /// <summary>
@@ -237,7 +237,7 @@ namespace DEVICE_BRTL33
         /// half-built state. A missing "IP" key throws KeyNotFoundException. A value that does not
         /// parse leaves the target address null.
         /// </summary>
-        public CoreBRTL33(Dictionary<string, string> connectionparameters, IConnection actchannel, int dkfChannelNumber = 8, Language language = Language.ENG)
+        public CoreBRTL33(Dictionary<string, string> connectionparameters, IConnection actchannel, int dkfChannelNumber = 8, Language language = Language.English)
         {
             _faillimit = 3;
 
@@ -406,8 +406,8 @@ namespace DEVICE_BRTL33
             _mainDisplayView.CurrentLanguage = language;
             _mainDisplayView.ApplyTransation();
             _availableLanguages = new ObservableCollection<string>();
-            _availableLanguages.Add(Language.ENG.ToString());
-            _availableLanguages.Add(Language.HUN.ToString());
+            _availableLanguages.Add(Language.English.ToString());
+            _availableLanguages.Add(Language.Hungarian.ToString());
             Translate(_translator.GetDisplayNameFromOffAirDigitDictionary, language);
             (TabSelect as NormalNotify).PropertyChanged += TabSelect_PropertyChanged;
             ((NormalNotify)(ModeView.ActDKFChannelIndex as CommandField)).PropertyChanged += ActDKFChannelIndex_PropertyChanged;
@@ -951,7 +951,7 @@ namespace DEVICE_BRTL33
             // the worker sets the count to 6, which gives ERROR until StopWorker clears it.
             if (_failedcycles <= _faillimit)
             {
-                return PluginState.RUN;
+                return PluginState.RUNNING;
             }
 
             return PluginState.ERROR;
@@ -1170,7 +1170,7 @@ namespace DEVICE_BRTL33
                 }
                 catch (Exception ee)
                 {
-                    MessageBox.Show((CurrentLanguage == Language.HUN ? "Hiba mentés közben:" : "Save Error:") + ee.Message);
+                    MessageBox.Show((CurrentLanguage == Language.Hungarian ? "Hiba mentés közben:" : "Save Error:") + ee.Message);
                 }
                 ConfigManager.ExecuteAction();
                 ConfigManager.ExecuteAction();
@@ -2377,7 +2377,7 @@ namespace DEVICE_BRTL33
                         if (GenProps.FirstTimeSetup.FieldObject.MomText == "0" && !_factorymode)
                         {
                             TabSelect.MomText = USERMANAGEMENTSCREEN.ToString();
-                            MessageBox.Show(CurrentLanguage == Language.HUN ? "Ez az eszköz még a gyári alapértelmezett felhasználói beállításokat tartalmazza.\nAz eszköz paramétereit ilyen állapotban csak kiolvasni lehet, megváltoztatni nem.\nA paraméterváltoztatás engedélyezéséhez el kell végezni az ún. \"first-time setup\" procedúrát. " : "This device has not had its user configuration changed from factory defaults.\nDevice parameters can be monitored, but not changed in this state.\nTo enable write access, please perform the first-time setup procedure. ", "First Time Setup");
+                            MessageBox.Show(CurrentLanguage == Language.Hungarian ? "Ez az eszköz még a gyári alapértelmezett felhasználói beállításokat tartalmazza.\nAz eszköz paramétereit ilyen állapotban csak kiolvasni lehet, megváltoztatni nem.\nA paraméterváltoztatás engedélyezéséhez el kell végezni az ún. \"first-time setup\" procedúrát. " : "This device has not had its user configuration changed from factory defaults.\nDevice parameters can be monitored, but not changed in this state.\nTo enable write access, please perform the first-time setup procedure. ", "First Time Setup");
                         }
                     }
                 }
@@ -2519,8 +2519,8 @@ namespace DEVICE_BRTL33
             if (doScreenhots)
             {
                 Window window = null;
-                var wait = CurrentLanguage == Language.HUN ? "Képkészítés folyamatban!" : "Please Wait!";
-                var format = CurrentLanguage == Language.HUN ? "{0} dokumentum készítése." : "Document {0} being created.";
+                var wait = CurrentLanguage == Language.Hungarian ? "Képkészítés folyamatban!" : "Please Wait!";
+                var format = CurrentLanguage == Language.Hungarian ? "{0} dokumentum készítése." : "Document {0} being created.";
                 var serialText = GenProps.SerialNumber.FieldObject.MomText;
                 // A numeric serial is written without leading zeros, so "00123" becomes "123". A
                 // non-numeric serial is used as it is.
@@ -3119,9 +3119,9 @@ namespace DEVICE_BRTL33
         {
 
             //create wait window 
-            var wait = CurrentLanguage == Language.HUN ? "Felhasználók generálása folyamatban!" : "Please Wait!";
+            var wait = CurrentLanguage == Language.Hungarian ? "Felhasználók generálása folyamatban!" : "Please Wait!";
             // The text has no placeholder, so the user count passed to string.Format is not shown.
-            var format = CurrentLanguage == Language.HUN ? "Felhasználók generálása." : "User are being created.";
+            var format = CurrentLanguage == Language.Hungarian ? "Felhasználók generálása." : "User are being created.";
             Window window = null;
             Application.Current.Dispatcher.Invoke((Action)(() =>
             {

@@ -38,14 +38,14 @@ namespace DEVICE_BRTL33
                 // Only the value 5 selects SNMPv3. Every other number, including 0 from a failed
                 // parse, falls through to v2.
                 case 5:
-                    SNMPv3Security secmode = SNMPv3Security.NANP;
+                    SNMPv3Security secmode = SNMPv3Security.NoAuthNoPriv;
                     //Active-Passive
                     switch (parameters["SNMPSECURITY"])
                     {
-                        case "NANP": secmode = SNMPv3Security.NANP; break;
-                        case "ANP": secmode = SNMPv3Security.ANP; break;
-                        case "AP": secmode = SNMPv3Security.AP; break;
-                        default: secmode = SNMPv3Security.NANP; break;
+                        case "NANP": secmode = SNMPv3Security.NoAuthNoPriv; break;
+                        case "ANP": secmode = SNMPv3Security.AuthNoPriv; break;
+                        case "AP": secmode = SNMPv3Security.AuthPriv; break;
+                        default: secmode = SNMPv3Security.NoAuthNoPriv; break;
                     }
                     //PrivProt
                     SNMPv3PrivModes privacymode = SNMPv3PrivModes.None;
@@ -68,7 +68,7 @@ namespace DEVICE_BRTL33
                     // Default v3 timeout is 5000 ms, e.g. SNMPTIMEOUT "0" or "-1" gives 5000,
                     // "8000" stays 8000.
                     snmptimeout = snmptimeout > 0 ? snmptimeout : 5000;
-                    snmpconfig = new SNMPConfig(SNMPVersions.V3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", secmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], privacymode, authmode);
+                    snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", secmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], privacymode, authmode);
                     _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SNMPArguments.ASN_OCTETSTRING, snmpconfig, "", -1, 2, snmptimeout);
                     _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SNMPArguments.ASN_OCTETSTRING, snmpconfig, "", -1, 2, snmptimeout);
                     _maxUplinkCH = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", (byte)SNMPArguments.ASN_INTEGER, snmpconfig, "", -1, 2, snmptimeout);
@@ -76,7 +76,7 @@ namespace DEVICE_BRTL33
                     break;
                 default:
                     snmptimeout = snmptimeout > 0 ? snmptimeout : 3000;
-                    snmpconfig = new SNMPConfig(SNMPVersions.V2, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"], SNMPv3Security.NANP, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
+                    snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
                     _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SNMPArguments.ASN_OCTETSTRING, snmpconfig, "", -1, 2, 1500);
                     _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SNMPArguments.ASN_OCTETSTRING, snmpconfig, "", -1, 2, 1500);
                     _maxUplinkCH = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", (byte)SNMPArguments.ASN_INTEGER, snmpconfig, "", -1, 2, 1500);
@@ -120,7 +120,7 @@ namespace DEVICE_BRTL33
 
         public virtual List<CommunicationChannels> GetSupportedChannels()
         {
-            return new List<CommunicationChannels>() { CommunicationChannels.UDP, CommunicationChannels.TCP };
+            return new List<CommunicationChannels>() { CommunicationChannels.UDP, CommunicationChannels.TCPIP };
         }
 
         public bool ExecuteMessage(Dictionary<string, string> executionparameters, IConnection actConnection)
@@ -151,7 +151,7 @@ namespace DEVICE_BRTL33
 
         DetectMessageType IDetectMessage.GetMessageType()
         {
-            return DetectMessageType.SNMP;
+            return DetectMessageType.EXECUTEABLE;
         }
     }
 }

@@ -208,22 +208,22 @@ namespace DEVICE_BRTL33
             {
                 case 0:
                     {
-                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.HUN ? "Készenlét" : "Not Running");
+                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.Hungarian ? "Készenlét" : "Not Running");
                         break;
                     }
                 case 1:
                     {
-                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.HUN ? "Félig folyamatban" : "Half Running");
+                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.Hungarian ? "Félig folyamatban" : "Half Running");
                         break;
                     }
                 case 2:
                     {
-                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.HUN ? "Folyamatban" : "Running");
+                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.Hungarian ? "Folyamatban" : "Running");
                         break;
                     }
                 default:
                     {
-                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.HUN ? "Helytelen" : "Invalid");
+                        ISOLStatus.SetMomValue(CoreBRTL33.CurrentLanguage == Language.Hungarian ? "Helytelen" : "Invalid");
                         break;
                     }
             }

@@ -41,7 +41,7 @@ namespace DEVICE_BRTL33
         public PluginState GetPluginState()
         {
             // With no core started, the state is reported as error.
-            return _device?.GetCoreState() ?? PluginState.error;
+            return _device?.GetCoreState() ?? PluginState.ERROR;
         }
 
         public bool StartPlugin(IConnection connection, params object[] parameters)
@@ -81,8 +81,8 @@ namespace DEVICE_BRTL33
             switch (actchannel)
             {
                 case CommunicationChannels.UDP:
-                case CommunicationChannels.COM:
-                case CommunicationChannels.TCP:
+                case CommunicationChannels.SERIAL:
+                case CommunicationChannels.TCPIP:
                     messages = new List<IDetectMessage>();
                     messages.Add(new DetectMessage(actchannel, channelparameters));
                     break;
@@ -135,7 +135,7 @@ namespace DEVICE_BRTL33
         {
             return new List<SupportedDevice>()
             {
-                new SupportedDevice("BRTL33-P", new List<CommunicationChannels>() {CommunicationChannels.UDP, CommunicationChannels.TCP,  CommunicationChannels.COM}),
+                new SupportedDevice("BRTL33-P", new List<CommunicationChannels>() {CommunicationChannels.UDP, CommunicationChannels.TCPIP,  CommunicationChannels.SERIAL}),
             };
         }
 

@@ -191,19 +191,19 @@ namespace DEVICE_BRTL33
 		{
 			// Any language other than hu falls back to the English texts.
 			string prompt;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				prompt = "Új felhasználó neve:";
 			else
 				prompt = "Enter new username:";
 
 			string title;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				title = "Adatok";
 			else
 				title = "Input";
 
 			string cancel;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				cancel = "Mégse";
 			else
 				cancel = "Cancel";
@@ -239,61 +239,61 @@ namespace DEVICE_BRTL33
 		{
 			#region Strings region
 			string prompt;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				prompt = "Új autentikációs jelszavak:";
 			else
 				prompt = "Enter authentication passwords:";
 
 			string title;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				title = "Adatok";
 			else
 				title = "Input";
 
 			string cancel;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				cancel = "Mégse";
 			else
 				cancel = "Cancel";
 
 			string lbl1;
-			if(CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if(CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				lbl1 = "Régi kulcs";
 			else
 				lbl1 = "Old key";
 
 			string lbl2;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				lbl2 = "Új kulcs";
 			else
 				lbl2 = "New key";
 
 			string lbl3;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				lbl3 = "Új kulcs még egyszer";
 			else
 				lbl3 = "Confirm new key";
 
 			string showpw;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				showpw = "Jelszavak mutatása";
 			else
 				showpw = "Show Password";
 
 			string wt1;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				wt1 = "Régi kulcs túl rövid";
 			else
 				wt1 = "Old key is too Short";
 
 			string wt2;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				wt2 = "Új kulcs túl rövid";
 			else
 				wt2 = "New key is too Short";
 
 			string wt3;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				wt3 = "Helytelen jelszó";
 			else
 				wt3 = "Invalid Password";
@@ -336,61 +336,61 @@ namespace DEVICE_BRTL33
 		{
 			#region Strings region
 			string prompt;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				prompt = "Új titkosítási jelszavak:";
 			else
 				prompt = "Enter privacy passwords:";
 
 			string title;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				title = "Adatok";
 			else
 				title = "Input";
 
 			string cancel;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				cancel = "Mégse";
 			else
 				cancel = "Cancel";
 
 			string lbl1;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				lbl1 = "Régi kulcs";
 			else
 				lbl1 = "Old key";
 
 			string lbl2;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				lbl2 = "Új kulcs";
 			else
 				lbl2 = "New key";
 
 			string lbl3;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				lbl3 = "Új kulcs még egyszer";
 			else
 				lbl3 = "Confirm new key";
 
 			string showpw;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				showpw = "Jelszavak mutatása";
 			else
 				showpw = "Show Password";
 
 			string wt1;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				wt1 = "Régi kulcs túl rövid";
 			else
 				wt1 = "Old key is too Short";
 
 			string wt2;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				wt2 = "Új kulcs túl rövid";
 			else
 				wt2 = "New key is too Short";
 
 			string wt3;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				wt3 = "Helytelen jelszó";
 			else
 				wt3 = "Invalid Password";
@@ -464,19 +464,19 @@ namespace DEVICE_BRTL33
 
 				#region Strings region
 				string prompt;
-				if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+				if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 					prompt = "Új privilégium szint";
 				else
 					prompt = "Select Privilege";
 
 				string title;
-				if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+				if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 					title = "Adatok";
 				else
 					title = "Input";
 
 				string cancel;
-				if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+				if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 					cancel = "Mégse";
 				else
 					cancel = "Cancel";
@@ -618,14 +618,14 @@ namespace DEVICE_BRTL33
 		{
 
 			string info;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				info = "Az RF jelátvitel meg fog szakadni pár másodpercre, amíg az egység újraindul." + System.Environment.NewLine
 					+ "Biztos, hogy újra akarja indítani az egységet?";
 			else
 				info = " RF transmission will be interrupted for a few seconds while the unit restarts." + System.Environment.NewLine
 					+ "Are you sure you want to proceed ?";
 			string title;
-			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.hu)
+			if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
 				title = "Információ";
 			else
 				title = "Information";

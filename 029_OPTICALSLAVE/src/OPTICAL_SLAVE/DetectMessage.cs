@@ -37,16 +37,16 @@ namespace OPTICAL_SLAVE
                 switch (sec)
                 {
                     case "NANP":
-                        secmode = SNMPv3Security.NANP;
+                        secmode = SNMPv3Security.NoAuthNoPriv;
                         break;
                     case "ANP":
-                        secmode = SNMPv3Security.ANP;
+                        secmode = SNMPv3Security.AuthNoPriv;
                         break;
                     case "AP":
-                        secmode = SNMPv3Security.AP;
+                        secmode = SNMPv3Security.AuthPriv;
                         break;
                     default:
-                        secmode = SNMPv3Security.NANP;
+                        secmode = SNMPv3Security.NoAuthNoPriv;
                         break;
                 }
                 string priv = parameters["SNMPPRIVPROT"];
@@ -60,7 +60,7 @@ namespace OPTICAL_SLAVE
                         privmode = SNMPv3PrivModes.AES;
                         break;
                     default:
-                        privmode = SNMPv3PrivModes.NONE;
+                        privmode = SNMPv3PrivModes.None;
                         break;
                 }
                 string auth = parameters["SNMPAUTHPROT"];
@@ -74,13 +74,13 @@ namespace OPTICAL_SLAVE
                         authmode = SNMPv3AuthModes.SHA1;
                         break;
                     default:
-                        authmode = SNMPv3AuthModes.NONE;
+                        authmode = SNMPv3AuthModes.None;
                         break;
                 }
                 // The indexer throws KeyNotFoundException if IP, PORT, SNMPUSER, SNMPPRIV or
                 // SNMPAUTH is missing. Convert.ToInt32 throws FormatException on a non-numeric
                 // port.
-                snmpconfig = new SNMPConfig(SNMPVersions.v3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", secmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], privmode, authmode);
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", secmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], privmode, authmode);
                 // Both branches build the same two fields with the same arguments; only the config
                 // they are built on differs.
                 _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig, "", -1, 2, 1500);
@@ -90,7 +90,7 @@ namespace OPTICAL_SLAVE
             {
                 // In v2c mode the security level, user, keys and v3 modes are fixed here and not
                 // read from the parameters.
-                snmpconfig = new SNMPConfig(SNMPVersions.v2c, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"], SNMPv3Security.NANP, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
+                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
                 _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig, "", -1, 2, 1500);
                 _serialfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig, "", -1, 2, 1500);
             }
@@ -268,7 +268,7 @@ namespace OPTICAL_SLAVE
         
         DetectMessageType IDetectMessage.GetMessageType()
         {
-            return DetectMessageType.SNMPSCAN;
+            return DetectMessageType.EXECUTEABLE;
         }
     }
 }

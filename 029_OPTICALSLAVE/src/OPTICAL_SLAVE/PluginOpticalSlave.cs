@@ -89,7 +89,7 @@ namespace OPTICAL_SLAVE
         /// <returns></returns>
         public PluginState GetPluginState()
         {
-            return _device?.GetCoreState() ?? PluginState.NOCOMM;
+            return _device?.GetCoreState() ?? PluginState.INITIAL;
         }
 
         /// <summary>

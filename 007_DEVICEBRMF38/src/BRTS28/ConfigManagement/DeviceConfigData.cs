@@ -342,8 +342,8 @@ namespace DEVICE_BRMF38.BRTS28.ConfigManagement
             }
 
             // Both keys are always added, with empty strings when the dialog is cancelled.
-            paramDictionary.Add(CommandParameterID.FilePath, directoryName);
-            paramDictionary.Add(CommandParameterID.FileName, userInputFileName);
+            paramDictionary.Add(CommandParameterID.Directory, directoryName);
+            paramDictionary.Add(CommandParameterID.FileLabel, userInputFileName);
             return result;
         }
         /// <summary>

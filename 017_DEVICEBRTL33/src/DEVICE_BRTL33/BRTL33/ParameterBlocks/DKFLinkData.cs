@@ -913,7 +913,7 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
                 // and shows as booting, while 4 does not and shows as connected.
                 if (HelperClass.BitFromInt32(attn, 0))
                 {
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HUN)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     {
                         this.DKFDisplayStatus.SetMomValue("BOOTING", false, false, true);
                     }
@@ -926,7 +926,7 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
                 }
                 else
                 {
-                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HUN)
+                    if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                     {
                         this.DKFDisplayStatus.SetMomValue("ELÉRHETŐ", false, false, true);
                     }
@@ -939,7 +939,7 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
             }
             else
             {
-                if (CoreBRTL33.CurrentLanguage == EllaNix.Language.HUN)
+                if (CoreBRTL33.CurrentLanguage == EllaNix.Language.Hungarian)
                 {
                     this.DKFDisplayStatus.SetMomValue("NEM ELÉRHETŐ", false, false, true);
                 }
