@@ -37,8 +37,19 @@ namespace EllaNix
 
         CHANGETAB,
 
-        RESTARTDEVICE
-        
+        RESTARTDEVICE,
+
+        DiscoveredDevice,
+        GENERATEUSERS,
+        CHANGE_OFFSET,
+        CHANGE_TETRADISPLAY,
+        CHANGE_DEVICEMODE,
+        CHANGE_DKFMODE,
+        CHANGE_FILTERPATH,
+        SET_FREQOFFSET,
+        SET_DEMOMODE,
+        REFRESHPAGE,
+        APPLYCHANGES
     }
     /// <summary>
     /// These are the keys of the commandParameters dictionary passed to IModuleCore.ParseCommand.

@@ -632,7 +632,7 @@ namespace DEVICE_BRDF38
 		{
 			switch (command)
 			{
-				case CommandCode.SETMAINTAB:
+				case CommandCode.CHANGETAB:
 					{
 						_tabselect.MomText = commandvalue1;
 						return true;
@@ -654,65 +654,65 @@ namespace DEVICE_BRDF38
                         DevCommands.RecallFactory.FieldObject.SetCommandValue("1");
                     }
                     break;
-                case CommandCode.DO_FIRSTTIMESETUP:
+                case CommandCode.FACTORYFIRST:
 					{
 						_firstTimePayload = commandvalue1;
 						_doFactoryFirstTime = true;
 						return true;
 					}
-				case CommandCode.CREATE_DOCUMENT:
+				case CommandCode.MAKEDOCUMENT:
 					{
 						_makeDocument = true;
 						return true;
 					}
-                case CommandCode.RECOVERY_DEVICE:
+                case CommandCode.RECOVERPW:
 					{
 						_dorecovery = true;
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_REFRESH:
+				case CommandCode.V3USER_REFRESH:
 					{
 						// All user manager commands call ActConnection, so a connection must be
 						// present.
 						_usermanager.Addaction(UserManagementData.ActionID.REFRESH, ActTargetIP, ActConnection.GetConnectionParameters());
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_CLONEUSER:
+				case CommandCode.V3USER_CLONE:
 					{
 						_usermanager.Addaction(UserManagementData.ActionID.CLONEUSER, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1);
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_DELETEUSER:
+				case CommandCode.V3USER_DELETE:
 					{
 						_usermanager.Addaction(UserManagementData.ActionID.DELETEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_ENABLEUSER:
+				case CommandCode.V3USER_ENABLE:
 					{
 						_usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_DISABLEUSER:
+				case CommandCode.V3USER_DISABLE:
 					{
 						_usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_CHANGEAUTHKEY:
+				case CommandCode.V3USER_CHANGEAUTHPW:
 					{
 						_usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, ActConnection.GetConnectionParameters(),commandvalue1,commandvalue2);
 						return true;
 					}
-				case CommandCode.SNMPUSERMANAGER_CHANGEPRIVKEY:
+				case CommandCode.V3USER_CHANGEPRIVPW:
 					{
 						_usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
 						return true;
 					}
-                case CommandCode.SNMPUSERMANAGER_CHANGEBHEPRIV:
+                case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
-                case CommandCode.CONFIG_STOREFILE:
+                case CommandCode.SAVEACTCONFIG:
 					{
                         string devtype = string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText, GenProps.SerialNumber.FieldObject.MomText);
                         string subdevice = string.Empty;
@@ -736,17 +736,17 @@ namespace DEVICE_BRDF38
 
 						return _configmanager.SaveFile( devtype, subdevice,_factorymode.ToString(),commandvalue2);
 					}
-				case CommandCode.CONFIG_LOAD_FILE:
+				case CommandCode.LOADCONFIG:
 					{
 						_configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
 						return false;
 					}
-				case CommandCode.CONFIG_APPLY:
+				case CommandCode.APPLYCONFIG:
 					{
 						_configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, _configmanager.UserParameters, _actconnection);
 						return false;
 					}
-                case CommandCode.DISPLAYVAL:
+                case CommandCode.CHANGEDIPSLAY:
                     {
                         int newindex = 0;
                         // A value that is not an integer is ignored. Otherwise every block gets
@@ -761,7 +761,7 @@ namespace DEVICE_BRDF38
                         }
                         return false;
                     }
-                case CommandCode.REFRESHMODECHANGE:
+                case CommandCode.CHANGEREFRESHMODE:
 					{
 						bool autorefresh = true;
 						// On an unparsable value, bool.TryParse writes false, so auto refresh is
@@ -1175,7 +1175,7 @@ namespace DEVICE_BRDF38
 					}
 					if (hasSNMPV5)
                     {
-                        var disc = ParseCommand(CommandCode.SNMPUSERMANAGER_REFRESH);
+                        var disc = ParseCommand(CommandCode.V3USER_REFRESH);
                     }
 					// The first-time prompt appears only for a main device in user mode on SNMP
 					// version value 5, and only if FirstTimeSetup reads exactly "0". It also
@@ -1188,7 +1188,7 @@ namespace DEVICE_BRDF38
 							int.TryParse(_actconnection.GetConnectionParameters()["SNMPVERSION"], out snmpVersion);
 							if (snmpVersion == 5 && (!_subDevice))
 							{
-								var disc = ParseCommand(CommandCode.SNMPUSERMANAGER_REFRESH);
+								var disc = ParseCommand(CommandCode.V3USER_REFRESH);
 								TabSelect.MomText = USERMANAGEMENTSCREEN.ToString();
 								MessageBox.Show("This device has not had its user configuration changed from factory defaults.\nDevice parameters can be monitored, but not changed in this state.\nTo enable write access, please perform the first-time setup procedure. ", "First Time Setup");
 							}
@@ -1735,7 +1735,7 @@ namespace DEVICE_BRDF38
 			var returnValue = new List<string>();
 			_bandTabSelect.MomText = 0.ToString();
 			_tabselect.MomText = 0.ToString();
-			ParseCommand(CommandCode.DISPLAYVAL, 0.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 0.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -1745,7 +1745,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 1.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 1.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -1755,7 +1755,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand (CommandCode.DISPLAYVAL, 2.ToString());
+			ParseCommand (CommandCode.CHANGEDIPSLAY, 2.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -1768,7 +1768,7 @@ namespace DEVICE_BRDF38
 
 			_bandTabSelect.MomText = 1.ToString();
 			_tabselect.MomText = 0.ToString();
-			ParseCommand(CommandCode.DISPLAYVAL, 0.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 0.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -1778,7 +1778,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 1.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 1.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -1788,7 +1788,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 2.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 2.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -2015,7 +2015,7 @@ namespace DEVICE_BRDF38
 
 			_bandTabSelect.MomText = 0.ToString();
 			_tabselect.MomText = 0.ToString();
-			ParseCommand(CommandCode.DISPLAYVAL, 0.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 0.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -2025,7 +2025,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 1.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 1.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -2035,7 +2035,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 2.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 2.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -2048,7 +2048,7 @@ namespace DEVICE_BRDF38
 
 			_bandTabSelect.MomText = 1.ToString();
 			_tabselect.MomText = 0.ToString();
-			ParseCommand(CommandCode.DISPLAYVAL, 0.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 0.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -2058,7 +2058,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 1.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 1.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{
@@ -2068,7 +2068,7 @@ namespace DEVICE_BRDF38
 				}
 				catch { }
 			});
-			ParseCommand(CommandCode.DISPLAYVAL, 2.ToString());
+			ParseCommand(CommandCode.CHANGEDIPSLAY, 2.ToString());
 			System.Threading.Thread.Sleep(1000);
 			Application.Current.Dispatcher.Invoke(() =>
 			{

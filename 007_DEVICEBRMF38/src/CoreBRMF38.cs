@@ -630,7 +630,7 @@ namespace DEVICE_BRMF38
                     {
                         if (_selectedModule == (_subModules[(e.RFIndex * SYSTEMCONFIGSCREEN) + e.SlaveIndex] as IModuleCore))
                         {
-                            ParseCommand(CommandCode.SELECTDEVICE, e.RFIndex.ToString(), e.SlaveIndex.ToString());
+                            ParseCommand(CommandCode.CHANGEDEVICE, e.RFIndex.ToString(), e.SlaveIndex.ToString());
                         }
                     }));
                 }
@@ -641,12 +641,12 @@ namespace DEVICE_BRMF38
                 if (e.PreviousState == ModulesTable.ModuleInstallState.New || e.PreviousState == ModulesTable.ModuleInstallState.Ok)
                 {
                     // Reselecting a module that has just gone absent disables its view and sends
-                    // it MODESOFF.
+                    // it DiscoveredDevice.
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         if (_selectedModule == (_subModules[(e.RFIndex * SYSTEMCONFIGSCREEN) + e.SlaveIndex] as IModuleCore))
                         {
-                            ParseCommand(CommandCode.SELECTDEVICE, e.RFIndex.ToString(), e.SlaveIndex.ToString());
+                            ParseCommand(CommandCode.CHANGEDEVICE, e.RFIndex.ToString(), e.SlaveIndex.ToString());
                         }
                     }));
                 }
@@ -1026,10 +1026,10 @@ namespace DEVICE_BRMF38
         {
             switch (command)
             {
-                case CommandCode.CONFIG2FILE:
-                case CommandCode.FILE2CONFIG:
-                case CommandCode.CONFIG2DEVICE:
-                case CommandCode.REQCAPTURE:
+                case CommandCode.SAVEACTCONFIG:
+                case CommandCode.LOADCONFIG:
+                case CommandCode.APPLYCONFIG:
+                case CommandCode.MAKEDOCUMENT:
                 case CommandCode.RECALLINI:
                 case CommandCode.SAVEINI:
                 case CommandCode.RECALLFACTORY:
@@ -1041,7 +1041,7 @@ namespace DEVICE_BRMF38
                         return true;
                     }
                     break;
-                case CommandCode.SHUTDOWNDEVICE:
+                case CommandCode.RESTARTDEVICE:
                     int rfIndex = 0;
                     int slaveIndex = 0;
                     int ampIndex = 0;
@@ -1086,7 +1086,7 @@ namespace DEVICE_BRMF38
 
             switch (command)//these commands are available for submodules
             {
-                case CommandCode.SELECTDEVICE:
+                case CommandCode.CHANGEDEVICE:
                     {
                         string rfindex = commandvalue1;
                         string slaveindex = commandvalue2;
@@ -1120,10 +1120,10 @@ namespace DEVICE_BRMF38
                                 _selectedModule = _subModules[rfOriIndex * SYSTEMCONFIGSCREEN] as IModuleCore;
                                 this.DeviceIndex.MomText = ((int)1).ToString();
                                 // A lost or absent module stays selectable, but its view is
-                                // disabled and it receives MODESOFF.
+                                // disabled and it receives DiscoveredDevice.
                                 if (sublost)//
                                 {
-                                    _selectedModule.ParseCommand(CommandCode.MODESOFF, "0");
+                                    _selectedModule.ParseCommand(CommandCode.DiscoveredDevice, "0");
                                 }
                                 this.RFModuleView.SubControl.IsEnabled = !sublost;
                             }
@@ -1135,7 +1135,7 @@ namespace DEVICE_BRMF38
                                 this.DeviceIndex.MomText = ((int)2).ToString();
                                 if (sublost)
                                 {
-                                    _selectedModule.ParseCommand(CommandCode.MODESOFF, "0");
+                                    _selectedModule.ParseCommand(CommandCode.DiscoveredDevice, "0");
                                 }
                                 this.SlaveModuleView.SubControl.IsEnabled = !sublost;
                                 this._restartSupported.ControlVisible = System.Windows.Visibility.Visible;
@@ -1145,11 +1145,11 @@ namespace DEVICE_BRMF38
                     }
 
                 // REQUEST COMMANDS
-                case CommandCode.REQLOADPARAMSFACTORY:
+                case CommandCode.FACTORYFIRST:
                     _doFactoryFirstTime = true;
                     return true;
 
-                case CommandCode.REQCAPTURE:
+                case CommandCode.MAKEDOCUMENT:
                     if (_selectedModule != this)
                     {
                         _selectedModule.ParseCommand(command, commandvalue1, commandvalue2);
@@ -1159,40 +1159,40 @@ namespace DEVICE_BRMF38
                         _makeDocument = true;
                     }
                     return true;
-                case CommandCode.REQFACTORYRECOVERY:
+                case CommandCode.RECOVERPW:
                     _dorecovery = true;
                     return true;
                 //NODE COMMANDS
 
 
-                case CommandCode.FETCHUSERS:
+                case CommandCode.V3USER_REFRESH:
                     _usermanager.Addaction(UserManagementData.ActionID.REFRESH, ActTargetIP, this.ActConnection.GetConnectionParameters());
                     return true;
-                case CommandCode.CLONEUSER:
+                case CommandCode.V3USER_CLONE:
                     _usermanager.Addaction(UserManagementData.ActionID.CLONEUSER, ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1);
                     return true;
-                case CommandCode.DELETEUSER:
+                case CommandCode.V3USER_DELETE:
                     _usermanager.Addaction(UserManagementData.ActionID.DELETEUSER, ActTargetIP, this.ActConnection.GetConnectionParameters());
                     return true;
 
-                case CommandCode.ENABLEUSER:
+                case CommandCode.V3USER_ENABLE:
                     _usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER, ActTargetIP, this.ActConnection.GetConnectionParameters());
                     return true;
-                case CommandCode.DISABLEUSER:
+                case CommandCode.V3USER_DISABLE:
                     _usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER, ActTargetIP, this.ActConnection.GetConnectionParameters());
                     return true;
-                case CommandCode.CHANGEAUTHKEY:
+                case CommandCode.V3USER_CHANGEAUTHPW:
                     _usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
 
                     return true;
-                case CommandCode.CHANGEPRIVKEY:
+                case CommandCode.V3USER_CHANGEPRIVPW:
                     _usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                     return true;
-                case CommandCode.CHANGEBHEPRIV:
+                case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                     _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                     return true;
 
-                case CommandCode.CONFIG2FILE:
+                case CommandCode.SAVEACTCONFIG:
                     // The folder name is type and serial joined by an underscore. For example,
                     // type "A" and serial "17" give "A_17".
                     string configDirectoryName = string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText, GenProps.SerialNumber.FieldObject.MomText);
@@ -1220,19 +1220,19 @@ namespace DEVICE_BRMF38
 
                     return success;
 
-                case CommandCode.FILE2CONFIG:
+                case CommandCode.LOADCONFIG:
                     // Only queued here. ConfigManager.ExecuteAction runs it on the worker during
                     // the next successful cycle.
                     _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                     //device handling part moved to _configmanager
                     return false;
 
-                case CommandCode.CONFIG2DEVICE:
+                case CommandCode.APPLYCONFIG:
                     _configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, _configmanager.UserParameters, _actconnection);
                     //device handling part moved to _configmanager
                     return false;
 
-                case CommandCode.SETDOCMENUINDEX:
+                case CommandCode.CHANGEDIPSLAY:
                     int tempt;
                     if (int.TryParse(commandvalue1, out tempt))
                     {
@@ -1245,7 +1245,7 @@ namespace DEVICE_BRMF38
                     }
                     return false;
                 //diagnostic commands
-                case CommandCode.SETREFRESHMODE:
+                case CommandCode.CHANGEREFRESHMODE:
                     bool mode = true;
                     // TryParse writes false when the text is not a bool, so any unparsable value
                     // turns auto refresh off.
@@ -1417,7 +1417,7 @@ namespace DEVICE_BRMF38
                                 isV3 = true;
                         }
                         if (isV3)
-                            this.ParseCommand(CommandCode.FETCHUSERS);
+                            this.ParseCommand(CommandCode.V3USER_REFRESH);
 
                         //setup the first-time flag if factory mode is off and it's the first time setup
                         if (GenProps.FirstTimeSetup.FieldObject.MomText == "0"
@@ -1434,7 +1434,7 @@ namespace DEVICE_BRMF38
                                 if (_notifyFirstTime)
                             {
                                     _notifyFirstTime = false;
-                                    this.ParseCommand(CommandCode.FETCHUSERS);
+                                    this.ParseCommand(CommandCode.V3USER_REFRESH);
                                     this.TabSelect.MomText = ((int)USERMANAGEMENTSCREEN).ToString();
                                     System.Windows.MessageBox.Show("This device has not had its user configuration changed from factory defaults.\n" +
                                       "Device parameters can be monitored, but not changed in this state.\n" +
@@ -1992,7 +1992,7 @@ namespace DEVICE_BRMF38
             this.TabSelect.MomText = ((int)DEVICESCREEN).ToString();
             // Takes three shots of the device tab, one per display index 0, 1 and 2. The index
             // stays at 2 afterwards.
-            this.ParseCommand(CommandCode.SETDOCMENUINDEX, "0");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "0");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {
@@ -2005,7 +2005,7 @@ namespace DEVICE_BRMF38
                 }
             }));
 
-            this.ParseCommand(CommandCode.SETDOCMENUINDEX, "1");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {
@@ -2018,7 +2018,7 @@ namespace DEVICE_BRMF38
                 }
             }));
 
-            this.ParseCommand(CommandCode.SETDOCMENUINDEX, "2");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {

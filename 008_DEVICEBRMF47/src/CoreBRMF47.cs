@@ -670,7 +670,7 @@ namespace DEVICE_BRMF47
             // is first broadcast to all submodules and then handled below.
             switch (command)
             {
-                case CommandCode.MODULERESTART:
+                case CommandCode.RESTARTDEVICE:
                     {
                         if (_selectedModule == this)
                         {
@@ -683,10 +683,10 @@ namespace DEVICE_BRMF47
                             return false;
                         }
                     }
-                case CommandCode.SAVECFG:
-                case CommandCode.LOADCFG:
-                case CommandCode.UPLOADCFG:
-                case CommandCode.GOFACTORY:
+                case CommandCode.SAVEACTCONFIG:
+                case CommandCode.LOADCONFIG:
+                case CommandCode.APPLYCONFIG:
+                case CommandCode.MAKEDOCUMENT:
                 case CommandCode.RECALLINI:
                 case CommandCode.SAVEINI:
                 case CommandCode.RECALLFACTORY:
@@ -712,7 +712,7 @@ namespace DEVICE_BRMF47
 
             switch (command)
             {
-                case CommandCode.MODULESELECT:
+                case CommandCode.CHANGEDEVICE:
                     {
                         var act1 = commandvalue1;
                         var act2 = commandvalue2;
@@ -745,7 +745,7 @@ namespace DEVICE_BRMF47
                                     // A Lost or NotPresent module is still selected and shown, but
                                     // it is told its index is "0" and its control is disabled
                                     // below.
-                                    this._selectedModule.ParseCommand(CommandCode.SELECTEDMODULEINDEX, "0");
+                                    this._selectedModule.ParseCommand(CommandCode.DiscoveredDevice, "0");
                                 }
                                 this.RFModuleView.SubControl.IsEnabled = !notpresent;
                             }
@@ -757,7 +757,7 @@ namespace DEVICE_BRMF47
                                 this.DeviceIndex.MomText = ((int)DeviceSelectedIndex.SLAVEINDEX).ToString();
                                 if (notpresent)
                                 {
-                                    this._selectedModule.ParseCommand(CommandCode.SELECTEDMODULEINDEX, "0");
+                                    this._selectedModule.ParseCommand(CommandCode.DiscoveredDevice, "0");
                                 }
                                 this.SlaveModuleView.SubControl.IsEnabled = !notpresent;
                             }
@@ -768,7 +768,7 @@ namespace DEVICE_BRMF47
                         HandleCommandsSupport(rfindex, slaveindex);
                         return true;
                     }
-                case CommandCode.FACTORYONFIRSTTIME:
+                case CommandCode.FACTORYFIRST:
                     {
                         this._doFactoryFirstTime = true;
                         return true;
@@ -776,7 +776,7 @@ namespace DEVICE_BRMF47
                 // The first switch already returned when a submodule is selected, so this normally
                 // runs with the device selected and only sets the flag. The next worker pass then
                 // builds the screenshot document.
-                case CommandCode.GOFACTORY:
+                case CommandCode.MAKEDOCUMENT:
                     {
                         if (_selectedModule != (IModuleCore)this)
                         {
@@ -788,54 +788,54 @@ namespace DEVICE_BRMF47
                         }
                         return true;
                     }
-                case CommandCode.RECOVERY:
+                case CommandCode.RECOVERPW:
                     {
                         this._dorecovery = true;
                         return true;
                     }
                 // User actions are only queued here. UserManager.ExecuteAction runs them in
                 // DeviceWork, and only on SNMPv3 connections.
-                case CommandCode.CHANGEUSERREFRESH:
+                case CommandCode.V3USER_REFRESH:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.REFRESH, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
-                case CommandCode.CHANGEUSERCLONE:
+                case CommandCode.V3USER_CLONE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CLONEUSER, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1);
                         return true;
                     }
-                case CommandCode.CHANGEUSERDELETE:
+                case CommandCode.V3USER_DELETE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.DELETEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
-                case CommandCode.CHANGEUSERENABLE:
+                case CommandCode.V3USER_ENABLE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
-                case CommandCode.CHANGEUSERDISABLE:
+                case CommandCode.V3USER_DISABLE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
-                case CommandCode.CHANGEUSERAUTH:
+                case CommandCode.V3USER_CHANGEAUTHPW:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
-                case CommandCode.CHANGEUSERPRIV:
+                case CommandCode.V3USER_CHANGEPRIVPW:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
-                case CommandCode.CHANGEUSERBHE:
+                case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
-                case CommandCode.SAVECFG:
+                case CommandCode.SAVEACTCONFIG:
                     {
                         // The file base name is "<DeviceType>_<SerialNumber>". SaveFile reports
                         // the name it actually wrote, and that name is handed to every submodule.
@@ -850,19 +850,19 @@ namespace DEVICE_BRMF47
                         }
                         return success;
                     }
-                case CommandCode.LOADCFG:
+                case CommandCode.LOADCONFIG:
                     {
                         // This only queues the action. ConfigManager.ExecuteAction runs it from
                         // DeviceWork after the next successful read, on the worker thread.
                         _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                         return false;
                     }
-                case CommandCode.UPLOADCFG:
+                case CommandCode.APPLYCONFIG:
                     {
                         _configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, _configmanager.UserParameters, _actconnection);
                         return false;
                     }
-                case CommandCode.SETVALUEINDEX:
+                case CommandCode.CHANGEDIPSLAY:
                     {
                         int newindex = 0;
                         if (Int32.TryParse(commandvalue1, out newindex))
@@ -875,7 +875,7 @@ namespace DEVICE_BRMF47
                         }
                         return false;
                     }
-                case CommandCode.SETREFRESHMODE:
+                case CommandCode.CHANGEREFRESHMODE:
                     {
                         bool setto = true;
                         // bool.TryParse sets setto to false when the text is not "true" or
@@ -885,7 +885,7 @@ namespace DEVICE_BRMF47
                         this._refreshmodeauto = setto;
                         return false;
                     }
-                case CommandCode.MODULEREFRESH:
+                case CommandCode.REFRESHNOW:
                     {
                         _refreshnow = true;
                         return false;
@@ -1057,7 +1057,7 @@ namespace DEVICE_BRMF47
                         }
                         if (isSNMPv3)
                         {
-                            ParseCommand(CommandCode.CHANGEUSERREFRESH);
+                            ParseCommand(CommandCode.V3USER_REFRESH);
                         }
                         // The prompt appears only when FirstTimeSetup reads "0", factory mode is
                         // off, and the connection uses SNMPV3_VERSION. MessageBox.Show is modal,
@@ -1068,7 +1068,7 @@ namespace DEVICE_BRMF47
                             Int32.TryParse(this._actconnection.GetConnectionParameters()["SNMPVERSION"], out snmpv);
                             if (snmpv == SNMPV3_VERSION)
                             {
-                                ParseCommand(CommandCode.CHANGEUSERREFRESH);
+                                ParseCommand(CommandCode.V3USER_REFRESH);
                                 TabSelect.MomText = USERMANAGEMENTSCREEN.ToString();
                                 MessageBox.Show("This device has not had its user configuration changed from factory defaults.\nDevice parameters can be monitored, but not changed in this state.\nTo enable write access, please perform the first-time setup procedure. ", "First Time Setup");
                             }
@@ -1734,13 +1734,13 @@ namespace DEVICE_BRMF47
             this._tabselect.MomText = DEVICESCREEN.ToString();
             // The device screen is captured at display index 0, 1 and 2, and the index is left at
             // 2 afterwards.
-            this.ParseCommand(CommandCode.SETVALUEINDEX, "0");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "0");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(new Action(() => { try { dosc(fileNames); } catch { } }));
-            this.ParseCommand(CommandCode.SETVALUEINDEX, "1");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(new Action(() => { try { dosc(fileNames); } catch { } }));
-            this.ParseCommand(CommandCode.SETVALUEINDEX, "2");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(new Action(() => { try { dosc(fileNames); } catch { } }));
 
@@ -1906,7 +1906,7 @@ namespace DEVICE_BRMF47
                         {
                             _subModules[index] = submodule.CreateSubModule(par);
                         }
-                        (this._subModules[index] as IModuleCore).ParseCommand(CommandCode.MODULEREFRESH);
+                        (this._subModules[index] as IModuleCore).ParseCommand(CommandCode.REFRESHNOW);
                     }
                 }
                 int rfIndex;
@@ -1916,7 +1916,7 @@ namespace DEVICE_BRMF47
                 // control is shown.
                 if (_selectedModule.HasAddress(out rfIndex, out SlaveIndex, out ampIndex))
                 {
-                    this.ParseCommand(CommandCode.MODULESELECT, rfIndex.ToString(), SlaveIndex.ToString());
+                    this.ParseCommand(CommandCode.CHANGEDEVICE, rfIndex.ToString(), SlaveIndex.ToString());
                 }
             };
             // When a dispatcher delegate is set, the update runs through it. Otherwise it runs on
@@ -1946,7 +1946,7 @@ namespace DEVICE_BRMF47
                 // reappearing selected module gets its control enabled again.
                 if (e.PreviousState == ModulesTable.ModuleInstallState.Lost || e.PreviousState == ModulesTable.ModuleInstallState.NotPresent)
                 {
-                    (this._subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore).ParseCommand(CommandCode.MODULEREFRESH, "");
+                    (this._subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore).ParseCommand(CommandCode.REFRESHNOW, "");
 
                     int rfIndex;
                     int SlaveIndex;
@@ -1955,7 +1955,7 @@ namespace DEVICE_BRMF47
                     {
                         Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
                         {
-                            this.ParseCommand(CommandCode.MODULESELECT, rfIndex.ToString(),  SlaveIndex.ToString());
+                            this.ParseCommand(CommandCode.CHANGEDEVICE, rfIndex.ToString(),  SlaveIndex.ToString());
                         }));
                     }
                 }
@@ -1971,7 +1971,7 @@ namespace DEVICE_BRMF47
                     {
                         if (_selectedModule == (this._subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore))
                         {
-                            this.ParseCommand(CommandCode.MODULESELECT, e.RFIndex.ToString(), e.SlaveIndex.ToString());
+                            this.ParseCommand(CommandCode.CHANGEDEVICE, e.RFIndex.ToString(), e.SlaveIndex.ToString());
                         }
                     }));
                 }

@@ -344,14 +344,14 @@ namespace DEVICE_BRMF55
 						// Keeps SNMP Subdevice data up To date
 						_subModules[index] = module.CreateSubModule(moduleData);
 					}
-					(_subModules[index] as IModuleCore).ParseCommand(CommandCode.RefreshNow);
+					(_subModules[index] as IModuleCore).ParseCommand(CommandCode.REFRESHNOW);
 				}
 
 				// Only a submodule selection is re-displayed; HasAddress is false for the master.
 				if (_selectedModule.HasAddress(out int rfIndex, out int slaveIndex, out int ampIndex))
 				{
 					// Common DataContext carrying module's data.
-					ParseCommand(CommandCode.LoadAndDisplayComponent, rfIndex.ToString(), slaveIndex.ToString(), null);
+					ParseCommand(CommandCode.CHANGEDEVICE, rfIndex.ToString(), slaveIndex.ToString(), null);
 				}
 			};
 
@@ -383,13 +383,13 @@ namespace DEVICE_BRMF55
 			{
 				if (e.PreviousState == ModuleInstallState.Lost || e.PreviousState == ModuleInstallState.NotPresent)
 				{
-					(_subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore).ParseCommand(CommandCode.RefreshNow);
+					(_subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore).ParseCommand(CommandCode.REFRESHNOW);
 
 					if (_selectedModule.HasAddress(out int rfIndex, out int slaveIndex, out int ampIndex))
 					{
 						Application.Current.Dispatcher.BeginInvoke(new Action(() =>
 						{
-							ParseCommand(CommandCode.LoadAndDisplayComponent, rfIndex.ToString(), slaveIndex.ToString());
+							ParseCommand(CommandCode.CHANGEDEVICE, rfIndex.ToString(), slaveIndex.ToString());
 						}));
 					}
 				}
@@ -405,7 +405,7 @@ namespace DEVICE_BRMF55
 					{
 						if (_selectedModule == (_subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore))
 						{
-							ParseCommand(CommandCode.LoadAndDisplayComponent, e.RFIndex.ToString(), e.SlaveIndex.ToString());
+							ParseCommand(CommandCode.CHANGEDEVICE, e.RFIndex.ToString(), e.SlaveIndex.ToString());
 						}
 					}));
 				}
@@ -1068,13 +1068,13 @@ namespace DEVICE_BRMF55
             switch (command)
             {
 
-				case CommandCode.SaveConfig:
-				case CommandCode.LoadConfig:
-				case CommandCode.ApplyConfig:
-				case CommandCode.GroupRef:
-				case CommandCode.DeviceCommand_Recall_INI:
-				case CommandCode.DeviceCommand_Save_INI:
-				case CommandCode.DeviceCommand_Recall_Factory:
+				case CommandCode.SAVEACTCONFIG:
+				case CommandCode.LOADCONFIG:
+				case CommandCode.APPLYCONFIG:
+				case CommandCode.MAKEDOCUMENT:
+				case CommandCode.RECALLINI:
+				case CommandCode.SAVEINI:
+				case CommandCode.RECALLFACTORY:
                     // Config commands go to the selected submodule and stop here. With the master
                     // selected, they fall through to the second switch.
                     if (_selectedModule != this)
@@ -1084,7 +1084,7 @@ namespace DEVICE_BRMF55
                     }
                     break;
 
-                case CommandCode.RestartReq:
+                case CommandCode.RESTARTDEVICE:
 					int intrfIndex = 0;
 					int intSlaveIndex = 0;
 					int intAmpIndex = 0;
@@ -1141,7 +1141,7 @@ namespace DEVICE_BRMF55
 			// Second stage: commands for the master itself.
 			switch (command)
 			{
-                case CommandCode.LoadAndDisplayComponent:
+                case CommandCode.CHANGEDEVICE:
 					string rfindex = commandvalue1;
 					string slot = commandvalue2;
 
@@ -1208,13 +1208,13 @@ namespace DEVICE_BRMF55
                     }
                     return true;
 
-                case CommandCode.FirstTimeCommand:
+                case CommandCode.FACTORYFIRST:
                     // Only stored here; the payload is applied by the next DeviceWork_PostWork.
                     _firstTimePayload = commandvalue1;
                     _doFactoryFirstTime = true;
                     return true;
 
-                case CommandCode.GroupRef:
+                case CommandCode.MAKEDOCUMENT:
                     {
                         if (_selectedModule != this)
                         {
@@ -1229,12 +1229,12 @@ namespace DEVICE_BRMF55
                         return true;
                     }
 
-                case CommandCode.DeviceSpecificCommand:
+                case CommandCode.RECOVERPW:
                     // Only sets _dorecovery, which is cleared after a first-time setup run.
                     _dorecovery = true;
                     return true;
 
-                case CommandCode.UserListRefresh:
+                case CommandCode.V3USER_REFRESH:
                     {
                         // User actions are only queued; the polling cycle runs them on SNMPv3
                         // links only.
@@ -1243,42 +1243,42 @@ namespace DEVICE_BRMF55
                         return true;
                     }
 
-                case CommandCode.UserListClone:
+                case CommandCode.V3USER_CLONE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CLONEUSER,
                             ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1);
                         return true;
                     }
 
-                case CommandCode.UserDelete:
+                case CommandCode.V3USER_DELETE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.DELETEUSER,
                             ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
 
-                case CommandCode.UserEnable:
+                case CommandCode.V3USER_ENABLE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER,
                             ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
 
-                case CommandCode.UserDisable:
+                case CommandCode.V3USER_DISABLE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER,
                             ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
 
-                case CommandCode.ChangeAuthKey:
+                case CommandCode.V3USER_CHANGEAUTHPW:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY,
                             ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
 
-                case CommandCode.ChangePrivKey:
+                case CommandCode.V3USER_CHANGEPRIVPW:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY,
                             ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
@@ -1286,14 +1286,14 @@ namespace DEVICE_BRMF55
                     }
 
 
-                case CommandCode.ChangeBHEPrivKey:
+                case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                     {
                         _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV,
                             ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
 
-                case CommandCode.SaveConfig:
+                case CommandCode.SAVEACTCONFIG:
                     bool doadmin = true;
                     // bool.TryParse sets doadmin to false when parsing fails. An empty or
                     // non-boolean commandvalue2 therefore names the file "report", and only a
@@ -1325,19 +1325,19 @@ namespace DEVICE_BRMF55
                     }
                     return res;
 
-                case CommandCode.LoadConfig:
+                case CommandCode.LOADCONFIG:
                     // Load and apply are queued and run by ConfigManager.ExecuteAction during the
                     // polling cycle; the false return does not report their outcome.
                     _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                     return false;
 
-                case CommandCode.ApplyConfig:
+                case CommandCode.APPLYCONFIG:
                     _configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE,
                                              _configmanager.UserParameters,
                                              _actconnection);
                     return false;
 
-                case CommandCode.DisplayValue:
+                case CommandCode.CHANGEDIPSLAY:
                     int val = 0;
                     // A non-numeric value is ignored. Otherwise every block switches its display
                     // index, and DisplayValueIndex records the value for OverlappedMode.
@@ -1352,7 +1352,7 @@ namespace DEVICE_BRMF55
 
                     return false;
 
-                case CommandCode.RefreshMode:
+                case CommandCode.CHANGEREFRESHMODE:
                     bool refreshauto = true;
                     // A parse failure sets false, so an unparsable value turns automatic refresh
                     // off.
@@ -1360,21 +1360,21 @@ namespace DEVICE_BRMF55
                     _refreshmodeauto = refreshauto;
                     return false;
 
-                case CommandCode.RefreshNow:
+                case CommandCode.REFRESHNOW:
                     _refreshnow = true;
                     return false;
 
-                case CommandCode.DeviceCommand_Recall_INI:
+                case CommandCode.RECALLINI:
                     {
                         DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                         return true;
                     }
-                case CommandCode.DeviceCommand_Save_INI:
+                case CommandCode.SAVEINI:
                     {
                         DevCommands.SaveINI.FieldObject.SetCommandValue("1");
                         return true;
                     }
-                case CommandCode.DeviceCommand_Recall_Factory:
+                case CommandCode.RECALLFACTORY:
                     {
                         DevCommands.RecallFactory.FieldObject.SetCommandValue("1");
                         return true;
@@ -1615,7 +1615,7 @@ namespace DEVICE_BRMF55
 
                     if (isV3)
                     {
-                        ParseCommand(CommandCode.UserListRefresh);
+                        ParseCommand(CommandCode.V3USER_REFRESH);
                     }
 
                     // A FirstTimeSetup value of "0" on an SNMPv3 link outside factory mode shows
@@ -1633,7 +1633,7 @@ namespace DEVICE_BRMF55
                                     if (_notifyFirstTime == true)
 									{
 										_notifyFirstTime = false;
-										this.ParseCommand(CommandCode.UserListRefresh);
+										this.ParseCommand(CommandCode.V3USER_REFRESH);
 										TabSelect.MomText = TabId.USERMANAGEMENTSCREEN.ToString();
 										MessageBox.Show("This device has not had its user configuration changed from factory defaults.\nDevice parameters can be monitored, but not changed in this state.\nTo enable write access, please perform the first-time setup procedure. ",
 														"First Time Setup");
@@ -2496,7 +2496,7 @@ namespace DEVICE_BRMF55
                 }
 
                 // Runs at every end of the first cycle, whatever the SNMP version.
-                ParseCommand(CommandCode.UserListRefresh);
+                ParseCommand(CommandCode.V3USER_REFRESH);
             }
 
             _failedcycles = 0;
@@ -3115,7 +3115,7 @@ namespace DEVICE_BRMF55
             List<string> fileNames = new List<string>();
             TabSelect.MomText = TabId.DEVICESCREEN.ToString();
             // Captures display indices 0, 1 and 2 in turn; index 2 stays selected afterwards.
-            ParseCommand(CommandCode.DisplayValue, "0", "");
+            ParseCommand(CommandCode.CHANGEDIPSLAY, "0", "");
             Thread.Sleep(1000);         
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -3129,7 +3129,7 @@ namespace DEVICE_BRMF55
                 }
             });
 
-            ParseCommand(CommandCode.DisplayValue, "1", "");
+            ParseCommand(CommandCode.CHANGEDIPSLAY, "1", "");
             Thread.Sleep(1000);         
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -3143,7 +3143,7 @@ namespace DEVICE_BRMF55
                 }
             });
 
-            ParseCommand(CommandCode.DisplayValue, "2", "");
+            ParseCommand(CommandCode.CHANGEDIPSLAY, "2", "");
             Thread.Sleep(1000);         
             Application.Current.Dispatcher.Invoke(() =>
             {

@@ -460,7 +460,7 @@ namespace DEVICE_BRSC10
             {
                 int version = -1;
                 int.TryParse(_actconnection.GetConnectionParameters()["SNMPVERSION"], out version);
-                if (version == (int)EllaNix.SNMPVersion.SNMPV3)
+                if (version == (int)CommunicationChannels.SNMPV3)
                 {
                     isUserManagerVisible = true;
                 }
@@ -528,49 +528,49 @@ namespace DEVICE_BRSC10
                 // actions are queued and run inside DeviceWork after a successful read.
                 switch (command)
                 {
-                    case CommandCode.RECALL_INI:
+                    case CommandCode.RECALLINI:
                         DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                         break;
-                    case CommandCode.SAVE_INI:
+                    case CommandCode.SAVEINI:
                         DevCommands.SaveINI.FieldObject.SetCommandValue("1");
                         break;
-                    case CommandCode.RECALL_FACTORY:
+                    case CommandCode.RECALLFACTORY:
                         DevCommands.RecallFactory.FieldObject.SetCommandValue("1");
                         break;
-                    case CommandCode.FactoryFirstTime:
+                    case CommandCode.FACTORYFIRST:
                         _doFactoryFirstTime = true;
                         return true;
-                    case CommandCode.DOCUMENT_MODE:
+                    case CommandCode.MAKEDOCUMENT:
                         _makeDocument = true;
                         return true;
-                    case CommandCode.DO_DEVICECYCLE:
+                    case CommandCode.RECOVERPW:
                         _dorecovery = true;
                         return true;
-                    case CommandCode.REFRESH_USERS:
+                    case CommandCode.V3USER_REFRESH:
                         UserManager.Addaction(UserManagementData.ActionID.REFRESH, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
-                    case CommandCode.CLONE_USER:
+                    case CommandCode.V3USER_CLONE:
                         UserManager.Addaction(UserManagementData.ActionID.CLONEUSER, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1);
                         return true;
-                    case CommandCode.DELETE_USER:
+                    case CommandCode.V3USER_DELETE:
                         UserManager.Addaction(UserManagementData.ActionID.DELETEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
-                    case CommandCode.ENABLE_USER:
+                    case CommandCode.V3USER_ENABLE:
                         UserManager.Addaction(UserManagementData.ActionID.ENABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
-                    case CommandCode.DISABLE_USER:
+                    case CommandCode.V3USER_DISABLE:
                         UserManager.Addaction(UserManagementData.ActionID.DISABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
-                    case CommandCode.CHANGE_AUTHKEY:
+                    case CommandCode.V3USER_CHANGEAUTHPW:
                         UserManager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
-                    case CommandCode.CHANGE_PRIVKEY:
+                    case CommandCode.V3USER_CHANGEPRIVPW:
                         UserManager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
-                    case CommandCode.CHANGE_BHEPRIV:
+                    case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                         UserManager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
-                    case CommandCode.SAVECONFIG_TOFILE:
+                    case CommandCode.SAVEACTCONFIG:
                         // The file name is DeviceType and SerialNumber joined by an underscore.
                         // For example, type "A" with serial "42" gives "A_42".
                         var filename = string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText, GenProps.SerialNumber.FieldObject.MomText);
@@ -582,13 +582,13 @@ namespace DEVICE_BRSC10
                             prefix = commandvalue1;
                         }
                         return _configmanager.SaveFile(filename, prefix, _factorymode.ToString(), commandvalue2);
-                    case CommandCode.LOADCONFIG_FROMFILE:
+                    case CommandCode.LOADCONFIG:
                         ConfigManager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                         return false;
-                    case CommandCode.APPLYCONFIG_TODEVICE:
+                    case CommandCode.APPLYCONFIG:
                         ConfigManager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, ConfigManager.UserParameters, _actconnection);
                         return false;
-                    case CommandCode.CHANGE_VALUEINDEX:
+                    case CommandCode.CHANGEDIPSLAY:
                         int valueindex = 0;
                         // Non-numeric input is ignored. A valid index is applied to every block
                         // first, then mirrored into DisplayValueIndex.
@@ -601,14 +601,14 @@ namespace DEVICE_BRSC10
                             DisplayValueIndex.SetMomValue(valueindex.ToString(), false);
                         }
                         return false;
-                    case CommandCode.SETREFRESHMODE:
+                    case CommandCode.CHANGEREFRESHMODE:
                         bool refreshmodeauto = true;
                         // bool.TryParse sets the result to false on failure, so unparsable text
                         // turns auto refresh off rather than keeping true.
                         bool.TryParse(commandvalue1, out refreshmodeauto);
                         _refreshmodeauto = refreshmodeauto;
                         return false;
-                    case CommandCode.REFRESH_NOW:
+                    case CommandCode.REFRESHNOW:
                         _refreshnow = true;
                         return false;
                     default:
@@ -750,14 +750,14 @@ namespace DEVICE_BRSC10
                     {
                         int version = -1;
                         int.TryParse(_actconnection.GetConnectionParameters()["SNMPVERSION"], out version);
-                        if (version == (int)EllaNix.SNMPVersion.SNMPV3)
+                        if (version == (int)CommunicationChannels.SNMPV3)
                         {
                             isUserManagerVisible = true;
                         }
                     }
                     if (isUserManagerVisible)
                     {
-                        ParseCommand(EllaNix.CommandCode.REFRESH_USERS);
+                        ParseCommand(EllaNix.CommandCode.V3USER_REFRESH);
                     }
                     // FirstTimeSetup equal to "0" triggers the prompt only outside factory mode
                     // and only on SNMPv3 connections.
@@ -765,9 +765,9 @@ namespace DEVICE_BRSC10
                     {
                         int version = -1;
                         int.TryParse(_actconnection.GetConnectionParameters()["SNMPVERSION"], out version);
-                        if (version == (int)EllaNix.SNMPVersion.SNMPV3)
+                        if (version == (int)CommunicationChannels.SNMPV3)
                         {
-                            ParseCommand(EllaNix.CommandCode.REFRESH_USERS);
+                            ParseCommand(EllaNix.CommandCode.V3USER_REFRESH);
                             TabSelect.MomText = USERMANAGEMENTSCREEN.ToString();
                             // The message box is shown from the worker thread, so the polling loop
                             // waits until it is closed.
@@ -1023,7 +1023,7 @@ namespace DEVICE_BRSC10
                         {
                             int version = -1;
                             int.TryParse(_actconnection.GetConnectionParameters()["SNMPVERSION"], out version);
-                            if (version == (int)EllaNix.SNMPVersion.SNMPV3)
+                            if (version == (int)CommunicationChannels.SNMPV3)
                             {
                                 // User actions run only on SNMPv3 connections. The user names for
                                 // the five SNMP rows update whenever a list is available.
@@ -1180,7 +1180,7 @@ namespace DEVICE_BRSC10
                 // The device screen is captured three times, once for each display value index 0,
                 // 1 and 2.
                 _tabselect.MomText = DEVICESCREEN.ToString();
-                ParseCommand(CommandCode.CHANGE_VALUEINDEX, "0");
+                ParseCommand(CommandCode.CHANGEDIPSLAY, "0");
                 Thread.Sleep(1000);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1194,7 +1194,7 @@ namespace DEVICE_BRSC10
 
 
                 }));
-                ParseCommand(CommandCode.CHANGE_VALUEINDEX, "1");
+                ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
                 Thread.Sleep(1000);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1205,7 +1205,7 @@ namespace DEVICE_BRSC10
                     catch { }
 
                 }));
-                ParseCommand(CommandCode.CHANGE_VALUEINDEX, "2");
+                ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
                 Thread.Sleep(1000);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {

@@ -698,55 +698,55 @@ namespace RF_SWITCH
         {
             switch (command)
             {
-                case CommandCode.TABSELECT:
+                case CommandCode.CHANGETAB:
                     _tabselect.MomText = commandvalue1;
                     return true;
-                case CommandCode.INIRESTORE:
+                case CommandCode.RECALLINI:
                     this.DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                     break;
-                case CommandCode.INISAVE:
+                case CommandCode.SAVEINI:
                     this.DevCommands.SaveINI.FieldObject.SetCommandValue("1");
                     break;
-                case CommandCode.FACTORYRESTORE:
+                case CommandCode.RECALLFACTORY:
                     this.DevCommands.RecallFactory.FieldObject.SetCommandValue("1");
                     break;
-                case CommandCode.FACTORYFIRSTTIMESETUP:
+                case CommandCode.FACTORYFIRST:
                     // Stored as given. The worker calls ToString on it, so a null value makes that
                     // pass throw.
                     _firstTimePayload = commandvalue1;
                     _doFactoryFirstTime = true;
                     return true;
-                case CommandCode.CREATEDOCUMENT:
+                case CommandCode.MAKEDOCUMENT:
                     _makeDocument = true;
                     return true;
-                case CommandCode.RECOVERY:
+                case CommandCode.RECOVERPW:
                     _dorecovery = true;
                     return true;
-                case CommandCode.USERACT_REFRESH:
+                case CommandCode.V3USER_REFRESH:
                     this._usermanager.Addaction(UserManagementData.ActionID.REFRESH, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters() });
                     return true;
-                case CommandCode.USERACT_CLONE:
+                case CommandCode.V3USER_CLONE:
                     this._usermanager.Addaction(UserManagementData.ActionID.CLONEUSER, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1 });
                     return true;
-                case CommandCode.USERACT_DELETE:
+                case CommandCode.V3USER_DELETE:
                     this._usermanager.Addaction(UserManagementData.ActionID.DELETEUSER, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters() });
                     return true;
-                case CommandCode.USERACT_ENABLE:
+                case CommandCode.V3USER_ENABLE:
                     this._usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters() });
                     return true;
-                case CommandCode.USERACT_DISABLE:
+                case CommandCode.V3USER_DISABLE:
                     this._usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters() });
                     return true;
-                case CommandCode.USERACT_CHANGE_AUTHKEY:
+                case CommandCode.V3USER_CHANGEAUTHPW:
                     this._usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2 });
                     return true;
-                case CommandCode.USERACT_CHANGE_PRIVKEY:
+                case CommandCode.V3USER_CHANGEPRIVPW:
                     this._usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2 });
                     return true;
-                case CommandCode.USERACT_CHANGE_BHEPRIV:
+                case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                     this._usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, new object[] { this.ActTargetIP, this.ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2 });
                     return true;
-                case CommandCode.CONFIGSAVE:
+                case CommandCode.SAVEACTCONFIG:
                     bool bheuser = false;
                     // A value that is missing or not a boolean counts as false, which names the
                     // file "report" instead of "config".
@@ -771,13 +771,13 @@ namespace RF_SWITCH
                     }
 
                     return _configmanager.SaveFile(filename, indent, new object[] { _factorymode.ToString(), commandvalue2 });
-                case CommandCode.CONFIGLOADFROMFILE:
+                case CommandCode.LOADCONFIG:
                     this._configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                     return false;
-                case CommandCode.CONFIGTODEVICE:
+                case CommandCode.APPLYCONFIG:
                     this._configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, new object[] { this.ConfigManager.UserParameters, this._actconnection });
                     return false;
-                case CommandCode.SWITCHDISPLAY:
+                case CommandCode.CHANGEDIPSLAY:
                     int displayvalueind = 0;
                     // A non-numeric value is ignored. Otherwise every block switches display index
                     // before the index is recorded.
@@ -790,7 +790,7 @@ namespace RF_SWITCH
                         this.DisplayValueIndex.SetMomValue(displayvalueind.ToString());
                     }
                     return false;
-                case CommandCode.REFRESHMODE:
+                case CommandCode.CHANGEREFRESHMODE:
                     bool refreshmodeauto = true;
                     // bool.TryParse yields false on bad input, so an unparsable value turns auto
                     // refresh off rather than leaving the default of true.
@@ -934,7 +934,7 @@ namespace RF_SWITCH
                     }
                     if (isMIBv3)
                     {
-                        this.ParseCommand(CommandCode.USERACT_REFRESH);
+                        this.ParseCommand(CommandCode.V3USER_REFRESH);
                     }
                 }
                 if (_makeDocument)
@@ -1529,7 +1529,7 @@ namespace RF_SWITCH
             // Captures the device tab at display indices 0, 1 and 2. DisplayValueIndex is left at
             // 2 afterwards.
             this._tabselect.MomText = "0";
-            this.ParseCommand(CommandCode.SWITCHDISPLAY, "0");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "0");
             // The sleep runs on the worker thread while the UI thread renders the new display
             // index before the capture. CreateDocument must therefore not run on the UI thread.
             System.Threading.Thread.Sleep(1000);
@@ -1543,7 +1543,7 @@ namespace RF_SWITCH
                 {
                 }
             });
-            this.ParseCommand(CommandCode.SWITCHDISPLAY, "1");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -1555,7 +1555,7 @@ namespace RF_SWITCH
                 {
                 }
             });
-            this.ParseCommand(CommandCode.SWITCHDISPLAY, "2");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -1807,7 +1807,7 @@ namespace RF_SWITCH
         {
             var fileNames = new List<string>();
             this._tabselect.MomText = ((int)TabId.DEVICESCREEN).ToString();
-            this.ParseCommand(CommandCode.SWITCHDISPLAY, "0");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "0");
             System.Threading.Thread.Sleep(2000);
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -1820,7 +1820,7 @@ namespace RF_SWITCH
                 {
                 }
             });
-            this.ParseCommand(CommandCode.SWITCHDISPLAY, "1");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -1834,7 +1834,7 @@ namespace RF_SWITCH
                 }
             });
 
-            this.ParseCommand(CommandCode.SWITCHDISPLAY, "2");
+            this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
             System.Threading.Thread.Sleep(1000);
             Application.Current.Dispatcher.Invoke(() =>
             {

@@ -136,7 +136,7 @@ namespace DEVICE_Amplifiers.Amplifier
         {
             switch (command)
             {
-                case CommandCode.Restart:
+                case CommandCode.RESTARTDEVICE:
                     // If the user declines, nothing is queued and the command reports false.
                     if (MessageBox.Show("RF transmisison will be interrupted for a few seconds while the Amplifier unit restarts." + Environment.NewLine +
                                         " Are you sure you want to proceed?", "Remote Restart", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
@@ -147,10 +147,10 @@ namespace DEVICE_Amplifiers.Amplifier
                     // DeviceWork next writes DevCommands.FieldList.
                     DevCommands.RestartModule.FieldObject.SetCommandValue("1");
                     return true;
-                case CommandCode.SetTabSelect:
+                case CommandCode.CHANGETAB:
                     _tabselect.MomText = commandvalue1;
                     return true;
-                case CommandCode.SetDisplayIndex:
+                case CommandCode.CHANGEDIPSLAY:
                     int act;
                     // A non-integer value leaves the display index unchanged. Either way the case
                     // returns false.
@@ -163,25 +163,25 @@ namespace DEVICE_Amplifiers.Amplifier
                         DisplayValueIndex.SetMomValue(act.ToString(), false, false, true);
                     }
                     return false;
-                case CommandCode.SetFullAutoMode:
+                case CommandCode.CHANGEREFRESHMODE:
                     bool tempauto = true;
                     // bool.TryParse writes false when parsing fails, so an unparseable value turns
                     // auto refresh off rather than keeping the true default.
                     bool.TryParse(commandvalue1, out tempauto);
                     _refreshmodeauto = tempauto;
                     return false;
-                case CommandCode.Refresh:
+                case CommandCode.REFRESHNOW:
                     _refreshnow = true;
                     return false;
-                case CommandCode.LoadAllLocal:
+                case CommandCode.RECALLINI:
                     // LoadAll, SaveAll and RecallFactory are sent on the next DeviceWork cycle and
                     // report false here.
                     DevCommands.LoadAll.FieldObject.SetCommandValue("1");
                     break;
-                case CommandCode.SaveAllLocal:
+                case CommandCode.SAVEINI:
                     DevCommands.SaveAll.FieldObject.SetCommandValue("1");
                     break;
-                case CommandCode.RecallFactory:
+                case CommandCode.RECALLFACTORY:
                     DevCommands.RecallFactory.FieldObject.SetCommandValue("1");
                     break;
                 default:

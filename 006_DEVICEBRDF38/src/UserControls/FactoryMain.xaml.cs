@@ -60,7 +60,7 @@ namespace DEVICE_BRDF38.UserControls
         /// </summary>
         private void CreateFactoryDocument_Click(object sender, RoutedEventArgs e)
         {
-            ((DataContext as PluginBRDF38).Device as CoreBRDF38).ParseCommand(CommandCode.CREATE_FACTORY_DOC, "", "");
+            ((DataContext as PluginBRDF38).Device as CoreBRDF38).ParseCommand(CommandCode.MAKEDOCUMENT, "", "");
         }
 
         private void FactoryFirstTime_Click(object sender, RoutedEventArgs e)
@@ -71,7 +71,7 @@ namespace DEVICE_BRDF38.UserControls
 
             if (System.Windows.MessageBox.Show("Are you sure?", "Factory First Time", MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) == MessageBoxResult.OK)
             {
-                ((DataContext as PluginBRDF38).Device as CoreBRDF38).ParseCommand(CommandCode.CREATE_FACTORY, tag?.ToString() ?? "", "");
+                ((DataContext as PluginBRDF38).Device as CoreBRDF38).ParseCommand(CommandCode.FACTORYFIRST, tag?.ToString() ?? "", "");
             }
         }
 

@@ -100,8 +100,8 @@ namespace DEVICE_BRDF38.UserControls
         // and the grid keeps its old rows.
         try
         {
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.Add, input.Answer, "");
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_CLONE, input.Answer, "");
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
         }
         catch (Exception ex)
         {
@@ -121,8 +121,8 @@ namespace DEVICE_BRDF38.UserControls
       // Delete all follow this shape: send the command, then re-read the list.
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.Enable, "", "");
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_ENABLE, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
       }
       catch (Exception ex)
       {
@@ -157,8 +157,8 @@ namespace DEVICE_BRDF38.UserControls
         // The old key goes as the first argument and the new key as the second.
         try
         {
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.ChangeAuth, input.Answer, input.Answer2);
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_CHANGEAUTHPW, input.Answer, input.Answer2);
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
         }
         catch (Exception ex)
         {
@@ -193,8 +193,8 @@ namespace DEVICE_BRDF38.UserControls
 
         try
         {
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.ChangePriv, input.Answer, input.Answer2);
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_CHANGEPRIVPW, input.Answer, input.Answer2);
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
         }
         catch (Exception ex)
         {
@@ -212,8 +212,8 @@ namespace DEVICE_BRDF38.UserControls
     {
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.Disable, "", "");
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_DISABLE, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
       }
       catch (Exception ex)
       {
@@ -230,8 +230,8 @@ namespace DEVICE_BRDF38.UserControls
     {
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.Delete, "", "");
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_DELETE, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
       }
       catch (Exception ex)
       {
@@ -248,7 +248,7 @@ namespace DEVICE_BRDF38.UserControls
       // Refresh only reads; it changes nothing on the device.
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
       }
       catch (Exception ex)
       {
@@ -295,8 +295,8 @@ namespace DEVICE_BRDF38.UserControls
               return;
           }
 
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.BHEPrivChange, iPriv.ToString(), "");
-          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.GetUserList, "", "");
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_CHANGEBHEPRIVILEGE, iPriv.ToString(), "");
+          (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.V3USER_REFRESH, "", "");
         }
       }
       catch (Exception ex)

@@ -36,7 +36,7 @@ namespace DEVICE_BRDF38.UserControls
       // Load, Sync and Save failures are shown to the user with the exception text.
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.ConfigManager_Load, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.LOADCONFIG, "", "");
       }
       catch (Exception ex)
       {
@@ -73,7 +73,7 @@ namespace DEVICE_BRDF38.UserControls
       // This sends ConfigManager_Sync; the error text calls it Upload.
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.ConfigManager_Sync, "", "");
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.APPLYCONFIG, "", "");
       }
       catch (Exception ex)
       {
@@ -89,7 +89,7 @@ namespace DEVICE_BRDF38.UserControls
     {
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.ConfigManager_Save, false.ToString(), false.ToString());
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.SAVEACTCONFIG, false.ToString(), false.ToString());
       }
       catch (Exception ex)
       {
@@ -105,7 +105,7 @@ namespace DEVICE_BRDF38.UserControls
     {
       try
       {
-        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.ConfigManager_Save, false.ToString(), true.ToString());
+        (this.DataContext as PluginBRDF38).Device.ParseCommand(EllaNix.CommandCode.SAVEACTCONFIG, false.ToString(), true.ToString());
 
       }
       catch (Exception ex)

@@ -63,7 +63,7 @@ namespace DEVICE_BRMF47.UserControls
         /// </summary>
         private void CreateFactoryDocument_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as PluginBRMF47).Device.ParseCommand(CommandCode.CUSTOM_COMMAND_SET_FACTORY_DOCUMENT, "", "", null);
+            (DataContext as PluginBRMF47).Device.ParseCommand(CommandCode.MAKEDOCUMENT, "", "", null);
         }
         /// <summary>
         /// As with clearing memory, nothing is sent unless the user confirms with OK.
@@ -77,7 +77,7 @@ namespace DEVICE_BRMF47.UserControls
                 MessageBoxImage.Exclamation
                 ) == MessageBoxResult.OK)
             {
-                (DataContext as PluginBRMF47).Device.ParseCommand(CommandCode.CUSTOM_COMMAND_SET_FACTORY_FIRSTTIME, "", "", null);
+                (DataContext as PluginBRMF47).Device.ParseCommand(CommandCode.FACTORYFIRST, "", "", null);
             }
         }
 

@@ -55,7 +55,7 @@ namespace DEVICE_BRMF55.UserControls
         private void CreateFactoryDocument_Click(object sender, RoutedEventArgs e)
         {
             PluginBRMF55 plugin = this.DataContext as PluginBRMF55;
-            plugin.Device.ParseCommand(CommandCode.CreateFactorySave);
+            plugin.Device.ParseCommand(CommandCode.MAKEDOCUMENT);
 
         }
         private void FactoryFirstTime_Click(object sender, RoutedEventArgs e)
@@ -68,7 +68,7 @@ namespace DEVICE_BRMF55.UserControls
             {
                 PluginBRMF55 plugin = this.DataContext as PluginBRMF55;
                 CoreBRMF55 myDevice = plugin.Device;
-                myDevice.ParseCommand(CommandCode.FactoryFirstTime, selectedDate?.ToString() ?? "", "");
+                myDevice.ParseCommand(CommandCode.FACTORYFIRST, selectedDate?.ToString() ?? "", "");
             }
         }
         /// <summary>

@@ -101,8 +101,8 @@ namespace DEVICE_BRMF55.UserControls
                 // entry; a failure in either call is discarded.
                 try
                 {
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.SNMPADDCLONE, dlg.Answer, "", null);
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_CLONE, dlg.Answer, "", null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
                 }
                 catch (Exception)
                 {
@@ -122,8 +122,8 @@ namespace DEVICE_BRMF55.UserControls
             // the grid shows the change.
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.BHEADDUSER, "", "", null);
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_ENABLE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
             }
             catch (Exception)
             {
@@ -159,8 +159,8 @@ namespace DEVICE_BRMF55.UserControls
 
                 try
                 {
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.SNMPAUTHKEY, dlg.Answer, dlg.Answer2, null);
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_CHANGEAUTHPW, dlg.Answer, dlg.Answer2, null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
                 }
                 catch (Exception)
                 {
@@ -196,8 +196,8 @@ namespace DEVICE_BRMF55.UserControls
 
                 try
                 {
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.SNMPPRIVKEY, dlg.Answer, dlg.Answer2, null);
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_CHANGEPRIVPW, dlg.Answer, dlg.Answer2, null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
                 }
                 catch (Exception)
                 {
@@ -215,8 +215,8 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.BHEREMOVEUSER, "", "", null);
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_DISABLE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
             }
             catch (Exception)
             {
@@ -233,8 +233,8 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.BHEDELETEUSER, "", "", null);
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_DELETE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
             }
             catch (Exception)
             {
@@ -251,7 +251,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
             }
             catch (Exception)
             {
@@ -294,8 +294,8 @@ namespace DEVICE_BRMF55.UserControls
                         default:
                             return;
                     }
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.BHECHANGEPRIV, item.ToString(), "", null);
-                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RETRIEVEUSERTABLE, "", "", null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_CHANGEBHEPRIVILEGE, item.ToString(), "", null);
+                    (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "", null);
                 }
             }
             catch (Exception)
@@ -408,7 +408,7 @@ namespace DEVICE_BRMF55.UserControls
             // CHANGE_PARAMTYPE codes: "0" momentary, "1" initial, "2" factory.
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGE_PARAMTYPE, "0", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEDIPSLAY, "0", "", null);
             }
             catch (Exception)
             {
@@ -425,7 +425,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGE_PARAMTYPE, "1", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEDIPSLAY, "1", "", null);
             }
             catch (Exception)
             {
@@ -442,7 +442,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGE_PARAMTYPE, "2", "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEDIPSLAY, "2", "", null);
             }
             catch (Exception)
             {
@@ -459,7 +459,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.AUTOREFRESH, true.ToString(), "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEREFRESHMODE, true.ToString(), "", null);
             }
             catch (Exception)
             {
@@ -476,7 +476,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.AUTOREFRESH, false.ToString(), "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEREFRESHMODE, false.ToString(), "", null);
             }
             catch (Exception)
             {
@@ -493,7 +493,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.MANREFRESH, false.ToString(), "", null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.REFRESHNOW, false.ToString(), "", null);
                 (sender as RadioButton).IsChecked = false;
             }
             catch (Exception)
@@ -504,7 +504,7 @@ namespace DEVICE_BRMF55.UserControls
 
         private void Recovery_Click(object sender, RoutedEventArgs e)
         {
-            (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.SNMPV3RECOVERY, false.ToString(), "", null);
+            (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.RECOVERPW, false.ToString(), "", null);
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace DEVICE_BRMF55.UserControls
         /// <param name="e"></param>
         private void DocumentScreenShot_Click(object sender, RoutedEventArgs e)
         {
-            (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.DOCUMENTSCREENSHOT, false.ToString(), "", null);
+            (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.MAKEDOCUMENT, false.ToString(), "", null);
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace DEVICE_BRMF55.UserControls
 
             if (tempcontainer != null)
             {
-                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEGROUP, tempcontainer.RFIndex.ToString(), tempcontainer.Slaveindex.ToString(), null);
+                (this.DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.CHANGEDEVICE, tempcontainer.RFIndex.ToString(), tempcontainer.Slaveindex.ToString(), null);
             }
         }
 

@@ -20,7 +20,7 @@ namespace DEVICE_BRMF55.UserControls
             // shown as a load error.
             try
             {
-                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.READ_CONFIGURATION, "", "", null);
+                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.LOADCONFIG, "", "", null);
             }
             catch (Exception ex)
             {
@@ -47,7 +47,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             try
             {
-                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.WRITE_CONFIGURATION, "", "", null);
+                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.APPLYCONFIG, "", "", null);
             }
             catch (Exception ex)
             {
@@ -62,7 +62,7 @@ namespace DEVICE_BRMF55.UserControls
             Boolean writeNonConfig = false;
             try
             {
-                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.WRITE_CONFIG_TO_FILE, filter.ToString(), writeNonConfig.ToString(), null);
+                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.SAVEACTCONFIG, filter.ToString(), writeNonConfig.ToString(), null);
             }
             catch (Exception ex)
             {
@@ -78,7 +78,7 @@ namespace DEVICE_BRMF55.UserControls
             Boolean writeNonConfig = true;
             try
             {
-                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.WRITE_CONFIG_TO_FILE, filter.ToString(), writeNonConfig.ToString(), null);
+                (DataContext as PluginBRMF55).Device.ParseCommand(CommandCode.SAVEACTCONFIG, filter.ToString(), writeNonConfig.ToString(), null);
             }
             catch (Exception ex)
             {

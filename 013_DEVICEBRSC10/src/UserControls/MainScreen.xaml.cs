@@ -98,10 +98,10 @@ namespace DEVICE_BRSC10.UserControls
                 {
                     PluginBRSC10 thisDevicesPlugin = null;
                     thisDevicesPlugin = DataContext as PluginBRSC10;
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_CLONE, inputDialog.Answer, "");
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_CLONE, inputDialog.Answer, "");
                     // The user list is requested after the change is issued, so the grid is
                     // reloaded with the result. Every user action below keeps this order.
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
                 catch { }
             }
@@ -115,8 +115,8 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_ENABLE, "", "");
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_ENABLE, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch { }
         }
@@ -150,8 +150,8 @@ namespace DEVICE_BRSC10.UserControls
                 {
                     PluginBRSC10 thisDevicesPlugin = null;
                     thisDevicesPlugin = DataContext as PluginBRSC10;
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_CHANGEAUTH, inputDialog.Answer, inputDialog.Answer2);
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_CHANGEAUTHPW, inputDialog.Answer, inputDialog.Answer2);
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
                 catch { }
             }
@@ -182,8 +182,8 @@ namespace DEVICE_BRSC10.UserControls
                 {
                     PluginBRSC10 thisDevicesPlugin = null;
                     thisDevicesPlugin = DataContext as PluginBRSC10;
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_CHANGEPRIV, inputDialog.Answer, inputDialog.Answer2);
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_CHANGEPRIVPW, inputDialog.Answer, inputDialog.Answer2);
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
                 catch { }
             }
@@ -197,8 +197,8 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_DISABLE, "", "");
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_DISABLE, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch { }
         }
@@ -211,8 +211,8 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_DELETE, "", "");
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_DELETE, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch { }
         }
@@ -225,7 +225,7 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch { }
         }
@@ -265,8 +265,8 @@ namespace DEVICE_BRSC10.UserControls
                         default:
                             return;
                     }
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_BHEPRIV, selectedValue.ToString(), "");
-                    thisDevicesPlugin.Device.ParseCommand(CommandCode.GET_SNMPUSER_DATA, "", "");
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_CHANGEBHEPRIVILEGE, selectedValue.ToString(), "");
+                    thisDevicesPlugin.Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
             }
             catch { }
@@ -371,7 +371,7 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTTYPE, "0", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.CHANGEDIPSLAY, "0", "");
             }
             catch { }
         }
@@ -385,7 +385,7 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTTYPE, "1", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.CHANGEDIPSLAY, "1", "");
             }
             catch { }
         }
@@ -399,7 +399,7 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTTYPE, "2", "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.CHANGEDIPSLAY, "2", "");
             }
             catch { }
         }
@@ -414,7 +414,7 @@ namespace DEVICE_BRSC10.UserControls
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
                 // bool.ToString sends "True" here and "False" in ManualRef_Click.
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTTAUTOREF, true.ToString(), "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.CHANGEREFRESHMODE, true.ToString(), "");
             }
             catch { }
         }
@@ -428,7 +428,7 @@ namespace DEVICE_BRSC10.UserControls
             {
                 PluginBRSC10 thisDevicesPlugin = null;
                 thisDevicesPlugin = DataContext as PluginBRSC10;
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTTAUTOREF, false.ToString(), "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.CHANGEREFRESHMODE, false.ToString(), "");
             }
             catch { }
         }
@@ -444,7 +444,7 @@ namespace DEVICE_BRSC10.UserControls
                 thisDevicesPlugin = DataContext as PluginBRSC10;
                 // The radio is unchecked right after sending, so it never stays selected and works
                 // as a one-shot action.
-                thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTTMODBUS, false.ToString(), "");
+                thisDevicesPlugin.Device.ParseCommand(CommandCode.REFRESHNOW, false.ToString(), "");
                 ((System.Windows.Controls.RadioButton)sender).IsChecked = false;
             }
             catch { }
@@ -457,7 +457,7 @@ namespace DEVICE_BRSC10.UserControls
         {
             PluginBRSC10 thisDevicesPlugin = null;
             thisDevicesPlugin = DataContext as PluginBRSC10;
-            thisDevicesPlugin.Device.ParseCommand(CommandCode.EXECUTE_RSTRECOVERY, false.ToString(), "");
+            thisDevicesPlugin.Device.ParseCommand(CommandCode.RECOVERPW, false.ToString(), "");
         }
         #endregion
 
@@ -467,7 +467,7 @@ namespace DEVICE_BRSC10.UserControls
         {
             PluginBRSC10 thisDevicesPlugin = null;
             thisDevicesPlugin = DataContext as PluginBRSC10;
-            thisDevicesPlugin.Device.ParseCommand(CommandCode.EXPORT_RST, false.ToString(), "");
+            thisDevicesPlugin.Device.ParseCommand(CommandCode.MAKEDOCUMENT, false.ToString(), "");
         }
         #endregion
 

@@ -35,8 +35,8 @@ namespace DEVICE_BRSC10.UserControls
             {
                 try
                 {
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.CloneUser, ids.Answer, "");
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_CLONE, ids.Answer, "");
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
                 catch (Exception) { }
             }
@@ -47,8 +47,8 @@ namespace DEVICE_BRSC10.UserControls
             // No user name is passed from this screen. Both string arguments are empty.
             try
             {
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.EnableUser, "", "");
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_ENABLE, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch (Exception) { }
         }
@@ -73,8 +73,8 @@ namespace DEVICE_BRSC10.UserControls
                 }
                 try
                 {
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.ChangeAuth, ids.Answer, ids.Answer2);
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_CHANGEAUTHPW, ids.Answer, ids.Answer2);
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
                 catch (Exception) { }
             }
@@ -100,8 +100,8 @@ namespace DEVICE_BRSC10.UserControls
                 }
                 try
                 {
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.ChangePriv, ids.Answer, ids.Answer2);
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_CHANGEPRIVPW, ids.Answer, ids.Answer2);
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
                 catch (Exception) { }
             }
@@ -111,8 +111,8 @@ namespace DEVICE_BRSC10.UserControls
         {
             try
             {
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.DisabledUser, "", "");
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_DISABLE, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch (Exception) { }
         }
@@ -121,8 +121,8 @@ namespace DEVICE_BRSC10.UserControls
         {
             try
             {
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.DeleteUser, "", "");
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_DELETE, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch (Exception) { }
 
@@ -132,7 +132,7 @@ namespace DEVICE_BRSC10.UserControls
         {
             try
             {
-                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
             }
             catch (Exception) { }
         }
@@ -170,8 +170,8 @@ namespace DEVICE_BRSC10.UserControls
                             // refresh follows either.
                             return;
                     }
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.changeBHEPriv, x.ToString(), "");
-                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.GetSNMPSettings, "", "");
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_CHANGEBHEPRIVILEGE, x.ToString(), "");
+                    (DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.V3USER_REFRESH, "", "");
                 }
             }
             catch (Exception) { }

@@ -20,7 +20,7 @@ namespace DEVICE_BRSC10.UserControls
         /// </summary>
         private void LoadConfig_Click(object sender, RoutedEventArgs e)
         {
-            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.LoadConfig, "", ""); }
+            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.LOADCONFIG, "", ""); }
             catch (Exception ex) { MessageBox.Show("Load Error:" + ex.Message); }
         }
 
@@ -33,7 +33,7 @@ namespace DEVICE_BRSC10.UserControls
 
         private void UploadConfig_Click(object sender, RoutedEventArgs e)
         {
-            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.UploadConfig, "", ""); }
+            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.APPLYCONFIG, "", ""); }
             catch (Exception ex) { MessageBox.Show("Upload Error:" + ex.Message); }
         }
 
@@ -41,13 +41,13 @@ namespace DEVICE_BRSC10.UserControls
         {
             // Both flags go as bool.ToString text, "False" or "True". The two save buttons differ
             // only in the second flag: False here, True for the config-only write.
-            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.WriteConfigToFile, false.ToString(), false.ToString()); }
+            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), false.ToString()); }
             catch (Exception ex) { MessageBox.Show("Save Error:" + ex.Message); }
         }
 
         private void WriteOnlyConfigToFile_Click(object sender, RoutedEventArgs e)
         {
-            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.WriteConfigToFile, false.ToString(), true.ToString()); }
+            try { (this.DataContext as PluginBRSC10).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), true.ToString()); }
             catch (Exception ex) { MessageBox.Show("Save Error:" + ex.Message); }
         }
     }

@@ -59,7 +59,7 @@ namespace DEVICE_BRTL44.UserControls
                 {
                     // The DataContext must be a CoreBRTL44.
                     var bmu = DataContext as CoreBRTL44;
-                    bmu.ParseCommand(CommandCode.FAC_FRST_TY_SET, FrstTmStpCombo.SelectedValue?.ToString() ?? "", "");
+                    bmu.ParseCommand(CommandCode.FACTORYFIRST, FrstTmStpCombo.SelectedValue?.ToString() ?? "", "");
                 }
                 
             }

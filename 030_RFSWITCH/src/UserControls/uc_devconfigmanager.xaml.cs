@@ -25,14 +25,14 @@ namespace RF_SWITCH.UserControls
         }
 
         /// <summary>
-        /// Sends cmdLoadSettings with empty arguments. If DataContext is not a PluginSwitch, the
+        /// Sends LOADCONFIG with empty arguments. If DataContext is not a PluginSwitch, the
         /// call throws, and the catch shows that error as a "Load Error" message.
         /// </summary>
         private void LoadConfig_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.cmdLoadSettings, "", "", null);
+                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.LOADCONFIG, "", "", null);
             }
             catch (Exception ex)
             {
@@ -53,13 +53,13 @@ namespace RF_SWITCH.UserControls
             }
         }
         /// <summary>
-        /// Uploads by sending cmdSaveSettings, not a write command.
+        /// Uploads by sending APPLYCONFIG.
         /// </summary>
         private void UploadConfig_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.cmdSaveSettings, "", "", null);
+                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.APPLYCONFIG, "", "", null);
             }
             catch (Exception ex)
             {
@@ -75,7 +75,7 @@ namespace RF_SWITCH.UserControls
              try
             {    
                 
-                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.cmdWriteSettingsToDevice, false.ToString(), false.ToString(), null);
+                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), false.ToString(), null);
             }
             catch (Exception ex)
             {
@@ -92,7 +92,7 @@ namespace RF_SWITCH.UserControls
             try
             {
 
-                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.cmdWriteSettingsToDevice, false.ToString(), true.ToString(), null);
+                (this.DataContext as PluginSwitch).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), true.ToString(), null);
             }
             catch (Exception ex)
             {

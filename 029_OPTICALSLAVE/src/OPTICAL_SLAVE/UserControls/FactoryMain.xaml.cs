@@ -93,7 +93,7 @@ namespace OPTICAL_SLAVE.UserControls
 
         private void CreateFactoryDocument_Click(object sender, RoutedEventArgs e)
         {
-            (this.DataContext as PluginOpticalSlave).Device.ParseCommand(CommandCode.DO_READ_FF_SETTINGS_TO_FILE, "", "", null);
+            (this.DataContext as PluginOpticalSlave).Device.ParseCommand(CommandCode.MAKEDOCUMENT, "", "", null);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace OPTICAL_SLAVE.UserControls
             object comboBoxValue = FrstTmStpCombo.SelectedValue;
             MessageBoxResult dialogResult = System.Windows.MessageBox.Show("Are you sure?", "Factory First Time", MessageBoxButton.OKCancel, MessageBoxImage.Exclamation);
             if (dialogResult == MessageBoxResult.OK)
-                (this.DataContext as PluginOpticalSlave).Device.ParseCommand(CommandCode.DO_APPLY_FF_SETTINGS, comboBoxValue == null ? "" : comboBoxValue.ToString(), "", null);
+                (this.DataContext as PluginOpticalSlave).Device.ParseCommand(CommandCode.FACTORYFIRST, comboBoxValue == null ? "" : comboBoxValue.ToString(), "", null);
         }
 
         /// <summary>
