@@ -1,5 +1,5 @@
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;

@@ -17,7 +17,7 @@ using MelveTro;
 using MelveTro.SNMPChannel;
 
 using DEVICE_BRDF38;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory;
 using DEVICE_BRDF38.BRTS28.ConfigManagement;
 using DEVICE_BRDF38.ViewModels;

@@ -1,6 +1,5 @@
 using MelveTro;
 using EllaNix;
-using EllaNix.Misc;
 using CommonDeviceModules;
 using CommonHelpers;
 using System;

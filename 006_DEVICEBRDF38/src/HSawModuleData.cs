@@ -4,7 +4,6 @@ using CommonHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static CommonDeviceModules.DevParamBlock;
 
 namespace DEVICE_BRDF38
 {

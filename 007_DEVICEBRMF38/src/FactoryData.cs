@@ -5,7 +5,6 @@ using CommonHelpers;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.DevParamBlock;
 using DEVICE_BRMF38.BRTS28.ParameterBlocks;
 using CommonDeviceModules.Calibration;
 using SNMPField = MelveTro.SNMPChannel.SNMPField;

@@ -8,7 +8,7 @@ namespace DEVICE_BRMF47
 	using MelveTro.SNMPChannel;
 	using EllaNix;
 	using CommonDeviceModules;
-	using CommonDeviceModules.AlarmMask;
+	using static CommonDeviceModules.AlarmMask;
 	using CommonHelpers;
 
 	/// <summary>

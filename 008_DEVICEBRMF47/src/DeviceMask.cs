@@ -6,8 +6,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using MelveTro;
 using System.ComponentModel.Design;
-using static MelveTro.SNMPChannel;
-using static DEVICE_BRVF12.Parameter;
+using MelveTro.SNMPChannel;
 using CommonDeviceModules;
 using System.Windows;
 

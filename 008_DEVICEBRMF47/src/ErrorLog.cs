@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 using CommonHelpers;
 
 namespace DEVICE_BRMF47

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 using CommonHelpers;
 using CommonDeviceModules;
 using static CommonDeviceModules.AlarmMask;

@@ -1,9 +1,7 @@
 namespace DEVICE_BRMF47
 {
     using MelveTro.SNMPChannel;
-    using DEVICE_BRMF47.BHEUtilities;
     using DEVICE_BRMF47.ViewModels;
-    using GenericLib;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using MelveTro;
 using CommonHelpers;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 
 namespace DEVICE_BRMF55

@@ -20,7 +20,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Collections.Concurrent;
 using DEVICE_BRMF55.BRMF55.RFModule;
-using DEVICE_BRMF55.ModulesTable;
+using static DEVICE_BRMF55.ModulesTable;
 using DEVICE_BRMF55.ViewModels.ErrorLog;
 using CommonDeviceModules.DeviceSettings;
 using System.Windows.Controls.Primitives;
@@ -70,7 +70,7 @@ namespace DEVICE_BRMF55
 		private SnmpCommunities _communitySettings;
 		private CommonDeviceModules.Views.ErrorLogView<ErrorItem> _errorLogInfo;
 		private ErrorLog _errorLogData;
-		private ModulesTable.ModulesTable _modulesTable;
+		private ModulesTable _modulesTable;
 		private DeviceSNMPSettings _snmpsettings;
 		private GeneralProperties _genprops;
 		private DeviceCapabilities _devcapabilities;
@@ -223,7 +223,7 @@ namespace DEVICE_BRMF55
 			// need no lock.
 			_subModuleTypes = InitSubmodules();
 
-			_modulesTable = new ModulesTable.ModulesTable(connectionparameters, _deviceparameters, _subModuleTypes);
+			_modulesTable = new ModulesTable(connectionparameters, _deviceparameters, _subModuleTypes);
 
 			// Block IDs used by the read lists. One ID can name several blocks: 5 reads network
 			// and SNMP settings together. ID 11 is in no read list; its fields are written each
@@ -560,7 +560,7 @@ namespace DEVICE_BRMF55
             get { return _errorLogData; }
         }
 
-        public ModulesTable.ModulesTable ModulesTable
+        public ModulesTable ModulesTable
 		{
 			get { return _modulesTable; }
 		}

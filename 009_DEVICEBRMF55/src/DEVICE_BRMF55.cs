@@ -13,7 +13,7 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Windows;
-using static DEVICE_BRMF55.BRMF55.UserManagement;
+using DEVICE_BRMF55.BRMF55.UserManagement;
 using Application = System.Windows.Application;
 using IPAddress = System.Net.IPAddress;
 

@@ -4,7 +4,6 @@ using CommonHelpers;
 using MelveTro;
 using MelveTro.SNMPChannel;
 using EllaNix;
-using EllaNix.Telegrams;
 using CommonDeviceModules.ParameterBlock;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 

@@ -4,7 +4,6 @@ using CommonHelpers;
 using MelveTro;
 using MelveTro.SNMPChannel;
 using EllaNix;
-using EllaNix.Telegrams;
 using CommonDeviceModules;
 using CommonDeviceModules.ErrorLog;
 

@@ -1,6 +1,6 @@
 using CommonDeviceModules.ErrorLog;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using EllaNix;
 using CommonHelpers;
 using MelveTro;

@@ -5,7 +5,6 @@ using MelveTro;
 using EllaNix;
 using DEVICE_BRMF55.ViewModels;
 using OPTICAL_SLAVE;
-using CommonHelpers.Discover;
 
 namespace DEVICE_BRMF55
 {

@@ -8,8 +8,6 @@ using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
-using DEVICE_OPTICAL_SLAVE.Optical.ParameterBlock;
-using WPFToolLibrary;
 
 namespace DEVICE_BRMF55
 {

@@ -1,8 +1,8 @@
 using MelveTro;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 using Lextm.SharpSnmpLib;
 using System;

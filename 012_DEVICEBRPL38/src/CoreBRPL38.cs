@@ -14,7 +14,7 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using DEVICE_BRPL38.BRPL38.ViewModels;
 using DEVICE_BRPL38.BRTS28.ConfigManagement;
 using DEVICE_BRPL38.ParameterBlocks;

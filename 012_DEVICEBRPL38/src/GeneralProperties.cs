@@ -6,7 +6,7 @@ using CommonHelpers;
 using EllaNix;
 using CommonDeviceModules;
 
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 using static MelveTro.SNMPConfig;
 
 namespace DEVICE_BRPL38

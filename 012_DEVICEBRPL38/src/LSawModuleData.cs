@@ -4,7 +4,7 @@ using CommonHelpers;
 using MelveTro;
 using EllaNix;
 using System.Windows;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 using CommonDeviceModules;
 
 namespace DEVICE_BRPL38

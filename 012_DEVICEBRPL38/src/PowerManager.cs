@@ -7,7 +7,6 @@ using CommonHelpers;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.VariableTypes;
 using MelveTro.SNMPChannel;
 
 #endregion

@@ -1,6 +1,5 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
-using BHEConfigBase;
 using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;

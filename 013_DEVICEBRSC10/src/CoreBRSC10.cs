@@ -13,7 +13,7 @@ using System.IO;
 using CommonHelpers;
 using CommonDeviceModules;
 using DEVICE_BRSC10.UserControls;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using EllaNix;
 using MelveTro;
 using MelveTro.SNMPChannel;

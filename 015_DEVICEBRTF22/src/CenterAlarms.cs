@@ -1,6 +1,5 @@
 using MelveTro;
 using CommonHelpers;
-using DeviceInterfaces;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
-using DeviceInterfaces;
 using System.Collections.Generic;
 using System.Linq;
 

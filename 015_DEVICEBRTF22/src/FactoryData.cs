@@ -3,7 +3,6 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonHelpers;
 using DEVICE_BRTF22.BRTF22.ParameterBlocks;
-using SmallUCLibrary.Input;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,12 +1,10 @@
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
-using DEVICE_BRTF22.Properties;
-using LibSmallUC.Controls.ButtonTests.Data;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 using MessageBox = System.Windows.MessageBox;
 
 namespace DEVICE_BRTF22

@@ -1,11 +1,10 @@
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 using EllaNix;
 using MelveTro;
 using System.Windows;
-using LibSmallUC.Controls.ButtonTests.Data;
 using System.Linq;
 
 namespace DEVICE_BRTF22

@@ -1,4 +1,3 @@
-using Common.SNMP.Coupler_Status;
 using System.Windows;
 using System.Windows.Controls;
 

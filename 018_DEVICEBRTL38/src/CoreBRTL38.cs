@@ -1,10 +1,9 @@
 using MelveTro;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonHelpers;
 using DEVICE_BRTL38.BRTL38.CommandCodes;
 using DEVICE_BRTL38.BRTL38.ConfigManagement;
-using DEVICE_BRTL38.BRTL38.Interfaces;
 using DEVICE_BRTL38.BRTL38.ParameterBlocks;
 using DEVICE_BRTL38.BRTL38.ViewModels;
 using DEVICE_BRTL38.UserControls;

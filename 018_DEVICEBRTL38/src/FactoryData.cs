@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using SmallUCLibrary;
 
 namespace DEVICE_BRTL38

@@ -1,6 +1,5 @@
 using MelveTro;
 using CommonHelpers;
-using CommonDeviceModules.ParameterTiles;
 using System;
 using System.Collections.Generic;
 using System.Linq;

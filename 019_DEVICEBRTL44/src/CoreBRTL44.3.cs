@@ -7,7 +7,6 @@ using System.Windows;
 using MelveTro;
 using CommonHelpers;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using DEVICE_BRTL44.Charts;
 using Lextm.SharpSnmpLib;
 using SNMPJobAbstract = MelveTro.SnmpMessageExtensionSerial.SNMPOverlappedResponseManager.SNMPJobAbstract;
 using SNMPOverlappedResponseManager = MelveTro.SnmpMessageExtensionSerial.SNMPOverlappedResponseManager;

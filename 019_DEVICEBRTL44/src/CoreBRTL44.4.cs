@@ -2,19 +2,14 @@ using MelveTro;
 using EllaNix;
 using CommonHelpers;
 using CommonDeviceModules;
-using CommonDeviceSetup;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DEVICE_BRTL44.BRTL44.Views;
 using System.Collections.Concurrent;
-using DEVICE_BRTL44.Properties;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 using System.Net;
-using CommonHelpers.Types;
-using DEVICE_BRTL44.BRTL44.Views.NavBar;
-using DEVICE_BRTL44.BRTL44.SpecAnResources;
 using DEVICE_BRTL44.BRTL44.FilterData;
 
 namespace DEVICE_BRTL44

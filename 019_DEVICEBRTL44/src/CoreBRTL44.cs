@@ -1,14 +1,10 @@
 using MelveTro;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
-using CommonDeviceModules.BasicControlModels;
 using CommonDeviceModules.Views;
 using CommonHelpers;
-using DEVICE_BRTL44.BRTL44.FactoryPresets;
 using DEVICE_BRTL44.BRTL44.FilterData;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using DEVICE_BRTL44.BRTL44.ParameterDecriptors;
-using DEVICE_BRTL44.BRTL44.SNMP;
 using DEVICE_BRTL44.BRTL44.Views;
 using DEVICE_BRTL44.ViewModels;
 using System;

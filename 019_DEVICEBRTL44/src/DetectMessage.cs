@@ -5,7 +5,6 @@ using MelveTro;
 using MelveTro.SNMPChannel;
 using System.Net;
 using EllaNix;
-using DEVICE_BRTL44.BRTL44.ParameterDecriptors;
 using System.Globalization;
 using Lextm.SharpSnmpLib;
 

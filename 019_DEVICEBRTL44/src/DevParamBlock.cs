@@ -1,7 +1,6 @@
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
-using DEVICE_BRTL44.BRTL44.ParameterDecriptors;
 using System.Collections.Generic;
 
 namespace DEVICE_BRTL44

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using EllaNix;
 using CommonHelpers;
 using MelveTro;
-using BHEComunicationClasses;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
-using CommonDeviceModules.ParameterDecriptors.COMMON;
-using CommonHelpers.TraceInfo;
 using System.Windows;
-using CommonDeviceModules.GenericDeviceForms.AlarmMonitoring;
 
 namespace DEVICE_BRTL44
 {

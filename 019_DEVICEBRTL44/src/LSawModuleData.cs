@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using CommonDeviceModules.ParameterDecriptors;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
-using CommonDeviceModules.Models;
 using System.Windows;
 
 namespace DEVICE_BRTL44

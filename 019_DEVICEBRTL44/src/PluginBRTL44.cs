@@ -1,6 +1,5 @@
 using MelveTro;
 using EllaNix;
-using DEVICE_BRTL44.BRTL44.ParameterDecriptors;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;

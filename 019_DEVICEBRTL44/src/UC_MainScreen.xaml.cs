@@ -9,7 +9,6 @@ using CommonHelpers;
 
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 
-using IXVEFEN_SNMPCommunication.Model;
 
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 

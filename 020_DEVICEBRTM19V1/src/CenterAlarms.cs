@@ -3,7 +3,7 @@ using MelveTro;
 using EllaNix;
 using CommonHelpers;
 using MelveTro.SNMPChannel;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using System;
 using System.Linq;
 

@@ -5,10 +5,8 @@ using EllaNix;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using MelveTro;
-using CommonDeviceModules.ParameterDecriptors.DigitDKF6400;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using CommonHelpers;
-using MelveTro.SNMPChannel.HistoryTableHandling;
 
 namespace DEVICE_BRTM39
 {

@@ -3,7 +3,6 @@ using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonDeviceModules.SDR;
 using CommonHelpers;
-using CommonHelpers.NetSNMP;
 using System;
 using System.Collections.Generic;
 using System.Linq;

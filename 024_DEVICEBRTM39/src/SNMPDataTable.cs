@@ -2,7 +2,6 @@ using MelveTro;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
-using CommonHelpers.NetSNMP;
 using System;
 using System.Collections.Generic;
 

@@ -6,9 +6,6 @@ using EllaNix;
 using CommonHelpers;
 using MelveTro;
 using SmallUCLibrary;
-using CommonDeviceModules.ControlTabModule;
-using DEVICE_BRTS28.HelpsClasses;
-using DEVICE_BRTS28.Interfaces;
 
 namespace DEVICE_BRTS28
 {

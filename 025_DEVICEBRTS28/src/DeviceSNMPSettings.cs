@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CommonHelpers;
 using EllaNix;
 using SmallUCLibrary;
-using DEVICE_BRTS28.HelpsClasses;
 using MelveTro;
 
 namespace DEVICE_BRTS28

@@ -13,7 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MelveTro;
 using MelveTro.SNMPChannel;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonHelpers;
 using DEVICE_BRTS31.BRTS31;

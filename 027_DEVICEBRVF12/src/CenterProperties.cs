@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using MelveTro;
 using CommonDeviceModules;
 using CommonHelpers;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 
 namespace DEVICE_BRVF12
 {

@@ -5,7 +5,7 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonHelpers;
 using System.Collections.Generic;
-using static DEVICE_BRVF12.BRVF12;
+using DEVICE_BRVF12.BRVF12;
 
 namespace DEVICE_BRVF12
 {

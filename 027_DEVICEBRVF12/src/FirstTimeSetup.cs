@@ -1,5 +1,4 @@
 using MelveTro;
-using MelveTro.SNMPManager;
 using CommonDeviceModules;
 using CommonHelpers;
 using System.Windows;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Security.Cryptography;
-using static DEVICE_DDAS.DDAS.ParameterBlocks;
+using DEVICE_DDAS.DDAS.ParameterBlocks;
 
 namespace DEVICE_DDAS
 {

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using System.Globalization;
-using SpectrumStreaming;
 using DEVICE_DDAS.DDAS.ParameterBlocks;
 using DEVICE_DDAS.DDAS;
 using System.Windows;

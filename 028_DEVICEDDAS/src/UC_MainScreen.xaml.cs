@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DEVICE_DDAS.DDAS;
-using BHE = DEVICE_DDAS.DDAS.BHE;
 
 namespace DEVICE_DDAS
 {

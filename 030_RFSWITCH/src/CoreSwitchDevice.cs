@@ -11,7 +11,6 @@ using System.Windows;
 using System.Threading;
 using System.Windows.Controls;
 using System.Diagnostics;
-using CommonDeviceModules.ConfigFromDeviceProvider;
 using RF_SWITCH.UserControls;
 using RF_SWITCH.OPTICALSLAVE.ParameterBlocks;
 using EllaNix;

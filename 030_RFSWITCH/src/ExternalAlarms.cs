@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
-using CommonDeviceModules.ExceptionClasses;
+using static CommonDeviceModules.AlarmMask;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using MelveTro;

@@ -5,12 +5,6 @@ namespace DEVICE_BRMF47.ViewModels {
   using EllaNix;
   using CommonHelpers;
   using DEVICE_BRMF47.BRMF47.RFModule;
-  using DEVICE_BRMF47.BRMF47.RFModule.AmpOptions;
-  using DEVICE_BRMF47.BRMF47.RFModule.Citizen1Options;
-  using DEVICE_BRMF47.BRMF47.RFModule.Citizen2to4Options;
-  using DEVICE_BRMF47.BRMF47.RFModule.CoreOptions;
-  using DEVICE_BRMF47.BRMF47.RFModule.SlaveOptions;
-  using DEVICE_BRMF47.BRMF47.RFModule.SlaveRF;
   using DEVICE_BRVF12;
 
   /// <summary>

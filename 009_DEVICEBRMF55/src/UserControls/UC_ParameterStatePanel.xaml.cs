@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using DEVICES_GENERIC;
 
 namespace DEVICE_BRMF55.UserControls
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using Xceed.Wpf.Toolkit.Primitives;
 using System.Windows.Media.Animation;
 using CommonHelpers;
 

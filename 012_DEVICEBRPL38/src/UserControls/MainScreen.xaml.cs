@@ -8,8 +8,6 @@ using System.Windows.Documents;
 
 using CommonHelpers;
 using CommonDeviceModules;
-using CommonDeviceModules.ClassSNMP;
-using CommonDeviceModules.SNMPWPFInterface;
 using SmallUCLibrary;
 using MelveTro;
 using CommonDeviceModules.Calibration;

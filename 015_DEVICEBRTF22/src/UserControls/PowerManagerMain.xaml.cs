@@ -1,4 +1,3 @@
-using CommonHelpers.DeviceCommon;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using DEVICE_BRTF22.DeviceConfig;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using CommonHelpers.UserControls;
 using SmallUCLibrary;
 using System.Windows;
 using System.Windows.Controls;

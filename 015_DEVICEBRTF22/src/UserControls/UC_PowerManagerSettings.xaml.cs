@@ -1,5 +1,3 @@
-using CommonHelpers.UserControls;
-using DEVICE_BRTF22.DeviceConfig.PowerManager;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

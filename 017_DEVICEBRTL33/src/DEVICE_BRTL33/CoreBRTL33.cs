@@ -1,11 +1,10 @@
 using MelveTro;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonDeviceModules.Translate;
 using CommonHelpers;
 using DEVICE_BRTL33.BRTL33.FilterData;
 using DEVICE_BRTL33.BRTL33.ParameterBlocks;
-using DEVICE_BRTL33.BRTL33.ParameterBlocks.Alarms;
 using DEVICE_BRTL33.BRTL33.Views;
 using DEVICE_BRTL33P.RTL33.ParameterBlocks.DeviceHistroy;
 using DEVICE_BRTL33P.RTL33.Views;

@@ -9,7 +9,6 @@ using CommonHelpers;
 using Xceed.Wpf.Toolkit;
 using CommonDeviceModules;
 using System.Xml.Serialization;
-using SmallUCLibrary.UControls;
 using System.ComponentModel;
 namespace DEVICE_BRTL33
 {

@@ -9,9 +9,7 @@ using CommonHelpers;
 using Xceed.Wpf.Toolkit;
 using CommonDeviceModules;
 using System.Xml.Serialization;
-using SmallUCLibrary.UControls;
 using System.ComponentModel;
-using Fastenshtein;
 using DEVICE_BRTL33.BRTL33.Views;
 using DEVICE_BRTL33.BRTL33.ParameterBlocks;
 namespace DEVICE_BRTL33

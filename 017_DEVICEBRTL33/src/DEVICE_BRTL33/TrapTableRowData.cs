@@ -11,7 +11,6 @@ using CommonHelpers;
 using Xceed.Wpf.Toolkit;
 using CommonDeviceModules;
 using System.Xml.Serialization;
-using SmallUCLibrary.UControls;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 namespace DEVICE_BRTL33

@@ -1,5 +1,4 @@
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using FacilityControlService.Lib.LargeParamHandling;
 
 using System;
 using System.Windows;

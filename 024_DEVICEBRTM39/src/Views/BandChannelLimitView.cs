@@ -1,5 +1,5 @@
 using CommonDeviceModules.SDR;
-using SmallUCLibrary.ParamComboBoxWTabControlWCollection;
+using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 using System.Collections.ObjectModel;
 
 namespace DEVICE_BRTM39.Views

@@ -4,8 +4,6 @@ using System.Net.Cache;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xaml;
-using IXVEFEN_CommonHelpers;
-using IXVEFEN_PluginInterfaces;
 
 namespace DEVICE_DDAS.UserControls
 {

@@ -1,5 +1,4 @@
 using CommonDeviceModules.ParameterBlock;
-using CommonDeviceModules.Translations;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using OPTICAL_SLAVE.BRTS28.ParameterBlocks;
-using OPTICAL_SLAVE.BRTS28.RF.CommonSlaveBlocks;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

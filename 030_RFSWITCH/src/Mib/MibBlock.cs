@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CommonHelpers.Skill.SnmpEngine;
 
 namespace RF_SWITCH.Mib
 {

@@ -5,7 +5,7 @@ using System.Windows;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 
 

@@ -5,7 +5,7 @@ using System.Linq;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 
 namespace DEVICE_Amplifiers.Amplifier.ParameterBlocks

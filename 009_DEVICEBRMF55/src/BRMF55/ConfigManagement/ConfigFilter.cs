@@ -1,6 +1,5 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
-using MelveTro.SNMPChannel.Entities;
 using CommonDeviceModules;
 using CommonDeviceModules.DeviceSettings;
 using CommonDeviceModules.ParameterBlock;

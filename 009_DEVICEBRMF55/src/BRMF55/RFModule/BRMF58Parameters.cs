@@ -1,7 +1,6 @@
 using System;
 
 using EllaNix;
-using CommunicationInterface;
 using CommonHelpers;
 
 using DEVICE_BRMF55.BRMF55.RFModule;

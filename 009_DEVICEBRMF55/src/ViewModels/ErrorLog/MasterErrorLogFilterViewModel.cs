@@ -1,4 +1,4 @@
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonDeviceModules.Views;
 using System;
 using System.Collections.Generic;

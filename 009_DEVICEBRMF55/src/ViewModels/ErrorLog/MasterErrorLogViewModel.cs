@@ -1,12 +1,11 @@
 using CommonDeviceModules.ErrorLog;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using CommonDeviceModules.Views;
 using System.Windows;
-using CommonDeviceModules.Cleints.RMS;
-using CommonDeviceModules.Views.ViewModelHelper;
+using static CommonDeviceModules.Views.ViewModelHelper;
 
 namespace DEVICE_BRMF55.ViewModels.ErrorLog
 {

@@ -3,7 +3,6 @@ using CommonHelpers;
 using EllaNix;
 using MelveTro;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
-using SmallUCLibrary.HelperClasses;
 
 namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 {

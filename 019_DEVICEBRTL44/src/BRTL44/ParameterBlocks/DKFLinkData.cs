@@ -1,10 +1,8 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
 using EllaNix;
-using CommonDeviceModules.StandardParameters;
 using CommonHelpers;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks.ChannelParameters;
-using DEVICE_BRTL44.BRTL44.ParameterDescriptors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using COMSNMPPlugin;
 using System.Windows;
 using MelveTro;
 using Lextm.SharpSnmpLib;
 using CommonHelpers;
 using DEVICE_BRTL44.BRTL44.Views;
-using DEVICE_BRTL44.BRTL44.Assets;
-using DEVICE_BRTL44.Charts;
 using EllaNix;
 
 namespace DEVICE_BRTL44.BRTL44.ParameterBlocks

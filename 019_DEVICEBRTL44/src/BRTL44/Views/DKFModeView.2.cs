@@ -1,6 +1,5 @@
 using EllaNix;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using SmallUCLibrary.ParamWidgets;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using System.Linq;
 using System.Windows;
 using CommonHelpers;
 
-using SmallUCLibrary.ParamComboBoxWTabControlWCollection;
+using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 
 namespace DEVICE_BRTL44.BRTL44.Views
 {

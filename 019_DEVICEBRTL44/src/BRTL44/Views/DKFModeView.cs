@@ -5,7 +5,6 @@ using EllaNix;
 using CommonHelpers;
 using System.Collections.ObjectModel;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using DEVICE_BRTL44.Charts;
 using System.Windows;
 
 namespace DEVICE_BRTL44.BRTL44.Views

@@ -1,6 +1,5 @@
 using EllaNix;
 using CommonHelpers;
-using CommonHelpers.Controls;
 using CommonDeviceModules.SDR;
 using CommonDeviceModules.ParameterBlock;
 using CommonDeviceModules.SDR.SDRData;

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using CommonHelpers;
-using CommonHelpers.Controls;
 using CommonDeviceModules.SDR;
 using EllaNix;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 
 namespace DEVICE_BRVF12.BRVF12.ParameterBlocks

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using CommonHelpers;
-using CommonDatasetParam;
 using MelveTro.SNMPChannel;
 using MelveTro;
 using EllaNix;
-using DEVICE_DDAS.DDAS.ParameterBlocks.ChannelParameters;
-using DEVICE_DDAS.DDAS.ParameterBlocks.LinkParameters;
-using SmallUCLibrary.Controllers.Data;
 
 
 namespace DEVICE_DDAS.DDAS.ParameterBlocks

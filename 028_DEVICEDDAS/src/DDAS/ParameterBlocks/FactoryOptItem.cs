@@ -2,7 +2,6 @@ using MelveTro;
 using CommonHelpers;
 using DEVICE_DDAS;
 using DEVICE_DDAS.DDAS;
-using DEVICE_DDAS.DDAS.ParameterBlocks.CommonBlocks;
 using System;
 
 namespace DEVICE_DDAS.DDAS.ParameterBlocks

@@ -1,5 +1,4 @@
 using DEVICE_DDAS.DDAS.ParameterBlocks;
-using DEVICE_DDAS.DDAS.ParameterBlocks.ChannelParameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

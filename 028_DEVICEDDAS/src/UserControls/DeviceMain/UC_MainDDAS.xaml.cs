@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using DEVICE_DDAS.UserControls.AlarmControl;
-using DEVICE_DDAS.UserControls.SingleUserControl;
 using CommonHelpers;
 using DEVICE_DDAS.UserControls.DemoControl;
 

@@ -2,7 +2,6 @@ using MelveTro;
 using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.SNMPChannel;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;

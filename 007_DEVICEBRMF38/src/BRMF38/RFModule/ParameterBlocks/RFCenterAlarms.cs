@@ -4,7 +4,6 @@ using System.Windows;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonWPFElements;
 using CommonHelpers;
 
 namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks

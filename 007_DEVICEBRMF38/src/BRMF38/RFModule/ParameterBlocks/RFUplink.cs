@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MelveTro;
 using CommonDeviceModules;
 using EllaNix;
-using EllaNix.Device;
 using CommonHelpers;
 
 namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks

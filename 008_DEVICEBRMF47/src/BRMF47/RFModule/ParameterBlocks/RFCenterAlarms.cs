@@ -1,12 +1,12 @@
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using static MelveTro.SNMPChannel;
+using MelveTro.SNMPChannel;
 
 namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
 {

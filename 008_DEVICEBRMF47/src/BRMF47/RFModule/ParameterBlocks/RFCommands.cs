@@ -5,7 +5,6 @@ using CommonHelpers;
 using MelveTro;
 using EllaNix;
 
-using SNMPCollector = MelveTro.SNMPChannel.SNMPCollector;
 using SNMPField = MelveTro.SNMPChannel.SNMPField;
 
 namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks

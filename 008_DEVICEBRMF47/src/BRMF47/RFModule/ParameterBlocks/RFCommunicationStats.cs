@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using CommonHelpers;
 
-using SNMPCollector = MelveTro.SNMPChannel.SNMPCollector;
 using SNMPField = MelveTro.SNMPChannel.SNMPField;
 
 namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks

@@ -5,7 +5,6 @@ using EllaNix;
 
 using MelveTro;
 
-using SNMPCollector = MelveTro.SNMPChannel.SNMPCollector;
 using SNMPField = MelveTro.SNMPChannel.SNMPField;
 
 namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks

@@ -1,5 +1,4 @@
 using CommonHelpers;
-using CommonHelpers.NotifyTypes;
 using DEVICE_BRTL33.BRTL33.ParameterBlocks;
 
 namespace DEVICE_BRTL33.BRTL33.Views

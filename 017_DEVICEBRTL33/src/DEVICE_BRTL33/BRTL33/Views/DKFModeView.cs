@@ -1,6 +1,5 @@
 using EllaNix;
 using CommonHelpers;
-using CommonHelpers.NotifyTypes;
 using DEVICE_BRTL33.BRTL33.ParameterBlocks;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
-using DEVICE_DDAS.Device.ParameterBlocks;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,6 +1,3 @@
-using EllaNix.Data;
-using EllaNix.Parameter;
-using CommonHelpers.Parameter;
 
 namespace RF_SWITCH.SWITCH.ParameterBlocks.SwitchData
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonDeviceModules.ErrorLog;
 using CommonDeviceModules.Views;
 using CommonHelpers;
