@@ -37,11 +37,22 @@ namespace EllaNix
 
         CHANGETAB,
 
-        RESTARTDEVICE
-        
+        RESTARTDEVICE,
+
+        DiscoveredDevice,
+        GENERATEUSERS,
+        CHANGE_OFFSET,
+        CHANGE_TETRADISPLAY,
+        CHANGE_DEVICEMODE,
+        CHANGE_DKFMODE,
+        CHANGE_FILTERPATH,
+        SET_FREQOFFSET,
+        SET_DEMOMODE,
+        REFRESHPAGE,
+        APPLYCHANGES
     }
     /// <summary>
     /// These are the keys of the commandParameters dictionary passed to IModuleCore.ParseCommand.
     /// </summary>
-    public enum CommandParameterID { Directory, FileLabel, NewTabIndex }
+    public enum CommandParameterID { Directory, FileLabel, NewTabIndex, CONFIG_COMPARISON_DATA, VERSION, INDENT }
 }

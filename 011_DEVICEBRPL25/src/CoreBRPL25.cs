@@ -1,8 +1,8 @@
 using MelveTro;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonDeviceModules;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using CommonHelpers;
 using Lextm.SharpSnmpLib;
 using System;
@@ -679,9 +679,9 @@ namespace DEVICE_BRPL25
       public PluginState GetCoreState()
       {
          if (_failedcycles <= _faillimit)
-            return PluginState.Run;
+            return PluginState.RUNNING;
          else
-            return PluginState.Stop;
+            return PluginState.ERROR;
       }
 
 
