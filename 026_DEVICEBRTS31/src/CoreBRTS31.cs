@@ -13,7 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MelveTro;
 using MelveTro.SNMPChannel;
-using MelveTro.SnmpMessageExtensionSerial;
+using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonHelpers;
 using DEVICE_BRTS31.BRTS31;
@@ -737,10 +737,10 @@ namespace DEVICE_BRTS31
             // ERR until a successful refresh or StopWorker resets the count.
             if (_failedcycles <= _faillimit)
             {
-                return PluginState.RUN;
+                return PluginState.RUNNING;
             }
 
-            return PluginState.ERR;
+            return PluginState.ERROR;
         }
 
         /// <summary>
