@@ -1,5 +1,6 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
+using Lextm.SharpSnmpLib;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
@@ -280,104 +281,104 @@ namespace CommonDeviceModules.SDR.SDRData
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Type");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.2.0", (byte)SNMPField.SNMPUsedType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.2.0", (byte)SnmpType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _typeDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(TypeDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Serial");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.5.0", (byte)SNMPField.SNMPUsedType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.5.0", (byte)SnmpType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _serialDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(SerialDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Man. Date");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.10.0", (byte)SNMPField.SNMPUsedType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.10.0", (byte)SnmpType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _mandateDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(ManDateDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR HW. Ver.");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.15.0", (byte)SNMPField.SNMPUsedType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.15.0", (byte)SnmpType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _hwverDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(HwVerDkf);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR CPU Ver.");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.20.0", (byte)SNMPField.SNMPUsedType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.20.0", (byte)SnmpType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _cpuDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(CPUDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR FPGA Ver.");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.25.0", (byte)SNMPField.SNMPUsedType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.25.0", (byte)SnmpType.OctetString, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _fpgaDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(FPGADKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR MAX Ch.");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.30.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.30.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _maxchDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(MaxChDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR MAX Band");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.35.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.35.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _maxbandDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(MaxBandDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Connected");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.40.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.40.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _connectedDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(ConnectedDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR ICE");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.1.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.1.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _ice = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(ICE);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR UNIBAND");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.5.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.5.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _uniband = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(UniBand);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR ISOL");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.10.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.10.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _isol = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(ISOL);
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("SDR 7MHz");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.15.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.15.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _mhz7 = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(MHz7);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Timed Mute");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.20.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.20.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _timedmute = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(TimedMute);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Spec. Anal.");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.25.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".5.70.25.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _spectanal = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(SpectAnal);
 
@@ -386,7 +387,7 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetUnit("A");
             
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.1.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.1.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _supplycurrenttDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(SupplyCurrentDKF);
 
@@ -394,7 +395,7 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetDisplayName("SDR Temperature")
                 .SetUnit("°C");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.5.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.5.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _tempDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(TempDKF);
 
@@ -402,7 +403,7 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetDisplayName("SDR Status")
                 ;
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.10.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.10.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _statusDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(StatusDKF);
 
@@ -413,7 +414,7 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetFieldValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InOverdriveConverter)
                 .SetFieldAlarmConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.OverdriveAlarmConverter);
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.15.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.15.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _overdrivestateDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(OverdriveStateDKF);
 
@@ -421,16 +422,16 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetDisplayName("SDR Overdrive Level")
                 .SetUnit("dB");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.16.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            opmodedkfsnmphsdr = new SNMPField(deviceinst + ".10.16.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _overdrivelevelDKF = new SNMPCommandField(fieldtemp, opmodedkfsnmphsdr);
             _fieldlist.Add(OverdriveLevelDKF);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Attenuator");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            SNMPField attenDKFsnmpfld = new SNMPField(boardinst + ".15.1.1.2.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
-            SNMPField attenDKFsnmpini = new SNMPField(boardinst + ".15.1.1.3.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
-            SNMPField attenDKFsnmpfac = new SNMPField(boardinst + ".15.1.1.4.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField attenDKFsnmpfld = new SNMPField(boardinst + ".15.1.1.2.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField attenDKFsnmpini = new SNMPField(boardinst + ".15.1.1.3.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField attenDKFsnmpfac = new SNMPField(boardinst + ".15.1.1.4.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _attenDKF = new SNMPCommandField(fieldtemp, attenDKFsnmpfld);
             _fieldlist.Add(AttenDKF);
 
@@ -438,9 +439,9 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetDisplayName("SDR ALC En.")
                 .SetID("MUTE");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            SNMPField muteDKFsnmpfld = new SNMPField(boardinst + ".15.3.1.2.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
-            SNMPField muteDKFsnmpini = new SNMPField(boardinst + ".15.3.1.3.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
-            SNMPField muteDKFsnmpfac = new SNMPField(boardinst + ".15.3.1.4.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField muteDKFsnmpfld = new SNMPField(boardinst + ".15.3.1.2.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField muteDKFsnmpini = new SNMPField(boardinst + ".15.3.1.3.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField muteDKFsnmpfac = new SNMPField(boardinst + ".15.3.1.4.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _alcDKFen = new SNMPCommandField(fieldtemp, muteDKFsnmpfld);
             _fieldlist.Add(ALCDKFEn);
 
@@ -448,9 +449,9 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetDisplayName("SDR ALC Level")
                 .SetID("ALC");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            SNMPField attenDKFsnmpfldinv = new SNMPField(boardinst + ".15.3.1.5.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
-            SNMPField attenDKFsnmpiniinv = new SNMPField(boardinst + ".15.3.1.6.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
-            SNMPField attenDKFsnmpfacinv = new SNMPField(boardinst + ".15.3.1.7.1", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField attenDKFsnmpfldinv = new SNMPField(boardinst + ".15.3.1.5.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField attenDKFsnmpiniinv = new SNMPField(boardinst + ".15.3.1.6.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField attenDKFsnmpfacinv = new SNMPField(boardinst + ".15.3.1.7.1", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             // Of the link-level fields, only ALC Level carries ini and factory SNMP objects, so it
             // is the only one that adds extra entries in GetSNMPFields.
             _alcDKFLevel = new SNMPCommandField(fieldtemp, attenDKFsnmpfldinv, attenDKFsnmpiniinv, attenDKFsnmpfacinv);
@@ -461,20 +462,20 @@ namespace CommonDeviceModules.SDR.SDRData
                 .SetDisplayName("SDR Power Offset")
                 .SetID("DKFOFFSETPOWER");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            SNMPField offsetdkfpowerfld = new SNMPField(boardinst + ".15.100.5.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField offsetdkfpowerfld = new SNMPField(boardinst + ".15.100.5.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _poweroffset = new SNMPCommandField(fieldtemp, offsetdkfpowerfld);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR Input Offset")
                 .SetID("DKFOFFSETINPUT");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            SNMPField offsetdkfinputfld = new SNMPField(boardinst + ".15.100.10.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField offsetdkfinputfld = new SNMPField(boardinst + ".15.100.10.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _inputdkfoffset = new SNMPCommandField(fieldtemp, offsetdkfinputfld);
 
             cmdconfig = new CommandFieldConfig()
                 .SetDisplayName("SDR FEAT");
             fieldtemp = new CommandField(cmdconfig, _deviceparameters, "---");
-            SNMPField hwfeataskmaskfld = new SNMPField(boardinst + ".15.100.15.0", (byte)SNMPField.SNMPUsedType.Integer, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
+            SNMPField hwfeataskmaskfld = new SNMPField(boardinst + ".15.100.15.0", (byte)SnmpType.Integer32, snmpconfig, snmppre + fieldtemp.DisplayName, -1, 2, 1500);
             _featmask = new SNMPCommandField(fieldtemp, hwfeataskmaskfld);
         }
 #pragma warning restore CS0612 // 'Dictionary<string, string>' is obsolete: 'Use IDictionary'

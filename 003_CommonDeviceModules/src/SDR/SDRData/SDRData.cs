@@ -14,6 +14,7 @@ using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using MelveTro.SNMPChannel;
+using Lextm.SharpSnmpLib;
 
 
 namespace CommonDeviceModules.SDR.SDRData
@@ -851,17 +852,17 @@ namespace CommonDeviceModules.SDR.SDRData
             commfield = new CommandField(commandfieldconfig, _deviceparameters, "---");
             // Channel number and operating mode each have get, set and ini OIDs, columns 2, 3 and
             // 4 of their table, row 1.
-            snmp_get = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.10.1.2.1", (byte)SnmpType.INTEGER, config, commfield.DisplayName);
-            snmp_set = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.10.1.3.1", (byte)SnmpType.INTEGER, config, commfield.DisplayName);
-            snmp_ini = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.10.1.4.1", (byte)SnmpType.INTEGER, config, commfield.DisplayName);
+            snmp_get = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.10.1.2.1", (byte)SnmpType.Integer32, config, commfield.DisplayName);
+            snmp_set = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.10.1.3.1", (byte)SnmpType.Integer32, config, commfield.DisplayName);
+            snmp_ini = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.10.1.4.1", (byte)SnmpType.Integer32, config, commfield.DisplayName);
             _channelnumber = new SNMPCommandField(commfield, snmp_get, snmp_set, snmp_ini, null);
             _fieldlist.Add(ChannelNumber);
 
             commandfieldconfig = new CommandFieldConfig().SetDisplayName("SDR Op. Mode").SetID("DKFOPMODE");
             commfield = new CommandField(commandfieldconfig, _deviceparameters, "---");
-            snmp_get = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.10.5.1.2.1", (byte)SnmpType.INTEGER, config, commfield.DisplayName);
-            snmp_set = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.10.5.1.3.1", (byte)SnmpType.INTEGER, config, commfield.DisplayName);
-            snmp_ini = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.10.5.1.4.1", (byte)SnmpType.INTEGER, config, commfield.DisplayName);
+            snmp_get = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.10.5.1.2.1", (byte)SnmpType.Integer32, config, commfield.DisplayName);
+            snmp_set = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.10.5.1.3.1", (byte)SnmpType.Integer32, config, commfield.DisplayName);
+            snmp_ini = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.10.5.1.4.1", (byte)SnmpType.Integer32, config, commfield.DisplayName);
             _operationalmode = new SNMPCommandField(commfield, snmp_get, snmp_set, snmp_ini, null);
             _fieldlist.Add(OperationalMode);
         }
@@ -882,7 +883,7 @@ namespace CommonDeviceModules.SDR.SDRData
             for (int index = 1; index < maxchannel + 1; index++)
             {
                 commandField = new CommandField(new CommandFieldConfig().SetDisplayName($"DKF Indep. Mode CH{index}").SetID("SDRINDEPMODE"), _deviceparameters);
-                snmpField = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.{index}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
+                snmpField = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.{index}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
 
                 SNMPCommandField snmpCommandField = new SNMPCommandField(commandField, snmpField, null, null, null);
 
@@ -899,7 +900,7 @@ namespace CommonDeviceModules.SDR.SDRData
             // The band row sits in the same OID table as the channels and is addressed by
             // originalband (9 by default) as the last element.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName($"DKF Indep. Mode BAND").SetID("SDRINDEPMODE"), _deviceparameters);
-            snmpField = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.{originalband}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
+            snmpField = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.{originalband}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
             _indepmodeBand = new SNMPCommandField(commandField, snmpField, null, null, null);
             _fieldlist.Add(IndepModeBand);
         }
@@ -921,10 +922,10 @@ namespace CommonDeviceModules.SDR.SDRData
                 // GetFieldConfig keeps only fields whose ID is not empty.
                 commandField = new CommandField(new CommandFieldConfig().SetDisplayName($"SDR CH{index} Filter"), 
                     _deviceparameters);
-                // Filter values use INTEGERLONG rather than INTEGER, and OutFilterDataConverter is
+                // Filter values are octet strings rather than integers, and OutFilterDataConverter is
                 // passed as the send converter.
                 snmpField = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.20.1.2.{index}",
-                    (byte)SnmpType.INTEGERLONG, config, commandField.DisplayName);
+                    (byte)SnmpType.OctetString, config, commandField.DisplayName);
                 
                  
                 SNMPCommandField snmpCommandField = new SNMPCommandField(commandField, snmpField, null, null, null, 
@@ -942,7 +943,7 @@ namespace CommonDeviceModules.SDR.SDRData
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName($"SDR BAND Filter"), _deviceparameters);
             snmpField = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.20.1.2.{originalband}",
-                (byte)SnmpType.INTEGERLONG, config, commandField.DisplayName);
+                (byte)SnmpType.OctetString, config, commandField.DisplayName);
             _bandfilter = new SNMPCommandField(commandField, snmpField, null, null, null, null, 
                 new SendValueConverter(TetraDigitOffAirParameterBase.OutFilterDataConverter)
                 );
@@ -967,9 +968,9 @@ namespace CommonDeviceModules.SDR.SDRData
             for (int index = 1; index < maxchannel+1; index++)
             {
                 commandField = new CommandField(new CommandFieldConfig().SetDisplayName($"SDR CH{index} Filter En.").SetID("SDRFILTEREN"), _deviceparameters);
-                snmpField_get = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.2.{index}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
-                snmpField_set = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.3.{index}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
-                snmpField_ini = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.4.{index}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
+                snmpField_get = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.2.{index}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
+                snmpField_set = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.3.{index}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
+                snmpField_ini = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.4.{index}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
                 SNMPCommandField snmpCommandField = new SNMPCommandField(commandField, snmpField_get, snmpField_set, snmpField_ini, null);
                 // Same reflective pattern: _filterenablech{index} and FilterEnableCh{index} must
                 // keep these names.
@@ -983,9 +984,9 @@ namespace CommonDeviceModules.SDR.SDRData
             // The band enable uses originalband as its row in the same table as the channel
             // enables.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName($"SDR BAND Filter En.").SetID("SDRFILTEREN"), _deviceparameters);
-            snmpField_get = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.2.{originalband}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
-            snmpField_set = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.3.{originalband}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
-            snmpField_ini = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.4.{originalband}", (byte)SnmpType.INTEGER, config, commandField.DisplayName);
+            snmpField_get = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.2.{originalband}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
+            snmpField_set = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.3.{originalband}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
+            snmpField_ini = new SNMPField($".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.25.1.4.{originalband}", (byte)SnmpType.Integer32, config, commandField.DisplayName);
             _filterenableband = new SNMPCommandField(commandField, snmpField_get, snmpField_set, snmpField_ini, null);
             _fieldlist.Add(FilterEnableBand);
         }
