@@ -19,7 +19,7 @@ namespace DeviceAgent
     /// answer, as real agents do. An unknown OID gets noSuchName with the index of its varbind; a
     /// set with another type than the table's gets wrongType. A set changes the table.
     /// </summary>
-    public sealed class Agent : IDisposable
+    public sealed partial class Agent : IDisposable
     {
         private readonly SortedList<ObjectIdentifier, ISnmpData> _table = new SortedList<ObjectIdentifier, ISnmpData>(new OidComparer());
         private readonly object _lock = new object();
@@ -115,7 +115,7 @@ namespace DeviceAgent
                 }
                 try
                 {
-                    var answer = Answer(buffer, count);
+                    var answer = AnswerAny(buffer, count);
                     if (answer != null)
                     {
                         _socket.SendTo(answer, from);

@@ -27,6 +27,12 @@ namespace Lextm.SharpSnmpLib
             return Tlv(tag, ms.ToArray());
         }
 
+        /// <summary>Bytes of tag and length in front of the content.</summary>
+        public static int HeaderLength(byte[] tlv)
+        {
+            return (tlv[1] & 0x80) == 0 ? 2 : 2 + (tlv[1] & 0x7F);
+        }
+
         private static void WriteLength(Stream s, int length)
         {
             if (length < 0x80)
@@ -113,6 +119,12 @@ namespace Lextm.SharpSnmpLib
 
         public bool HasMore { get { return _pos < _end; } }
 
+        /// <summary>Index in the data of the next TLV.</summary>
+        public int Position { get { return _pos; } }
+
+        /// <summary>Index in the data of the content of the TLV read last.</summary>
+        public int LastContentOffset { get; private set; }
+
         public byte PeekTag()
         {
             if (_pos >= _end)
@@ -148,6 +160,7 @@ namespace Lextm.SharpSnmpLib
                 throw new SnmpException("truncated BER data");
             }
             var content = new byte[length];
+            LastContentOffset = _pos;
             Array.Copy(_data, _pos, content, 0, length);
             _pos += length;
             return content;

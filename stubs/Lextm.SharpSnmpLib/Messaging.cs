@@ -1,8 +1,7 @@
 // Stand-in for Lextm.SharpSnmpLib (not served here): own code written from the callers in this
 // repository. SNMP v1/v2c messages (get, get-next, set, response, traps) with their BER form,
 // the parser, the request/message id counters and the UDP request/response exchange.
-// SNMPv3 messages (USM headers, discovery, reports) are only declared here so that the callers
-// compile: building or parsing one throws NotSupportedException.
+// SNMPv3 messages go through UsmMessage: engine discovery, authentication and privacy.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -56,7 +55,19 @@ namespace Lextm.SharpSnmpLib.Messaging
     public sealed class SecurityParameters
     {
         public SecurityParameters(OctetString userName) { UserName = userName; }
+
+        internal SecurityParameters(OctetString userName, byte[] engineId, int engineBoots, int engineTime) : this(userName)
+        {
+            EngineId = engineId;
+            EngineBoots = engineBoots;
+            EngineTime = engineTime;
+        }
+
         public OctetString UserName { get; private set; }
+        /// <summary>The authoritative engine (the agent) and its boots and time.</summary>
+        internal byte[] EngineId { get; private set; } = new byte[0];
+        internal int EngineBoots { get; private set; }
+        internal int EngineTime { get; private set; }
     }
 
     public interface ISnmpMessage
@@ -155,11 +166,12 @@ namespace Lextm.SharpSnmpLib.Messaging
             _pdu = pdu;
         }
 
-        /// <summary>v3 form: the user and privacy are kept, the message itself is not built here.</summary>
-        protected CommunityMessage(VersionCode version, OctetString userName, IPrivacyProvider privacy, SnmpPdu pdu)
+        /// <summary>v3 form: the message id, the user with the engine values, and its privacy.</summary>
+        protected CommunityMessage(VersionCode version, int messageId, SecurityParameters parameters, IPrivacyProvider privacy, SnmpPdu pdu)
         {
             Version = version;
-            Parameters = new SecurityParameters(userName);
+            V3MessageId = messageId;
+            Parameters = parameters;
             Privacy = privacy;
             _pdu = pdu;
         }
@@ -169,6 +181,7 @@ namespace Lextm.SharpSnmpLib.Messaging
         public SecurityParameters Parameters { get; private set; }
         public IPrivacyProvider Privacy { get; private set; }
         public int RequestId { get { return _pdu.RequestId.ToInt32(); } }
+        internal int V3MessageId { get; private set; }
 
         public ISnmpPdu Pdu() { return _pdu; }
 
@@ -176,9 +189,34 @@ namespace Lextm.SharpSnmpLib.Messaging
         {
             if (Version == VersionCode.V3)
             {
-                throw new NotSupportedException("SNMPv3 messages are not built by this stand-in");
+                var message = new UsmMessage
+                {
+                    MessageId = V3MessageId, Flags = UsmMessage.FlagsFor(Privacy), EngineId = Parameters.EngineId, EngineBoots = Parameters.EngineBoots,
+                    EngineTime = Parameters.EngineTime, UserName = Parameters.UserName, ContextEngineId = Parameters.EngineId, Pdu = _pdu
+                };
+                switch (_pdu.TypeCode)
+                {
+                    case SnmpType.GetRequestPdu:
+                    case SnmpType.GetNextRequestPdu:
+                    case SnmpType.SetRequestPdu:
+                        message.Flags |= UsmMessage.FlagReportable;
+                        break;
+                }
+                byte[] authKey;
+                byte[] privKey;
+                UsmMessage.LocalizeKeys(Privacy, Parameters.EngineId, out authKey, out privKey);
+                return message.ToBytes(Privacy, authKey, privKey);
             }
             return Ber.Sequence((byte)SnmpType.Sequence, new[] { new Integer32((int)Version).ToBytes(), Community.ToBytes(), _pdu.ToBytes() });
+        }
+
+        /// <summary>A parsed v3 message takes the header of the USM message it came in.</summary>
+        internal CommunityMessage WithV3(UsmMessage message, IPrivacyProvider privacy)
+        {
+            V3MessageId = message.MessageId;
+            Parameters = new SecurityParameters(message.UserName, message.EngineId, message.EngineBoots, message.EngineTime);
+            Privacy = privacy;
+            return this;
         }
     }
 
@@ -189,12 +227,9 @@ namespace Lextm.SharpSnmpLib.Messaging
 
         public GetRequestMessage(VersionCode version, int messageId, int requestId, OctetString userName, IList<Variable> variables,
             IPrivacyProvider privacy, int maxMessageSize, ISnmpMessage report)
-            : base(version, userName, privacy, new SnmpPdu(SnmpType.GetRequestPdu, requestId, 0, 0, variables))
-        {
-            V3MessageId = messageId;
-        }
+            : base(version, messageId, new SecurityParameters(userName, report?.Parameters.EngineId ?? new byte[0], report?.Parameters.EngineBoots ?? 0,
+                report?.Parameters.EngineTime ?? 0), privacy, new SnmpPdu(SnmpType.GetRequestPdu, requestId, 0, 0, variables)) { }
 
-        internal int V3MessageId { get; private set; }
         internal GetRequestMessage(VersionCode version, OctetString community, SnmpPdu pdu) : base(version, community, pdu) { }
     }
 
@@ -241,20 +276,28 @@ namespace Lextm.SharpSnmpLib.Messaging
         internal TrapV1Message(VersionCode version, OctetString community, SnmpPdu pdu) : base(version, community, pdu) { }
     }
 
-    /// <summary>SNMPv3 report (engine discovery). Only declared in this stand-in.</summary>
+    /// <summary>SNMPv3 report: the answer to engine discovery, or the reason a request was refused.</summary>
     public sealed class ReportMessage : CommunityMessage
     {
-        internal ReportMessage(SnmpPdu pdu) : base(VersionCode.V3, new OctetString(string.Empty), null, pdu) { }
+        internal ReportMessage(VersionCode version, OctetString community, SnmpPdu pdu) : base(version, community, pdu) { }
     }
 
-    /// <summary>SNMPv3 engine discovery. Not carried by this stand-in.</summary>
+    /// <summary>SNMPv3 engine discovery: an empty get request without a user, answered by a report.</summary>
     public sealed class Discovery
     {
         internal Discovery(SnmpType type) { }
 
+        /// <summary>The report carries the agent's engine ID, boots and time.</summary>
         public ReportMessage GetResponse(int timeout, IPEndPoint receiver)
         {
-            throw new NotSupportedException("SNMPv3 discovery is not carried by this stand-in");
+            var request = new GetRequestMessage(VersionCode.V3, Messenger.NextMessageId, Messenger.NextRequestId, new OctetString(string.Empty),
+                new List<Variable>(), new DefaultPrivacyProvider(null), Messenger.MaxMessageSize, null);
+            var report = SnmpMessageExtension.Exchange(request, timeout, receiver, new UserRegistry()) as ReportMessage;
+            if (report == null)
+            {
+                throw OperationException.Create("discovery was not answered with a report", receiver.Address);
+            }
+            return report;
         }
     }
 
@@ -289,39 +332,44 @@ namespace Lextm.SharpSnmpLib.Messaging
             var reader = new BerReader(buffer, index, length);
             while (reader.HasMore)
             {
+                int start = reader.Position;
                 var message = reader.ReadNested((byte)SnmpType.Sequence);
                 var version = (VersionCode)((Integer32)message.ReadData()).ToInt32();
                 if (version == VersionCode.V3)
                 {
-                    throw new NotSupportedException("SNMPv3 messages are not parsed by this stand-in");
+                    // authenticated and decrypted with the user's provider from the registry
+                    var usm = UsmMessage.Read(buffer, start, reader.Position - start);
+                    var privacy = usm.Open(registry);
+                    result.Add(Create(version, null, usm.Pdu).WithV3(usm, privacy));
+                    continue;
                 }
                 var community = (OctetString)message.ReadData();
-                var pdu = SnmpPdu.Read(message);
-                switch (pdu.TypeCode)
-                {
-                    case SnmpType.GetRequestPdu:
-                        result.Add(new GetRequestMessage(version, community, pdu));
-                        break;
-                    case SnmpType.GetNextRequestPdu:
-                        result.Add(new GetNextRequestMessage(version, community, pdu));
-                        break;
-                    case SnmpType.SetRequestPdu:
-                        result.Add(new SetRequestMessage(version, community, pdu));
-                        break;
-                    case SnmpType.GetResponsePdu:
-                        result.Add(new ResponseMessage(version, community, pdu));
-                        break;
-                    case SnmpType.TrapV1Pdu:
-                        result.Add(new TrapV1Message(version, community, pdu));
-                        break;
-                    case SnmpType.TrapV2Pdu:
-                        result.Add(new TrapV2Message(version, community, pdu));
-                        break;
-                    default:
-                        throw new SnmpException(string.Format("unsupported PDU type {0}", pdu.TypeCode));
-                }
+                result.Add(Create(version, community, SnmpPdu.Read(message)));
             }
             return result;
+        }
+
+        internal static CommunityMessage Create(VersionCode version, OctetString community, SnmpPdu pdu)
+        {
+            switch (pdu.TypeCode)
+            {
+                case SnmpType.GetRequestPdu:
+                    return new GetRequestMessage(version, community, pdu);
+                case SnmpType.GetNextRequestPdu:
+                    return new GetNextRequestMessage(version, community, pdu);
+                case SnmpType.SetRequestPdu:
+                    return new SetRequestMessage(version, community, pdu);
+                case SnmpType.GetResponsePdu:
+                    return new ResponseMessage(version, community, pdu);
+                case SnmpType.TrapV1Pdu:
+                    return new TrapV1Message(version, community, pdu);
+                case SnmpType.TrapV2Pdu:
+                    return new TrapV2Message(version, community, pdu);
+                case SnmpType.ReportPdu:
+                    return new ReportMessage(version, community, pdu);
+                default:
+                    throw new SnmpException(string.Format("unsupported PDU type {0}", pdu.TypeCode));
+            }
         }
     }
 
@@ -351,10 +399,9 @@ namespace Lextm.SharpSnmpLib.Messaging
         /// <summary>v1/v2c have no message id: the request id stands for it.</summary>
         public static int MessageId(this ISnmpMessage message)
         {
-            var request = message as GetRequestMessage;
-            if (message.Version == VersionCode.V3 && request != null)
+            if (message.Version == VersionCode.V3)
             {
-                return request.V3MessageId;
+                return ((CommunityMessage)message).V3MessageId;
             }
             return message.RequestId();
         }
@@ -365,10 +412,24 @@ namespace Lextm.SharpSnmpLib.Messaging
         }
 
         /// <summary>
+        /// As Exchange; a report answering a v3 request names the reason the agent refused it
+        /// (unknown engine or user, wrong digest, ...) and is thrown as an OperationException.
+        /// </summary>
+        public static ISnmpMessage GetResponse(this ISnmpMessage request, int timeout, IPEndPoint receiver, UserRegistry registry)
+        {
+            var response = Exchange(request, timeout, receiver, registry);
+            if (request.Version == VersionCode.V3 && response.TypeCode() == SnmpType.ReportPdu)
+            {
+                throw OperationException.Create("refused by the agent: " + string.Join(", ", response.Variables()), receiver.Address);
+            }
+            return response;
+        }
+
+        /// <summary>
         /// Sends the request over UDP and waits up to timeout ms for the response or report that
         /// carries its id; datagrams with another id are skipped.
         /// </summary>
-        public static ISnmpMessage GetResponse(this ISnmpMessage request, int timeout, IPEndPoint receiver, UserRegistry registry)
+        internal static ISnmpMessage Exchange(ISnmpMessage request, int timeout, IPEndPoint receiver, UserRegistry registry)
         {
             var bytes = request.ToBytes();
             using (var socket = receiver.GetSocket())
