@@ -406,9 +406,15 @@ namespace Lextm.SharpSnmpLib.Messaging
             return message.RequestId();
         }
 
+        /// <summary>A v3 answer is read with the request's own user and privacy.</summary>
         public static ISnmpMessage GetResponse(this ISnmpMessage request, int timeout, IPEndPoint receiver)
         {
-            return request.GetResponse(timeout, receiver, new UserRegistry());
+            var registry = new UserRegistry();
+            if (request.Version == VersionCode.V3)
+            {
+                registry.Add(request.Parameters.UserName, request.Privacy);
+            }
+            return request.GetResponse(timeout, receiver, registry);
         }
 
         /// <summary>
