@@ -107,7 +107,7 @@ namespace MelveTro
             {
                 result = false;
             }
-            catch (NotSupportedException)
+            catch (SnmpException)
             {
                 result = false;
             }
@@ -116,13 +116,14 @@ namespace MelveTro
         }
 
         /// <summary>
-        /// Sets every ISNMP of data to its GetFieldValue() in one request with the write community.
-        /// True when the agent answers without error status.
+        /// Sets every ISNMP of data to its GetFieldValue() in one request with the write community,
+        /// or for v3 as the configured user after engine discovery. True when the agent answers
+        /// without error status.
         /// </summary>
         public virtual bool Send(List<object> data, Dictionary<string, string> sendparameters = null)
         {
             SNMPConfig config = SNMPConfig.GetConfig(_connectionParameters);
-            if (data == null || config == null || config.GetSNMPVersion() == SNMPVersions.SNMPv3)
+            if (data == null || config == null)
             {
                 return false;
             }
@@ -130,11 +131,22 @@ namespace MelveTro
             {
                 List<Variable> vars = data.OfType<ISNMP>().Select(x => new Variable(new ObjectIdentifier(x.GetOid()),
                     ChannelSNMPByte.ConvertSendValue(x.GetFieldType(), x.GetFieldValue()))).ToList();
-                var request = new SetRequestMessage(Messenger.NextRequestId, VersionCode.V2, new OctetString(config.GetWriteCommunity()), vars);
-                var response = request.GetResponse(DefaultTimeOut, new IPEndPoint(config.GetIP(), config.GetPort()));
+                IPEndPoint target = new IPEndPoint(config.GetIP(), config.GetPort());
+                ISnmpMessage request;
+                if (config.GetSNMPVersion() == SNMPVersions.SNMPv3)
+                {
+                    var report = Messenger.GetNextDiscovery(SnmpType.GetRequestPdu).GetResponse(DefaultTimeOut, target);
+                    request = new SetRequestMessage(VersionCode.V3, Messenger.NextMessageId, Messenger.NextRequestId, new OctetString(config.GetUserName()), vars,
+                        ChannelSNMPByte.ConfigPrivProvider(config), Messenger.MaxMessageSize, report);
+                }
+                else
+                {
+                    request = new SetRequestMessage(Messenger.NextRequestId, VersionCode.V2, new OctetString(config.GetWriteCommunity()), vars);
+                }
+                var response = request.GetResponse(DefaultTimeOut, target);
                 return response.Pdu().ErrorStatus.ToInt32() == 0;
             }
-            catch (OperationException)
+            catch (SnmpException)
             {
                 return false;
             }

@@ -63,6 +63,13 @@ namespace Lextm.SharpSnmpLib.Messaging
             EngineTime = engineTime;
         }
 
+        /// <summary>The user with the engine values of the discovery report (none without one).</summary>
+        internal static SecurityParameters Of(OctetString userName, ISnmpMessage report)
+        {
+            var engine = report?.Parameters;
+            return new SecurityParameters(userName, engine?.EngineId ?? new byte[0], engine?.EngineBoots ?? 0, engine?.EngineTime ?? 0);
+        }
+
         public OctetString UserName { get; private set; }
         /// <summary>The authoritative engine (the agent) and its boots and time.</summary>
         internal byte[] EngineId { get; private set; } = new byte[0];
@@ -227,8 +234,7 @@ namespace Lextm.SharpSnmpLib.Messaging
 
         public GetRequestMessage(VersionCode version, int messageId, int requestId, OctetString userName, IList<Variable> variables,
             IPrivacyProvider privacy, int maxMessageSize, ISnmpMessage report)
-            : base(version, messageId, new SecurityParameters(userName, report?.Parameters.EngineId ?? new byte[0], report?.Parameters.EngineBoots ?? 0,
-                report?.Parameters.EngineTime ?? 0), privacy, new SnmpPdu(SnmpType.GetRequestPdu, requestId, 0, 0, variables)) { }
+            : base(version, messageId, SecurityParameters.Of(userName, report), privacy, new SnmpPdu(SnmpType.GetRequestPdu, requestId, 0, 0, variables)) { }
 
         internal GetRequestMessage(VersionCode version, OctetString community, SnmpPdu pdu) : base(version, community, pdu) { }
     }
@@ -244,6 +250,10 @@ namespace Lextm.SharpSnmpLib.Messaging
     {
         public SetRequestMessage(int requestId, VersionCode version, OctetString community, IList<Variable> variables)
             : base(version, community, new SnmpPdu(SnmpType.SetRequestPdu, requestId, 0, 0, variables)) { }
+
+        public SetRequestMessage(VersionCode version, int messageId, int requestId, OctetString userName, IList<Variable> variables,
+            IPrivacyProvider privacy, int maxMessageSize, ISnmpMessage report)
+            : base(version, messageId, SecurityParameters.Of(userName, report), privacy, new SnmpPdu(SnmpType.SetRequestPdu, requestId, 0, 0, variables)) { }
         internal SetRequestMessage(VersionCode version, OctetString community, SnmpPdu pdu) : base(version, community, pdu) { }
     }
 

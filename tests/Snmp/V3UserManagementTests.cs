@@ -43,7 +43,7 @@ namespace RepeaterPlugins.Tests.Snmp
     {
         private const string TypeOid = "1.3.6.1.4.1.38142.3.2.0";
         private readonly Agent _agent;
-        private readonly Dictionary<string, string> _admin = V3ReadTests.Settings(161, "admin", "SHA1", "adminauth123", "AES", "adminpriv123");
+        private readonly Dictionary<string, string> _admin = V3ChannelTests.Settings(161, "admin", "SHA1", "adminauth123", "AES", "adminpriv123");
 
         public V3UserManagementTests()
         {
@@ -71,7 +71,7 @@ namespace RepeaterPlugins.Tests.Snmp
         private static bool CanRead(string user, string auth, string authKey, string priv, string privKey)
         {
             var channel = new ChannelSNMPBase();
-            channel.Connect(V3ReadTests.Settings(161, user, auth, authKey, priv, privKey));
+            channel.Connect(V3ChannelTests.Settings(161, user, auth, authKey, priv, privKey));
             var field = new SNMPField(TypeOid, 4, SNMPConfig.GetConfig(channel.GetConnectionParameters()));
             return channel.Read(new List<object> { field }, out _, new ChannelSNMPBase.SNMP_Params { ReqTimeout = 1000 }) && "BRTL44".Equals(field.FieldValue);
         }

@@ -246,7 +246,7 @@ namespace MelveTro.SNMPByteChannel
         /// The security level overrides the configured protocols. AuthNoPriv drops privacy, and
         /// NoAuthNoPriv drops both, whatever the auth and priv types say.
         /// </summary>
-        private static IPrivacyProvider ConfigPrivProvider(SNMPConfig actconfig)
+        internal static IPrivacyProvider ConfigPrivProvider(SNMPConfig actconfig)
         {
             if (actconfig != null)
             {

@@ -11,18 +11,19 @@ using Xunit;
 namespace RepeaterPlugins.Tests.Snmp
 {
     /// <summary>
-    /// SNMPv3 reads (SNMPVERSION 5) through ChannelSNMPBase and ChannelSNMPByte against the device
+    /// SNMPv3 reads and sends (SNMPVERSION 5) through ChannelSNMPBase and ChannelSNMPByte against the device
     /// stand-in with its v3 users (V3Users.txt) on a free port of 127.0.0.1.
     /// </summary>
-    public class V3ReadTests : IDisposable
+    public class V3ChannelTests : IDisposable
     {
         private const string TypeOid = "1.3.6.1.4.1.38142.3.2.0";
         private const string SerialOid = ".1.3.6.1.4.1.38142.3.3.0";
         private const string MaxUplinkOid = "1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0";
+        private const string IdenOid = "1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0";
 
         private readonly Agent _agent;
 
-        public V3ReadTests()
+        public V3ChannelTests()
         {
             _agent = new Agent(Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "BRTL44.txt")));
             _agent.LoadUsers(Path.Combine(AppContext.BaseDirectory, "V3Users.txt"));
@@ -78,6 +79,19 @@ namespace RepeaterPlugins.Tests.Snmp
             Assert.False(channel.Read(fields.Cast<object>().ToList(), out _, new ChannelSNMPBase.SNMP_Params { ReqTimeout = 1000 }));
 
             Assert.All(fields, x => Assert.Null(x.FieldValue));
+        }
+
+        [Fact]
+        public void Send_AsAV3User_WritesTheValue_AndAReadGivesItBack()
+        {
+            var channel = new ChannelSNMPBase();
+            channel.Connect(Settings(_agent.Port, "operator", "MD5", "maplesyrup", "DES", "maplesyrup"));
+
+            Assert.True(channel.Send(new List<object> { new SNMPConfigParameter(IdenOid, "SITE-3", 4, "Iden", true) }));
+
+            var readback = new SNMPConfigParameter(IdenOid, null, 4, "Iden", false);
+            Assert.True(channel.Read(new List<object> { readback }, out _));
+            Assert.Equal("SITE-3", readback.FieldReadbackValue);
         }
 
         [Fact]
