@@ -34,6 +34,12 @@ namespace RepeaterPlugins.Tests.Snmp
         }
     }
 
+    /// <summary>Port 161 is also taken by the serial and TCP channels' UDP loop: never in parallel.</summary>
+    [CollectionDefinition("UDP port 161", DisableParallelization = true)]
+    public class Port161Collection
+    {
+    }
+
     /// <summary>
     /// SNMPv3UserManagement against the device stand-in on 127.0.0.1:161, with the session user
     /// admin (SHA1/AES) of V3Users.txt; engine ID 000000000000000000000002 as in RFC 3414 A.3.
