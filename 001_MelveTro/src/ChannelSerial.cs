@@ -972,8 +972,10 @@ namespace MelveTro
 
                                             // Empty or unverified payloads are dropped without a
                                             // reply, and the pending request keeps waiting until
-                                            // its timeout.
-                                            if (crc == chksum && udpdatagram != null && udpdatagram.Length > 0)
+                                            // its timeout. The checksum is accepted in either
+                                            // byte order, as ChannelTCPSNMP does: CreateSerialFrame
+                                            // writes it most significant byte first.
+                                            if ((crc == chksum || crc == System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(chksum)) && udpdatagram != null && udpdatagram.Length > 0)
                                             {
                                                 UdpLiveDumper.Dump(udpdatagram);
                                                 //We are unable to locally filter responses for other active devices

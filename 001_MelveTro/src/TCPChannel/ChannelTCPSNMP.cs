@@ -721,6 +721,12 @@ namespace MelveTro.TCPChannel
                                 var serialFrame = SerialFramedSNMP.CreateSerialFrame(buffer, nbytes);
                                 if (_clientTCP != null && _clientTCP.Connected)
                                 {
+                                    // Recorded only when TCP is connected; otherwise the UDP
+                                    // request is dropped and nothing waits for a reply. The stored
+                                    // Data is the framed bytes, not the raw datagram. Recorded
+                                    // before the write, so a reply within the 85 ms pause is not
+                                    // dropped as unrequested.
+                                    pendingSyncUDPMsg.RecordPendingMessage(serialFrame, (IPEndPoint)remote);
                                     try
                                     {
                                         _clientTCP.GetStream().Write(serialFrame, 0, serialFrame.Length);
@@ -728,11 +734,6 @@ namespace MelveTro.TCPChannel
                                         UdpLiveDumper.Dump(buffer, nbytes);
                                     }
                                     catch (Exception) { /*ignore*/ }
-
-                                    // Recorded only when TCP is connected; otherwise the UDP
-                                    // request is dropped and nothing waits for a reply. The stored
-                                    // Data is the framed bytes, not the raw datagram.
-                                    pendingSyncUDPMsg.RecordPendingMessage(serialFrame, (IPEndPoint)remote);
                                 }
                             }
                         }
