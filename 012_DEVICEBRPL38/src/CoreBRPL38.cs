@@ -14,7 +14,7 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
-using CommonDeviceModules.AlarmMask;
+using static CommonDeviceModules.AlarmMask;
 using DEVICE_BRPL38.BRPL38.ViewModels;
 using DEVICE_BRPL38.BRTS28.ConfigManagement;
 using DEVICE_BRPL38.ParameterBlocks;
@@ -722,7 +722,7 @@ namespace DEVICE_BRPL38
             // OK up to _faillimit consecutive failed reads. With a limit of 3, the fourth failure
             // in a row reports ERROR. One successful DeviceWork resets the count to 0.
             if(_failedcycles <= _faillimit)
-                return PluginState.OK;
+                return PluginState.RUNNING;
             else
                 return PluginState.ERROR;
         }

@@ -2,9 +2,7 @@ using MelveTro;
 using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonHelpers;
-using CoreCommands;
 using DEVICE_BRTS28.BRTS28.ConfigManagement;
-using DEVICE_BRTS28.FactoryController;
 using DEVICE_BRTS28.ParameterBlocks;
 using DEVICE_BRTS28.UserControls;
 using DEVICE_BRTS28.ViewModels;
@@ -489,8 +487,8 @@ namespace DEVICE_BRTS28
             // fourth failed read in a row gives STATE_FAIL. A successful read resets the count to
             // zero.
             if(_failedcycles <= _faillimit)
-                return PluginState.STATE_OK;
-            return PluginState.STATE_FAIL;
+                return PluginState.RUNNING;
+            return PluginState.ERROR;
         }
 
         public bool Start(Dictionary<string, string> startparameters)
