@@ -1,4 +1,5 @@
 using System;
+using Lextm.SharpSnmpLib;
 using System.Collections.Generic;
 using System.Linq;
 using CommonHelpers;
@@ -6,6 +7,7 @@ using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
+using static CommonDeviceModules.AlarmMask;
 
 namespace OPTICAL_SLAVE
 {
@@ -229,8 +231,8 @@ namespace OPTICAL_SLAVE
 					a.TrapEnable = a.TrapSupported ? trap.BitFromInt32(a.AlarmIndex) : false;
 					a.DryEnable = a.DrySupported ? dry.BitFromInt32(a.AlarmIndex) : false;
 				}
-				a.TrapEnableMom = a.TrapSupported ? trap.BitFromInt32(a.AlarmIndex) : false;
-				a.DryEnableMom = a.DrySupported ? dry.BitFromInt32(a.AlarmIndex) : false;
+				a.TrapEnable = a.TrapSupported ? trap.BitFromInt32(a.AlarmIndex) : false;
+				a.DryEnable = a.DrySupported ? dry.BitFromInt32(a.AlarmIndex) : false;
 			}
 
 
@@ -257,7 +259,7 @@ namespace OPTICAL_SLAVE
 
 			commandfieldconfig = new SNMPChannel.SNMPField(
 				HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.1.0",
-					_oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.SNMPFormat.Int32, config, commandfield.DisplayName);
+					_oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, config, commandfield.DisplayName);
 			_centeralarmmom = new SNMPCommandField(commandfield, commandfieldconfig);
 			_fieldlist.Add(CenterAlarmMom);
 
@@ -266,7 +268,7 @@ namespace OPTICAL_SLAVE
 
 			commandfieldconfig = new SNMPChannel.SNMPField(
 				HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.3.0",
-					_oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.SNMPFormat.Int32, config, commandfield.DisplayName);
+					_oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, config, commandfield.DisplayName);
 			_centeralarmtrapmask = new SNMPCommandField(commandfield, commandfieldconfig);
 			_fieldlist.Add(CenterAlarmTrapMask);
 
@@ -275,7 +277,7 @@ namespace OPTICAL_SLAVE
 
 			commandfieldconfig = new SNMPChannel.SNMPField(
 				HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.4.0",
-					_oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.SNMPFormat.Int32, config, commandfield.DisplayName);
+					_oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, config, commandfield.DisplayName);
 			_centeralarmdrymask = new SNMPCommandField(commandfield, commandfieldconfig);
 			_fieldlist.Add(CenterAlarmDryMask);
 
@@ -284,7 +286,7 @@ namespace OPTICAL_SLAVE
 
 			commandfieldconfig = new SNMPChannel.SNMPField(
 				HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.5.0",
-					_oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.SNMPFormat.Int32, config, commandfield.DisplayName);
+					_oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, config, commandfield.DisplayName);
 			_centeralarmdrypolarity = new SNMPCommandField(commandfield, commandfieldconfig);
 			_fieldlist.Add(CenterAlarmDryPolarity);
 
@@ -308,7 +310,7 @@ namespace OPTICAL_SLAVE
 
 			foreach (AlarmItem a in _alarmmask)
 			{
-				a.AlarmState = pattern.BitFromInt32(a.AlarmIndex) ? (int)eAlarmState.CriticalAlarm : (int)eAlarmState.NoAlarm;
+				a.AlarmState = pattern.BitFromInt32(a.AlarmIndex) ? (int)AlarmClass.Alarm : (int)AlarmClass.None;
 			}
 
 			return ret;
@@ -323,7 +325,7 @@ namespace OPTICAL_SLAVE
 		{
 			foreach (AlarmItem a in _alarmmask)
 			{
-				if (a.AlarmState == (int) eAlarmState.CriticalAlarm)
+				if (a.AlarmState == (int) AlarmClass.Alarm)
 					return true;
 			}
 			return false;

@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using System;
@@ -240,7 +241,7 @@ namespace OPTICAL_SLAVE
            .SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter);
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.1.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.1.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _ldMonitorV = new CDM23.SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(LDMonitorV);
@@ -252,7 +253,7 @@ namespace OPTICAL_SLAVE
 
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.2.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.2.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _pdMonitorV = new CDM23.SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(PDMonitorV);
@@ -261,7 +262,7 @@ namespace OPTICAL_SLAVE
            .SetDisplayName("LD Monitor")
            .SetUnit("dBm");
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.20.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.20.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _ldMonitordBm = new CDM23.SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(LDMonitordBm);
@@ -270,7 +271,7 @@ namespace OPTICAL_SLAVE
            .SetDisplayName("PD Monitor")
            .SetUnit("dBm");
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.25.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.25.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _pdMonitordBm = new CDM23.SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(PDMonitordBm);
@@ -286,7 +287,7 @@ namespace OPTICAL_SLAVE
                 .SetUnit("°C")
                 .SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter);
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.4.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.4.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _centerTemperature = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(CenterTemperature);
@@ -296,7 +297,7 @@ namespace OPTICAL_SLAVE
                 .SetUnit("V")
                 .SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter);
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.65.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.65.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _centervoltage = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(CenterVoltage);
@@ -326,7 +327,7 @@ namespace OPTICAL_SLAVE
                 .SetFieldAlarmConverter(SlaveBaseParameters.ActiveAlarmConverter);
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             _autoShState = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(AutoShState);
 
@@ -334,7 +335,7 @@ namespace OPTICAL_SLAVE
                .SetDisplayName("RF State");
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _rfstate = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null, SlaveBaseParameters.InOnOffErrorConverter);
             _fieldlist.Add(RFState);
@@ -344,7 +345,7 @@ namespace OPTICAL_SLAVE
                 .SetUnit("V")
                 .SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter);
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _supplyVoltageA = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(SupplyVoltageA);
@@ -354,7 +355,7 @@ namespace OPTICAL_SLAVE
                 .SetUnit("V")
                 .SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter);
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.6.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.6.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _supplyVoltageB = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(SupplyVoltageB);
@@ -362,7 +363,7 @@ namespace OPTICAL_SLAVE
             conf = new CommandFieldConfig()
                 .SetDisplayName("Fan");
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.9.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.9.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _fanState = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null, SlaveBaseParameters.InOnOffErrorConverter);
             _fieldlist.Add(FanState);
@@ -373,7 +374,7 @@ namespace OPTICAL_SLAVE
               .SetUnit("A");
           
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.7.0"), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.7.0"), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
             _fancurrent = new CDM23.SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(FanCurrent);
@@ -392,9 +393,9 @@ namespace OPTICAL_SLAVE
                 .SetID("RFPOWEN");
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
-            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
-            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
+            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
+            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
 
             _rfonoff = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(RFOnOff);
@@ -408,9 +409,9 @@ namespace OPTICAL_SLAVE
                .SetID("ADAPGAINEN");
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
-            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
-            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
+            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
+            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             _adapen = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(AdapEn);
 
@@ -422,9 +423,9 @@ namespace OPTICAL_SLAVE
                 .SetID("ADAPGAINLEVEL")
                 .SetUnit("dBm");
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
-            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.6.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
-            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.7.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.OCTETSTRING, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
+            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.6.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
+            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.7.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
             _adaplevel = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(AdapLevel);
 
@@ -438,9 +439,9 @@ namespace OPTICAL_SLAVE
               .SetID("ADAPGAINEN");
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
-            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
-            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
-            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpDataType.INTEGER, defconfig, define1extfield.DisplayName);
+            extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
+            extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
+            extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             _autoShen = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(AutoShEn);
 

@@ -1,5 +1,6 @@
 #region
 
+using Lextm.SharpSnmpLib;
 using System.Collections.Generic;
 using System.Windows;
 using MelveTro;
@@ -117,28 +118,28 @@ namespace OPTICAL_SLAVE
             field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
 			// Each OID template is combined with _oidPreTag and both indices. The polarity entries
 			// end in .2.n, where n is the input number 1 to 4.
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.INTEGER, 
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, 
 			                                  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
             _ext1polarity = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
             _fieldlist.Add(Ext1Polarity);
             
             //ext2polarity
             field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters);
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.2", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.INTEGER, 
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.2", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, 
 			                                  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
             _ext2polarity = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
             _fieldlist.Add(Ext2Polarity);
             
             //ext3polarity
             field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity"), _deviceparameters);
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.3", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.INTEGER, 
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.3", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, 
 			                                  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
             _ext3polarity = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
             _fieldlist.Add(Ext3Polarity);
             
             //ext4polarity
             field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity"), _deviceparameters);
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.4", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.INTEGER, 
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.2.4", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, 
 			                                  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
             _ext4polarity = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
             _fieldlist.Add(Ext4Polarity);
@@ -147,35 +148,35 @@ namespace OPTICAL_SLAVE
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Name"), _deviceparameters);
 			// Names are octet strings, while polarity and the fan flag are integers. The name
 			// entries end in .3.n, where n is the input number.
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.OCTETSTR,
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString,
 												  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
 			_ext1name = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
 			_fieldlist.Add(Ext1Name);
 
 			//ext2name
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Name"), _deviceparameters);
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.2", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.OCTETSTR,
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.2", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString,
 												  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
 			_ext2name = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
 			_fieldlist.Add(Ext2Name);
 
 			//ext3name
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Name"), _deviceparameters);
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.3", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.OCTETSTR,
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.3", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString,
 												  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
 			_ext3name = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
 			_fieldlist.Add(Ext3Name);
 
 			//ext4name
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Name"), _deviceparameters);
-			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.4", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.OCTETSTR,
+			snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.11.6.1.3.4", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString,
 												  (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
 			_ext4name = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
 			_fieldlist.Add(Ext4Name);
 
             //fan installed
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Installed"), _deviceparameters);
-            snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)EllaNix.SNMP.DataTypes.INTEGER,
+            snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32,
                                                   (IConfigSNMP)snmpc, field.DisplayName, -1, 2, 1500);
             _faninstalled = new CommonDeviceModules.SNMPCommandField(field, snmpField, null, null);
             // Collapsed keeps this field out of IsBlockError and IsParameterMismatch. It stays in

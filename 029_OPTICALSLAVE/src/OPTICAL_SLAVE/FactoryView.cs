@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CommonHelpers;
+using CommonDeviceModules;
 using System.Collections.ObjectModel;
 using DEVICE_OPTICAL_SLAVE.OPTICALSLAVE;
 

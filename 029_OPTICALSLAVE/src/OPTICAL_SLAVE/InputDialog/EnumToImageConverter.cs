@@ -1,4 +1,5 @@
 using System;
+using CommonDeviceModules.InputDialog;
 using System.Windows;
 using System.Windows.Data;
 

@@ -1,4 +1,5 @@
 using System;
+using CommonDeviceModules.InputDialog;
 using System.Windows;
 
 namespace OPTICAL_SLAVE.InputDialog

@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -167,31 +168,31 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             snmpConfig = SNMPConfig.GetConfig(actparameters);
             // Default RF mode uses three INTEGER objects: value, provisioned and current.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Default RF Mode").SetID("RFMODE"), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.12.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.13.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.15.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.12.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.13.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.15.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             _defaultRFState = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(DefaultRFState);
 
             // The remaining time has only one UNSIGNED32 object; it has no provisioned or current
             // counterpart.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Time Remaining").SetID("RFTIME").SetUnit("sec."), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.16.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.16.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             _rfStateTimer = new SNMPCommandField(commandField, defaultRFValueSNMPField);
             _fieldlist.Add(RFStateTimer);
 
             // Reload value and its provisioned and current objects are UNSIGNED32 seconds.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("RF Timer Reload Value").SetID("RFRELOADTIME").SetUnit("sec."), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.17.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
-            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.18.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.19.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.17.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
+            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.18.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.19.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             _reloadTimer = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(ReloadTimer);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Affected Modules").SetID("MODULESTOSHDN"), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.20.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.21.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.22.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.20.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.21.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.22.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             _modulesToShutDown = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(ModulesToShutDown);
         }
@@ -235,7 +236,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             };
         }
 
-        public override bool IsParameterMismatch(ParameterBlock.DevParamBlock.CheckMode checkMode)
+        public override bool IsParameterMismatch(CommonDeviceModules.ParameterBlock.DevParamBlock.CheckMode checkMode)
         {
             return base.IsParameterMismatch(checkMode);
         }

@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
@@ -62,22 +63,22 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
 
             snmpconfig = SNMPConfig.GetConfig(actparameters);
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 1"), _deviceparameters, "---");
-            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", (byte)SnmpTypes.OCTET_STRING, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", (byte)SnmpType.OctetString, snmpconfig, commandfield.DisplayName);
             _readCommunity1 = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(ReadCommunity1);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 2"), _deviceparameters, "---");
-            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", (byte)SnmpTypes.OCTET_STRING, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", (byte)SnmpType.OctetString, snmpconfig, commandfield.DisplayName);
             _readCommunity2 = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(ReadCommunity2);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 1"), _deviceparameters, "---");
-            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", (byte)SnmpTypes.OCTET_STRING, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", (byte)SnmpType.OctetString, snmpconfig, commandfield.DisplayName);
             _writeCommunity1 = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(WriteCommunity1);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 2"), _deviceparameters, "---");
-            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", (byte)SnmpTypes.OCTET_STRING, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", (byte)SnmpType.OctetString, snmpconfig, commandfield.DisplayName);
             _writeCommunity2 = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(WriteCommunity2);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CommonDeviceModules;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -83,12 +84,12 @@ namespace OPTICAL_SLAVE.UserControls.Factory
         /// </summary>
         private void SetDummy_Click(object sender, RoutedEventArgs e)
         {
-            User_Controls.SnmpFactoryTable.SetClick(sender, _selected, 1);
+            SnmpFactoryTable.SetClick(sender, _selected, 1);
         }
 
         private void SetReal_Click(object sender, RoutedEventArgs e)
         {
-            User_Controls.SnmpFactoryTable.SetClick(sender, _selected, 0);
+            SnmpFactoryTable.SetClick(sender, _selected, 0);
         }
 
         private void Spin_Monitor(object sender, Xceed.Wpf.Toolkit.SpinEventArgs e)
@@ -98,12 +99,12 @@ namespace OPTICAL_SLAVE.UserControls.Factory
 
         private void SetDummyDB_Click(object sender, RoutedEventArgs e)
         {
-            User_Controls.SnmpFactoryTable.SetClick(sender, _selected, 2);
+            SnmpFactoryTable.SetClick(sender, _selected, 2);
         }
 
         private void SetReal2_Click(object sender, RoutedEventArgs e)
         {
-            User_Controls.SnmpFactoryTable.SetClick(sender, _selected, 3);
+            SnmpFactoryTable.SetClick(sender, _selected, 3);
         }
     }
 }

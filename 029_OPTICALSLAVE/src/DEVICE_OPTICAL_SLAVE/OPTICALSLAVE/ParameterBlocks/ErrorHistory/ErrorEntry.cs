@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using System;
 using System.Collections.Generic;
 using MelveTro;
@@ -32,31 +33,31 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Timestamp"), null, "---");
             // Only the timestamp is read as OCTET_STRING; type, alarm values and record ID are
             // UNSIGNED32.
-            snmpobject = new SNMPChannel.SNMPField(timeStampOid, (byte)SnmpTypes.OCTET_STRING, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(timeStampOid, (byte)SnmpType.OctetString, snmpconfig, commandfield.DisplayName);
             TimeStamp = new SNMPCommandField(commandfield, snmpobject);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Type"), null, "---");
-            snmpobject = new SNMPChannel.SNMPField(typeOid, (byte)SnmpTypes.UNSIGNED32, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(typeOid, (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName);
             Type = new SNMPCommandField(commandfield, snmpobject);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 1"), null, "---");
-            snmpobject = new SNMPChannel.SNMPField(alarmValue1Oid, (byte)SnmpTypes.UNSIGNED32, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(alarmValue1Oid, (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName);
             AlarmValue1 = new SNMPCommandField(commandfield, snmpobject);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 2"), null, "---");
-            snmpobject = new SNMPChannel.SNMPField(alarmValue2Oid, (byte)SnmpTypes.UNSIGNED32, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(alarmValue2Oid, (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName);
             AlarmValue2 = new SNMPCommandField(commandfield, snmpobject);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 3"), null, "---");
-            snmpobject = new SNMPChannel.SNMPField(alarmValue3Oid, (byte)SnmpTypes.UNSIGNED32, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(alarmValue3Oid, (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName);
             AlarmValue3 = new SNMPCommandField(commandfield, snmpobject);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 4"), null, "---");
-            snmpobject = new SNMPChannel.SNMPField(alarmValue4Oid, (byte)SnmpTypes.UNSIGNED32, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(alarmValue4Oid, (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName);
             AlarmValue4 = new SNMPCommandField(commandfield, snmpobject);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Record ID"), null, "---");
-            snmpobject = new SNMPChannel.SNMPField(recordIDOid, (byte)SnmpTypes.UNSIGNED32, snmpconfig, commandfield.DisplayName);
+            snmpobject = new SNMPChannel.SNMPField(recordIDOid, (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName);
             RecordID = new SNMPCommandField(commandfield, snmpobject);
         }
 

@@ -237,7 +237,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
             commandfield = new CommandField(new CommandFieldConfig()
                   .SetDisplayName("History DateTime"), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(historyDtOid, SnmpOctetString, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _historyDateTime = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _historyDateTime = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
             _fieldlist.Add(HistoryDateTime);
 
 
@@ -245,7 +245,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Clear History"), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(clearHistoryOid, SnmpInteger, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _clearHistory = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _clearHistory = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
             _fieldlist.Add(ClearHistory);
 
 
@@ -253,7 +253,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Number of Entries"), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(numberOfVarsOid, SnmpUnsigned32, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _numberOfVars = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _numberOfVars = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
             _fieldlist.Add(NumberOfVars);
 
 
@@ -264,7 +264,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
                 .SetFieldValueConverter(InEnabledDisabledConverter)
                 .SetSendValueConverter(InEnabledDisabledConverter), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(heartbeatOid, SnmpInteger, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _heartbeatEnable = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _heartbeatEnable = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
             _fieldlist.Add(HeartbeatEnable);
 
 
@@ -274,7 +274,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
                 .SetID("ERRINT")
                 .SetUnit("min"), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(alarmIntervalOid, SnmpInteger, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _alarmInterval = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _alarmInterval = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
             _fieldlist.Add(AlarmInterval);
 
 
@@ -284,7 +284,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
                 .SetID("ERRINTHB")
                 .SetUnit("min"), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(heartbeatIntervalOid, SnmpInteger, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _heartbeatInterval = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _heartbeatInterval = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
             _fieldlist.Add(HeartbeatInterval);
 
 
@@ -294,14 +294,14 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
             snmpField = new SNMPChannel.SNMPField(qsiOid, SnmpUnsigned32, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
             // Query start index and current index are not added to _fieldlist; SetSequenceStart
             // drives them directly.
-            _queryStartIndex = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _queryStartIndex = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
 
 
             string currentIndexOid = HelperClass.GenerateOid(@"1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.17.55.0", _oidPreTag, _rfIndex, _slaveIndex);
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Current Index"), _deviceparameters, "---");
             snmpField = new SNMPChannel.SNMPField(currentIndexOid, SnmpUnsigned32, connectionParameters, commandfield.DisplayName, -1, 2, 1500);
-            _currentIndex = new SNMPCommandField(commandfield: commandfield, valueField: snmpField);
+            _currentIndex = new SNMPCommandField(commandfield: commandfield, snmpfield: snmpField);
         }
         #endregion
 

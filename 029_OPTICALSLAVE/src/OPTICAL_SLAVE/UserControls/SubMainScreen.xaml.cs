@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace OPTICAL_SLAVE.UserControls
+{
+    /// <summary>
+    /// Screen of the optical slave (GetMainControl / GetSubControl); the plug-in is its DataContext.
+    /// </summary>
+    public partial class SubMainScreen : UserControl
+    {
+        public SubMainScreen()
+        {
+            InitializeComponent();
+        }
+    }
+}
