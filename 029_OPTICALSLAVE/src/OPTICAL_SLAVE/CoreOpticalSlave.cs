@@ -47,6 +47,7 @@ namespace OPTICAL_SLAVE
         bool _refreshmodeauto = true;
         bool _refreshnow = false;
         bool _factorymode = false;
+        bool _makeDocument = false;
         IsFeatureSupported _isMasterFeatureSupported = new IsFeatureSupported((i) =>
         {
             return true;
@@ -266,6 +267,9 @@ namespace OPTICAL_SLAVE
                 case CommandCode.REFRESHNOW:
                     _refreshnow = true;
                     return false;
+                case CommandCode.MAKEDOCUMENT:
+                    _makeDocument = true;
+                    return true;
                 default: return false;
             }
         }
@@ -414,6 +418,11 @@ namespace OPTICAL_SLAVE
             this.CenterAlarm.RefreshAlarmMask(!isAlarmScreen || refreshnow);
             if (readIDList == null)
             {
+                if (_makeDocument)
+                {
+                    CreateDocument();
+                    _makeDocument = false;
+                }
                 this._failedcycles = 0;
                 this.HandleBlockState();
             }
@@ -439,6 +448,21 @@ namespace OPTICAL_SLAVE
         #endregion
 
         #region Document
+        /// <summary>
+        /// Builds the document from the screenshots in the current directory, then deletes them.
+        /// </summary>
+        void CreateDocument()
+        {
+            var docName = HelperClass.GenerateStandardFileName(this.GenProps.DeviceType.FieldObject.MomText,
+                                                this.GenProps.SerialNumber.FieldObject.MomText, _factorymode ? "factory" : "user");
+            var fileNames = GetScreenShots();
+            HelperClass.CreateDocument(System.IO.Directory.GetCurrentDirectory(), docName, fileNames);
+            foreach (var name in fileNames)
+            {
+                System.IO.File.Delete(name);
+            }
+        }
+
         internal static void CreateScreens(List<string> screens)
         {
             string actfilename;
