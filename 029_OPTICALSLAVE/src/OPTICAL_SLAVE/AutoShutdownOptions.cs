@@ -296,7 +296,7 @@ namespace OPTICAL_SLAVE
             {
                 // The alarm list must hold at least 20 entries, since indices up to 19 are read. A
                 // set flag marks the item as major, a clear one as none.
-                int tmpsev = alarmlist[alarmindex] ? (int)alarmseverity.alarmseverityMajor : (int)alarmseverity.alarmseverityNone;
+                int tmpsev = alarmlist[alarmindex] ? (int)AlarmMask.AlarmClass.Alarm : (int)AlarmMask.AlarmClass.None;
 
                 _autoMask.Where(x => x.MaskIndex == maskIndex).ToList().ForEach(x => x.AlarmState = tmpsev);
             }

@@ -132,7 +132,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             // ForEach runs over an empty list and nothing changes.
             void DecodeAlarm(int maskIndex, int alarmindex)
             {
-                int alarmState = alarmlist[alarmindex] ? (int)SpecialOption.ColorState.RedHigh : (int)SpecialOption.ColorState.Green;
+                int alarmState = alarmlist[alarmindex] ? (int)AlarmMask.AlarmClass.Alarm : (int)AlarmMask.AlarmClass.None;
                 AutoMask.Where(x => x.MaskIndex == maskIndex).ToList().ForEach(x => x.AlarmState = alarmState);
             }
 
@@ -205,16 +205,16 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
         {
             AutoMask.Clear();
 
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Monitor Link A", 0));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Monitor Link B", 1));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Alarm Link A", 2));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Alarm Link B", 3));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("RSSI Link A", 4));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("RSSI Link B", 5));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 1", 8));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 2", 9));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 3", 10));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 4", 11));
+            AutoMask.Add(new AutoShutDownItem("PD Monitor Link A", 0));
+            AutoMask.Add(new AutoShutDownItem("PD Monitor Link B", 1));
+            AutoMask.Add(new AutoShutDownItem("PD Alarm Link A", 2));
+            AutoMask.Add(new AutoShutDownItem("PD Alarm Link B", 3));
+            AutoMask.Add(new AutoShutDownItem("RSSI Link A", 4));
+            AutoMask.Add(new AutoShutDownItem("RSSI Link B", 5));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 1", 8));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 2", 9));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 3", 10));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 4", 11));
         }
 
         /// <summary>
