@@ -60,6 +60,7 @@ namespace OPTICAL_SLAVE
         {
             _rfIndex = rfIndex;
             _slaveIndex = slaveIndex;
+            IsMasterFeatureSupported = isMasterFuncSupported;
             // Without a parameter set this falls back to BRTF45, unlike the parameterless
             // constructor, which keeps the base set.
             _deviceParameters = param ?? new BRTF45Parameters();
