@@ -1109,7 +1109,7 @@ namespace DEVICE_BRTL44
         /// actaction is stored only as a tag read through ActAction; it is not used to run
         /// anything.
         /// </summary>
-        public ManagementAction(int actaction, ActionDelegate todo, object[] actionparameters)
+        public ManagementAction(int actaction, ActionDelegate todo, params object[] actionparameters)
         {
             _actaction = actaction;
             _actionparameters = actionparameters;

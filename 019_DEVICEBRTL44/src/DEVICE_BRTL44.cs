@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using CommonHelpers;
 using System.Timers;
+using System.ComponentModel;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 using DEVICE_BRTL44.InputDialog;
 
@@ -151,13 +152,13 @@ namespace DEVICE_BRTL44
     /// </summary>
     public enum DeviceMode
     {
-      [String("SNMP_DEVMODE_INDEPOFFSET", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_INDEPOFFSET")]
       INDEPOFFSET = 0,
-      [String("SNMP_DEVMODE_NOTINDEPOFFSET", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_NOTINDEPOFFSET")]
       NOTINDEPOFFSET = 1,
-      [String("SNMP_DEVMODE_INDEPMACRO", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_INDEPMACRO")]
       INDEPMACRO = 2,
-      [String("SNMP_DEVMODE_NOTINDEPMACRO", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_NOTINDEPMACRO")]
       NOTINDEPMACRO = 3
     }
 
@@ -190,11 +191,11 @@ namespace DEVICE_BRTL44
 
     public enum LinkID
     {
-      [String("SNMP_LINKID_UPLINK", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_LINKID_UPLINK")]
       UPLINK = 0,
-      [String("SNMP_LINKID_DOWNLINK", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_LINKID_DOWNLINK")]
       DOWNLINK = 1,
-      [String("SNMP_LINKID_CENTER")]
+      [Description("SNMP_LINKID_CENTER")]
       CENTER = 2
     };
 
@@ -260,25 +261,11 @@ namespace DEVICE_BRTL44
   /// <summary>
   /// Numbering starts at 1, so default(WindowCodes) is 0 and matches no named member.
   /// </summary>
+  public delegate bool ActionDelegate(params object[] parameters);
+
   public enum WindowCodes
   {
     NETWORKSETTINGS = 1,
     SNMPSETTINGS = 2
   };
-
-  /// <summary>
-  /// Contract for a parameter block that is kept in step with the device over SNMP.
-  /// </summary>
-  public interface ISNMPBlock
-  {
-    List<SNMPCommandField> GetFields();
-    List<Object> GetSNMPFields();
-    /// <summary>
-    /// Default arguments come from the type the call is compiled against. A call made through this
-    /// interface that omits them always passes autorefresh true and forcerefresh false, whatever
-    /// defaults an implementing class declares.
-    /// </summary>
-    bool SyncData(bool autorefresh = true, bool forcerefresh = false);
-    List<Object> GetFieldConfig(bool superuser, bool onlyconfig);
-  }
 }

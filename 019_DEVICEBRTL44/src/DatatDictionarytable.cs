@@ -4,6 +4,7 @@ namespace DEVICE_BRTL44
   using System.Collections.Generic;
   using System.Linq;
   using CommonHelpers;
+  using CommonDeviceModules.SDR;
 
   /// <summary>
   /// One reading, whose DataModifier marks it as valid, invalid, underflow or overflow.

@@ -63,7 +63,7 @@ namespace DEVICE_BRTL44
         /// </summary>
         protected override void InitFields(Dictionary<string, string> actparameters)
         {
-            _fieldlist = new List<CommonHelpers.SNMPCommandField>();
+            _fieldlist = new List<SNMPCommandField>();
             SNMPConfig cfg = null;
             CommandField cf = null;
             MelveTro.SNMPChannel.SNMPField sf;
@@ -107,7 +107,7 @@ namespace DEVICE_BRTL44
         /// Visszadja a blokkhoz tartozó CommandField/SNMPCommandField típusú objektumokat
         /// </summary>
         /// <returns></returns>
-        public override List<CommonHelpers.SNMPCommandField> GetFields()
+        public override List<SNMPCommandField> GetFields()
         {
             return this.FieldList;
         }
@@ -122,7 +122,7 @@ namespace DEVICE_BRTL44
             // Each field adds its main object first, then its Ini and Fac objects when present, so
             // the list can be longer than FieldList.
             List<object> snmpfields = new List<object>();
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 snmpfields.Add(scf.SNMPObject);
                 // Deviceconfig-al használjuk
@@ -146,7 +146,7 @@ namespace DEVICE_BRTL44
         public override List<object> GetSNMPFields(bool IsFactory = true, bool IsIni = true)
         {
             List<object> snmpfields = new List<object>();
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 snmpfields.Add(scf.SNMPObject);
                 // Deviceconfig-al használjuk
@@ -174,7 +174,7 @@ namespace DEVICE_BRTL44
         {
             // This only syncs the fields. Nothing is written to the device parameters, and true is
             // returned in every case.
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 scf.SyncValues(autorefresh, forcerefresh);
             }
@@ -190,7 +190,7 @@ namespace DEVICE_BRTL44
         {
             List<object> ret = new List<object>();
             // Fields whose ID is empty are left out, and the rest keep FieldList order.
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 if (scf.FieldObject.ID != string.Empty)
                 {

@@ -56,7 +56,7 @@ namespace DEVICE_BRTL44
         /// </summary>
         protected override void InitFields(Dictionary<string, string> actparameters)
         {
-            _fieldlist = new List<CommonHelpers.SNMPCommandField>();
+            _fieldlist = new List<SNMPCommandField>();
             SNMPConfig cfg = null;
             CommandField cf = null;
             MelveTro.SNMPChannel.SNMPField sf;
@@ -144,7 +144,7 @@ namespace DEVICE_BRTL44
         /// Visszadja a blokkhoz tartozó CommandField/SNMPCommandField típusú objektumokat
         /// </summary>
         /// <returns></returns>
-        public override List<CommonHelpers.SNMPCommandField> GetFields()
+        public override List<SNMPCommandField> GetFields()
         {
 
             return this.FieldList;
@@ -160,7 +160,7 @@ namespace DEVICE_BRTL44
             // Each field adds its main object first, then its Ini and Fac objects when present, so
             // the list can be longer than FieldList.
             List<object> snmpfields = new List<object>();
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 snmpfields.Add(scf.SNMPObject);
                 // Deviceconfig-al használjuk
@@ -186,7 +186,7 @@ namespace DEVICE_BRTL44
             // Same order as the overload above. The flags can only drop Ini or Fac objects, and
             // the main object is always included.
             List<object> snmpfields = new List<object>();
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 snmpfields.Add(scf.SNMPObject);
                 // Deviceconfig-al használjuk
@@ -214,7 +214,7 @@ namespace DEVICE_BRTL44
         {
             // The fields are synced before the steps below, so those steps read MomText after
             // every field has been refreshed.
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 scf.SyncValues(autorefresh, forcerefresh);
             }

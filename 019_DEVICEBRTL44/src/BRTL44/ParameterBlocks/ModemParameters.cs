@@ -1,6 +1,5 @@
 using MelveTro;
 using EllaNix;
-using CommonDeviceModules.Modem;
 using CommonHelpers;
 using System.Collections.Generic;
 

@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using CommonHelpers;
+using ChannelChangedEventArgs = CommonDeviceModules.SDR.ChannelChangedEventArgs;
 
 using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 
