@@ -581,7 +581,7 @@ namespace DEVICE_BRTL44
 
                     foreach (AlarmItem item in this._alarmmask)
                     {
-                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? EllaNix.AlarmState.Raised : EllaNix.AlarmState.None;
+                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 1 : 0;
                     }
                     break;
                 case LinkID.DOWNLINK:
@@ -592,7 +592,7 @@ namespace DEVICE_BRTL44
 
                     foreach (AlarmItem item in this._dkfdownmask)
                     {
-                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? EllaNix.AlarmState.Raised : EllaNix.AlarmState.None;
+                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 1 : 0;
                     }
                     break;
                 case LinkID.UPLINK:
@@ -603,7 +603,7 @@ namespace DEVICE_BRTL44
 
                     foreach (AlarmItem item in this._dkfupmask)
                     {
-                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? EllaNix.AlarmState.Raised : EllaNix.AlarmState.None;
+                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 1 : 0;
                     }
                     break;
             }

@@ -203,7 +203,7 @@ namespace DEVICE_BRTL44
                 .SetDisplayName("Center Voltage")
                 .SetUnit("V");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.1.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.1.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _centervoltage = new SNMPCommandField(commandfield, gettmpfield);
             _fieldlist.Add(CenterVoltage);
 
@@ -211,7 +211,7 @@ namespace DEVICE_BRTL44
                 .SetDisplayName("Center Current")
                 .SetUnit("A");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.2.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.2.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _centercurrent = new SNMPCommandField(commandfield, gettmpfield);
             _fieldlist.Add(CenterCurrent);
 
@@ -219,7 +219,7 @@ namespace DEVICE_BRTL44
                 .SetDisplayName("L Module Voltage")
                 .SetUnit("V");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.3.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.3.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _lmodulevoltage = new SNMPCommandField(commandfield, gettmpfield);
             _fieldlist.Add(LModuleVoltage);
 
@@ -227,7 +227,7 @@ namespace DEVICE_BRTL44
               .SetDisplayName("H Module Voltage")
               .SetUnit("V");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.4.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.4.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _hmodulevoltage = new SNMPCommandField(commandfield, gettmpfield);
             _fieldlist.Add(HModuleVoltage);
 
@@ -235,7 +235,7 @@ namespace DEVICE_BRTL44
              .SetDisplayName("Fan Current")
              .SetUnit("A");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _fancurrent = new SNMPCommandField(commandfield, gettmpfield);
             _fieldlist.Add(FanCurrent);
 
@@ -243,7 +243,7 @@ namespace DEVICE_BRTL44
                 .SetDisplayName("Fan State")
                 ;
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _fanstate = new SNMPCommandField(commandfield, gettmpfield, null, null, new FieldValueConverter(TetraDigitOffAirParameterBase.InOnOffErrorConverter));
             _fieldlist.Add(FanState);
 
@@ -252,7 +252,7 @@ namespace DEVICE_BRTL44
               .SetDisplayName("RF State")
               ;
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.9.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.9.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _rfstate = new SNMPCommandField(commandfield, gettmpfield, null, null, new FieldValueConverter(TetraDigitOffAirParameterBase.InOnOffErrorConverter), null, null);
             _fieldlist.Add(RFState);
 
@@ -273,7 +273,7 @@ namespace DEVICE_BRTL44
                 .SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InConnectedConverter))
                 ;
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
             // This field is never added to _fieldlist, so SyncData, GetSNMPFields and
             // ChangeDisplayIndex skip it. Of the methods here, only the non-config branch of
             // GetFieldConfig hands its SNMP object out.
@@ -291,9 +291,9 @@ namespace DEVICE_BRTL44
             // the column. For example, .8.1.2.1 is read, .8.1.3.1 is written, and .8.1.4.1 is the
             // third object. New settings below follow the same 2/3/4 pattern, or a later pair of
             // columns such as 5/6/7.
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.2.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.3.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.4.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName); 
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName); 
             _rfonoff = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini, null, null, null);
             _fieldlist.Add(RFOnOff);
 
@@ -303,9 +303,9 @@ namespace DEVICE_BRTL44
                 .SetSendValueConverter(new SendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter))
                 .SetID("ADAPGAINEN");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.2.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.3.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.4.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName); 
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName); 
             _adapen = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini, null, null, null);
             _fieldlist.Add(AdapEn);
 
@@ -316,9 +316,9 @@ namespace DEVICE_BRTL44
                 .SetUnit("dBm")
                 .SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.TruncConverter));
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.5.1", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.6.1", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.7.1", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.5.1", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.6.1", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.7.1", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _adaplevel = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini, null, null, null);
             _fieldlist.Add(AdapLevel);
 
@@ -327,9 +327,9 @@ namespace DEVICE_BRTL44
                 .SetID("ADAPGAINSPEED")
                 .SetUnit("dB/s");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.8.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.9.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.10.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName); 
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.8.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.9.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.10.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName); 
             _adapspeed = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini, null, null, null);
             _fieldlist.Add(AdapSpeed);
 
@@ -341,7 +341,7 @@ namespace DEVICE_BRTL44
             commandfield = new CommandField(config, _deviceparameters, "---");
             // Read-only scalar: one get OID ending in .0 and no set field. ActiveAlarmConverter
             // gives this field its own alarm level, separate from RefreshAlarms.
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.41.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.41.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _autoSHDNState = new SNMPCommandField(commandfield, gettmpfield);
             _fieldlist.Add(AutoSHDNState);
 
@@ -351,9 +351,9 @@ namespace DEVICE_BRTL44
                 .SetSendValueConverter(new SendValueConverter(TetraDigitOffAirParameterBase.InOnOffErrorConverter))
                 ;
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.2.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.3.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.4.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName); 
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName); 
             _autoSHDN = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini, null, null, null);
             _fieldlist.Add(AutoSHDN);
 
@@ -361,9 +361,9 @@ namespace DEVICE_BRTL44
                 .SetDisplayName("Comp. DL Low Pow. En.")
                 .SetID("LPOW");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
             _compositeDownlinkLowPowerEnable = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini,null, null,null);
             _fieldlist.Add(CompositeDownlinkLowPowerEnable);
 
@@ -372,9 +372,9 @@ namespace DEVICE_BRTL44
                 .SetID("COMPLPOWL")
                 .SetUnit("dBm");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.0", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
             _compositeDownlinkLowPower = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini,null ,null, null);
             _fieldlist.Add(CompositeDownlinkLowPower);
 
@@ -383,9 +383,9 @@ namespace DEVICE_BRTL44
                 .SetID("ADAPGAINMAXGAIN")
                 .SetUnit("dB");
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.15.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.16.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.17.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.15.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.16.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.17.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
             _adapGainMaxGain = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini, null, null, null);
             _fieldlist.Add(AdapGainMaxGain);
 
@@ -395,9 +395,9 @@ namespace DEVICE_BRTL44
                 .SetUnit("dB")
                 .SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.TruncConverter));
             commandfield = new CommandField(config, _deviceparameters, "---");
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.2.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.3.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
-            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.4.1", MelveTro.SNMPChannel.SNMPField.Types.INT, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            settmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
+            gettmpfieldfacini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, commandfield.DisplayName);
             _returnLosslevel = new SNMPCommandField(commandfield, gettmpfield, settmpfield, gettmpfieldfacini,null, null, null);
             _fieldlist.Add(ReturnLosslevel);
 
@@ -407,7 +407,7 @@ namespace DEVICE_BRTL44
             commandfield = new CommandField(config, _deviceparameters, "---");
             // Read-only monitor for the return loss threshold set through ReturnLosslevel. Its
             // alarm comes from the ReturnLoss bit in RefreshAlarms.
-            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.41.0", MelveTro.SNMPChannel.SNMPField.Types.COUNTER, snmpconfig, commandfield.DisplayName);
+            gettmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.41.0", Lextm.SharpSnmpLib.SnmpType.Counter32, snmpconfig, commandfield.DisplayName);
             _returnLossMonitor = new SNMPCommandField(commandfield, gettmpfield,null, null, null ,null, null);
             _fieldlist.Add(ReturnLossMonitor);
         }

@@ -374,4 +374,27 @@ namespace DEVICE_BRTL44
             }
         }
     }
+
+    /// <summary>
+    /// The models below narrow no limit here: they keep the base values.
+    /// </summary>
+    public class BRTL44Parameters : TetraDigitOffAirParameterBase
+    {
+    }
+
+    public class BRTS35Parameters : TetraDigitOffAirParameterBase
+    {
+    }
+
+    public class BRTM32Parameters : TetraDigitOffAirParameterBase
+    {
+    }
+
+    public class BRTM39Parameters : TetraDigitOffAirParameterBase
+    {
+    }
+
+    public class BRTM47Parameters : TetraDigitOffAirParameterBase
+    {
+    }
 }

@@ -109,50 +109,50 @@ namespace DEVICE_BRTL44
       snmpconfig = (SNMPConfig)SNMPConfig.GetConfig(actparameters);
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
       // Polarity OIDs share one prefix ending in .2. The last arc is the alarm number, 1 to 4.
-      SNMPChannel.SNMPField snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      SNMPChannel.SNMPField snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._ext1polarity = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext1Polarity);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._ext2polarity = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext2Polarity);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._ext3polarity = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext3Polarity);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._ext4polarity = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext4Polarity);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("Ext1Name"), _deviceparameters);
       // Name OIDs use the same prefix with .3 in place of .2. The last arc is again the alarm
       // number.
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", MelveTro.SNMPChannel.SNMPField.STRING, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fld.DisplayName);
       this._ext1name = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext1Name);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("Ext2Name"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", MelveTro.SNMPChannel.SNMPField.STRING, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fld.DisplayName);
       this._ext2name = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext2Name);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("Ext3Name"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", MelveTro.SNMPChannel.SNMPField.STRING, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fld.DisplayName);
       this._ext3name = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext3Name);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("Ext4Name"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", MelveTro.SNMPChannel.SNMPField.STRING, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fld.DisplayName);
       this._ext4name = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(Ext4Name);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Installed"), _deviceparameters);
       // Scalar object (.0), unlike the per-alarm entries above.
-      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._faninstalled = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(FanInstalled);
     }

@@ -86,22 +86,22 @@ namespace DEVICE_BRTL44
       // The ID and group follow the link direction, so uplink and downlink start frequencies stay
       // separate entries.
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Start Frequency").SetUnit("MHz").SetID(_link == LinkID.UPLINK ? "FREQUPWITHSDROFFSET" : "FREQDOWNWITHSDROFFSET").SetGroupID(_link == LinkID.UPLINK ? "UP" : "DOWN"), _deviceparameters);
-      SNMPChannel.SNMPField snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".3.0", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      SNMPChannel.SNMPField snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".3.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._startfreq = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(StartFreq);
       
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL State"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".8.0", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".8.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._isolstate = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(ISOLState);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Start"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".5.0", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._isolstart = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(ISOLStart);
 
       fld = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Valid Count"), _deviceparameters);
-      snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".7.0", MelveTro.SNMPChannel.SNMPField.INTEGER, snmpconfig, fld.DisplayName);
+      snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".7.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fld.DisplayName);
       this._isolvalidcount = new SNMPCommandField(fld, snmp);
       this._fieldlist.Add(ISOLValidCount);
 

@@ -381,29 +381,29 @@ namespace DEVICE_BRTL44
             SNMPConfig snmpconfig = SNMPConfig.GetConfig(actparameters);
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("ISOL SUM State");
-            _isolstatus = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _isolstatus = new CommandField(cmdconfig, _deviceparameters, "---");
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("Valid Samples");
-            _validcount = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _validcount = new CommandField(cmdconfig, _deviceparameters, "---");
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("Function Enabled");
-            _functionenabled = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _functionenabled = new CommandField(cmdconfig, _deviceparameters, "---");
 
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("UpFreqStart");
-            _upstartfreq = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _upstartfreq = new CommandField(cmdconfig, _deviceparameters, "---");
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("UpFreqStartMin");
-            _upstartfreqmin = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _upstartfreqmin = new CommandField(cmdconfig, _deviceparameters, "---");
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("DownFreqStart");
-            _downstartfreq = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _downstartfreq = new CommandField(cmdconfig, _deviceparameters, "---");
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("DownFreqStartMin");
-            _downstartfreqmin = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _downstartfreqmin = new CommandField(cmdconfig, _deviceparameters, "---");
 
             cmdconfig = new CommandFieldConfig().SetDisplayName("SampleCount");
-            _samplecount = new CommandField(cmdconfig, deviceparameters: _deviceparameters, initialvalue: "---");
+            _samplecount = new CommandField(cmdconfig, _deviceparameters, "---");
 
         }
 
@@ -415,7 +415,7 @@ namespace DEVICE_BRTL44
         {
             List<object> snmpfields = new List<object>();
 
-            foreach (CommonHelpers.SNMPCommandField field in _fieldlist)
+            foreach (SNMPCommandField field in _fieldlist)
             {
                 snmpfields.Add(field.SNMPObject);
                 if (field.SNMPObjectIni != null)
@@ -441,7 +441,7 @@ namespace DEVICE_BRTL44
         /// </summary>
         public override bool SyncData(bool autorefresh = true, bool forcerefresh = false)
         {
-            foreach (CommonHelpers.SNMPCommandField snmpfield in _fieldlist)
+            foreach (SNMPCommandField snmpfield in _fieldlist)
             {
                 snmpfield.SyncValues(autorefresh, forcerefresh);
             }
@@ -495,7 +495,7 @@ namespace DEVICE_BRTL44
         {
             List<object> snmpfields = new List<object>();
 
-            foreach (CommonHelpers.SNMPCommandField field in _fieldlist)
+            foreach (SNMPCommandField field in _fieldlist)
             {
                 snmpfields.Add(field.SNMPObject);
                 if (field.SNMPObjectIni != null && IsIni)

@@ -42,7 +42,7 @@ namespace DEVICE_BRTL44
         {
             List<object> snmpfields = new List<object>();
 
-            foreach (CommonHelpers.SNMPCommandField field in _fieldlist)
+            foreach (SNMPCommandField field in _fieldlist)
             {
                 snmpfields.Add(field.SNMPObject);
                 if (field.SNMPObjectIni != null)
@@ -62,7 +62,7 @@ namespace DEVICE_BRTL44
         }
         public override bool SyncData(bool autorefresh = true, bool forcerefresh = false)
         {
-            foreach (CommonHelpers.SNMPCommandField snmpfield in _fieldlist)
+            foreach (SNMPCommandField snmpfield in _fieldlist)
             {
                 snmpfield.SyncValues(autorefresh, forcerefresh);
             }
@@ -91,11 +91,11 @@ namespace DEVICE_BRTL44
             // empty.
             for (int i = 0; i < _pointcount; i++)
             {
-                cs = ChannelSNMP.ConcatOids(_startoid, (i + 1).ToString());
+                cs = MelveTro.SNMPByteChannel.ChannelSNMPByte.ConcatOids(_startoid, (i + 1).ToString());
 
 
                 cmdfield = new CommandField(
-                  new CommandFieldConfig().SetDisplayName("Device Type"), deviceparameters: _deviceparameters, initialvalue: "---");
+                  new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters, "---");
                 snmpfield = new SNMPChannel.SNMPField(cs, (byte)0x04, snmpconfig, cmdfield.DisplayName);
                 SNMPCommandField wrapfield = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
 
@@ -118,7 +118,7 @@ namespace DEVICE_BRTL44
         {
             List<object> snmpfields = new List<object>();
 
-            foreach (CommonHelpers.SNMPCommandField field in _fieldlist)
+            foreach (SNMPCommandField field in _fieldlist)
             {
                 snmpfields.Add(field.SNMPObject);
                 if (field.SNMPObjectIni != null && IsIni)

@@ -1,4 +1,5 @@
 using CommonHelpers;
+using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 
 namespace DEVICE_BRTL44.BRTL44.Views
 {
@@ -6,7 +7,7 @@ namespace DEVICE_BRTL44.BRTL44.Views
     /// One entry of the selectable mode list. ToString returns the display name so a list control
     /// can show it, and the setters raise change notices for binding.
     /// </summary>
-    public class ChannelMode : NormalNotify
+    public class ChannelMode : NormalNotify, ICustomItem
     {
         protected int _modeCode;
         protected string _displayName;
@@ -35,6 +36,18 @@ namespace DEVICE_BRTL44.BRTL44.Views
                 _displayName = value;
                 OnPropertyChanged("DisplayName");
             }
+        }
+
+        public string DisplayValue
+        {
+            get => DisplayName;
+            set => DisplayName = value;
+        }
+
+        public int SelectValue
+        {
+            get => ModeCode;
+            set => ModeCode = value;
         }
 
         public override string ToString()
