@@ -7,7 +7,6 @@ using CommonHelpers;
 using System.Timers;
 using System.ComponentModel;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using DEVICE_BRTL44.InputDialog;
 
 namespace DEVICE_BRTL44
 {
@@ -218,26 +217,6 @@ namespace DEVICE_BRTL44
     IsolTimeDomain = 1,
     IsolFreqDomain = 2
   };
-
-  namespace InputDialog
-  {
-    /// <summary>
-    /// Values are implicit from Cancel = 0, so inserting or reordering a member shifts the number
-    /// of every member after it.
-    /// </summary>
-    public enum IconTypes
-    {
-      Cancel = 0,
-      Cross,
-      Delete,
-      Error,
-      Error_Add,
-      Error_Delete,
-      Exclamation_Red,
-      Exclamation_Blue,
-      Tick
-    }
-  }
 
   /// <summary>
   /// No member has the value 3. A cast from 3 yields an unnamed value that Enum.IsDefined rejects

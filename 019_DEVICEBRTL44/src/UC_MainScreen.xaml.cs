@@ -16,7 +16,7 @@ using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 
 
 using Microsoft.Win32;
-using DEVICE_BRTL44.InputDialog;
+using CommonDeviceModules.InputDialog;
 
 namespace DEVICE_BRTL44
 {

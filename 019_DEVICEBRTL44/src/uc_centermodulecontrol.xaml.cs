@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CommonHelpers;
+using InputDialog = CommonDeviceModules.InputDialog;
 
 namespace DEVICE_BRTL44
 {
