@@ -93,7 +93,7 @@ namespace DEVICE_BRTL44
         }
 
         /// <summary>
-        /// Every other channel, SNMP included, yields false and a null message list.
+        /// Every other channel yields false and a null message list.
         /// </summary>
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)
         {
@@ -103,6 +103,8 @@ namespace DEVICE_BRTL44
                 case CommunicationChannels.SERIAL:
                 case CommunicationChannels.HTTP: //HTTP/Serial message is based on the HWType
                 case CommunicationChannels.TCPIP: //TCP/Serial message is based on the HWType
+                case CommunicationChannels.SNMPV2:
+                case CommunicationChannels.SNMPV3:
                     messages = new List<IDetectMessage>();
                     messages.Add(new DetectMessage(actchannel, channelparameters));
                     return true;
