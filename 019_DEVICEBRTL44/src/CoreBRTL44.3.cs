@@ -491,7 +491,7 @@ namespace DEVICE_BRTL44
                 }
             }
             // The channel offset is shown only outside Normal mode.
-            ModeView.ActDKFChannelOffset.ControlVisible = ModeView.ActChannelMode == DevMode.Normal ? Visibility.Collapsed : Visibility.Visible;
+            ModeView.ActDKFChannelOffset.ControlVisible = ModeView.ActChannelMode == DKFChannelMode.BANDMODE ? Visibility.Collapsed : Visibility.Visible;
 
             // The power block is handled only if the device reports function 20.
             if (DevCapabilities.IsFunctionAvailable(20))

@@ -143,7 +143,7 @@ namespace DEVICE_BRTL44
 			}
 		
 			// The channel offset is hidden only in BASE mode.
-			ModeView.ActDKFChannelOffset.ControlVisible = ModeView.ActChannelMode == DKFMode.BASE ? Visibility.Collapsed : Visibility.Visible;
+			ModeView.ActDKFChannelOffset.ControlVisible = ModeView.ActChannelMode == DKFChannelMode.BANDMODE ? Visibility.Collapsed : Visibility.Visible;
 
 			if (DevCapabilities.IsFunctionAvailable((int)CapabilityIndex.POWERMANAGEMENT))
 			{
@@ -315,12 +315,12 @@ namespace DEVICE_BRTL44
 			bool ocheck = false;
 			OffsetMode itemp = DigitKF.UpLink.CH1.GetCommonOffsetMode(true);
 			OffsetMode otemp = DigitKF.DownLink.CH1.GetCommonOffsetMode(true);
-			OffsetMode commonOffset = br(itemp,otemp,out ocheck);
+			OffsetMode commonOffset = AreTheTwoLinkOffsetModesIdentical(itemp,otemp,out ocheck);
 			if (commonOffset != OffsetMode.Unknown)
 			{
 				if (ocheck)
 				{
-					// CHANGE_OFFSET is sent only when br reports it through ocheck.
+					// CHANGE_OFFSET is sent only when AreTheTwoLinkOffsetModesIdentical reports it through ocheck.
 					ParseCommand(CommandCode.CHANGE_OFFSET, ((int)commonOffset).ToString());
 				}
 				recheckNeeded = false;

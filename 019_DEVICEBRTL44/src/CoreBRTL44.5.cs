@@ -1,6 +1,7 @@
 namespace DEVICE_BRTL44
 {
   using CommonHelpers;
+  using EllaNix;
   using DEVICE_BRTL44.BRTL44.ParameterBlocks;
   using DEVICE_BRTL44.BRTL44.Views;
   using System;

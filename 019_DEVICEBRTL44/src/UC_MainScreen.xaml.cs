@@ -1,4 +1,5 @@
 using System;
+using EllaNix;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -173,7 +174,7 @@ namespace DEVICE_BRTL44
 
         private void test_mousedown(object sender, MouseButtonEventArgs e)
         {
-            MessageBox.Show((sender as UC_Main).DataContext.ToString());
+            MessageBox.Show((sender as FrameworkElement).DataContext.ToString());
         }
 
 

@@ -1,4 +1,5 @@
 using CommonHelpers;
+using EllaNix;
 using SmallUCLibrary;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,7 @@
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 
 using System;
+using EllaNix;
 using System.Windows;
 using System.Windows.Controls;
 
