@@ -12,6 +12,7 @@ using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 
 namespace DEVICE_BRTL44
 {
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     //#########################################################################
     public class TrapTableRowData : DevParamBlock
     {
@@ -329,6 +330,7 @@ namespace DEVICE_BRTL44
             return snmpfields;
         }
     }
+#endif
 
 
     //#########################################################################

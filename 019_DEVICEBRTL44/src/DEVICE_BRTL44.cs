@@ -218,6 +218,28 @@ namespace DEVICE_BRTL44
     IsolFreqDomain = 2
   };
 
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
+  namespace InputDialog
+  {
+    /// <summary>
+    /// Values are implicit from Cancel = 0, so inserting or reordering a member shifts the number
+    /// of every member after it.
+    /// </summary>
+    public enum IconTypes
+    {
+      Cancel = 0,
+      Cross,
+      Delete,
+      Error,
+      Error_Add,
+      Error_Delete,
+      Exclamation_Red,
+      Exclamation_Blue,
+      Tick
+    }
+  }
+#endif
+
   /// <summary>
   /// No member has the value 3. A cast from 3 yields an unnamed value that Enum.IsDefined rejects
   /// and ToString prints as the bare number.
@@ -237,14 +259,32 @@ namespace DEVICE_BRTL44
     Running = 2,
     Invalid = 3
   }
+  public delegate bool ActionDelegate(params object[] parameters);
+
   /// <summary>
   /// Numbering starts at 1, so default(WindowCodes) is 0 and matches no named member.
   /// </summary>
-  public delegate bool ActionDelegate(params object[] parameters);
-
   public enum WindowCodes
   {
     NETWORKSETTINGS = 1,
     SNMPSETTINGS = 2
   };
+
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
+  /// <summary>
+  /// Contract for a parameter block that is kept in step with the device over SNMP.
+  /// </summary>
+  public interface ISNMPBlock
+  {
+    List<SNMPCommandField> GetFields();
+    List<Object> GetSNMPFields();
+    /// <summary>
+    /// Default arguments come from the type the call is compiled against. A call made through this
+    /// interface that omits them always passes autorefresh true and forcerefresh false, whatever
+    /// defaults an implementing class declares.
+    /// </summary>
+    bool SyncData(bool autorefresh = true, bool forcerefresh = false);
+    List<Object> GetFieldConfig(bool superuser, bool onlyconfig);
+  }
+#endif
 }

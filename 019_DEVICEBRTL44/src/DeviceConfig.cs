@@ -10,6 +10,7 @@ using static DEVICE_BRTL44.DeviceConfigData;
 
 namespace DEVICE_BRTL44
 {
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     /// <summary>
     /// Display side of configuration handling. InfoChanged takes the same InfoID dictionary that
     /// DeviceConfigData builds in SendInfo.
@@ -66,6 +67,7 @@ namespace DEVICE_BRTL44
             }
         }
     }
+#endif
 
     /// <summary>
     /// Queues save and apply jobs (plus a file-dialog load) and runs them when ExecuteAction is
