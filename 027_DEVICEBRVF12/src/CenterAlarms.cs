@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using Lextm.SharpSnmpLib;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
@@ -180,22 +181,22 @@ namespace DEVICE_BRVF12
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
             // The active-alarm bitmask has no ID, so GetFieldConfig leaves it out.
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _centeralarmmom = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(CenterAlarmMom);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"));
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _centeralarmtrapmask = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(CenterAlarmTrapMask);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Mask").SetID("TRAPMASK"));
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _centeralarmdrymask = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(CenterAlarmDryMask);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Polarity").SetID("TRAPMASK"));
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _centeralarmdrypolarity = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(CenterAlarmDryPolarity);
         }

@@ -1,5 +1,7 @@
+using Lextm.SharpSnmpLib;
 using System.Collections.Generic;
 using MelveTro;
+using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
 using MelveTro.SNMPChannel;
@@ -144,7 +146,7 @@ namespace DEVICE_BRVF12
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
             // Until the first successful read, each SNMP-backed value shows the "---" placeholder.
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _ldMonitor = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(LDMonitor);
 
@@ -152,7 +154,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Level B").SetUnit("V").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _ldMonitorB = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(LDMonitorB);
 
@@ -160,7 +162,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Level").SetUnit("V").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _pdMonitor = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(PDMonitor);
 
@@ -168,7 +170,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Level B").SetUnit("V").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _pdMonitorB = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(PDMonitorB);
 
@@ -179,9 +181,9 @@ namespace DEVICE_BRVF12
             // The compensation fields pass three OIDs in this order: read value, set value, and
             // the third one. The same pattern repeats for the other three compensation fields
             // below.
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.4.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.4.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _ldMonitorComp = new SNMPCommandField(valueField, snmp_ValueMeas_Field, snmp_ValueSet_Field, snmp_ValueRel_Field);
             _fieldlist.Add(LDCMonitorComp);
 
@@ -189,9 +191,9 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Monitor Comp. lvl B").SetUnit("V").SetID("LDPD").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.4.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.4.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _ldMonitorCompB = new SNMPCommandField(valueField, snmp_ValueMeas_Field, snmp_ValueSet_Field, snmp_ValueRel_Field);
             _fieldlist.Add(LDCMonitorCompB);
 
@@ -199,9 +201,9 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Monitor Comp. lvl").SetUnit("V").SetID("LDPD").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.5.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.5.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.5.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.5.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.5.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.8.5.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _pdMonitorComp = new SNMPCommandField(valueField, snmp_ValueMeas_Field, snmp_ValueSet_Field, snmp_ValueRel_Field);
             _fieldlist.Add(PDMonitorComp);
 
@@ -209,9 +211,9 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Monitor Comp. lvl B").SetUnit("V").SetID("LDPD").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.5.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.5.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
-            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.5.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.5.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueSet_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.5.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueRel_Field = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.13.9.5.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _pdMonitorCompB = new SNMPCommandField(valueField, snmp_ValueMeas_Field, snmp_ValueSet_Field, snmp_ValueRel_Field);
             _fieldlist.Add(PDMonitorCompB);
 
@@ -219,7 +221,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create temperature field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _centerTemperature = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(CenterTemperature);
 
@@ -227,7 +229,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Center Voltage").SetUnit("V").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create voltage field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.65.0",_oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.65.0",_oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _centervoltage = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(CenterVoltage);
 
@@ -235,7 +237,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Supply Voltage").SetUnit("V").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create supply voltage field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _supplyVoltageA = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(SupplyVoltageA);
 
@@ -243,7 +245,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Supply Voltage B").SetUnit("V").SetFieldValueConverter(BRVFBaseParameters.LimitDecPlacesConverter);
             // create supply voltage field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.6.0",_oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.OCTETSTRING, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.6.0",_oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, valueField.DisplayName, -1);
             _supplyVoltageB = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(SupplyVoltageB);
 
@@ -252,7 +254,7 @@ namespace DEVICE_BRVF12
             defconfig = new CommandFieldConfig().SetDisplayName("Center Connected");
             // create value field
             valueField = new CommandField(defconfig, _deviceparameters, "---");
-            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASNType.INTEGER, snmpconfig, valueField.DisplayName, -1);
+            snmp_ValueMeas_Field = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, valueField.DisplayName, -1);
             _centerconnected = new SNMPCommandField(valueField, snmp_ValueMeas_Field);
             _fieldlist.Add(CenterConnected);
 
@@ -343,7 +345,7 @@ namespace DEVICE_BRVF12
                 {
                     // Hidden fields never raise a block error. Fields outside _fieldlist never do
                     // either, which includes the alarm-only ones and PAM states.
-                    if (field.FieldObject.IsAlarm!=AlarmId.NoAlrm && field.FieldObject.ControlVisible == DisplayType.Commandvisible)
+                    if (field.FieldObject.IsAlarm!=0 && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
                     {
                         IsError = true;
                     }

@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
@@ -103,44 +104,44 @@ namespace DEVICE_BRVF12
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity").SetID("EXTALARMPOL"), _deviceparameters, "---");
             // Polarity is an ASN.1 INTEGER. The trailing arguments -1, 2, 1500 are the same for
             // every field in this block.
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _ext1polarity = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext1Polarity);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity").SetID("EXTALARMPOL"), _deviceparameters, "---");
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.2", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.2", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _ext2polarity = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext2Polarity);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity").SetID("EXTALARMPOL"), _deviceparameters, "---");
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.3", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.3", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _ext3polarity = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext3Polarity);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity").SetID("EXTALARMPOL"), _deviceparameters, "---");
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.4", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNINTEGER, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.4", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, temp.DisplayName, -1, 2, 1500);
             _ext4polarity = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext4Polarity);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Name").SetID("EXTALARMNAME"), _deviceparameters, "---");
             // Names are OCTET STRING rather than INTEGER. Their OIDs differ from the polarity OIDs
             // only in the column before the input number: 3 here, 2 for polarity.
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNOCTETSTRING, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, config, temp.DisplayName, -1, 2, 1500);
             _ext1name = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext1Name);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Name").SetID("EXTALARMNAME"), _deviceparameters, "---");
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.2", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNOCTETSTRING, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.2", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, config, temp.DisplayName, -1, 2, 1500);
             _ext2name = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext2Name);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Name").SetID("EXTALARMNAME"), _deviceparameters, "---");
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.3", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNOCTETSTRING, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.3", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, config, temp.DisplayName, -1, 2, 1500);
             _ext3name = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext3Name);
 
             temp = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Name").SetID("EXTALARMNAME"), _deviceparameters, "---");
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.4", _oidPreTag, _rfIndex, _slaveIndex), SNMPChannel.CONSTASNOCTETSTRING, config, temp.DisplayName, -1, 2, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.4", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, config, temp.DisplayName, -1, 2, 1500);
             _ext4name = new SNMPCommandField(temp, snmpobj, null);
             _fieldlist.Add(Ext4Name);
         }

@@ -68,7 +68,7 @@ namespace DEVICE_BRVF12.ViewModels
         public void RefreshStatus(int ampIndex, ModuleInstallState installState)
         {
             // Only Installed or ShouldBeInstalled enable a slot. Every other state disables it.
-            bool isEnabled = (installState == ModuleInstallState.Installed || installState == ModuleInstallState.ShouldBeInstalled);
+            bool isEnabled = (installState == ModuleInstallState.Ok || installState == ModuleInstallState.Lost);
 
             if (_ampViewModels.ContainsKey(ampIndex))
             {

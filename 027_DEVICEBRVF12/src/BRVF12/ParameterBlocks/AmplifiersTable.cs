@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
@@ -47,7 +48,7 @@ namespace DEVICE_BRVF12.BRVF12.ParameterBlocks
             if (_ampMonitor.ContainsKey(amplifierIndex))
                 return _ampMonitor[amplifierIndex].GetModuleState;
             else
-                return ModuleInstallState.NOT_INSTALLED;
+                return ModuleInstallState.NotPresent;
         }
                        
 
@@ -60,14 +61,14 @@ namespace DEVICE_BRVF12.BRVF12.ParameterBlocks
             if (isStored)
             {
                 if (isConnected)
-                    return ModuleInstallState.INSTALLED;
-                return ModuleInstallState.INCOMPLETE;
+                    return ModuleInstallState.Ok;
+                return ModuleInstallState.Lost;
             }
             else
             {
                 if (!isConnected)
-                    return ModuleInstallState.NOT_INSTALLED;
-                return ModuleInstallState.UNMANGED;
+                    return ModuleInstallState.NotPresent;
+                return ModuleInstallState.New;
             }
         }
 
@@ -101,12 +102,12 @@ namespace DEVICE_BRVF12.BRVF12.ParameterBlocks
             // Only the amp 1 and amp 2 fields are created here, so Amp3ConnectionState and
             // Amp4ConnectionState stay null.
             normalField = new CommandField(new CommandFieldConfig().SetDisplayName("Amp 1 Connection"), _deviceparameters, "---");
-            cfgfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.6.5.0", _oidPreTag, this.RfIndex, this.SlaveIndex), (byte)SNMPChannel.ASNType.ASN_INTEGER, config, normalField.DisplayName);
+            cfgfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.6.5.0", _oidPreTag, this.RfIndex, this.SlaveIndex), (byte)SnmpType.Integer32, config, normalField.DisplayName);
             _amp1ConnectionState = new SNMPCommandField(normalField, cfgfield, null, null);
             _fieldlist.Add(Amp1ConnectionState);
 
             normalField = new CommandField(new CommandFieldConfig().SetDisplayName("Amp 2 Connection"), _deviceparameters, "---");
-            cfgfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.7.5.0", _oidPreTag, this.RfIndex, this.SlaveIndex), (byte)SNMPChannel.ASNType.ASN_INTEGER, config, normalField.DisplayName);
+            cfgfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.7.5.0", _oidPreTag, this.RfIndex, this.SlaveIndex), (byte)SnmpType.Integer32, config, normalField.DisplayName);
             _amp2ConnectionState = new SNMPCommandField(normalField, cfgfield, null, null);
             _fieldlist.Add(Amp2ConnectionState);
 
