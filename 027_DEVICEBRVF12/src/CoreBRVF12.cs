@@ -24,7 +24,6 @@ namespace DEVICE_BRVF12
 	public class CoreBRVF12
 	{
 		#region private fields
-		private const int DEVICESCREEN = 0;
 		private const int ALARMSCREEN = 2;
 		private const int EXTALARMSCREEN = 5;
 
@@ -361,8 +360,8 @@ namespace DEVICE_BRVF12
 		/// </summary>
 		private void HandleBlockState()
 		{
-			bool bstate = CenterProp.IsBlockError() || CenterAlarm.IsBlockError() || ExtAlarms.IsBlockError() || GenProps.IsBlockError();
-			bool mstate = CenterProp.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet) || ExtAlarms.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet) || GenProps.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
+			bool bstate = CenterProp.IsBlockError() || GenProps.IsBlockError();
+			bool mstate = CenterProp.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet) || GenProps.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
 			DeviceMainState.IsAlarm = bstate ? 1 : 0;
 			DeviceMainState.IsLatchAlarm = mstate ? 1 : 0;
 		}
