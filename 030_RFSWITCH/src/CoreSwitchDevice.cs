@@ -12,12 +12,14 @@ using System.Threading;
 using System.Windows.Controls;
 using System.Diagnostics;
 using RF_SWITCH.UserControls;
+using CommonDeviceModules.UserControls;
 using RF_SWITCH.OPTICALSLAVE.ParameterBlocks;
 using EllaNix;
 using RF_SWITCH.ViewModels;
 using CommonDeviceModules.Views;
 using MelveTro;
 using CommonDeviceModules.ParameterBlock;
+using CommonDeviceModules.UserManagement;
 namespace RF_SWITCH
 {
     public enum WindowCodes : int { NONE=0, NETWORKSETTINGS = 1, SNMPSETTINGS = 2 };
@@ -117,20 +119,20 @@ namespace RF_SWITCH
             // Blocks are looked up by the int key, not by position. Several blocks share a key:
             // NETWORK holds both network and SNMP settings, and SWITCHSETTINGS holds both switch
             // parameter sets. Selecting one id therefore reads every block under it.
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.GENPROPS, _genprops));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.CENTERPROP, _centerprop));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.CENTERALARM, _centeralarm));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.GeneralProperties, _genprops));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.CenterProperties, _centerprop));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.Alarms, _centeralarm));
             // Keyed by the literal 100 rather than a READID member. GetReadIDs and GetAllReadIDs
             // add 100 only for sub-devices.
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(100, _commStats));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.NETWORK, _networksettings));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.NETWORK, _snmpsettings));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.DEVCOMMANDS, _devcommands));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.DEVCAP, _devcapabilities));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.EXTALARMS, _extAlarms));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.SWITCHSETTINGS, _switchParameters));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.SWITCHSETTINGS, _switchParameters2));
-            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.SNMPCOMMS, _communitySettings));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.SNMPandNetwork, _networksettings));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.SNMPandNetwork, _snmpsettings));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.DeviceCommands, _devcommands));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.DeviceCapabilities, _devcapabilities));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.ExternalAlarms, _extAlarms));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.SwitchParam, _switchParameters));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.SwitchParam, _switchParameters2));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.V2Security, _communitySettings));
 
             _usermanager = new UserManagementData();
             _ctime = new CommandField("Cycle Time");
@@ -169,7 +171,7 @@ namespace RF_SWITCH
             // must already exist. The factory block is only registered when the SNMP user matches.
             if (CheckFactoryMode(connectionparameters))
             {
-                _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)REF.READID.FACTORY, _factorysettings));
+                _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.FactoryData, _factorysettings));
             }
 
 
@@ -409,14 +411,14 @@ namespace RF_SWITCH
             }
         }
         bool _cliSecurityTabState;
-        SubWindow<RF_SWITCH.UserControls.NetworkSettingsWindow> _networkwin;
-        SubWindow<RF_SWITCH.UserControls.W_SNMPSettings> _snmpsettingswin;
+        SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow> _networkwin;
+        SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings> _snmpsettingswin;
         #endregion
 
         #region PROPERTIES
 
-        public SubWindow<RF_SWITCH.UserControls.NetworkSettingsWindow> NetworkWin { get { return _networkwin; } }
-        public SubWindow<RF_SWITCH.UserControls.W_SNMPSettings> SNMPSettingsWin { get { return _snmpsettingswin; } }
+        public SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow> NetworkWin { get { return _networkwin; } }
+        public SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings> SNMPSettingsWin { get { return _snmpsettingswin; } }
 
         MelveTro.IConnection _actconnection;
         public MelveTro.IConnection ActConnection { get { return _actconnection; } }
@@ -519,10 +521,10 @@ namespace RF_SWITCH
             var ret = new Dictionary<ParameterState, bool>();
             var configmismatch = false;
             var devmismatch = false;
-            foreach (var item in this._deviceblocks.Where((x) => { return x.Item1 != (int)REF.READID.FACTORY; }).ToList())
+            foreach (var item in this._deviceblocks.Where((x) => { return x.Item1 != (int)BlockID.FactoryData; }).ToList())
             {
-                configmismatch |= item.Item2.IsParameterMismatch(DevParamBlock.CheckMode.CONFIG);
-                devmismatch |= item.Item2.IsParameterMismatch(DevParamBlock.CheckMode.BLOCK);
+                configmismatch |= item.Item2.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
+                devmismatch |= item.Item2.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
 
             }
             ret.Add(ParameterState.ReadIniEqual, !configmismatch);
@@ -1072,12 +1074,12 @@ namespace RF_SWITCH
             var isalarm = false;
             var islatchalarm = false;
             isalarm = this.CenterProp.IsBlockError() || this.GenProps.IsBlockError();
-            islatchalarm = this.CenterProp.IsParameterMismatch(DevParamBlock.CheckMode.BLOCK) || this.GenProps.IsParameterMismatch(DevParamBlock.CheckMode.BLOCK);
+            islatchalarm = this.CenterProp.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet) || this.GenProps.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
             this.DeviceMainState.IsAlarm = isalarm ? 1 : 0;
             this.DeviceMainState.IsLatchAlarm = islatchalarm ? 1 : 0;
-            islatchalarm = this.NetworkSettings.IsParameterMismatch(DevParamBlock.CheckMode.BLOCK);
+            islatchalarm = this.NetworkSettings.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
             this.NetworkSettingsState.IsLatchAlarm = islatchalarm ? 1 : 0;
-            islatchalarm = this.SNMPSettings.IsParameterMismatch(DevParamBlock.CheckMode.BLOCK);
+            islatchalarm = this.SNMPSettings.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
             this.SNMPSettingsState.IsLatchAlarm = islatchalarm ? 1 : 0;
         }
 
@@ -1156,49 +1158,49 @@ namespace RF_SWITCH
         List<int> GetReadIDs()
         {
             var ret = new List<int>();
-            ret.Add((int)REF.READID.CENTERALARM);
-            ret.Add((int)REF.READID.DEVCAP);
-            ret.Add((int)REF.READID.DEVCOMMANDS);
-            ret.Add((int)REF.READID.SWITCHSETTINGS);
+            ret.Add((int)BlockID.Alarms);
+            ret.Add((int)BlockID.DeviceCapabilities);
+            ret.Add((int)BlockID.DeviceCommands);
+            ret.Add((int)BlockID.SwitchParam);
             if(ConnectionUsesSerialPort)
             {
                 // TabSelect holds the tab number as a decimal string, so the comparison is against
                 // "8", "0" or "7".
                 if(this._tabselect.MomText == ((int)TabId.COMMUNITYSCREEN).ToString())
                 {
-                    ret.Add((int)REF.READID.SNMPCOMMS);
+                    ret.Add((int)BlockID.V2Security);
                 }
                 if (this._tabselect.MomText == ((int)TabId.DEVICESCREEN).ToString())
                 {
-                    ret.Add((int)REF.READID.COMMSTATS);
-                    ret.Add((int)REF.READID.GENPROPS);
-                    ret.Add((int)REF.READID.CENTERPROP);
+                    ret.Add((int)BlockID.CommunicationStatistics);
+                    ret.Add((int)BlockID.GeneralProperties);
+                    ret.Add((int)BlockID.CenterProperties);
                 }
                 if (this._tabselect.MomText == ((int)TabId.EXTALARMSCREEN).ToString())
                 {
-                    ret.Add((int)REF.READID.EXTALARMS);
+                    ret.Add((int)BlockID.ExternalAlarms);
                 }
             }
             else
             {
-                ret.Add((int)REF.READID.COMMSTATS);
-                ret.Add((int)REF.READID.GENPROPS);
-                ret.Add((int)REF.READID.CENTERPROP);
-                ret.Add((int)REF.READID.EXTALARMS);
+                ret.Add((int)BlockID.CommunicationStatistics);
+                ret.Add((int)BlockID.GeneralProperties);
+                ret.Add((int)BlockID.CenterProperties);
+                ret.Add((int)BlockID.ExternalAlarms);
                 ret.Add(14);
-                ret.Add((int)REF.READID.SWITCHSETTINGS);
+                ret.Add((int)BlockID.SwitchParam);
                 // Community settings are polled only while the SNMPv2 options tab is visible, as
                 // decided in HandleDeviceCapabilities.
                 if((byte)SNMPV2OptionsState.ControlVisible == (byte)Visibility.Visible)
                 {
-                    ret.Add((int)REF.READID.SNMPCOMMS);
+                    ret.Add((int)BlockID.V2Security);
                 }
             }
 
             // Network settings belong to the main unit only. Sub-devices read block 100 instead.
             if (!_subDevice)
             {
-                ret.Add((int)REF.READID.NETWORK);
+                ret.Add((int)BlockID.SNMPandNetwork);
             }
 
             if (_subDevice)
@@ -1210,7 +1212,7 @@ namespace RF_SWITCH
             // the constructor.
             if (_factorymode == true)
             {
-                ret.Add((int)REF.READID.FACTORY);
+                ret.Add((int)BlockID.FactoryData);
             }
             return ret;
         }
@@ -1218,16 +1220,16 @@ namespace RF_SWITCH
         List<int> GetAllReadIDs()
         {
             var ret = new List<int>();
-            ret.Add((int)REF.READID.GENPROPS);
-            ret.Add((int)REF.READID.CENTERPROP);
-            ret.Add((int)REF.READID.CENTERALARM);
-            ret.Add((int)REF.READID.EXTALARMS);
-            ret.Add((int)REF.READID.DEVCAP);
-            ret.Add((int)REF.READID.COMMSTATS);
-            ret.Add((int)REF.READID.DEVCOMMANDS);
+            ret.Add((int)BlockID.GeneralProperties);
+            ret.Add((int)BlockID.CenterProperties);
+            ret.Add((int)BlockID.Alarms);
+            ret.Add((int)BlockID.ExternalAlarms);
+            ret.Add((int)BlockID.DeviceCapabilities);
+            ret.Add((int)BlockID.CommunicationStatistics);
+            ret.Add((int)BlockID.DeviceCommands);
             if (!_subDevice)
             {
-                ret.Add((int)REF.READID.NETWORK);
+                ret.Add((int)BlockID.SNMPandNetwork);
             }
 
             if (_subDevice)
@@ -1237,12 +1239,12 @@ namespace RF_SWITCH
 
             if ((byte)SNMPV2OptionsState.ControlVisible == (byte)Visibility.Visible)
             {
-                ret.Add((int)REF.READID.SNMPCOMMS);
+                ret.Add((int)BlockID.V2Security);
             }
 
             if (_factorymode == true)
             {
-                ret.Add((int)REF.READID.FACTORY);
+                ret.Add((int)BlockID.FactoryData);
             }
             return ret;
         }

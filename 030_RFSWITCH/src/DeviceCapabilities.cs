@@ -1,3 +1,4 @@
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 using EllaNix;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
@@ -235,32 +236,32 @@ namespace RF_SWITCH
             field = new CommandField(new CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null, "---");
             // GenerateOid combines this template with _oidPreTag, _rfIndex and _slaveIndex, so the
             // same option is read per RF and slave index.
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.2.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.2.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _deviceOptions = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.DeviceOptions);
 
 
             //Register for retieving Dry Contact Option
             field = new CommandField(new CommandFieldConfig().SetDisplayName("DryContactOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _dryContactOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.DryContactOption);
             
             //Register for retieving PA Fan Option.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("FanOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _fanOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.FanOption);
             
             //Register for retieving Ext.Alarm Option.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _extAlarmOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.ExtAlarmOption);
             
             //Register for retieving Modem Option.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ModemOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _modemOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.ModemOption);
 
@@ -269,43 +270,43 @@ namespace RF_SWITCH
             // This OID is passed as written, without GenerateOid, so it does not change with
             // _rfIndex or _slaveIndex. The same holds for the Turbo, AdapGain, Mute, ALC in dBm,
             // AutoTurbo, AdapGainSpeed and PowerManager fields.
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _digitKFOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.DigitKFOption);
 
             // Tamper Option
             field = new CommandField(new CommandFieldConfig().SetDisplayName("TamperOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _tamperOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.TamperOption);
 
             // Turbo Option - SNMP object not defined yet
             field = new CommandField(new CommandFieldConfig().SetDisplayName("TurboOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _turboOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.TurboOption);
 
             // Adaptive Gain Option - SNMP object not defined yet
             field = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _adapGainOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.AdapGainOption);
 
             // Mute Option - SNMP object not defined yet
             field = new CommandField(new CommandFieldConfig().SetDisplayName("MuteOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _muteOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.MuteOption);
 
             //Register for retrieving Error Log Option
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ErrorLogOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _errorLogOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.ErrorLogOption);
 
             // Real Time Clock Option
             field = new CommandField(new CommandFieldConfig().SetDisplayName("RTCOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _rtcOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.RTCOption);
 
@@ -313,31 +314,31 @@ namespace RF_SWITCH
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALCInDBmOption"), null, "---");
             // The display name here is "ALCInDBmOption", while the property is AlcInDbmOption.
             // Anything that looks the field up by display name must use this spelling.
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _alcInDbmOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.AlcInDbmOption);
 
             //Register for retrieving Multi Gain Option
             field = new CommandField(new CommandFieldConfig().SetDisplayName("MultiGainOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _multiGainOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.MultiGainOption);
 
             //Register for retrieving Auto Turbo Option- SNMP object not defined
             field = new CommandField(new CommandFieldConfig().SetDisplayName("AutoTurboOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _autoTurboOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.AutoTurboOption);
 
             // Adaptive Gain Speed Option - SNMP object not defined yet
             field = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainSpeedOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _adapGainSpeedOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.AdapGainSpeedOption);
 
             //Register for retrieving Power Manager Option- SNMP object not defined
             field = new CommandField(new CommandFieldConfig().SetDisplayName("PowerManagerOption"), null, "---");
-            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", (byte)SNMPDataTypes.sInt32, config, field.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", (byte)SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
             _powerManagerOption = new SNMPCommandField(field, snmp, null, null, null, null, null);
             _fieldlist.Add(this.PowerManagerOption);
     

@@ -1,3 +1,4 @@
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
@@ -66,9 +67,9 @@ namespace RF_SWITCH
 
 			snmpconfig = SNMPConfig.GetConfig(actparameters);
 
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEINI"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.2.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _saveini = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEINI"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.2.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _saveini = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(SaveINI);
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("CNVM"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _cnvm = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("CNVM"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _cnvm = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 
             // CNVM, SaveFactory and SetDebug are always constructed, so their properties are never
             // null. They join _fieldlist only when the SNMP user name is exactly "factoryuser",
@@ -79,25 +80,25 @@ namespace RF_SWITCH
 				_fieldlist.Add(CNVM);
 			}
 
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLINI"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.3.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _recallini = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLINI"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.3.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _recallini = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(RecallINI);
-            fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLFACTORY"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.4.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _recallfactory = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLFACTORY"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.4.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _recallfactory = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
             _fieldlist.Add(RecallFactory);
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEFACTORY"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.5.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _savefactory = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEFACTORY"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.1.5.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _savefactory = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
             if (snmpconfig.GetUserName() == "factoryuser")
             {
 				_fieldlist.Add(SaveFactory);
             }
             // Unlike the other commands, SETDEBUG is typed as a display string rather than an
             // integer.
-            fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETDEBUG"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", BHECommonDebug.SNMP_TYPE_BHE_DISPLAYSTRING, snmpconfig, fieldobject.DisplayName); _setdebug = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETDEBUG"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", (byte)SnmpType.OctetString, snmpconfig, fieldobject.DisplayName); _setdebug = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
             if (snmpconfig.GetUserName() == "factoryuser")
             {
                 _fieldlist.Add(SetDebug);
             }
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETBOOTMODE"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.1.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _setbootmode = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETBOOTMODE"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.1.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _setbootmode = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
             _fieldlist.Add(SetBootMode);
-            fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RESTARTDEVICE"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.2.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _restartDevice = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RESTARTDEVICE"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.2.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _restartDevice = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
             _fieldlist.Add(RestartDevice);
         }
 

@@ -1,3 +1,4 @@
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
@@ -47,9 +48,9 @@ namespace RF_SWITCH
 			CommonHelpers.CommandField fieldobject = null;
 			SNMPChannel.SNMPField snmpobject = null;
 
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Default IP").SetID("DEFIP"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", BHECommonDebug.SNMP_TYPE_BHE_IPADDRESS, snmpconfig, fieldobject.DisplayName); _defaultip = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Default IP").SetID("DEFIP"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", (byte)SnmpType.IPAddress, snmpconfig, fieldobject.DisplayName); _defaultip = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(DefaultIP);
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("IP Mask").SetID("DEFIPMASK"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", BHECommonDebug.SNMP_TYPE_BHE_IPADDRESS, snmpconfig, fieldobject.DisplayName); _ipmask = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("IP Mask").SetID("DEFIPMASK"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", (byte)SnmpType.IPAddress, snmpconfig, fieldobject.DisplayName); _ipmask = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(IPMask);
 
 			// One converter is set for both the displayed value and the sent value, over an
@@ -57,21 +58,21 @@ namespace RF_SWITCH
 			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DHCP").SetID("DHCPEN")
             .SetFieldValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
             .SetSendValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
-            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _dhcp = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _dhcp = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(DHCP);
 
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Gateway").SetID("DEFGATE"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", BHECommonDebug.SNMP_TYPE_BHE_IPADDRESS, snmpconfig, fieldobject.DisplayName); _gateway = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Gateway").SetID("DEFGATE"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", (byte)SnmpType.IPAddress, snmpconfig, fieldobject.DisplayName); _gateway = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(Gateway);
 
 			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Discovery Enabled").SetID("DISCOVERYEN")
             .SetFieldValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
             .SetSendValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
-            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _discoveryen = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _discoveryen = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(DiscoveryEn);
 
 			// MAC Address is built without SetID, unlike every other field in this block, and is
 			// typed as a display string.
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("MAC Address"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", BHECommonDebug.SNMP_TYPE_BHE_DISPLAYSTRING, snmpconfig, fieldobject.DisplayName); _deviceMAC = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("MAC Address"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", (byte)SnmpType.OctetString, snmpconfig, fieldobject.DisplayName); _deviceMAC = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(DeviceMAC);
 		}
 

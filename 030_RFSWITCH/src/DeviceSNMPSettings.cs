@@ -1,3 +1,5 @@
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
+using CommonDeviceModules;
 using System;
 using System.Collections.Generic;
 using MelveTro;
@@ -72,15 +74,15 @@ namespace RF_SWITCH
 			SNMPChannel.SNMPField snmpobject = null;
 
 			
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Min. SNMP Version").SetID("MINSNMP"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _minsnmpversion = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Min. SNMP Version").SetID("MINSNMP"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _minsnmpversion = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(MinSNMPVersion);
 
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Max. SNMP Version").SetID("MINSNMP"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _maxsnmpversion = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Max. SNMP Version").SetID("MINSNMP"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _maxsnmpversion = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(MaxSNMPVersion);
 
 			// SNMP Context Name has no SetID and is the only display-string field among the
 			// scalars.
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SNMP Context Name"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", BHECommonDebug.SNMP_TYPE_BHE_DISPLAYSTRING, snmpconfig, fieldobject.DisplayName); _snmpContext = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SNMP Context Name"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", (byte)SnmpType.OctetString, snmpconfig, fieldobject.DisplayName); _snmpContext = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(SNMPContext);
 
 			// One converter is set for both the displayed value and the sent value, over an
@@ -88,21 +90,21 @@ namespace RF_SWITCH
 			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Global Trap Enable").SetID("GLOBALTRAPEN")
             .SetFieldValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
             .SetSendValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
-            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _globaltrapen = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _globaltrapen = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(GlobalTrapEn);
 
 			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Heartbeat Trap Enable").SetID("HBEN")
             .SetFieldValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
             .SetSendValueConverter(SwitchBaseParameters.InEnabledDisabledConverter)
-            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _hbenable = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+            , _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _hbenable = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(HBEnable);
 
 			// Both trap intervals carry the unit "s" for display, while the SNMP value itself is a
 			// plain integer.
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Alarm Trap Interval").SetID("TFI").SetUnit("s"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _trapintervalfailed = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Alarm Trap Interval").SetID("TFI").SetUnit("s"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _trapintervalfailed = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(TrapintervalFailed);
 
-			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Heartbeat Interval").SetID("THBI").SetUnit("s"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", BHECommonDebug.SNMP_TYPE_BHE_INTEGER, snmpconfig, fieldobject.DisplayName); _trapintervalhb = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
+			fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Heartbeat Interval").SetID("THBI").SetUnit("s"), _deviceparameters); snmpobject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", (byte)SnmpType.Integer32, snmpconfig, fieldobject.DisplayName); _trapintervalhb = new CommonDeviceModules.SNMPCommandField(fieldobject, snmpobject);
 			_fieldlist.Add(TrapintervalHB);
 
 			// Each row receives the same parameters and its own row number from 1 to 5. Its fields

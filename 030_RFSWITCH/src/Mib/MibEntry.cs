@@ -1,3 +1,4 @@
+using static RF_SWITCH.Mib.Mib;
 namespace RF_SWITCH.Mib {
     //Structure for a MIB entry in the MIB table
     public struct MibEntry {

@@ -1,0 +1,43 @@
+using CommonHelpers;          // NormalNotify
+
+namespace RF_SWITCH.BRTS28.ParameterBlocks
+{
+  /// <summary>
+  /// One factory option for binding. The index is fixed at construction, while the name and
+  /// installed state raise PropertyChanged when set.
+  /// </summary>
+  public class FactoryOptItem : NormalNotify
+  {
+    private int _optionindex;
+    private string _optionname;
+    private bool _isinstalled;
+
+    public FactoryOptItem(string name, int index)
+    {
+      _optionname = name;
+      _optionindex = index;
+    }
+
+    public int OptionIndex { get { return _optionindex; } }
+
+    public string OptionName
+    {
+      get { return _optionname; }
+      set
+      {
+        _optionname = value;
+        OnPropertyChanged("OptionName");
+      }
+    }
+
+    public bool IsInstalled
+    {
+      get { return _isinstalled; }
+      set
+      {
+        _isinstalled = value;
+        OnPropertyChanged("IsInstalled");
+      }
+    }
+  }
+}

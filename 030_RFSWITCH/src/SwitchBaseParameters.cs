@@ -1,0 +1,52 @@
+using System;
+using System.Globalization;
+using CommonDeviceModules.ParameterDecriptors;
+
+namespace RF_SWITCH
+{
+    /// <summary>
+    /// Parameter set of the RF switch: the shared device parameter table plus the value converters
+    /// its blocks name (as 006's BRDFBaseParameters has them). No feature is supported by default.
+    /// </summary>
+    public class SwitchBaseParameters : DeviceParametersBase
+    {
+        public static string InEnabledDisabledConverter(object o, params object[] parameters)
+        {
+            string stat = o.ToString().Trim('\0');
+            int rd = 0;
+            int.TryParse(stat, out rd);
+            switch (rd)
+            {
+                case 0:
+                    return DISABLED_STR;
+                case 1:
+                    return ENABLED_STR;
+                default:
+                    return "N/A";
+            }
+        }
+
+        /// <summary>
+        /// Rounds half to even. Unparsable input gives "0".
+        /// </summary>
+        public static string TruncConverter(object o, params object[] parameters)
+        {
+            string stat = o.ToString().Trim('\0');
+            double rd = 0;
+            double.TryParse(stat, NumberStyles.Number, CultureInfo.InvariantCulture, out rd);
+            return ((int)Math.Round(rd, MidpointRounding.ToEven)).ToString();
+        }
+
+        /// <summary>
+        /// Rounds to one decimal, half to even, with a dot as separator. Unparsable input gives "-".
+        /// </summary>
+        public static string LimitDecPlacesConverter(object o, params object[] parameters)
+        {
+            string stat = o.ToString().Trim('\0');
+            double num = 0;
+            if (double.TryParse(stat, NumberStyles.Number, CultureInfo.InvariantCulture, out num))
+                return Math.Round(num, 1, MidpointRounding.ToEven).ToString("0.0").Replace(',', '.');
+            else return "-";
+        }
+    }
+}
