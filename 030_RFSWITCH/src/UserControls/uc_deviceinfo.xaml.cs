@@ -1,4 +1,5 @@
 using EllaNix;
+using InputDialog = CommonDeviceModules.InputDialog;
 using CommonHelpers;
 using SmallUCLibrary;
 using System;

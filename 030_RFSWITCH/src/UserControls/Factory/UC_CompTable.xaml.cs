@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Xceed.Wpf.Toolkit;
 using CommonHelpers;
+using CommonDeviceModules;
 
 namespace RF_SWITCH.UserControls.Factory
 {
