@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using DeviceAgent;
+using MelveTro;
+using MelveTro.SNMPChannel;
+using RF_SWITCH;
+using Xunit;
+
+namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
+{
+    /// <summary>
+    /// The parts of 030 that load no WPF type: the value converters of its blocks, the name-to-OID
+    /// catalogue and the config upload of DeviceConfigData against the device stand-in on 127.0.0.1.
+    /// </summary>
+    public class SwitchTests : IDisposable
+    {
+        private const string IdenOid = "1.3.6.1.4.1.38142.5.1.50.20.2.9.0";
+        private const string HwOid = "1.3.6.1.4.1.38142.5.1.50.20.2.25.0";
+        private const string TypeOid = "1.3.6.1.4.1.38142.5.1.50.20.2.2.0";
+        private const string SaveIniOid = "1.3.6.1.4.1.38142.5.1.50.20.1.2.0";
+
+        private readonly Agent _agent;
+
+        public SwitchTests()
+        {
+            _agent = new Agent(Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "RF_SWITCH.txt")));
+            _agent.Start(0);
+        }
+
+        public void Dispose()
+        {
+            _agent.Dispose();
+        }
+
+        [Theory]
+        [InlineData("0", "DISABLED")]
+        [InlineData("1\0", "ENABLED")]
+        [InlineData("7", "N/A")]
+        public void InEnabledDisabledConverter_NamesTheSwitchState(string raw, string expected)
+        {
+            Assert.Equal(expected, SwitchBaseParameters.InEnabledDisabledConverter(raw));
+        }
+
+        [Theory]
+        [InlineData("2.5", "2")]
+        [InlineData("3.5", "4")]
+        [InlineData("x", "0")]
+        public void TruncConverter_RoundsHalfToEven(string raw, string expected)
+        {
+            Assert.Equal(expected, SwitchBaseParameters.TruncConverter(raw));
+        }
+
+        [Theory]
+        [InlineData("2.25", "2.2")]
+        [InlineData("31", "31.0")]
+        [InlineData("n/a", "-")]
+        public void LimitDecPlacesConverter_KeepsOneDecimal(string raw, string expected)
+        {
+            Assert.Equal(expected, SwitchBaseParameters.LimitDecPlacesConverter(raw));
+        }
+
+        [Fact]
+        public void MibGetEntry_FindsARegisteredName_AndNotAnUnknownOne()
+        {
+            Assert.True(global::RF_SWITCH.Mib.Mib.GetEntry("ixvefenBUSW18SerialNumber").HasValue);
+            Assert.Null(global::RF_SWITCH.Mib.Mib.GetEntry("no such entry"));
+        }
+
+        [Fact]
+        public void ApplyConfig_WritesOnlyValidSetFields_ThenSaveIni()
+        {
+            var channel = new ChannelSNMPBase();
+            Assert.True(channel.Connect(new Dictionary<string, string>
+            {
+                { "SNMPVERSION", "4" }, { "IP", "127.0.0.1" }, { "PORT", _agent.Port.ToString() },
+                { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
+            }));
+            var config = new DeviceConfigData(null, null, oid => oid, oid => oid != HwOid, () => false);
+            var file = new List<SNMPConfigParameter>
+            {
+                new SNMPConfigParameter(IdenOid, "SITE-7", 4, "Iden", true),
+                new SNMPConfigParameter(HwOid, "9.9", 4, "HW. Version", true),
+                new SNMPConfigParameter(TypeOid, "OTHER", 4, "Device Type", false),
+                new SNMPConfigParameter(SaveIniOid, "1", 2, "SAVEINI", true, true),
+            };
+
+            Assert.True(config.ApplyConfig(file, channel));
+
+            var readback = new List<object>
+            {
+                new SNMPConfigParameter(IdenOid, null, 4, "Iden", false),
+                new SNMPConfigParameter(HwOid, null, 4, "HW. Version", false),
+                new SNMPConfigParameter(TypeOid, null, 4, "Device Type", false),
+                new SNMPConfigParameter(SaveIniOid, null, 2, "SAVEINI", false),
+            };
+            Assert.True(channel.Read(readback, out _));
+            Assert.Equal(new[] { "SITE-7", "1.0", "BUSW18", "1" },
+                readback.ConvertAll(x => ((SNMPConfigParameter)x).FieldReadbackValue));
+        }
+    }
+}
