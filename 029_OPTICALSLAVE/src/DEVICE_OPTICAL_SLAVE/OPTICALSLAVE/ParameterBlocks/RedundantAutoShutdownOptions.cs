@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -131,7 +132,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             // ForEach runs over an empty list and nothing changes.
             void DecodeAlarm(int maskIndex, int alarmindex)
             {
-                int alarmState = alarmlist[alarmindex] ? (int)SpecialOption.ColorState.RedHigh : (int)SpecialOption.ColorState.Green;
+                int alarmState = alarmlist[alarmindex] ? (int)AlarmMask.AlarmClass.Alarm : (int)AlarmMask.AlarmClass.None;
                 AutoMask.Where(x => x.MaskIndex == maskIndex).ToList().ForEach(x => x.AlarmState = alarmState);
             }
 
@@ -167,31 +168,31 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             snmpConfig = SNMPConfig.GetConfig(actparameters);
             // Default RF mode uses three INTEGER objects: value, provisioned and current.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Default RF Mode").SetID("RFMODE"), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.12.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.13.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.15.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.12.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.13.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.15.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             _defaultRFState = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(DefaultRFState);
 
             // The remaining time has only one UNSIGNED32 object; it has no provisioned or current
             // counterpart.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Time Remaining").SetID("RFTIME").SetUnit("sec."), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.16.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.16.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             _rfStateTimer = new SNMPCommandField(commandField, defaultRFValueSNMPField);
             _fieldlist.Add(RFStateTimer);
 
             // Reload value and its provisioned and current objects are UNSIGNED32 seconds.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("RF Timer Reload Value").SetID("RFRELOADTIME").SetUnit("sec."), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.17.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
-            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.18.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.19.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.UNSIGNED32, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.17.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
+            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.18.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.19.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             _reloadTimer = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(ReloadTimer);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Affected Modules").SetID("MODULESTOSHDN"), _deviceparameters, "---");
-            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.20.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.21.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.22.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpTypes.INTEGER, snmpConfig, commandField.DisplayName);
+            defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.20.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.21.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.22.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             _modulesToShutDown = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(ModulesToShutDown);
         }
@@ -204,16 +205,16 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
         {
             AutoMask.Clear();
 
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Monitor Link A", 0));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Monitor Link B", 1));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Alarm Link A", 2));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("PD Alarm Link B", 3));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("RSSI Link A", 4));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("RSSI Link B", 5));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 1", 8));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 2", 9));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 3", 10));
-            AutoMask.Add(new OPTICAL_SLAVE.AutoShutDownItem("Ext. Alarm 4", 11));
+            AutoMask.Add(new AutoShutDownItem("PD Monitor Link A", 0));
+            AutoMask.Add(new AutoShutDownItem("PD Monitor Link B", 1));
+            AutoMask.Add(new AutoShutDownItem("PD Alarm Link A", 2));
+            AutoMask.Add(new AutoShutDownItem("PD Alarm Link B", 3));
+            AutoMask.Add(new AutoShutDownItem("RSSI Link A", 4));
+            AutoMask.Add(new AutoShutDownItem("RSSI Link B", 5));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 1", 8));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 2", 9));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 3", 10));
+            AutoMask.Add(new AutoShutDownItem("Ext. Alarm 4", 11));
         }
 
         /// <summary>
@@ -235,7 +236,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             };
         }
 
-        public override bool IsParameterMismatch(ParameterBlock.DevParamBlock.CheckMode checkMode)
+        public override bool IsParameterMismatch(CommonDeviceModules.ParameterBlock.DevParamBlock.CheckMode checkMode)
         {
             return base.IsParameterMismatch(checkMode);
         }
