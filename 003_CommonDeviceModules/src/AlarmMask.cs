@@ -26,8 +26,10 @@ namespace CommonDeviceModules
             private String _alarmname = "";
             private int _alarmstate = 0;
             private bool _trapenable = false;
+            private bool _trapenablemom = false;
             private bool _trapSupported;
             private bool _dryenable = false;
+            private bool _dryenablemom = false;
             private bool _drySupported;
             private bool _isSupported;
             private string _trapDisplay;
@@ -104,6 +106,19 @@ namespace CommonDeviceModules
                 }
             }
 
+            /// <summary>
+            /// The trap flag as read from the device (momentary value); TrapEnable is the value to set.
+            /// </summary>
+            public bool TrapEnableMom
+            {
+                get { return _trapenablemom; }
+                set
+                {
+                    _trapenablemom = value;
+                    OnPropertyChanged("TrapEnableMom");
+                }
+            }
+
             public bool TrapSupported
             {
                 get { return _trapSupported; }
@@ -120,6 +135,18 @@ namespace CommonDeviceModules
                 {
                     _dryenable = value;
                     OnPropertyChanged("DryEnable");
+                }
+            }
+            /// <summary>
+            /// The dry-contact flag as read from the device (momentary value); DryEnable is the value to set.
+            /// </summary>
+            public bool DryEnableMom
+            {
+                get { return _dryenablemom; }
+                set
+                {
+                    _dryenablemom = value;
+                    OnPropertyChanged("DryEnableMom");
                 }
             }
             public bool DrySupported
@@ -161,6 +188,50 @@ namespace CommonDeviceModules
             {
                 get { return _dryID; }
                 set { _dryID = value; OnPropertyChanged("DryID"); }
+            }
+        }
+
+        /// <summary>
+        /// An AlarmItem with a second dry contact: SecondDryEnable is the value to set,
+        /// SecondDryEnableMom the value read from the device.
+        /// </summary>
+        public class AlarmItemExtended : AlarmItem
+        {
+            private bool _seconddryenable = false;
+            private bool _seconddryenablemom = false;
+            private bool _seconddrySupported;
+
+            public AlarmItemExtended(String name, int index) : base(name, index)
+            {
+                SecondDrySupported = true;
+            }
+
+            public bool SecondDryEnable
+            {
+                get { return _seconddryenable; }
+                set
+                {
+                    _seconddryenable = value;
+                    OnPropertyChanged("SecondDryEnable");
+                }
+            }
+            public bool SecondDryEnableMom
+            {
+                get { return _seconddryenablemom; }
+                set
+                {
+                    _seconddryenablemom = value;
+                    OnPropertyChanged("SecondDryEnableMom");
+                }
+            }
+            public bool SecondDrySupported
+            {
+                get { return _seconddrySupported; }
+                set
+                {
+                    _seconddrySupported = value;
+                    OnPropertyChanged("SecondDrySupported");
+                }
             }
         }
     }

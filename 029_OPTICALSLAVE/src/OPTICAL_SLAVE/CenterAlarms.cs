@@ -231,8 +231,8 @@ namespace OPTICAL_SLAVE
 					a.TrapEnable = a.TrapSupported ? trap.BitFromInt32(a.AlarmIndex) : false;
 					a.DryEnable = a.DrySupported ? dry.BitFromInt32(a.AlarmIndex) : false;
 				}
-				a.TrapEnable = a.TrapSupported ? trap.BitFromInt32(a.AlarmIndex) : false;
-				a.DryEnable = a.DrySupported ? dry.BitFromInt32(a.AlarmIndex) : false;
+				a.TrapEnableMom = a.TrapSupported ? trap.BitFromInt32(a.AlarmIndex) : false;
+				a.DryEnableMom = a.DrySupported ? dry.BitFromInt32(a.AlarmIndex) : false;
 			}
 
 
