@@ -15,6 +15,7 @@ namespace CommonDeviceModules
         private bool _maskenabledini;
         private bool _maskenabledfactory;
         private int _alarmstate;
+        private int _displayindex;
 
         public AutoShutDownItem(string name, int maskIndex)
         {
@@ -30,5 +31,6 @@ namespace CommonDeviceModules
         public bool MaskEnabledIni { get { return _maskenabledini; } set { _maskenabledini = value; OnPropertyChanged("MaskEnabledIni"); } }
         public bool MaskEnabledFactory { get { return _maskenabledfactory; } set { _maskenabledfactory = value; OnPropertyChanged("MaskEnabledFactory"); } }
         public int AlarmState { get { return _alarmstate; } set { _alarmstate = value; OnPropertyChanged("AlarmState"); } }
+        public int DisplayIndex { get { return _displayindex; } set { _displayindex = value; OnPropertyChanged("DisplayIndex"); } }
     }
 }
