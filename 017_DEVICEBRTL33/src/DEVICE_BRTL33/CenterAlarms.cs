@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Documents;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using CommonHelpers;
 using EllaNix;
-using DEVICE_BRTL33.BRTL33.ParameterBlocks;
+using static CommonDeviceModules.AlarmMask;
 
 namespace DEVICE_BRTL33
 {
@@ -443,54 +444,54 @@ namespace DEVICE_BRTL33
             // Center fields sit under ...100.2.25, uplink under ...15.1.10.70 and downlink under
             // ...15.5.10.70. The last parts pick the alarm word (.1), trap mask (.3 or .10), dry
             // mask (.4 or .15) and polarity (.5).
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _centeralarmmom = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmMom);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"CenterAlarms Trap Mask").SetID(@"TRAPMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _centeralarmtrapmask = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmTrapMask);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"DKFUpAlarms"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.1.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.1.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _dkfupalarmmom = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(DKFUpAlarmMom);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"DKFUpTrapMask").SetID(@"TRAPMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.10.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.10.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _dkfuptrapmask = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(DKFUpTrapMask);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"DKFUpDryMask").SetID(@"TRAPMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.15.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.15.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _dkfupdrymask = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(DKFUpDryMask);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"DKFDownAlarms"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.1.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.1.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _dkfdownalarmmom = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(DKFDownAlarmMom);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"DKFDownTrapMask").SetID(@"TRAPMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.10.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.10.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _dkfdowntrapmask = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(DKFDownTrapMask);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"DKFDownDryMask").SetID(@"TRAPMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.15.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.15.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _dkfdowndrymask = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(DKFDownDryMask);
 
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"CenterAlarms DRY Mask").SetID(@"DRYMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _centeralarmdrymask = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmDryMask);
 
             // Polarity gets a NameID so that TranslateFields can relabel it. It is the only SNMP
             // field translated in this class.
             cf = new CommonHelpers.CommandField(new CommandFieldConfig().SetDisplayName(@"Dry Contact Polarity").SetNameID("DryContactPolarity").SetID(@"TRAPMASK"), null, @"---");
-            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0", SNMPMessageBlock.BLOCKTYPE.Integer, config, cf.DisplayName, -1, 2, 1500);
+            snmpf = new SNMPChannel.SNMPField(@".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0", SnmpType.Integer32, config, cf.DisplayName, -1, 2, 1500);
             _centeralarmdrypolarity = new SNMPCommandField(cf, snmpf, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmDryPolarity);
         }
@@ -515,7 +516,7 @@ namespace DEVICE_BRTL33
         /// critical. Returns null when the text does not parse or linkID is none of the three. In
         /// the parse case temp is 0, so the items are still all reset to DEFAULT.
         /// </summary>
-        public List<bool> GetAlarmStateList(DEVICE_BRTL33.BRTL33.ParameterBlocks.LinkID linkID = DEVICE_BRTL33.BRTL33.ParameterBlocks.LinkID.CENTER)
+        public List<bool> GetAlarmStateList(LinkID linkID = LinkID.CENTER)
         {
             List<bool> retvals = null;
             int temp = 0;
@@ -528,7 +529,7 @@ namespace DEVICE_BRTL33
                     }
                     foreach (AlarmItem item in _alarmmask)
                     {
-                        item.AlarmState = (HelperClass.BitFromInt32(temp, item.AlarmIndex)) ? EllaNix.UIElementState.CRITICAL : EllaNix.UIElementState.DEFAULT;
+                        item.AlarmState = (HelperClass.BitFromInt32(temp, item.AlarmIndex)) ? (int)AlarmClass.Alarm : (int)AlarmClass.None;
                     }
                 break;
                 case LinkID.DOWNLINK:
@@ -538,7 +539,7 @@ namespace DEVICE_BRTL33
                     }
                     foreach (AlarmItem item in _dkfdownmask)
                     {
-                        item.AlarmState = (HelperClass.BitFromInt32(temp, item.AlarmIndex)) ? EllaNix.UIElementState.CRITICAL : EllaNix.UIElementState.DEFAULT;
+                        item.AlarmState = (HelperClass.BitFromInt32(temp, item.AlarmIndex)) ? (int)AlarmClass.Alarm : (int)AlarmClass.None;
                     }
                     break;
                 case LinkID.UPLINK:
@@ -548,7 +549,7 @@ namespace DEVICE_BRTL33
                     }
                     foreach (AlarmItem item in _dkfupmask)
                     {
-                        item.AlarmState = (HelperClass.BitFromInt32(temp, item.AlarmIndex)) ? EllaNix.UIElementState.CRITICAL : EllaNix.UIElementState.DEFAULT;
+                        item.AlarmState = (HelperClass.BitFromInt32(temp, item.AlarmIndex)) ? (int)AlarmClass.Alarm : (int)AlarmClass.None;
                     }
                     break;
                 default:

@@ -249,13 +249,13 @@ namespace DEVICE_BRTL33
             //Live info - Center - Fan State
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Fan State").SetNameID("FanState"), _deviceparameters);
             snmpMomValue = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", 4, snmpcfg, cf.DisplayName);
-            _fanstate = new SNMPCommandField(cf, snmpMomValue, fvconvert: new FieldValueConverter(BRTL33Parameters.InOnOffErrorConverter));
+            _fanstate = new SNMPCommandField(cf, snmpMomValue, fieldconverter: new FieldValueConverter(BRTL33Parameters.InOnOffErrorConverter));
             _fieldlist.Add(FanState);
 
             //Live info - RF - RF State
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("RF State").SetNameID("RFState"), _deviceparameters);
             snmpMomValue = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.9.0", 4, snmpcfg, cf.DisplayName);
-            _rfstate = new SNMPCommandField(cf, snmpMomValue, fvconvert: new FieldValueConverter(BRTL33Parameters.InOnOffErrorConverter));
+            _rfstate = new SNMPCommandField(cf, snmpMomValue, fieldconverter: new FieldValueConverter(BRTL33Parameters.InOnOffErrorConverter));
             _fieldlist.Add(RFState);
 
             //Live info - Product information - Tamper

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using CommonHelpers;
 
 namespace DEVICE_BRTL33
@@ -80,7 +81,7 @@ namespace DEVICE_BRTL33
                                             .SetID("DEFIP")
                                             .SetNameID("DefaultIP"),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", DataType.GuardLogicDataType.STRING, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", (byte)SnmpType.OctetString, cfg, cField.DisplayName);
             _defaultip = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(DefaultIP);
 
@@ -89,7 +90,7 @@ namespace DEVICE_BRTL33
                                             .SetID("DEFIPMASK")
                                             .SetNameID("IPMask"),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", DataType.GuardLogicDataType.STRING, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", (byte)SnmpType.OctetString, cfg, cField.DisplayName);
             _ipmask = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(IPMask);
 
@@ -102,7 +103,7 @@ namespace DEVICE_BRTL33
                                             .SetFieldValueConverter(BRTL33Parameters.InEnabledDisabledConverter)
                                             .SetSendValueConverter(BRTL33Parameters.InEnabledDisabledConverter),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             _dhcp = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(DHCP);
 
@@ -111,7 +112,7 @@ namespace DEVICE_BRTL33
                                             .SetID("DEFGATE")
                                             .SetNameID("Gateway"),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", DataType.GuardLogicDataType.STRING, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", (byte)SnmpType.OctetString, cfg, cField.DisplayName);
             _gateway = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(Gateway);
 
@@ -122,7 +123,7 @@ namespace DEVICE_BRTL33
                                             .SetFieldValueConverter(BRTL33Parameters.InEnabledDisabledConverter)
                                             .SetSendValueConverter(BRTL33Parameters.InEnabledDisabledConverter),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             _discoveryen = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(DiscoveryEn);
 
@@ -132,7 +133,7 @@ namespace DEVICE_BRTL33
                                             _deviceparameters);
             // The MAC address is read as an octet string, not a plain STRING like the IP fields,
             // and it is given no ID.
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", DataType.GuardLogicDataType.OCTSTRING, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", (byte)SnmpType.OctetString, cfg, cField.DisplayName);
             _deviceMAC = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(DeviceMAC);
 
@@ -143,7 +144,7 @@ namespace DEVICE_BRTL33
             cField.MomDisplayText = "---";
             // Apply is built without an SNMP object, so it is a local action field with no device
             // value of its own. Its MomDisplayText is set to "---" just above.
-            _apply = new SNMPCommandField(cField);
+            _apply = new SNMPCommandField(cField, null);
             _fieldlist.Add(_apply);
         }
 
@@ -308,7 +309,7 @@ namespace DEVICE_BRTL33
                                             .SetID("MINSNMP")
                                             .SetSendValueConverter(BRTL33Parameters.OutSNMPVersionConverter),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             // This field converts in two places. The send converter goes through the config, and
             // the In converter goes to SNMPCommandField as its last argument, after two nulls.
             _minsnmpversion = new SNMPCommandField(cField, SNMPObj, null, null, BRTL33Parameters.InSNMPVersionConverter);
@@ -318,7 +319,7 @@ namespace DEVICE_BRTL33
                                             .SetDisplayName("SNMP Context Name")
                                             .SetNameID("SNMPContext"),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", DataType.GuardLogicDataType.OCTSTRING, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", (byte)SnmpType.OctetString, cfg, cField.DisplayName);
             _snmpContext = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(SNMPContext);
 
@@ -329,7 +330,7 @@ namespace DEVICE_BRTL33
                                             .SetFieldValueConverter(BRTL33Parameters.InEnabledDisabledConverter)
                                             .SetSendValueConverter(BRTL33Parameters.InEnabledDisabledConverter),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             _globaltrapen = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(GlobalTrapEn);
 
@@ -340,7 +341,7 @@ namespace DEVICE_BRTL33
                                             .SetFieldValueConverter(BRTL33Parameters.InEnabledDisabledConverter)
                                             .SetSendValueConverter(BRTL33Parameters.InEnabledDisabledConverter),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             _hbenable = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(HBEnable);
 
@@ -352,7 +353,7 @@ namespace DEVICE_BRTL33
                                             .SetID("TFI")
                                             .SetUnit("s"),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             _trapintervalfailed = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(TrapintervalFailed);
 
@@ -362,7 +363,7 @@ namespace DEVICE_BRTL33
                                             .SetID("THBI")
                                             .SetUnit("s"),
                                             _deviceparameters);
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", DataType.GuardLogicDataType.INT32, cfg, cField.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", (byte)SnmpType.Integer32, cfg, cField.DisplayName);
             _trapintervalhb = new SNMPCommandField(cField, SNMPObj);
             _fieldlist.Add(TrapintervalHB);
 
@@ -446,6 +447,7 @@ namespace DEVICE_BRTL33
 
     }
 
+#if LOCAL_COPY
     /// <summary>
     /// This is the base for the parameter blocks. It owns the device parameter set and the field
     /// list, and it provides alarm, mismatch and translation checks over that list.
@@ -563,4 +565,5 @@ namespace DEVICE_BRTL33
             throw new NotImplementedException();
         }
     }
+#endif
 }

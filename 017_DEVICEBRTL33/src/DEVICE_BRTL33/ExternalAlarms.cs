@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using EllaNix;
 using CommonHelpers;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using System;
 using MelveTro.SNMPChannel;
 
@@ -111,49 +112,49 @@ namespace DEVICE_BRTL33
             // Alarm n uses the table OID ending .2.n for its polarity and .3.n for its name, with
             // n from 1 to 4. Keep the suffix and the field in step when adding an input.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity").SetNameID("Ext1").SetID("Ext1"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _ext1polarity = new SNMPCommandField(commandField, snmpField, null, null);
             // List order sets the order of every field list and sync below.
             _fieldlist.Add(Ext1Polarity);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity").SetNameID("Ext2").SetID("Ext2"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _ext2polarity = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext2Polarity);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity").SetNameID("Ext3").SetID("Ext3"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _ext3polarity = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext3Polarity);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity").SetNameID("Ext4").SetID("Ext4"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _ext4polarity = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext4Polarity);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Ext1Name").SetNameID("Ext1Name").SetID("Ext1Name"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)SnmpVarTypes.String, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)SnmpType.OctetString, config, commandField.DisplayName, -1, 2, 1500);
             _ext1name = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext1Name);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Ext2Name").SetNameID("Ext2Name").SetID("Ext2Name"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)SnmpVarTypes.String, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)SnmpType.OctetString, config, commandField.DisplayName, -1, 2, 1500);
             _ext2name = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext2Name);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Ext3Name").SetNameID("Ext3Name").SetID("Ext3Name"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)SnmpVarTypes.String, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)SnmpType.OctetString, config, commandField.DisplayName, -1, 2, 1500);
             _ext3name = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext3Name);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Ext4Name").SetNameID("Ext4Name").SetID("Ext4Name"), _deviceparameters, "---");
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)SnmpVarTypes.String, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)SnmpType.OctetString, config, commandField.DisplayName, -1, 2, 1500);
             _ext4name = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(Ext4Name);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Installed").SetNameID("FanInstalled").SetID("FanInstalled"), _deviceparameters, "---");
             // Fan presence is a scalar, hence the .0 instance suffix rather than a table index.
-            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _faninstalled = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(FanInstalled);
 

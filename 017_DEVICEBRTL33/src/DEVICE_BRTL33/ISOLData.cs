@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using DEVICE_BRTL33.BRTL33.ParameterBlocks;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using EllaNix;
 using CommonHelpers;
 using MelveTro.SNMPChannel;
@@ -96,22 +96,22 @@ namespace DEVICE_BRTL33
             // Only the start frequency gets an ID, and that ID differs by link. The other fields
             // are set up without one.
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Start Frequency").SetNameID("IsolStartFreq").SetUnit("MHz").SetID(_link == LinkID.UPLINK ? "FREQUP" : "FREQDOWN"), _deviceparameters, "---");
-            snmpField = new SNMPField(GetBaseOid(_link) + ".3.0", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField(GetBaseOid(_link) + ".3.0", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _startfreq = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(StartFreq);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL State").SetNameID("ISOLState"), _deviceparameters, "---");
-            snmpField = new SNMPField(GetBaseOid(_link) + ".8.0", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField(GetBaseOid(_link) + ".8.0", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _isolstate = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(ISOLState);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Start").SetNameID("ISOLStart"), _deviceparameters, "---");
-            snmpField = new SNMPField(GetBaseOid(_link) + ".5.0", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField(GetBaseOid(_link) + ".5.0", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _isolstart = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(ISOLStart);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Valid Count").SetNameID("ISOLValidCount"), _deviceparameters, "---");
-            snmpField = new SNMPField(GetBaseOid(_link) + ".7.0", (byte)SnmpVarTypes.Int32, config, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPField(GetBaseOid(_link) + ".7.0", (byte)SnmpType.Integer32, config, commandField.DisplayName, -1, 2, 1500);
             _isolvalidcount = new SNMPCommandField(commandField, snmpField, null, null);
             _fieldlist.Add(ISOLValidCount);
 
@@ -134,9 +134,9 @@ namespace DEVICE_BRTL33
         {
             foreach (var field in FieldList)
             {
-                field.SyncValues(_autorefresh:true, forcerefresh:forcerefresh);
+                field.SyncValues(autorefresh:true, forcerefresh:forcerefresh);
             }
-            _isoltable.SyncData(_autorefresh:true, forcerefresh:false);
+            _isoltable.SyncData(autorefresh:true, forcerefresh:false);
             return true;
         }
 

@@ -48,8 +48,8 @@ namespace DEVICE_BRTL33
         {
             // The link objects are built before InitFields, and every table refresh reads their
             // ISOLTable points.
-            _uplinkisol = new ISOLData(BRTL33.ParameterBlocks.LinkID.UPLINK, parameters, deviceparameters);
-            _downlinkisol = new ISOLData(BRTL33.ParameterBlocks.LinkID.DOWNLINK, parameters, deviceparameters);
+            _uplinkisol = new ISOLData(LinkID.UPLINK, parameters, deviceparameters);
+            _downlinkisol = new ISOLData(LinkID.DOWNLINK, parameters, deviceparameters);
 
             _upfreqtable = new DatatDictionarytable();
             _downfreqtable = new DatatDictionarytable();

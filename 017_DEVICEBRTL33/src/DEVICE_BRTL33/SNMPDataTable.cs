@@ -77,7 +77,7 @@ namespace DEVICE_BRTL33
             {
                 // OID suffixes are 1-based while keys start at the offset. For example, offset 10
                 // with three points maps OIDs .1, .2 and .3 to keys 10, 11 and 12.
-                string actoid = ChannelSNMP.ConcatOids(_startoid, (cnt + 1).ToString());
+                string actoid = MelveTro.SNMPByteChannel.ChannelSNMPByte.ConcatOids(_startoid, (cnt + 1).ToString());
                 // Every point has the same display name, so only the dictionary key tells points
                 // apart.
                 tmpcommandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters, "---");

@@ -11,7 +11,6 @@ using CommonDeviceModules;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using DEVICE_BRTL33.BRTL33.Views;
-using DEVICE_BRTL33.BRTL33.ParameterBlocks;
 namespace DEVICE_BRTL33
 {
     public class SpecAnalData : DevParamBlock
