@@ -1,0 +1,74 @@
+using CommonDeviceModules.ErrorLog;
+using CommonHelpers;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using static CommonDeviceModules.Views.ViewModelHelper;
+
+namespace CommonDeviceModules.Views
+{
+    /// <summary>
+    /// Error history page over a device's error-log block: each completed table fetch is handed
+    /// to SyncAfterRead, where the device's view model turns the entries into its own items.
+    /// </summary>
+    public abstract class ErrorLogView<T> : NormalNotify
+    {
+        protected ExecuteOnUIThread _executeOnUIThread;
+        protected ErrorLogBase _errorHistory;
+        protected ErrorLogFilterView _filterView;
+        protected GetDeviceInfo _getDeviceDescription;
+        protected Func<string, bool> _isParameterSupported;
+
+        protected ObservableCollection<T> _historyItems;
+        protected List<T> _historyItemsSource;
+
+        private bool _pendingFetchRequest;
+        private Visibility _progressVisible;
+        private Visibility _settingsVisible;
+
+        /// <summary>
+        /// Without a check every logged parameter counts as supported.
+        /// </summary>
+        protected ErrorLogView(ExecuteOnUIThread executeOnUIThread, ErrorLogBase errorLog, ErrorLogFilterView filterView, GetDeviceInfo getDeviceDescription, Func<string, bool> isParameterSupported = null)
+        {
+            _executeOnUIThread = executeOnUIThread;
+            _errorHistory = errorLog;
+            _filterView = filterView;
+            _getDeviceDescription = getDeviceDescription;
+            _isParameterSupported = isParameterSupported ?? (x => true);
+            _historyItems = new ObservableCollection<T>();
+            _historyItemsSource = new List<T>();
+            _progressVisible = Visibility.Collapsed;
+            _settingsVisible = Visibility.Visible;
+            _errorHistory.DataFetchCompleted += (sender, e) => SyncAfterRead(e.ErrorEntries, e.FetchTime);
+        }
+
+        public ErrorLogBase ErrorHistory { get { return _errorHistory; } }
+
+        public ErrorLogFilterView FilterView { get { return _filterView; } }
+
+        public bool PendingFetchRequest
+        {
+            get { return _pendingFetchRequest; }
+            set { _pendingFetchRequest = value; OnPropertyChanged("PendingFetchRequest"); }
+        }
+
+        public Visibility ProgressVisible
+        {
+            get { return _progressVisible; }
+            set { _progressVisible = value; OnPropertyChanged("ProgressVisible"); }
+        }
+
+        public Visibility SettingsVisible
+        {
+            get { return _settingsVisible; }
+            set { _settingsVisible = value; OnPropertyChanged("SettingsVisible"); }
+        }
+
+        /// <summary>
+        /// Called with the entries of each completed fetch; null when the read failed.
+        /// </summary>
+        public abstract void SyncAfterRead(List<IErrorEntry> historyEntries, DateTime fetchTime);
+    }
+}
