@@ -500,7 +500,7 @@ namespace DEVICE_BRTL33
         /// Applies dry support to all three lists and to the IsDrySupported visibility in one call,
         /// so they stay in step.
         /// </summary>
-        public void SetSupportOptions(bool isDrySupported, bool isTrapSupported)
+        public void SetSupportOptions(bool isDrySupported, bool isTrapSupported = true)
         {
             AlarmMask.ForEach(x => x.DrySupported = isDrySupported);
             DKFDownMask.ForEach(x => x.DrySupported = isDrySupported);

@@ -3,7 +3,6 @@ using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonDeviceModules.Translate;
 using CommonHelpers;
-using DEVICE_BRTL33.BRTL33.FilterData;
 using DEVICE_BRTL33.BRTL33.ParameterBlocks;
 using DEVICE_BRTL33.BRTL33.Views;
 using DEVICE_BRTL33P.RTL33.ParameterBlocks.DeviceHistroy;
@@ -424,7 +423,7 @@ namespace DEVICE_BRTL33
         {
             if (_firstcycle) return;
 
-            if (e.PropertyName.Contains(nameof(NormalDisplayItemSupport.MomText)))
+            if (e.PropertyName.Contains(nameof(CommandField.MomText)))
             {
                 var valnum = ModeView.ActDKFChannelIndex.MomText;
                 SNMPOverlappedResponseManager.Instance.RemoveAllUnsentJobs();
@@ -482,7 +481,7 @@ namespace DEVICE_BRTL33
         {
             if (_firstcycle) return;
 
-            if (e.PropertyName.Contains(nameof(NormalDisplayItemSupport.MomText)))
+            if (e.PropertyName.Contains(nameof(CommandField.MomText)))
             {
                 var valnum = TabSelect.MomText;
                 SNMPOverlappedResponseManager.Instance.RemoveAllUnsentJobs();
@@ -1089,7 +1088,7 @@ namespace DEVICE_BRTL33
                         // read jobs. Its callback does the post-work and ends the wait loop early;
                         // its timeout callback does the post-work with success false, which skips
                         // the field writes.
-                        var fsToken = new SNMPOverlappedResponseManager.SNMPSendTimeTokenJob(cycleTime, BRTL44_SNMPCycleToken, timeout: lasttimeout * 100, timeoutCbOrNull: BRTL44_SNMPCycleTokenTimeout);
+                        var fsToken = new SNMPOverlappedResponseManager.SNMPSendTimeTokenJob(cycleTime, BRTL44_SNMPCycleToken, sendTimeout: lasttimeout * 100, onSendTimeoutFunc: BRTL44_SNMPCycleTokenTimeout);
                         SNMPOverlappedResponseManager.Instance.AddJob(fsToken);
                         MakeAnotherCycle = false;
                     }
@@ -1831,10 +1830,10 @@ namespace DEVICE_BRTL33
                 // The spectrum point count is span divided by 25000, plus 1. For example, min
                 // 380000000 and max 385000000 give 200 + 1 = 201 points. The ISOL step is 100000,
                 // so the same span gives 51.
-                double upminfreq = _deviceparameters.GetMin("FREQUP");
-                double downminfreq = _deviceparameters.GetMin("FREQDOWN");
-                double upmaxfreq = _deviceparameters.GetMax("FREQUP");
-                double downmaxfreq = _deviceparameters.GetMax("FREQDOWN");
+                double upminfreq = _deviceparameters.GetMin("FREQUP", null, null);
+                double downminfreq = _deviceparameters.GetMin("FREQDOWN", null, null);
+                double upmaxfreq = _deviceparameters.GetMax("FREQUP", null, null);
+                double downmaxfreq = _deviceparameters.GetMax("FREQDOWN", null, null);
 
                 SpecAnalHandler.UplinkSpec.ModifySpectrumLimits(upminfreq, (int)((upmaxfreq - upminfreq) / 25000d) + 1, upminfreq < downminfreq);
                 SpecAnalHandler.DownlinkSpec.ModifySpectrumLimits(downminfreq, (int)((downmaxfreq - downminfreq) / 25000d) + 1, !(upminfreq < downminfreq));
@@ -2266,10 +2265,10 @@ namespace DEVICE_BRTL33
             SetFields(ISOLHandler.UplinkISOL.FieldList, ActTargetIP);
             SetFields(ISOLHandler.DownlinkISOL.FieldList, ActTargetIP);
 
-            double upminfreq = _deviceparameters.GetMin("FREQUP");
-            double downminfreq = _deviceparameters.GetMin("FREQDOWN");
-            double upmaxfreq = _deviceparameters.GetMax("FREQUP");
-            double downmaxfreq = _deviceparameters.GetMax("FREQDOWN");
+            double upminfreq = _deviceparameters.GetMin("FREQUP", null, null);
+            double downminfreq = _deviceparameters.GetMin("FREQDOWN", null, null);
+            double upmaxfreq = _deviceparameters.GetMax("FREQUP", null, null);
+            double downmaxfreq = _deviceparameters.GetMax("FREQDOWN", null, null);
 
             SpecAnalHandler.UplinkSpec.ModifySpectrumLimits(upminfreq, (int)((upmaxfreq - upminfreq) / 25000d) + 1, upminfreq < downminfreq);
             SpecAnalHandler.DownlinkSpec.ModifySpectrumLimits(downminfreq,(int)((downmaxfreq - downminfreq) / 25000d) + 1, !(upminfreq < downminfreq));

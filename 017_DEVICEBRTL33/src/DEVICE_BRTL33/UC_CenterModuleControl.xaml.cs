@@ -1,7 +1,7 @@
 using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
-using DEVICE_BRTL33.InputDialog;
+using CommonDeviceModules.InputDialog;
 using System;
 using System.Collections.Generic;
 using System.Windows;

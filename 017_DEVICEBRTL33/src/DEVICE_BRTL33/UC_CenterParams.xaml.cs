@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Xceed.Wpf.Toolkit;
+using EllaNix;
 
 namespace DEVICE_BRTL33
 {

@@ -5,7 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using EllaNix;
-using DEVICE_BRTL33.InputDialog;
+using CommonHelpers;
+using CommonDeviceModules.InputDialog;
 
 namespace DEVICE_BRTL33
 {
@@ -74,7 +75,7 @@ namespace DEVICE_BRTL33
 					SNMPCommandField ffield = menu.DataContext as SNMPCommandField;
 					if (ffield != null)
 					{
-						SNMPObj.IntSNMPObject multifield = ffield.FieldObject;
+						CommandField multifield = ffield.FieldObject;
 						multifield.SetCommandValue(menu.Tag.ToString());
 					}
 				}
@@ -93,7 +94,7 @@ namespace DEVICE_BRTL33
 					SNMPCommandField ffield = _core.DevCommands.RecallFactory;
 					if (ffield != null)
 					{
-						SNMPObj.IntSNMPObject multifield = ffield.FieldObject;
+						CommandField multifield = ffield.FieldObject;
 						multifield.SetCommandValue(menu.Tag.ToString());
 					}
 				}
@@ -157,7 +158,7 @@ namespace DEVICE_BRTL33
 
 		private void test_mousedown(object sender, MouseButtonEventArgs e)
 		{
-			MessageBox.Show(((sender as UC_Main).DataContext).ToString());
+			MessageBox.Show(((sender as FrameworkElement).DataContext).ToString());
 
 		}
 
@@ -208,8 +209,8 @@ namespace DEVICE_BRTL33
 			else
 				cancel = "Cancel";
 
-			InputDialog.InputDialogSample inputDialog =
-				new InputDialog.InputDialogSample(IconTypes.Exclamation_Blue, prompt, title, cancel, "", 0);
+			InputDialogSample inputDialog =
+				new InputDialogSample(IconTypes.Exclamation_Blue, prompt, title, cancel, "", 0);
 			// Setting Owner keeps the dialog above this screen's window while it is open.
 			inputDialog.Owner = Window.GetWindow(this);
 
@@ -301,8 +302,8 @@ namespace DEVICE_BRTL33
 
 			// Answer holds the old key and Answer2 the new key, matching lbl1 and lbl2. The third
 			// field is handled by the dialog together with PasswordValidator.
-			InputDialog.InputDialogTriple inputDialog =
-				new InputDialog.InputDialogTriple(IconTypes.Exclamation_Blue, prompt, title, cancel, showpw, lbl1, lbl2, lbl3, new InputDialogTriple.ValidateInputStrings(BRTL33Parameters.PasswordValidator));
+			InputDialogTriple inputDialog =
+				new InputDialogTriple(IconTypes.Exclamation_Blue, prompt, title, cancel, showpw, lbl1, lbl2, lbl3, new InputDialogTriple.ValidateInputStrings(BRTL33Parameters.PasswordValidator));
 			inputDialog.Owner = Window.GetWindow(this);
 			inputDialog.Title = title;
 
@@ -396,8 +397,8 @@ namespace DEVICE_BRTL33
 				wt3 = "Invalid Password";
 			#endregion
 
-			InputDialog.InputDialogTriple inputDialog =
-				new InputDialog.InputDialogTriple(IconTypes.Exclamation_Blue, prompt, title, cancel, showpw, lbl1, lbl2, lbl3, new InputDialogTriple.ValidateInputStrings(BRTL33Parameters.PasswordValidator));
+			InputDialogTriple inputDialog =
+				new InputDialogTriple(IconTypes.Exclamation_Blue, prompt, title, cancel, showpw, lbl1, lbl2, lbl3, new InputDialogTriple.ValidateInputStrings(BRTL33Parameters.PasswordValidator));
 			inputDialog.Owner = Window.GetWindow(this);
 			inputDialog.Title = title;
 
@@ -558,7 +559,7 @@ namespace DEVICE_BRTL33
 			try
 			{
 				var uc = DataContext as PluginBRTL33;
-				if (uc != null) uc.Device.SpecAnalHandler.StartSpecAnal(BRTL33.ParameterBlocks.LinkID.UPLINK);
+				if (uc != null) uc.Device.SpecAnalHandler.StartSpecAnal(LinkID.UPLINK);
 			}
 			catch { }
 		}
@@ -568,7 +569,7 @@ namespace DEVICE_BRTL33
 			try
 			{
 				var uc = DataContext as PluginBRTL33;
-				if (uc != null) uc.Device.SpecAnalHandler.StartSpecAnal(BRTL33.ParameterBlocks.LinkID.DOWNLINK);
+				if (uc != null) uc.Device.SpecAnalHandler.StartSpecAnal(LinkID.DOWNLINK);
 			}
 			catch { }
 		}
@@ -578,7 +579,7 @@ namespace DEVICE_BRTL33
 			try
 			{
 				var uc = DataContext as PluginBRTL33;
-				if (uc != null) uc.Device.SpecAnalHandler.StopSpecAnal(BRTL33.ParameterBlocks.LinkID.UPLINK);
+				if (uc != null) uc.Device.SpecAnalHandler.StopSpecAnal(LinkID.UPLINK);
 			}
 			catch { }
 		}
@@ -588,7 +589,7 @@ namespace DEVICE_BRTL33
 			try
 			{
 				var uc = DataContext as PluginBRTL33;
-				if (uc != null) uc.Device.SpecAnalHandler.StopSpecAnal(BRTL33.ParameterBlocks.LinkID.DOWNLINK);
+				if (uc != null) uc.Device.SpecAnalHandler.StopSpecAnal(LinkID.DOWNLINK);
 			}
 			catch { }
 		}
@@ -645,7 +646,7 @@ namespace DEVICE_BRTL33
 						SNMPCommandField ffield = _core.DevCommands.Reboot;
 						if (ffield != null)
 						{
-							SNMPObj.IntSNMPObject multifield = ffield.FieldObject;
+							CommandField multifield = ffield.FieldObject;
 							multifield.SetCommandValue(menu.Tag.ToString());
 						}
 					}

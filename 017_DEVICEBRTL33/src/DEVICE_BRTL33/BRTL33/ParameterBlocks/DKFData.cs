@@ -319,7 +319,7 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
             // This scan covers this block's fields and also the link fields added in the
             // constructor. The link checks below add each link's own block error state.
             foreach (var item in _fieldlist)
-                if (item.FieldObject.IsAlarm != eALARMSTATUS.NOALARM)
+                if (item.FieldObject.IsAlarm != (int)AlarmMask.AlarmClass.None)
                     localalarm = true;
 
             // The result is true if any field alarm status is anything other than NOALARM, or if

@@ -1,6 +1,5 @@
 using EllaNix;
 using CommonHelpers;
-using DEVICE_BRTL33.BRTL33.ParameterBlocks.ChannelParameters;
 using System;
 using System.Collections.Generic;
 

@@ -11,11 +11,11 @@ namespace DEVICE_BRTL33.BRTL33.Views
     {
         private CommandField _channelOffset;
         private DKFLinkData _linkup, _linkdown;
-        private ChannelParameters.ChannelData _channelup, _channeldown;
+        private ChannelData _channelup, _channeldown;
         private DevParamBlock _sawup, _sawdown;
         private LinkView _uplinkview, _downlinkview;
 
-        public ChannelView(DKFLinkData linkdataup, ChannelParameters.ChannelData channelup, DevParamBlock sawup, DKFLinkData linkdatadown, ChannelParameters.ChannelData channeldown, DevParamBlock sawdown)
+        public ChannelView(DKFLinkData linkdataup, ChannelData channelup, DevParamBlock sawup, DKFLinkData linkdatadown, ChannelData channeldown, DevParamBlock sawdown)
         {
             _linkup = linkdataup;
             _channelup = channelup;
@@ -34,8 +34,8 @@ namespace DEVICE_BRTL33.BRTL33.Views
         public CommandField ChannelOffset { get { return _channelOffset; } }
         public DKFLinkData LinkUp { get { return _linkup; } }
         public DKFLinkData LinkDown { get { return _linkdown; } }
-        public ChannelParameters.ChannelData ChannelUp { get { return _channelup; } }
-        public ChannelParameters.ChannelData ChannelDown { get { return _channeldown; } }
+        public ChannelData ChannelUp { get { return _channelup; } }
+        public ChannelData ChannelDown { get { return _channeldown; } }
         public DevParamBlock SawUp { get { return _sawup; } }
         public DevParamBlock SawDown { get { return _sawdown; } }
 

@@ -253,7 +253,7 @@ namespace DEVICE_BRTL33.BRTL33.Views
                     _ch9mode.ControlVisible = Visibility.Hidden;
                     _ch10mode.ControlVisible = Visibility.Hidden;
                 }
-                else if (actmode == DKFMode.MULTICHANNELMODE)
+                else if (actmode == DKFMode.CHANNELMODE)
                 {
                     _bandmode.ControlVisible = Visibility.Hidden;
                     // Visible fields by index: 0 shows Ch1, 1 shows Ch1–2, 2 shows Ch1–4, 3 shows
@@ -273,7 +273,7 @@ namespace DEVICE_BRTL33.BRTL33.Views
 
             // If the mode is neither multichannel nor band, the mode field is not written and
             // _actchannelmode keeps its previous value.
-            if (actmode == DKFMode.MULTICHANNELMODE)
+            if (actmode == DKFMode.CHANNELMODE)
             {
                 // The stored mode text is the index plus one: 0 → "1" up to 4 → "5". Any other
                 // index gives "100" and INVALIDMODE. Band mode uses "0".
