@@ -11,6 +11,10 @@ namespace DEVICE_BRDF38
     {
         #region COMMON
 
+        // BER type codes of the status/command fields and of the IP address fields.
+        public const byte STATUS_TYPE = (byte)Lextm.SharpSnmpLib.SnmpType.Integer32;
+        public const byte STATIC64_TYPE = (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress;
+
         /// <summary>
         /// Maps each parameter ID string to its range, step and display format. GetMin, GetMax,
         /// GetStep and GetFormat fall back to the DEF_ values for any ID missing here.

@@ -1,5 +1,6 @@
 using CommonDeviceModules;
 using CommonHelpers;
+using MelveTro;
 using System;
 using System.Collections.Generic;
 

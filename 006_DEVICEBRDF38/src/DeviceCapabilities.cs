@@ -240,31 +240,31 @@ namespace DEVICE_BRDF38
             field = new CommandField(new CommandFieldConfig().SetDisplayName(@"DeviceCapabilities"), null, "---");
             // All capability fields are read as Integer32. IsFunctionAvailable parses this one as
             // a bitmask, and FunctionInstalled parses the option fields as numbers.
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _deviceOptions = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DeviceOptions);
 
             // Dry Contact
             field = new CommandField(new CommandFieldConfig().SetDisplayName("DryContactOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _dryContactOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DryContactOption);
 
             // Fan
             field = new CommandField(new CommandFieldConfig().SetDisplayName("FanOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _fanOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FanOption);
 
             // External Alarm
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _extAlarmOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ExtAlarmOption);
 
             // Modem
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ModemOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _modemOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ModemOption);
 
@@ -272,73 +272,73 @@ namespace DEVICE_BRDF38
             field = new CommandField(new CommandFieldConfig().SetDisplayName("DigitKFOption"), null, "---");
             // This OID is used as written, without GenerateOid, so it does not change with rfIndex
             // or slaveIndex. The same holds for the other literal OIDs under 38142.3.15.
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _digitKFOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DigitKFOption);
 
             // Tamper Switch
             field = new CommandField(new CommandFieldConfig().SetDisplayName("TamperOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _tamperOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TamperOption);
 
             // Turbo Mode
             field = new CommandField(new CommandFieldConfig().SetDisplayName("TurboOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _turboOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TurboOption);
 
             // Adaptiv Gain Mode
             field = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _adapGainOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AdapGainOption);
 
             // Mute
             field = new CommandField(new CommandFieldConfig().SetDisplayName("MuteOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _muteOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MuteOption);
 
             // ErrorLog
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ErrorLogOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _errorLogOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ErrorLogOption);
 
             // RTC
             field = new CommandField(new CommandFieldConfig().SetDisplayName("RTCOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _rtcOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(RTCOption);
 
             // AlcInDbm
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALCInDBmOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _alcInDbmOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AlcInDbmOption);
 
             // Multi Gain
             field = new CommandField(new CommandFieldConfig().SetDisplayName("MultiGainOption"), null, "---");
-            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _multiGainOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MultiGainOption);
 
             // Auto Turbo
             field = new CommandField(new CommandFieldConfig().SetDisplayName("AutoTurboOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _autoTurboOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AutoTurboOption);
 
             // Adaptiv Gain Speed
             field = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainSpeedOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _adapGainSpeedOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AdapGainSpeedOption);
 
             // Power Manager
             field = new CommandField(new CommandFieldConfig().SetDisplayName("PowerManagerOption"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", (byte)SNMPAccess.SNMPValueType.Integer32, snmpconfig, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
             _powerManagerOption = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(PowerManagerOption);
         }

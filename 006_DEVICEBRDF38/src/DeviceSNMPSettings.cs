@@ -74,7 +74,7 @@ namespace DEVICE_BRDF38
         .SetID("MINSNMP"),
           _deviceparameters, "---");
       // Scalar objects carry the ".0" instance suffix that SNMP uses for single-valued objects.
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", (byte)MelveTro.ASN1.Type.Tinteger, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
       _minsnmpversion = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(MinSNMPVersion);
 
@@ -82,14 +82,14 @@ namespace DEVICE_BRDF38
         .SetDisplayName("Max. SNMP Version")
         .SetID("MINSNMP"),
           _deviceparameters, "---");
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0", (byte)MelveTro.ASN1.Type.Tinteger, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
       _maxsnmpversion = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(MaxSNMPVersion);
 
       field = new CommandField(new CommandFieldConfig()
         .SetDisplayName("SNMP Context Name"),
           _deviceparameters, "---");
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", (byte)MelveTro.ASN1.Type.Toctetstring, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, field.DisplayName);
       _snmpContext = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(SNMPContext);
       
@@ -101,7 +101,7 @@ namespace DEVICE_BRDF38
         .SetFieldValueConverter(InEnabledDisabledConverter)
         .SetSendValueConverter(InEnabledDisabledConverter),
           _deviceparameters, "---");
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", (byte)MelveTro.ASN1.Type.Tinteger, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
       _globaltrapen = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(GlobalTrapEn);
 
@@ -111,7 +111,7 @@ namespace DEVICE_BRDF38
         .SetFieldValueConverter(InEnabledDisabledConverter)
         .SetSendValueConverter(InEnabledDisabledConverter),
           _deviceparameters, "---");
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", (byte)MelveTro.ASN1.Type.Tinteger, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
       _hbenable = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(HBEnable);
 
@@ -121,7 +121,7 @@ namespace DEVICE_BRDF38
         .SetID("TFI")
         .SetUnit("s"),
           _deviceparameters, "---");
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", (byte)MelveTro.ASN1.Type.Tinteger, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
       _trapintervalfailed = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(TrapintervalFailed);
 
@@ -130,7 +130,7 @@ namespace DEVICE_BRDF38
         .SetID("THBI")
         .SetUnit("s"),
           _deviceparameters, "---");
-      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", (byte)MelveTro.ASN1.Type.Tinteger, snmpconfig, field.DisplayName);
+      commandfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, field.DisplayName);
       _trapintervalhb = new SNMPCommandField(field, commandfield);
       _fieldlist.Add(TrapintervalHB);
 

@@ -24,38 +24,38 @@ namespace DEVICE_BRDF38
                 .SetDisplayName("Timestamp"), null, "---");
             // The timestamp is read as an octet string; the type, alarm values and record ID are
             // read as unsigned 32-bit values.
-            commandfield = new SNMPChannel.SNMPField(timeStampOid, (byte)MelveTro.ASN1.Type.Toctetstring, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(timeStampOid, (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, field.DisplayName);
             TimeStamp = new SNMPCommandField(field, commandfield);
 
 
             field = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Type"), null, "---");
-            commandfield = new SNMPChannel.SNMPField(typeOid, (byte)MelveTro.ASN1.Type.Tunsigned32, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(typeOid, (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, snmpconfig, field.DisplayName);
             Type = new SNMPCommandField(field, commandfield);
 
             field = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Alarm Value 1"), null, "---");
-            commandfield = new SNMPChannel.SNMPField(alarmValue1Oid, (byte)MelveTro.ASN1.Type.Tunsigned32, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(alarmValue1Oid, (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, snmpconfig, field.DisplayName);
             AlarmValue1 = new SNMPCommandField(field, commandfield);
 
             field = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Alarm Value 2"), null, "---");
-            commandfield = new SNMPChannel.SNMPField(alarmValue2Oid, (byte)MelveTro.ASN1.Type.Tunsigned32, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(alarmValue2Oid, (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, snmpconfig, field.DisplayName);
             AlarmValue2 = new SNMPCommandField(field, commandfield);
 
             field = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Alarm Value 3"), null, "---");
-            commandfield = new SNMPChannel.SNMPField(alarmValue3Oid, (byte)MelveTro.ASN1.Type.Tunsigned32, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(alarmValue3Oid, (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, snmpconfig, field.DisplayName);
             AlarmValue3 = new SNMPCommandField(field, commandfield);
 
             field = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Alarm Value 4"), null, "---");
-            commandfield = new SNMPChannel.SNMPField(alarmValue4Oid, (byte)MelveTro.ASN1.Type.Tunsigned32, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(alarmValue4Oid, (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, snmpconfig, field.DisplayName);
             AlarmValue4 = new SNMPCommandField(field, commandfield);
 
             field = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Record ID"), null, "---");
-            commandfield = new SNMPChannel.SNMPField(recordIDOid, (byte)MelveTro.ASN1.Type.Tunsigned32, snmpconfig, field.DisplayName);
+            commandfield = new SNMPChannel.SNMPField(recordIDOid, (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, snmpconfig, field.DisplayName);
             RecordID = new SNMPCommandField(field, commandfield);
 
         }

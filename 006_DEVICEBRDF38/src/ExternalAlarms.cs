@@ -112,7 +112,7 @@ namespace DEVICE_BRDF38
             {
                 foreach (SNMPCommandField field in _fieldlist)
                 {
-                    if (field.FieldObject.IsAlarm != AlarmState.inactive && field.FieldObject.ControlVisible == CommandField.ReadobjectStatus.inactive)
+                    if (field.FieldObject.IsAlarm != AlarmState.inactive && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
                     {
                         result = true;
                     }
@@ -134,7 +134,7 @@ namespace DEVICE_BRDF38
             {
                 foreach (SNMPCommandField field in _fieldlist)
                 {
-                    if (field.FieldObject.MomText != field.FieldObject.MomDisplayText && field.FieldObject.ControlVisible == CommandField.ReadobjectStatus.inactive)
+                    if (field.FieldObject.MomText != field.FieldObject.MomDisplayText && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
                     {
                         result = true;
                     }

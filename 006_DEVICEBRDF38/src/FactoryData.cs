@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using MelveTro;
+using EllaNix;
 using CommonHelpers;
 
 using DEVICE_BRDF38.BRTS28.ParameterBlocks;

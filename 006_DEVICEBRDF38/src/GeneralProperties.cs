@@ -90,38 +90,38 @@ namespace DEVICE_BRDF38
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
             // Each literal OID starts with _oidPreTag, and GenerateOid also receives the RF and
             // slave indices.
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.OCTET_STR, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _deviceType = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(DeviceType);
 
             cfg = new CommandFieldConfig().SetDisplayName("Serial Number");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.OCTET_STR, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _serialnumber = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(SerialNumber);
 
             cfg = new CommandFieldConfig().SetDisplayName("Version");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.OCTET_STR, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _version = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(Version);
 
             cfg = new CommandFieldConfig().SetDisplayName("Manufact. Date");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.OCTET_STR, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _mandate = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(ManDate);
 
             cfg = new CommandFieldConfig().SetDisplayName("Frequency Code").SetID("FREQCODE");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.6.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.OCTET_STR, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.6.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _freqcode = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(FreqCode);
 
             // The remark passes through TrimEndConverter before display.
             cfg = new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK").SetFieldValueConverter(BRDFBaseParameters.TrimEndConverter);
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.9.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.OCTET_STR, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.9.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _iden = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(Iden);
 
@@ -129,7 +129,7 @@ namespace DEVICE_BRDF38
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
             // Unlike the other identity fields this value is an INTEGER, shown through
             // InDeviceFunctionConverter.
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.50.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)ASN1Type.INTEGER, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.50.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _deviceIndex = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(DeviceIndex);
 
@@ -137,13 +137,13 @@ namespace DEVICE_BRDF38
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
             // This OID and the one below are fixed strings outside the _oidPreTag subtree and are
             // not passed through GenerateOid, so they stay the same for every RF and slave index.
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", (byte)ASN1Type.INTEGER, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _actuserprivilege = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(ActUserPrivilege);
 
             cfg = new CommandFieldConfig().SetDisplayName("FirstTimeSetup");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", (byte)ASN1Type.INTEGER, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _firsttimesetup = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(FirstTimeSetup);
         }

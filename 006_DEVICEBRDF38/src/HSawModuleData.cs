@@ -1,4 +1,5 @@
 using MelveTro;
+using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
 using System;

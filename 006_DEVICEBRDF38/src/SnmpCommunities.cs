@@ -41,22 +41,22 @@ namespace DEVICE_BRDF38
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 1"), _deviceparameters);
             // Entries under .6.1.1.2 are read communities and entries under .6.2.1.2 are write
             // communities. The last index picks entry 1 or 2.
-            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", SNMPDefinitions.SNMPDataTypeCode.OctectString, conf, cf.DisplayName);
+            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, cf.DisplayName);
             _readCommunity1 = new SNMPCommandField(cf, sf);
             _fieldlist.Add(ReadCommunity1);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 2"), _deviceparameters);
-            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", SNMPDefinitions.SNMPDataTypeCode.OctectString, conf, cf.DisplayName);
+            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, cf.DisplayName);
             _readCommunity2 = new SNMPCommandField(cf, sf);
             _fieldlist.Add(ReadCommunity2);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 1"), _deviceparameters);
-            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", SNMPDefinitions.SNMPDataTypeCode.OctectString, conf, cf.DisplayName);
+            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, cf.DisplayName);
             _writeCommunity1 = new SNMPCommandField(cf, sf);
             _fieldlist.Add(WriteCommunity1);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 2"), _deviceparameters);
-            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", SNMPDefinitions.SNMPDataTypeCode.OctectString, conf, cf.DisplayName);
+            sf = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, cf.DisplayName);
             _writeCommunity2 = new SNMPCommandField(cf, sf);
             _fieldlist.Add(WriteCommunity2);
         }

@@ -38,4 +38,15 @@ namespace DEVICE_BRDF38.UserControls
     }
 
   }
+
+  /// <summary>
+  /// Main screen of the standalone plug-in: the device screens of SubMainScreen, bound to the plug-in.
+  /// </summary>
+  public partial class MainScreen : UserControl
+  {
+    public MainScreen()
+    {
+      this.InitializeComponent();
+    }
+  }
 }

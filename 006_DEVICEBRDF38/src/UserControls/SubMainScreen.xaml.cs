@@ -4,7 +4,7 @@ namespace DEVICE_BRDF38.UserControls
   using System.Windows;
   using System.Windows.Controls;
   using System.Collections.Generic;
-  using DEVICE_BRDF38.InputDialog;
+  using CommonDeviceModules.InputDialog;
 
   /// <summary>
   /// Interaction logic for SubMainScreen.xaml

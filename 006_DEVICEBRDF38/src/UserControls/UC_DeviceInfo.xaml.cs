@@ -4,7 +4,7 @@ namespace DEVICE_BRDF38.UserControls
   using System.Windows.Controls;
   using System.Windows.Input;
 
-  using DEVICE_BRDF38.InputDialog;
+  using CommonDeviceModules.InputDialog;
   /// <summary>
   /// Interaction logic for UC_DeviceInfo.xaml
   /// </summary>

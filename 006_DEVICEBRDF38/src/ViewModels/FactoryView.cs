@@ -1,4 +1,5 @@
 using CommonHelpers;
+using CommonDeviceModules;
 using System.Collections.Generic;
 
 namespace DEVICE_BRDF38.ViewModels

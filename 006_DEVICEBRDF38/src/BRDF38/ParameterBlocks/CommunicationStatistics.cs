@@ -70,7 +70,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
             SNMPconfig = MelveTro.SNMPConfig.GetConfig(actparameters);
             cmdfield = new CommandField(new CommandFieldConfig().
                                              SetDisplayName("Packets Sent"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.25.5.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)GSIOctet, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.25.5.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _packetsSent = new SNMPCommandField(cmdfield, snmpfield);
 
@@ -79,7 +79,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
             // NCOMS.AllVars.CommunicationStats.PcktsLstTotal
             cmdfield = new CommandField(new CommandFieldConfig().
                                    SetDisplayName("Packets Lost"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.25.10.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)GSIOctet, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.25.10.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _packetsLost = new SNMPCommandField(cmdfield, snmpfield);
 
@@ -88,7 +88,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
             // NCOMS.AllVars.CommunicationStats.FO_Loss
             cmdfield = new CommandField(new CommandFieldConfig().
                                             SetDisplayName("Optical Loss"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.70.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)GSIOctet, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.70.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _opticalLoss = new SNMPCommandField(cmdfield, snmpfield);
 

@@ -20,6 +20,6 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory {
   /// The callback receives a field number and that field's success. The return value is the overall
   /// result.
   /// </summary>
-  public delegate bool ReadList(List<SNMPCommandField> fieldsToRead, Action<int, bool> fieldReaded);
+  public delegate bool ReadList(List<SNMPCommandField> fieldsToRead, Action<int, bool> progressCallback = null);
   public delegate bool SetField(SNMPCommandField field, object valueToSet);
 }

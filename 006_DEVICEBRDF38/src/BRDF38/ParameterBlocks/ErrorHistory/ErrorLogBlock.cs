@@ -251,7 +251,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             cmdfield = new CommandField(new CommandFieldConfig().
                  SetDisplayName("History DateTime"), _deviceparameters, "---");
 
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIVisableString, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _historyDateTime = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(HistoryDateTime);
@@ -261,7 +261,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             oid = HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex, _slaveIndex);
             cmdfield = new CommandField(new CommandFieldConfig().
                              SetDisplayName("Clear History"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIBoolean, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _clearHistory = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(ClearHistory);
@@ -271,7 +271,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             oid = HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex, _slaveIndex);
             cmdfield = new CommandField(new CommandFieldConfig().
               SetDisplayName("Number of Entries"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIUnsigned32, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _numberOfVars = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(NumberOfVars);
@@ -282,7 +282,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Enable").SetID("HBEN")
                 .SetFieldValueConverter(BRDFBaseParameters.InEnabledDisabledConverter)
                 .SetSendValueConverter(BRDFBaseParameters.InEnabledDisabledConverter), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIBoolean, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _heartbeatEnable = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(HeartbeatEnable);
@@ -291,7 +291,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             oid = "1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.17.10.0";
             oid = HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex, _slaveIndex);
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Repetition Time").SetID("ERRINT").SetUnit("min"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIBoolean, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _alarmInterval = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(AlarmInterval);
@@ -300,7 +300,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             oid = "1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.17.20.0";
             oid = HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex, _slaveIndex);
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Repetition Time").SetID("ERRINTHB").SetUnit("min"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIBoolean, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _heartbeatInterval = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(HeartbeatInterval);
@@ -310,7 +310,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             oid = HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex, _slaveIndex);
             cmdfield = new CommandField(new CommandFieldConfig().
                  SetDisplayName("Query Start Index"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)GSIUnsigned32, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: oid, fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             // The start index and current index are not added to _fieldlist, so SyncData and
             // GetSNMPFields skip them. FetchTable writes and reads them directly.
@@ -321,7 +321,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks.ErrorHistory
             oid = HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex, _slaveIndex);
             cmdfield = new CommandField(new CommandFieldConfig().
                  SetDisplayName("Current Index"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: "1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.17.55.0", fieldtype: (byte)GSIUnsigned32, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: "1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.17.55.0", fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.Gauge32, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _currentIndex = new SNMPCommandField(cmdfield, snmpfield);
         }
