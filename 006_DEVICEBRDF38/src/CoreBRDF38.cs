@@ -11,6 +11,7 @@ using EllaNix;
 using CommonHelpers;
 
 using CommonDeviceModules;
+using CommonDeviceModules.UserManagement;
 
 using MelveTro;
 
