@@ -12,6 +12,7 @@ using CommonHelpers;
 
 using CommonDeviceModules;
 using CommonDeviceModules.UserManagement;
+using CommonDeviceModules.Views;
 
 using MelveTro;
 
