@@ -12,6 +12,7 @@ using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 
 namespace DEVICE_BRTL44
 {
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     //#########################################################################
     public class TrapTableRowData : DevParamBlock
     {
@@ -329,6 +330,7 @@ namespace DEVICE_BRTL44
             return snmpfields;
         }
     }
+#endif
 
 
     //#########################################################################
@@ -1109,7 +1111,7 @@ namespace DEVICE_BRTL44
         /// actaction is stored only as a tag read through ActAction; it is not used to run
         /// anything.
         /// </summary>
-        public ManagementAction(int actaction, ActionDelegate todo, object[] actionparameters)
+        public ManagementAction(int actaction, ActionDelegate todo, params object[] actionparameters)
         {
             _actaction = actaction;
             _actionparameters = actionparameters;

@@ -5,8 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using CommonHelpers;
 using System.Timers;
+using System.ComponentModel;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
-using DEVICE_BRTL44.InputDialog;
 
 namespace DEVICE_BRTL44
 {
@@ -151,13 +151,13 @@ namespace DEVICE_BRTL44
     /// </summary>
     public enum DeviceMode
     {
-      [String("SNMP_DEVMODE_INDEPOFFSET", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_INDEPOFFSET")]
       INDEPOFFSET = 0,
-      [String("SNMP_DEVMODE_NOTINDEPOFFSET", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_NOTINDEPOFFSET")]
       NOTINDEPOFFSET = 1,
-      [String("SNMP_DEVMODE_INDEPMACRO", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_INDEPMACRO")]
       INDEPMACRO = 2,
-      [String("SNMP_DEVMODE_NOTINDEPMACRO", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_DEVMODE_NOTINDEPMACRO")]
       NOTINDEPMACRO = 3
     }
 
@@ -190,11 +190,11 @@ namespace DEVICE_BRTL44
 
     public enum LinkID
     {
-      [String("SNMP_LINKID_UPLINK", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_LINKID_UPLINK")]
       UPLINK = 0,
-      [String("SNMP_LINKID_DOWNLINK", SNMPCommonStrings.ResourceManager)]
+      [Description("SNMP_LINKID_DOWNLINK")]
       DOWNLINK = 1,
-      [String("SNMP_LINKID_CENTER")]
+      [Description("SNMP_LINKID_CENTER")]
       CENTER = 2
     };
 
@@ -218,6 +218,7 @@ namespace DEVICE_BRTL44
     IsolFreqDomain = 2
   };
 
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
   namespace InputDialog
   {
     /// <summary>
@@ -237,6 +238,7 @@ namespace DEVICE_BRTL44
       Tick
     }
   }
+#endif
 
   /// <summary>
   /// No member has the value 3. A cast from 3 yields an unnamed value that Enum.IsDefined rejects
@@ -257,6 +259,8 @@ namespace DEVICE_BRTL44
     Running = 2,
     Invalid = 3
   }
+  public delegate bool ActionDelegate(params object[] parameters);
+
   /// <summary>
   /// Numbering starts at 1, so default(WindowCodes) is 0 and matches no named member.
   /// </summary>
@@ -266,6 +270,7 @@ namespace DEVICE_BRTL44
     SNMPSETTINGS = 2
   };
 
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
   /// <summary>
   /// Contract for a parameter block that is kept in step with the device over SNMP.
   /// </summary>
@@ -281,4 +286,5 @@ namespace DEVICE_BRTL44
     bool SyncData(bool autorefresh = true, bool forcerefresh = false);
     List<Object> GetFieldConfig(bool superuser, bool onlyconfig);
   }
+#endif
 }

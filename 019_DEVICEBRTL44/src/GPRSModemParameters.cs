@@ -63,7 +63,7 @@ namespace DEVICE_BRTL44
         /// </summary>
         protected override void InitFields(Dictionary<string, string> actparameters)
         {
-            _fieldlist = new List<CommonHelpers.SNMPCommandField>();
+            _fieldlist = new List<SNMPCommandField>();
             SNMPConfig cfg = null;
             CommandField cf = null;
             MelveTro.SNMPChannel.SNMPField sf;
@@ -76,24 +76,24 @@ namespace DEVICE_BRTL44
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Calling Mode").SetUnit(string.Empty)
                 .SetFieldValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter)
                 .SetSendValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.10.0", (byte)MelveTro.Asn1Integer.ValueType.Integer, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
             _modemCallingMode = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(ModemCallingMode);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Server IP").SetUnit(string.Empty), _deviceparameters, "---");
             // The server address is typed IpAddress and the port Integer, so only the APN is sent
             // as an OctetString.
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", (byte)MelveTro.Asn1Integer.ValueType.IpAddress, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress, cfg, cf.DisplayName);
             _gprsIpAddress = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(GprsIpAddress);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Server Port").SetUnit(string.Empty), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", (byte)MelveTro.Asn1Integer.ValueType.Integer, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
             _gprsPort = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(GprsPort);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("APN").SetUnit(string.Empty), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", (byte)MelveTro.Asn1Integer.ValueType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _gprsAPN = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(GprsAPN);
 
@@ -107,7 +107,7 @@ namespace DEVICE_BRTL44
         /// Visszadja a blokkhoz tartozó CommandField/SNMPCommandField típusú objektumokat
         /// </summary>
         /// <returns></returns>
-        public override List<CommonHelpers.SNMPCommandField> GetFields()
+        public override List<SNMPCommandField> GetFields()
         {
             return this.FieldList;
         }
@@ -122,7 +122,7 @@ namespace DEVICE_BRTL44
             // Each field adds its main object first, then its Ini and Fac objects when present, so
             // the list can be longer than FieldList.
             List<object> snmpfields = new List<object>();
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 snmpfields.Add(scf.SNMPObject);
                 // Deviceconfig-al használjuk
@@ -146,7 +146,7 @@ namespace DEVICE_BRTL44
         public override List<object> GetSNMPFields(bool IsFactory = true, bool IsIni = true)
         {
             List<object> snmpfields = new List<object>();
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 snmpfields.Add(scf.SNMPObject);
                 // Deviceconfig-al használjuk
@@ -174,7 +174,7 @@ namespace DEVICE_BRTL44
         {
             // This only syncs the fields. Nothing is written to the device parameters, and true is
             // returned in every case.
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 scf.SyncValues(autorefresh, forcerefresh);
             }
@@ -190,7 +190,7 @@ namespace DEVICE_BRTL44
         {
             List<object> ret = new List<object>();
             // Fields whose ID is empty are left out, and the rest keep FieldList order.
-            foreach (CommonHelpers.SNMPCommandField scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 if (scf.FieldObject.ID != string.Empty)
                 {
