@@ -11,6 +11,8 @@ using EllaNix;
 using CommonHelpers;
 
 using CommonDeviceModules;
+using CommonDeviceModules.UserManagement;
+using CommonDeviceModules.Views;
 
 using MelveTro;
 
