@@ -928,6 +928,21 @@ namespace DEVICE_BRNL13
             }
         }
 
+        public bool ValidateValue(int fieldID, int linkID, int rangeID, string paramvalue, out string validvalue, params object[] options)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool IsValidSpin(double newvalue, string fieldID, string linkID, string rangeID, params object[] options)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool IsValidSpin(double newvalue, int fieldID, int linkID, int rangeID, params object[] options)
+        {
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// Does the validation of decimals
         /// </summary>

@@ -9,10 +9,10 @@ using CommonHelpers;
 using DEVICE_BRNL13;
 using System.Net;
 using MelveTro.SNMPChannel;
-using BHEPluginUserResources;
 
 namespace DEVICE_BRNL13
 {
+#if LOCAL_COPY
     /// <summary>
     /// One row of the device's trap destination table. Each field's OID is the column OID followed
     /// by the row number given at construction.
@@ -401,6 +401,7 @@ namespace DEVICE_BRNL13
 
         }
     }
+#endif
 
     /// <summary>
     /// Read-only view of one SNMPv3 user for binding. Values are extracted once at construction
@@ -557,7 +558,7 @@ namespace DEVICE_BRNL13
         private ActionDelegate _todo;
         private int _actaction;
         private object[] _actionparameters = null;
-        public ManagementAction(int actaction, ActionDelegate todo, object[] actionparameters)
+        public ManagementAction(int actaction, ActionDelegate todo, params object[] actionparameters)
         {
             _actaction = actaction;
             _actionparameters = actionparameters;

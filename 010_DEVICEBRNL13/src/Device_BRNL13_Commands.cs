@@ -49,6 +49,7 @@ namespace DEVICE_BRNL13
 
     }
 
+#if LOCAL_COPY
     /// <summary>
     /// Contract for blocks that expose SNMP fields, sync them with the device and list their field
     /// configuration.
@@ -64,4 +65,5 @@ namespace DEVICE_BRNL13
         bool SyncData(bool autorefresh = true, bool forcerefresh = false);
         List<object> GetFieldConfig(bool superuser, bool onlyconfig);
     }
+#endif
 }

@@ -1,4 +1,5 @@
 using MelveTro;
+using EllaNix;
 using MelveTro.SNMPChannel;
 using CommonHelpers;
 using DEVICE_BRNL13.BRTS28;
