@@ -5,11 +5,14 @@ using CommonDeviceModules;
 namespace RF_SWITCH {
     public delegate bool ActionDelegate(params object[] parameters);
 
-    public enum WindowCodes {
-        /// <summary>
-        /// Codes start at 1, so 0 (default(WindowCodes)) names no window.
-        /// </summary>
-        NETWORKSETTINGS = 1,
-        SNMPSETTINGS
+    /// <summary>
+    /// Main control of the switch plug-in: the part's screens, with the plug-in as DataContext.
+    /// </summary>
+    public partial class RF_SWITCH_UserControl : UserControl
+    {
+        public RF_SWITCH_UserControl()
+        {
+            InitializeComponent();
+        }
     }
 }
