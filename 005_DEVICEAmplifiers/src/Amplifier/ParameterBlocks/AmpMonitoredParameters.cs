@@ -2,6 +2,7 @@ using MelveTro;
 using CommonDeviceModules;
 using CommonHelpers;
 using CommonHelpers.Helpers;
+using CommonDeviceModules.SDR;
 using System;
 using System.Collections.Generic;
 
@@ -220,7 +221,7 @@ namespace DEVICE_Amplifiers.Amplifier.ParameterBlocks
         }
 
         /// <summary>
-        /// True when any field carries a nonzero alarm while its control is hidden. The loop visits
+        /// True when any field carries a nonzero alarm while its control is visible. The loop visits
         /// every field and does not stop at the first hit. A null list gives false.
         /// </summary>
         public override bool IsBlockError()
@@ -231,7 +232,7 @@ namespace DEVICE_Amplifiers.Amplifier.ParameterBlocks
             {
                 foreach (SNMPCommandField scf in _fieldlist)
                 {
-                    if (scf.FieldObject.IsAlarm != 0 && scf.FieldObject.ControlVisible == false)
+                    if (scf.FieldObject.IsAlarm != 0 && scf.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
                         ret = true;
                 }
             }
@@ -293,8 +294,8 @@ namespace DEVICE_Amplifiers.Amplifier.ParameterBlocks
             int CalculateAlarmLevel(int alarmId, List<bool> alarms)
             {
                 if (alarmId >= alarms.Count)
-                    return (int)AlarmLevel.Unspecified;
-                return alarms[alarmId] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified;
+                    return (int)FieldAlarmLevel.NoAlarm;
+                return alarms[alarmId] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm;
             }
 
             if (alarmlist != null && alarmlist.Count > 0)
@@ -303,18 +304,18 @@ namespace DEVICE_Amplifiers.Amplifier.ParameterBlocks
                 // (Voltage2/3/4), 6 input current, 7 PAM current, 8 CPU temperature, 9
                 // temperature, 11 input power and 14 reflected power. Flags 0, 2, 12 and 13 are
                 // not read by this block.
-                InputVoltage.FieldObject.SetAlarmLevel(alarmlist[1] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                InputCurrent.FieldObject.SetAlarmLevel(alarmlist[6] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                Temperature.FieldObject.SetAlarmLevel(alarmlist[9] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                CPUTemperature.FieldObject.SetAlarmLevel(alarmlist[8] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                Voltage2.FieldObject.SetAlarmLevel(alarmlist[3] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                Voltage3.FieldObject.SetAlarmLevel(alarmlist[4] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                Voltage4.FieldObject.SetAlarmLevel(alarmlist[5] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
-                InputPower.FieldObject.SetAlarmLevel(alarmlist[11] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
+                InputVoltage.FieldObject.SetAlarmLevel(alarmlist[1] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                InputCurrent.FieldObject.SetAlarmLevel(alarmlist[6] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                Temperature.FieldObject.SetAlarmLevel(alarmlist[9] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                CPUTemperature.FieldObject.SetAlarmLevel(alarmlist[8] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                Voltage2.FieldObject.SetAlarmLevel(alarmlist[3] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                Voltage3.FieldObject.SetAlarmLevel(alarmlist[4] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                Voltage4.FieldObject.SetAlarmLevel(alarmlist[5] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
+                InputPower.FieldObject.SetAlarmLevel(alarmlist[11] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
                 // Forward Power takes its level from AlarmsHelper with flag 10 and the device
                 // parameters, not from a single flag.
                 ForwardPower.FieldObject.SetAlarmLevel(AlarmsHelper.GetAggregatedAlarmState(_deviceparameters, alarmlist, 10));
-                ReflectedPower.FieldObject.SetAlarmLevel(alarmlist[14] ? (int)AlarmLevel.AlarmError : (int)AlarmLevel.Unspecified);
+                ReflectedPower.FieldObject.SetAlarmLevel(alarmlist[14] ? (int)FieldAlarmLevel.Alarm : (int)FieldAlarmLevel.NoAlarm);
                 // Only PAM Current goes through the bounds check, so a missing flag 7 reads as no
                 // alarm instead of throwing.
                 PAMCurrent.FieldObject.SetAlarmLevel(CalculateAlarmLevel(7, alarmlist));
