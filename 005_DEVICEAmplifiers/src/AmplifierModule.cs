@@ -32,7 +32,7 @@ namespace DEVICE_Amplifiers
             _rfIndex = rfIndex;
             _slaveIndex = slaveIndex;
             _ampIndex = ampIndex;
-            _deviceParameters = param;
+            _deviceParameters = param ?? new AmplifierBaseParameters();
         }
 
         public CoreAmplifier Device => _device;
