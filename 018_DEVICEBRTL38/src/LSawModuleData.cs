@@ -365,7 +365,7 @@ namespace DEVICE_BRTL38
             bool isResultInError = false;
             foreach (SNMPCommandField scf in _fieldlist)
             {
-                if (scf.FieldObject.IsAlarm != AlarmLevel.No)
+                if (scf.FieldObject.IsAlarm != 0)
                 {
                     isResultInError = true;
                 }
