@@ -97,6 +97,5 @@ namespace RepeaterPlugins.Tests.Devices.BRTL38
         {
             Assert.Equal(text, BRTL38Parameters.TruncConverter(value));
         }
-
     }
 }
