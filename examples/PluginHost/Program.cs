@@ -31,7 +31,7 @@ namespace PluginHost
                                       : scores.OrderByDescending(x => x.Value).FirstOrDefault(x => x.Value > 0);
             if (chosen.Key == null)
             {
-                Console.WriteLine(name != null ? "No plug-in is registered as " + name + "." : "No plug-in detects the device.");
+                Console.WriteLine(name != null ? "No plug-in named " + name + " is loaded." : "No plug-in detects the device.");
                 return 1;
             }
             Console.WriteLine("Starting {0} (score {1}).", chosen.Key.GetType().Name, chosen.Value);
