@@ -1,6 +1,9 @@
+using DEVICE_BRNL13;
+using DEVICE_BRVF12;
 using EllaNix;
 using MelveTro;
 using OPTICAL_SLAVE;
+using RF_SWITCH;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +23,9 @@ namespace PluginHost
         public static readonly Dictionary<string, Func<IPlugin>> Registered = new Dictionary<string, Func<IPlugin>>
         {
             { "PluginOpticalSlave", () => new PluginOpticalSlave() },
+            { "PluginBRVF12", () => new PluginBRVF12() },
+            { "PluginSwitch", () => new PluginSwitch() },
+            { "PluginBRNL13", () => new PluginBRNL13() },
         };
 
         /// <summary>
