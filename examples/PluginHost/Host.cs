@@ -20,6 +20,7 @@ namespace PluginHost
         public static readonly Dictionary<string, Func<IPlugin>> Registered = new Dictionary<string, Func<IPlugin>>
         {
             { "PluginOpticalSlave", () => new PluginOpticalSlave() },
+            { "PluginBRTM24", () => new DEVICE_BRTM24.PluginBRTM24() },
         };
 
         /// <summary>
