@@ -26,6 +26,7 @@ namespace PluginHost
             { "PluginBRVF12", () => new PluginBRVF12() },
             { "PluginSwitch", () => new PluginSwitch() },
             { "PluginBRNL13", () => new PluginBRNL13() },
+            { "PluginBRTM24", () => new DEVICE_BRTM24.PluginBRTM24() },
         };
 
         /// <summary>
