@@ -1,8 +1,11 @@
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonHelpers;
 using System.Collections.Generic;
+using CommonDeviceModules;
+using CommonDeviceModules.ParameterBlock;
 
 
 namespace DEVICE_BRTM21
@@ -67,7 +70,7 @@ namespace DEVICE_BRTM21
                 _deviceparameters, "---");
             // The last arc of each OID is the input number 1 to 4. Column .2 of this table holds
             // the polarities and column .3 holds the names.
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)SNMPType.INTEGER, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)SnmpType.Integer32, config, commandfield.DisplayName,
                -1, 2, 1500);
             _ext1polarity = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext1Polarity);
@@ -75,7 +78,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 2 Polarity").SetID("EXTALARMPOALARITY"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)SNMPType.INTEGER, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)SnmpType.Integer32, config, commandfield.DisplayName,
                -1, 2, 1500);
             _ext2polarity = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext2Polarity);
@@ -83,7 +86,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 3 Polarity").SetID("EXTALARMPOALARITY"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)SNMPType.INTEGER, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)SnmpType.Integer32, config, commandfield.DisplayName,
               -1, 2, 1500);
             _ext3polarity = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext3Polarity);
@@ -92,7 +95,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 4 Polarity").SetID("EXTALARMPOALARITY"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)SNMPType.INTEGER, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)SnmpType.Integer32, config, commandfield.DisplayName,
                -1, 2, 1500);
             _ext4polarity = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext4Polarity);
@@ -100,7 +103,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 1 Name").SetID("EXTALARM"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)SNMPType.OCTETDATA, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)SnmpType.OctetString, config, commandfield.DisplayName,
                -1, 2, 1500);
             _ext1name = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext1Name);
@@ -108,7 +111,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 2 Name").SetID("EXTALARM"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)SNMPType.OCTETDATA, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)SnmpType.OctetString, config, commandfield.DisplayName,
               -1, 2, 1500);
             _ext2name = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext2Name);
@@ -116,7 +119,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 3 Name").SetID("EXTALARM"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)SNMPType.OCTETDATA, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)SnmpType.OctetString, config, commandfield.DisplayName,
               -1, 2, 1500);
             _ext3name = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext3Name);
@@ -125,7 +128,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("External Alarm 4 Name").SetID("EXTALARM"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)SNMPType.OCTETDATA, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)SnmpType.OctetString, config, commandfield.DisplayName,
               -1, 2, 1500);
             _ext4name = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(Ext4Name);
@@ -134,7 +137,7 @@ namespace DEVICE_BRTM21
             commandfield = new CommandField(new CommandFieldConfig()
                 .SetDisplayName("Fan Installed"),
                 _deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SNMPType.INTEGER, config, commandfield.DisplayName,
+            field = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpType.Integer32, config, commandfield.DisplayName,
               -1, 2, 1500);
             _faninstalled = new SNMPCommandField(commandfield, field);
             _fieldlist.Add(FanInstalled);
