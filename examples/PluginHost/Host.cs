@@ -1,4 +1,5 @@
 using DEVICE_BRNL13;
+using DEVICE_BRTM21;
 using DEVICE_BRVF12;
 using EllaNix;
 using MelveTro;
@@ -26,6 +27,7 @@ namespace PluginHost
             { "PluginBRVF12", () => new PluginBRVF12() },
             { "PluginSwitch", () => new PluginSwitch() },
             { "PluginBRNL13", () => new PluginBRNL13() },
+            { "PluginBRTM21", () => new PluginBRTM21() },
         };
 
         /// <summary>
