@@ -868,6 +868,21 @@ namespace DEVICE_BRPL38
             return true;
         }
 
+        public bool IsValidSpin(double newvalue, int fieldID, int linkID, int rangeID, params object[] options)
+        {
+            return IsValidSpin(newvalue, fieldID.ToString(), linkID.ToString(), rangeID.ToString(), options);
+        }
+
+        public bool IsValidSpin(double newvalue, string fieldID, string linkID, string rangeID, params object[] options)
+        {
+            return (newvalue >= GetMin(fieldID, linkID, rangeID, options)) && (newvalue <= GetMax(fieldID, linkID, rangeID, options));
+        }
+
+        public bool ValidateValue(int fieldID, int linkID, int rangeID, string paramvalue, out string validvalue, params object[] options)
+        {
+            return ValidateValue(fieldID.ToString(), linkID.ToString(), rangeID.ToString(), paramvalue, out validvalue, options);
+        }
+
         /// <summary>
         /// Tells if this is a config field or maintanance field
         /// </summary>

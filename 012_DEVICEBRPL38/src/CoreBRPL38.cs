@@ -19,6 +19,8 @@ using DEVICE_BRPL38.BRPL38.ViewModels;
 using DEVICE_BRPL38.BRTS28.ConfigManagement;
 using DEVICE_BRPL38.ParameterBlocks;
 using DEVICE_BRPL38.UserControls;
+using CommonDeviceModules.UserControls;
+using CommonDeviceModules.UserManagement;
 
 namespace DEVICE_BRPL38
 {

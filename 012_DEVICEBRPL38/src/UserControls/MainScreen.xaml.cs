@@ -1,4 +1,4 @@
-using DEVICE_BRPL38.InputDialog;
+using CommonDeviceModules.InputDialog;
 using WindowUCLibrary.VoltageCalibration;
 using System;
 using System.Collections.Generic;
