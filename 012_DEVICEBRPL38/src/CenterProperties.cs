@@ -331,7 +331,7 @@ namespace DEVICE_BRPL38
                 {
                     // A field counts as an error only when it is alarmed and its control is not
                     // visible. Alarmed fields whose control is visible do not set the result.
-                    if (field.FieldObject.IsAlarm != Alarmlevel.Normal && field.FieldObject.ControlVisible == false)
+                    if (field.FieldObject.IsAlarm != Alarmlevel.Normal && field.FieldObject.ControlVisible != System.Windows.Visibility.Visible)
                     {
                         ret = true;
                     }

@@ -67,52 +67,52 @@ namespace DEVICE_BRPL38
             _downlinkfreq = new CommandField($"Downlink:", "", "", "", _deviceparameters, "---");
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _deviceType = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(_deviceType);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Serial Number"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.3.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.3.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _serialnumber = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(_serialnumber);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _version = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(_version);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Manufact. Date"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.5.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.5.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _mandate = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(_mandate);
 
             // The ID set here is the key SyncData uses when publishing this value to the device
             // parameters. Changing it breaks the readers of "FREQCODE".
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency Code").SetID("FREQCODE"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _freqcode = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(FreqCode);
 
             // The ID "SETBANDWIDTH" is the shared key for the bandwidth that SyncData publishes.
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Bandwidth(MHz)").SetID("SETBANDWIDTH"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.7.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.7.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _bandwidth = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(BandWidth);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_STR, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0", Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, commandfield.DisplayName);
             _iden = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(Iden);
 
             // The privilege and first-time-setup values are in the field list, so they are polled
             // and synced. They are left out of both lists returned by GetFieldConfig.
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("ActUserPriv"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_INT, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", Lextm.SharpSnmpLib.SnmpType.Integer32, actconfig, commandfield.DisplayName);
             _actuserprivilege = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(ActUserPrivilege);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("FirstTimeSetup"), _deviceparameters);
-            snmpobject = new SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", SNMP_DATA_TYPE.SNMP_DATA_TYPE_INT, actconfig, commandfield.DisplayName);
+            snmpobject = new SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", Lextm.SharpSnmpLib.SnmpType.Integer32, actconfig, commandfield.DisplayName);
             _firsttimesetup = new SNMPCommandField(commandfield, snmpobject);
             _fieldlist.Add(FirstTimeSetup);
         }

@@ -82,50 +82,50 @@ namespace DEVICE_BRPL38
             // Each Add below reads the property getter, so the backing field must be assigned
             // before it. Add order is the order used by GetFields, GetSNMPFields and SyncData.
             cf = new CommandField("Type", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.5.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _managertype = new SNMPCommandField(cf, snf);
             _fieldlist.Add(ManagerType);
 
             cf = new CommandField("HW. Version", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.10.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _managerhw = new SNMPCommandField(cf, snf);
             _fieldlist.Add(ManagerHW);
 
             cf = new CommandField("FW. Version", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.15.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.15.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _managerfw = new SNMPCommandField(cf, snf);
             _fieldlist.Add(ManagerFW);
 
             // Read as an integer, unlike the other identity values. Its converted text is what
             // IsBlockError compares against "CONNECTED".
             cf = new CommandField("Connection", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", (byte)SNMPDataType.NUM_INT, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
             _managerconnected = new SNMPCommandField(cf, snf, null, null, BRPL38Parameters.InConnectedConverter);
             _fieldlist.Add(ManagerConnected);
 
             // Voltages are requested as octet strings, not integers.
             cf = new CommandField("Main Supply", "V", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.5.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _mainsupply = new SNMPCommandField(cf, snf);
             _fieldlist.Add(MainSupply);
 
             cf = new CommandField("Battery Supply", "V", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.10.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _batterysupply = new SNMPCommandField(cf, snf);
             _fieldlist.Add(BatterySupply);
 
             cf = new CommandField("Main Supply State", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.15.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.15.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _mainsupplystate = new SNMPCommandField(cf, snf, null, null, BRPL38Parameters.InLowOkConverter);
             _fieldlist.Add(MainSupplyState);
 
             cf = new CommandField("Battery State", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.20.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _batterysupplystate = new SNMPCommandField(cf, snf, null, null, BRPL38Parameters.InLowOkConverter);
             _fieldlist.Add(BatterySupplyState);
 
             cf = new CommandField("Relay State", "", "", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.25.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _relaystate = new SNMPCommandField(cf, snf, null, null, BRPL38Parameters.InRelayConverter);
             _fieldlist.Add(RelayState);
 
@@ -133,28 +133,28 @@ namespace DEVICE_BRPL38
             // compared in IsParameterMismatch and returned by GetFieldConfig when onlyconfig is
             // true.
             cf = new CommandField("Main to Battery", "V", "PMMTB", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.5.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _maintobattery = new SNMPCommandField(cf, snf);
             _fieldlist.Add(MainToBattery);
 
             cf = new CommandField("Battery to Main", "V", "PMBTM", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.10.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _batterytomain = new SNMPCommandField(cf, snf);
             _fieldlist.Add(BatterytoMain);
 
             cf = new CommandField("Battery Guard Voltage", "V", "PMBGU", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.15.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.15.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _batteryguard = new SNMPCommandField(cf, snf);
             _fieldlist.Add(BatteryGuard);
 
             cf = new CommandField("Battery Turn On Voltage", "V", "PMBTO", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.20.0", (byte)SNMPDataType.NUM_OCTET_STR, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _batteryturnon = new SNMPCommandField(cf, snf);
             _fieldlist.Add(BatteryTurnOn);
 
             // The only threshold requested as an integer. Its unit is seconds rather than volts.
             cf = new CommandField("Battery Timeout", "s", "PMBSOT", "", _deviceparameters);
-            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.25.0", (byte)SNMPDataType.NUM_INT, actconfig, cf.DisplayName, -1, 2, 1500);
+            snf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
             _batteryswitchofftime = new SNMPCommandField(cf, snf);
             _fieldlist.Add(BatterySwitchOffTime);
         }

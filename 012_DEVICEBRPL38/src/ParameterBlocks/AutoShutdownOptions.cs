@@ -171,9 +171,9 @@ namespace DEVICE_BRPL38.ParameterBlocks
             
             // The ID set above is what GetFieldConfig checks to decide whether a field goes into a
             // saved config.
-            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.5.1", SNMPConst.ASN_INTEGER, configsnmp, commandfield.DisplayName);
-            fieldsnmpini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.6.1", SNMPConst.ASN_INTEGER, configsnmp, commandfield.DisplayName);
-            fieldsnmpfactory = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.7.1", SNMPConst.ASN_INTEGER, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.5.1", Lextm.SharpSnmpLib.SnmpType.Integer32, configsnmp, commandfield.DisplayName);
+            fieldsnmpini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.6.1", Lextm.SharpSnmpLib.SnmpType.Integer32, configsnmp, commandfield.DisplayName);
+            fieldsnmpfactory = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.7.1", Lextm.SharpSnmpLib.SnmpType.Integer32, configsnmp, commandfield.DisplayName);
 
             _muteMask = new CommonDeviceModules.SNMPCommandField(commandfield, fieldsnmp, fieldsnmpini, fieldsnmpfactory);
             
@@ -186,9 +186,9 @@ namespace DEVICE_BRPL38.ParameterBlocks
                 null,
                 "---");
 
-            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.8.1", SNMPConst.ASN_INTEGER, configsnmp, commandfield.DisplayName);
-            fieldsnmpini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.9.1", SNMPConst.ASN_INTEGER, configsnmp, commandfield.DisplayName);
-            fieldsnmpfactory = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.10.1", SNMPConst.ASN_INTEGER, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.8.1", Lextm.SharpSnmpLib.SnmpType.Integer32, configsnmp, commandfield.DisplayName);
+            fieldsnmpini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.9.1", Lextm.SharpSnmpLib.SnmpType.Integer32, configsnmp, commandfield.DisplayName);
+            fieldsnmpfactory = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.40.1.10.1", Lextm.SharpSnmpLib.SnmpType.Integer32, configsnmp, commandfield.DisplayName);
 
             _logicalCondition = new SNMPCommandField(commandfield, fieldsnmp, fieldsnmpini, fieldsnmpfactory);
             _fieldlist.Add(LogicalCondition);
@@ -202,7 +202,7 @@ namespace DEVICE_BRPL38.ParameterBlocks
                 "---");
 
             // A single-OID status field with no initial or factory object, and no ID set.
-            fieldsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.41.0", SNMPConst.ASN_OCTET, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.41.0", Lextm.SharpSnmpLib.SnmpType.OctetString, configsnmp, commandfield.DisplayName);
 
             _autoSHDNState = new SNMPCommandField(commandfield, fieldsnmp);
             _fieldlist.Add(AutoSHDNState);

@@ -63,7 +63,7 @@ namespace DEVICE_BRPL38.ParameterBlocks
                 ,_deviceparameters
                 ,"---");
 
-            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", SNMPConst.ASN_OCTET, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, configsnmp, commandfield.DisplayName);
             
             _readCommunity1 = new SNMPCommandField(commandfield, fieldsnmp);
 
@@ -74,7 +74,7 @@ namespace DEVICE_BRPL38.ParameterBlocks
                  .SetDisplayName("Read Community 2")
                  ,_deviceparameters
                  ,"---");
-            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", SNMPConst.ASN_OCTET, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, configsnmp, commandfield.DisplayName);
 
             _readCommunity2 = new SNMPCommandField(commandfield, fieldsnmp);
 
@@ -85,7 +85,7 @@ namespace DEVICE_BRPL38.ParameterBlocks
                  .SetDisplayName("Write Community 1")
                  ,_deviceparameters
                  ,"---");
-            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", SNMPConst.ASN_OCTET, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, configsnmp, commandfield.DisplayName);
 
             _writeCommunity1 = new SNMPCommandField(commandfield, fieldsnmp);
 
@@ -96,7 +96,7 @@ namespace DEVICE_BRPL38.ParameterBlocks
                  .SetDisplayName("Write Community 2")
                  ,_deviceparameters
                  ,"---");
-            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", SNMPConst.ASN_OCTET, configsnmp, commandfield.DisplayName);
+            fieldsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, configsnmp, commandfield.DisplayName);
 
             _writeCommunity2 = new SNMPCommandField(commandfield, fieldsnmp);
 

@@ -1,4 +1,5 @@
 using CommonDeviceModules.InputDialog;
+using IconTypes = CommonDeviceModules.InputDialog.IconTypes;
 using WindowUCLibrary.VoltageCalibration;
 using System;
 using System.Collections.Generic;

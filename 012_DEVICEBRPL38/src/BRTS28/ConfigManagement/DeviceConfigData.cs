@@ -1,7 +1,6 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
 using CommonHelpers;
-using CommonDeviceModules.UserManagement;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
