@@ -89,5 +89,46 @@ namespace RepeaterPlugins.Tests.Devices.BRPL38
         {
             Assert.Equal(shown, BRPL38Parameters.LimitDecPlacesConverter(read));
         }
+
+        [Theory]
+        [InlineData("overdrive", "1", BRPL38Parameters.WARNING)]
+        [InlineData("overdrive", "4", BRPL38Parameters.ERROR)]
+        [InlineData("overdrive", "5", BRPL38Parameters.NOALARM)]
+        [InlineData("pam", "3", BRPL38Parameters.ERROR)]
+        [InlineData("pam", "0", BRPL38Parameters.NOALARM)]
+        [InlineData("onoff", "0", BRPL38Parameters.ERROR)]
+        [InlineData("onoff", "x", BRPL38Parameters.ERROR)]
+        [InlineData("onoff", "1", BRPL38Parameters.NOALARM)]
+        [InlineData("active", "1", BRPL38Parameters.ERROR)]
+        [InlineData("active", "x", BRPL38Parameters.NOALARM)]
+        public void AlarmConverters_GiveTheAlarmLevelOfTheReading(string converter, string read, int level)
+        {
+            var converters = new Dictionary<string, Func<object, object[], int>>
+            {
+                { "overdrive", BRPL38Parameters.OverdriveAlarmConverter },
+                { "pam", BRPL38Parameters.PamAlarmConverter },
+                { "onoff", BRPL38Parameters.OnOffAlarmConverter },
+                { "active", BRPL38Parameters.ActiveAlarmConverter },
+            };
+
+            Assert.Equal(level, converters[converter](read, new object[0]));
+        }
+
+        [Theory]
+        [InlineData("onofferror", "255", "ERROR")]
+        [InlineData("onofferror", "7", "N/A")]
+        [InlineData("overdrive", "4", "OVERDRIVE OVER 30 min")]
+        [InlineData("trunc", "22.5\0", "22")]
+        public void TextConverters_ShowTheReading(string converter, string read, string shown)
+        {
+            var converters = new Dictionary<string, Func<object, object[], string>>
+            {
+                { "onofferror", BRPL38Parameters.InOnOffErrorConverter },
+                { "overdrive", BRPL38Parameters.InOverdriveConverter },
+                { "trunc", BRPL38Parameters.TruncConverter },
+            };
+
+            Assert.Equal(shown, converters[converter](read.Replace("\\0", "\0"), new object[0]));
+        }
     }
 }
