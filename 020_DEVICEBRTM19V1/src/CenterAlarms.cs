@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using EllaNix;
 using CommonHelpers;
 using MelveTro.SNMPChannel;
@@ -186,22 +187,22 @@ namespace DEVICE_BRTM19V1
 
             // No ID is set here, so GetFieldConfig leaves this field out.
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _centeralarmmom = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmMom);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _centeralarmtrapmask = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmTrapMask);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms DRY Mask").SetID("DRYMASK"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _centeralarmdrymask = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmDryMask);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("Dry Contact Polarity").SetID("TRAPMASK"), null, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _centeralarmdrypolarity = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(CenterAlarmDryPolarity);
         }

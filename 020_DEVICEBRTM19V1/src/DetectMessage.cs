@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using System.Net;
 using CommonHelpers;
 
@@ -91,9 +92,9 @@ namespace DEVICE_BRTM19V1
                 snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "",
                     secmod, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], privmode, authmode);
 
-                _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0",(byte)SNMPCommandsDef.SNMP_GET, snmpconfig,"",-1,2,timeoutms>0?timeoutms:5000);
-                _serialfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SNMPCommandsDef.SNMP_GET, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 5000);
-                _hwversionfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)SNMPCommandsDef.SNMP_GET, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 5000);
+                _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0",(byte)SnmpType.OctetString, snmpconfig,"",-1,2,timeoutms>0?timeoutms:5000);
+                _serialfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 5000);
+                _hwversionfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 5000);
             }
             else
             {
@@ -102,9 +103,9 @@ namespace DEVICE_BRTM19V1
                 snmpconfig = new SNMPConfig(SNMPVersions.SNMPv1, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"],
                     SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
 
-                _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SNMPCommandsDef.SNMP_GET, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
-                _serialfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SNMPCommandsDef.SNMP_GET, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
-                _hwversionfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)SNMPCommandsDef.SNMP_GET, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
+                _devtypefield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
+                _serialfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
+                _hwversionfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, timeoutms > 0 ? timeoutms : 3000);
             }
             _devfound = false;
         }

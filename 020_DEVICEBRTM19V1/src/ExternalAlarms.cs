@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using EllaNix;
 using CommonHelpers;
 using MelveTro.SNMPChannel;
@@ -81,49 +82,49 @@ namespace DEVICE_BRTM19V1
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters, "---");
             // The last OID component is the alarm input number, 1 to 4. The name OIDs below follow
             // the same scheme under .3 instead of .2.
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext1polarity = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext1Polarity);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext2polarity = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext2Polarity);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext3polarity = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext3Polarity);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext4polarity = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext4Polarity);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Name"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", ASN1Type.OCTETSTRING, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)SnmpType.OctetString, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext1name = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext1Name);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Name"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", ASN1Type.OCTETSTRING, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)SnmpType.OctetString, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext2name = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext2Name);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Name"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", ASN1Type.OCTETSTRING, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)SnmpType.OctetString, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext3name = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext3Name);
 
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Name"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", ASN1Type.OCTETSTRING, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)SnmpType.OctetString, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _ext4name = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Ext4Name);
 
             // Unlike the entries above, the fan flag is a scalar object (.0 suffix) rather than a
             // per-input table entry.
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Installed"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", ASN1Type.INTEGER, snmpconfig, comfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _faninstalled = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
 
         }

@@ -162,7 +162,7 @@ namespace DEVICE_BRTM19V1
             config = SNMPConfig.GetConfig(actparameters);
             cfstem = new CommandField("Man. Fan", "", "", "", _deviceparameters, "---", System.Windows.Visibility.Visible);
             objstem = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", 4, config, cfstem.DisplayName);
-            _fanonoff = new SNMPCommandField(cfstem, objstem, null, null, inconv: BRTM19Parameters.InConnectedConverter);
+            _fanonoff = new SNMPCommandField(cfstem, objstem, null, null, fieldconverter: BRTM19Parameters.InConnectedConverter);
             _fieldlist.Add(FanOnOff);
 
             cfstem = new CommandField("FEAT", "", "", "", _deviceparameters, "---", System.Windows.Visibility.Visible);
