@@ -12,6 +12,8 @@ using DEVICE_BRTM19V1.UserControls;
 using System.Net;
 using EllaNix;
 using CommonHelpers;
+using CommonDeviceModules.UserControls;
+using CommonDeviceModules.UserManagement;
 
 namespace DEVICE_BRTM19V1
 {
