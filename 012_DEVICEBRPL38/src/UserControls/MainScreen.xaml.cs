@@ -1,4 +1,5 @@
-using DEVICE_BRPL38.InputDialog;
+using CommonDeviceModules.InputDialog;
+using IconTypes = CommonDeviceModules.InputDialog.IconTypes;
 using WindowUCLibrary.VoltageCalibration;
 using System;
 using System.Collections.Generic;
