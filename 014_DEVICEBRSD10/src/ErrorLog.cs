@@ -1,8 +1,10 @@
+using Lextm.SharpSnmpLib;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
 using System;
+using CommonDeviceModules.ErrorLog;
 using System.Collections.Generic;
 
 namespace DEVICE_BRSD10
@@ -255,20 +257,20 @@ namespace DEVICE_BRSD10
 
             #region DateTime
             comfld = new CommandField(new CommandFieldConfig().SetDisplayName("History DateTime"), _deviceparameters);
-            snmpfld = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.2.0", DataTypes.OctetsStr, cfg, comfld.DisplayName);
+            snmpfld = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.2.0", SnmpType.OctetString, cfg, comfld.DisplayName);
             _historyDateTime = new SNMPCommandField(comfld, snmpfld);
             _fieldlist.Add(HistoryDateTime);
             #endregion
             #region ClearHistory
             comfld = new CommandField(new CommandFieldConfig().SetDisplayName("Clear History"), _deviceparameters);
-            snmpfld = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.45.0", DataTypes.Int32, cfg, comfld.DisplayName);
+            snmpfld = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.45.0", SnmpType.Integer32, cfg, comfld.DisplayName);
             _clearHistory = new SNMPCommandField(comfld, snmpfld);
             _fieldlist.Add(ClearHistory);
             #endregion
 
             #region NumberOfVars
             comfld = new CommandField(new CommandFieldConfig().SetDisplayName("Number of Entries"), _deviceparameters);
-            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.6.0", DataTypes.Gauge32, cfg, comfld.DisplayName);
+            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.6.0", SnmpType.Gauge32, cfg, comfld.DisplayName);
             _numberOfVars = new SNMPCommandField(comfld, snmpfld);
             _fieldlist.Add(NumberOfVars);
             #endregion
@@ -276,7 +278,7 @@ namespace DEVICE_BRSD10
             #region HeartbeatEnable
 
             comfld = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Enable").SetID("HBEN").SetFieldValueConverter(BRSD10Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRSD10Parameters.InEnabledDisabledConverter), _deviceparameters);
-            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.35.0", DataTypes.Int32, cfg, comfld.DisplayName);
+            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.35.0", SnmpType.Integer32, cfg, comfld.DisplayName);
             _heartbeatEnable = new SNMPCommandField(comfld, snmpfld);
             _fieldlist.Add(HeartbeatEnable);
             #endregion
@@ -284,7 +286,7 @@ namespace DEVICE_BRSD10
             #region AlarmInterval
 
             comfld = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Repetition Time").SetID("ERRINT").SetUnit("min"), _deviceparameters);
-            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.15.0", DataTypes.Int32, cfg, comfld.DisplayName);
+            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.15.0", SnmpType.Integer32, cfg, comfld.DisplayName);
             _alarmInterval = new SNMPCommandField(comfld, snmpfld);
             _fieldlist.Add(AlarmInterval);
             #endregion
@@ -292,7 +294,7 @@ namespace DEVICE_BRSD10
             #region HeartbeatInterval
 
             comfld = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Repetition Time").SetID("ERRINTHB").SetUnit("min"), _deviceparameters);
-            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.25.0", DataTypes.Int32, cfg, comfld.DisplayName);
+            snmpfld = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.17.25.0", SnmpType.Integer32, cfg, comfld.DisplayName);
             _heartbeatInterval = new SNMPCommandField(comfld, snmpfld);
             _fieldlist.Add(HeartbeatInterval);
             #endregion

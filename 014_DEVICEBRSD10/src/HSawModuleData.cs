@@ -1,3 +1,4 @@
+using Lextm.SharpSnmpLib;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
@@ -180,7 +181,7 @@ namespace DEVICE_BRSD10
                 .SetFieldValueConverter(BRSD10Parameters.InOnOffErrorConverter)
                 .SetFieldAlarmConverter(BRSD10Parameters.OnOffAlarmConverter)
                 , _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.7.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.7.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _rfState = new SNMPCommandField(cFieldDef, snmpfDef, null, null, null, null, null);
             _fieldlist.Add(RFState);
             #endregion
@@ -191,8 +192,8 @@ namespace DEVICE_BRSD10
                 .SetFieldAlarmConverter(BRSD10Parameters.OverdriveAlarmConverter)
                 , _deviceparameters, "---");
             string overdriveStateOid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.9.0", _oidPreTag, _rfIndex, _slaveIndex);
-            snmpfDef = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.9.0", SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpfDef = new SNMPField(overdriveStateOid, SnmpDataType.SIGNED_64k, conf, PREFIXNAME+ cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.9.0", SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(overdriveStateOid, SnmpType.Integer32, conf, PREFIXNAME+ cFieldDef.DisplayName, -1, 2, 1500);
 
 
 
@@ -202,35 +203,35 @@ namespace DEVICE_BRSD10
             #region OverdriveLevel
 
             cFieldDef = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB").SetFieldValueConverter(BRSD10Parameters.LimitDecPlacesConverter), _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.17.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.17.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _overdriveLevel = new SNMPCommandField(cFieldDef, snmpfDef, null, null, null, null, null);
             _fieldlist.Add(OverdriveLevel);
             #endregion
             #region ForwardPower
 
             cFieldDef = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm").SetFieldValueConverter(BRSD10Parameters.LimitDecPlacesConverter), _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.10.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.10.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _forwardpower = new SNMPCommandField(cFieldDef, snmpfDef, null, null, null, null, null);
             _fieldlist.Add(ForwardPower);
             #endregion
             #region Current
 
             cFieldDef = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A").SetFieldValueConverter(BRSD10Parameters.LimitDecPlacesConverter), _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.11.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.11.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _current = new SNMPCommandField(cFieldDef, snmpfDef, null, null, null, null, null);
             _fieldlist.Add(Current);
             #endregion
             #region ALC_RegVoltage
 
             cFieldDef = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V").SetFieldValueConverter(BRSD10Parameters.LimitDecPlacesConverter), _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.8.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.8.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _alcregvolt = new SNMPCommandField(cFieldDef, snmpfDef, null, null, null, null, null);
             _fieldlist.Add(ALCRegVolt);
             #endregion
             #region ReflectedPower
 
             cFieldDef = new CommandField(new CommandFieldConfig().SetDisplayName("Reflected Power").SetUnit("V"), _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.20.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.20.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _reflectedPower = new SNMPCommandField(cFieldDef, snmpfDef, null, null, null, null, null);
             _fieldlist.Add(ReflectedPower);
 
@@ -242,9 +243,9 @@ namespace DEVICE_BRSD10
             cFieldDef = new CommandField(new CommandFieldConfig().SetDisplayName("Gain").SetUnit("dB")
                 .SetID("GAIN")
                 , _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.2.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.INTEGER, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpiniDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.2.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.INTEGER, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpfacDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.2.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.INTEGER, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.2.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpiniDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.2.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfacDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.2.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             // Gain carries three SNMP objects: the actual value, the ini value and the fac value.
             // Only these settable fields pass non-null second and third objects.
             _gain = new SNMPCommandField(cFieldDef, snmpfDef, snmpiniDef, snmpfacDef, null, null, null);
@@ -259,9 +260,9 @@ namespace DEVICE_BRSD10
                 .SetID("ALCDOWN")
                 .SetFieldValueConverter(BRSD10Parameters.TruncConverter)
                 , _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.1.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpiniDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.1.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpfacDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.1.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.SIGNED_64k, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.1.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpiniDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.1.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfacDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.1.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _alc = new SNMPCommandField(cFieldDef, snmpfDef,snmpiniDef,snmpfacDef,null,null,null);
             _fieldlist.Add(ALC);
             #endregion
@@ -272,9 +273,9 @@ namespace DEVICE_BRSD10
                 .SetFieldValueConverter(BRSD10Parameters.InEnabledDisabledConverter)
                 .SetSendValueConverter(BRSD10Parameters.InEnabledDisabledConverter)
                 , _deviceparameters, "---");
-            snmpfDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.3.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.INTEGER, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpiniDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.3.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.INTEGER, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
-            snmpfacDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.3.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpDataType.INTEGER, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.3.1.2.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpiniDef = new SNMPField(HelperClass.GenerateOid( "1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.3.1.3.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
+            snmpfacDef = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.3.1.4.1", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, conf, PREFIXNAME + cFieldDef.DisplayName, -1, 2, 1500);
             _overdriveprot = new SNMPCommandField(cFieldDef, snmpfDef, snmpiniDef, snmpfacDef, null, null, null);
             _fieldlist.Add(OverdriveProt);
             #endregion
