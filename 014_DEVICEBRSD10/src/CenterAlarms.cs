@@ -85,7 +85,7 @@ namespace DEVICE_BRSD10
         /// <summary>
         /// OID Prefix string
         /// </summary>
-        protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.15.4.0";
+        protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.15.4";
 
         /// <summary>
         /// CenterAlarms object constructor

@@ -1,0 +1,103 @@
+using MelveTro;
+using EllaNix;
+using CommonDeviceModules;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+
+namespace DEVICE_BRSD10
+{
+    /// <summary>
+    /// The shortest core of a BRSD10 sub-device (trimmed from 013's CoreBRSC10): the eight blocks at
+    /// one rf/slave index, one bulk read a cycle, then each block syncs from it.
+    /// </summary>
+    public class CoreBRSD10
+    {
+        private IConnection _actconnection;
+        private IPAddress _acttargetip;
+        private PluginState _state = PluginState.INITIAL;
+
+        public CoreBRSD10(Dictionary<string, string> connectionparameters, IConnection connection, int rfIndex = 1, int slaveIndex = 1)
+        {
+            _actconnection = connection;
+            IPAddress.TryParse(connectionparameters["IP"], out _acttargetip);
+            IParam deviceparameters = new BRSD10Parameters();
+            GenProps = new GeneralProperties(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            CenterProp = new CenterProperties(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            CenterAlarm = new CenterAlarms(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            DevCapabilities = new DeviceCapabilities(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            LModule = new LSawModuleData(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            HModule = new HSawModuleData(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            AmpParams = new AmplifierParameters(connectionparameters, deviceparameters, rfIndex, slaveIndex);
+            ErrorHistory = new ErrorLog(ReadTables, connectionparameters, deviceparameters);
+        }
+
+        public GeneralProperties GenProps { get; }
+        public CenterProperties CenterProp { get; }
+        public CenterAlarms CenterAlarm { get; }
+        public DeviceCapabilities DevCapabilities { get; }
+        public LSawModuleData LModule { get; }
+        public HSawModuleData HModule { get; }
+        public AmplifierParameters AmpParams { get; }
+        public ErrorLog ErrorHistory { get; }
+
+        public List<DevParamBlock> DeviceBlocks => new List<DevParamBlock>() { GenProps, CenterProp, CenterAlarm, DevCapabilities, LModule, HModule, AmpParams, ErrorHistory };
+
+        public PluginState GetCoreState()
+        {
+            return _state;
+        }
+
+        public bool Stop()
+        {
+            _state = PluginState.STOPPED;
+            return true;
+        }
+
+        private bool ReadTables(List<SNMPCommandField> fields)
+        {
+            return _actconnection.Read(fields.Select(x => x.SNMPObject).Cast<object>().ToList(), out List<object> readed, _acttargetip);
+        }
+
+        /// <summary>
+        /// One bulk read of every block, then the blocks sync in 013's order: capabilities, alarms,
+        /// identity, center values, the modules that are not disabled, the amplifier; the error
+        /// history is fetched when asked for.
+        /// </summary>
+        internal bool DeviceWork(bool refreshmodeauto = true, bool refreshnow = false, IConnection connection = null)
+        {
+            _actconnection = connection == null ? _actconnection : connection;
+            if (_actconnection == null)
+                return false;
+            var readfields = DeviceBlocks.SelectMany(x => x.GetSNMPFields()).ToList();
+            if (!_actconnection.Read(readfields, out List<object> respfield, _acttargetip))
+            {
+                _state = PluginState.ERROR;
+                return false;
+            }
+            DevCapabilities.SyncData(refreshmodeauto, refreshnow);
+            CenterAlarm.SyncData(refreshmodeauto, refreshnow);
+            GenProps.SyncData(refreshmodeauto, refreshnow);
+            CenterProp.SyncData(refreshmodeauto, refreshnow);
+            CenterProp.RefreshAlarms(CenterAlarm.GetAlarmStateList());
+            if (!LModule.ISModuleDisabled())
+            {
+                LModule.SyncData(refreshmodeauto, refreshnow);
+                LModule.RefreshAlarms(CenterAlarm.GetAlarmStateList());
+                LModule.SetAdaptiveGain(CenterProp.GetAdapGainState());
+            }
+            if (!HModule.ISModuleDisabled())
+            {
+                HModule.SyncData(refreshmodeauto, refreshnow);
+                HModule.RefreshAlarms(CenterAlarm.GetAlarmStateList());
+                HModule.SetAdaptiveGain(CenterProp.GetAdapGainState());
+            }
+            AmpParams.SyncData(refreshmodeauto, refreshnow);
+            AmpParams.RefreshAlarms(CenterAlarm.GetAlarmStateList(true));
+            ErrorHistory.SyncData(refreshmodeauto, refreshnow);
+            ErrorHistory.FetchTables();
+            _state = PluginState.RUNNING;
+            return true;
+        }
+    }
+}
