@@ -30,6 +30,7 @@ namespace PluginHost
             { "PluginBRTM24", () => new DEVICE_BRTM24.PluginBRTM24() },
             { "PluginBRTM21", () => new PluginBRTM21() },
             { "PluginBRTM19V1", () => new DEVICE_BRTM19V1.PluginBRTM19V1() },
+            { "PluginBRSD10", () => new DEVICE_BRSD10.PluginBRSD10() },
         };
 
         /// <summary>
