@@ -227,7 +227,7 @@ namespace DEVICE_BRSC10
 			{
 				foreach (SNMPCommandField field in _fieldlist)
 				{
-					if (field.FieldObject.IsAlarm != 0 && field.FieldObject.ControlVisible == BHEGuiModuleControl.VISIBLE)
+					if (field.FieldObject.IsAlarm != 0 && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
 					{
 						result = true;
 					}

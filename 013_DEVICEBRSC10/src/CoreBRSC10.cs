@@ -13,6 +13,7 @@ using System.IO;
 using CommonHelpers;
 using CommonDeviceModules;
 using DEVICE_BRSC10.UserControls;
+using CommonDeviceModules.UserControls;
 using static CommonDeviceModules.AlarmMask;
 using EllaNix;
 using MelveTro;
@@ -614,6 +615,7 @@ namespace DEVICE_BRSC10
                     default:
                         return false;
                 }
+                return true;
 
             }
 

@@ -21,6 +21,21 @@ namespace DEVICE_BRSC10
         int _slaveIndex = 1;
         Dictionary<int, SNMPCommandField> _optionDictionary;
 
+        /// <summary>
+        /// Functions asked for by the core, each at its capability index.
+        /// </summary>
+        public enum FunctionID
+        {
+            DryAlarm = BRSC10Parameters.FEAT_DRYCONTACT,
+            RelayAlarm = BRSC10Parameters.FEAT_DRYCONTACTEXTENDED,
+            ExtAlarms = BRSC10Parameters.FEAT_EXTALARM,
+            HWMute = BRSC10Parameters.FEAT_MUTE,
+            FastMute = BRSC10Parameters.FEAT_DELAYEDMUTE,
+            Agc = BRSC10Parameters.FEAT_ADAPGAIN,
+            Tamper = BRSC10Parameters.FEAT_TAMPER,
+            Curve = BRSC10Parameters.FEAT_POWERMANAGER
+        }
+
         #region Fields
         SNMPCommandField _deviceOptions;
         SNMPCommandField _dryContactOption;
@@ -171,6 +186,11 @@ namespace DEVICE_BRSC10
             return ret | FunctionInstalled(capabilityindex);
         }
 
+        public bool IsFunctionAvailable(FunctionID function)
+        {
+            return IsFunctionAvailable((int)function);
+        }
+
         /// <summary>
         /// An index with no entry in the option map gives false rather than throwing.
         /// </summary>
@@ -277,59 +297,59 @@ namespace DEVICE_BRSC10
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null);
             // DeviceOptions holds the mask that IsFunctionAvailable tests bit by bit.
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _deviceOptions = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DeviceOptions);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DryContactOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _dryContactOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DryContactOption);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("FanOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _fanOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(FanOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _extAlarmOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(ExtAlarmOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ModemOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _modemOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(ModemOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("TamperOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _tamperOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(TamperOption);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ErrorLogOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _errorLogOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(ErrorLogOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RTCOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _rtcOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(RTCOption);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("MultiGainOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)MelveTro.SNMPChannel.BaseType.ASN_INTEGER, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _multiGainOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(MultiGainOption);
 

@@ -111,7 +111,7 @@ namespace DEVICE_BRSC10
     }
 
     /// <summary>
-    /// True when any field carries a nonzero alarm level while its control is hidden. A null or
+    /// True when any field carries a nonzero alarm level while its control is visible. A null or
     /// empty field list gives false. The loop keeps scanning after the first hit, which does not
     /// change the result.
     /// </summary>
@@ -122,7 +122,7 @@ namespace DEVICE_BRSC10
       {
         foreach (SNMPCommandField field in this._fieldlist)
         {
-          if (field.FieldObject.IsAlarm != (byte) 0 && field.FieldObject.ControlVisible == false)
+          if (field.FieldObject.IsAlarm != (byte) 0 && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
             flag = true;
         }
       }
@@ -130,7 +130,7 @@ namespace DEVICE_BRSC10
     }
 
     /// <summary>
-    /// True when a hidden field's MomText differs from its MomDisplayText by ordinal string
+    /// True when a visible field's MomText differs from its MomDisplayText by ordinal string
     /// comparison. A null or empty field list gives false.
     /// </summary>
     public override bool IsParameterMismatch()
@@ -140,7 +140,7 @@ namespace DEVICE_BRSC10
       {
         foreach (SNMPCommandField field in this._fieldlist)
         {
-          if (field.FieldObject.MomText != field.FieldObject.MomDisplayText && field.FieldObject.ControlVisible == false)
+          if (field.FieldObject.MomText != field.FieldObject.MomDisplayText && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
             flag = true;
         }
       }
@@ -224,8 +224,8 @@ namespace DEVICE_BRSC10
       if (alarmlist == null)
         return;
 
-      Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[12] ? (byte)AlarmLevel.ER : (byte)AlarmLevel.NONE);
-      Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[13] ? (byte)AlarmLevel.ER : (byte)AlarmLevel.NONE);
+      Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[12] ? (byte)BRSC10Parameters.ERROR : (byte)BRSC10Parameters.NOALARM);
+      Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[13] ? (byte)BRSC10Parameters.ERROR : (byte)BRSC10Parameters.NOALARM);
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using EllaNix;
 using CommonDeviceModules;
-using DEVICE_BRSC10.InputDialog;
+using CommonDeviceModules.InputDialog;
 using System;
 using System.Collections.Generic;
 using System.Windows;

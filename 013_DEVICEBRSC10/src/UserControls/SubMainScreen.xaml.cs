@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using InputDialog = DEVICE_BRSC10.InputDialog;
+using InputDialog = CommonDeviceModules.InputDialog;
 using CalibrationModules = CommonDeviceModules.Calibration;
 using CalibrationUserControl = WindowUCLibrary.VoltageCalibration;
 

@@ -1,4 +1,5 @@
 using CommonHelpers;
+using CommonDeviceModules;
 using System.Windows;
 using System.Windows.Controls;
 namespace DEVICE_BRSC10.UserControls
