@@ -21,6 +21,10 @@ namespace CommonDeviceModules.Views
 
         private Visibility _settingsVisible;
 
+        private int _progress;
+
+        private int _progressMax;
+
         /// <summary>
         /// Without a check every logged parameter counts as supported.
         /// </summary>
@@ -43,6 +47,32 @@ namespace CommonDeviceModules.Views
             {
                 this._settingsVisible = value;
                 base.OnPropertyChanged("SettingsVisible");
+            }
+        }
+
+        public int Progress
+        {
+            get
+            {
+                return this._progress;
+            }
+            set
+            {
+                this._progress = value;
+                base.OnPropertyChanged("Progress");
+            }
+        }
+
+        public int ProgressMax
+        {
+            get
+            {
+                return this._progressMax;
+            }
+            set
+            {
+                this._progressMax = value;
+                base.OnPropertyChanged("ProgressMax");
             }
         }
     }
