@@ -1,4 +1,5 @@
 using DEVICE_BRNL13;
+using DEVICE_BRSC10;
 using DEVICE_BRTM21;
 using DEVICE_BRVF12;
 using EllaNix;
@@ -27,6 +28,7 @@ namespace PluginHost
             { "PluginBRVF12", () => new PluginBRVF12() },
             { "PluginSwitch", () => new PluginSwitch() },
             { "PluginBRNL13", () => new PluginBRNL13() },
+            { "PluginBRSC10", () => new PluginBRSC10() },
             { "PluginBRTM24", () => new DEVICE_BRTM24.PluginBRTM24() },
             { "PluginBRTM21", () => new PluginBRTM21() },
         };
