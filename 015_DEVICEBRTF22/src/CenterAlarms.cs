@@ -2,6 +2,7 @@ using MelveTro;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
+using static CommonDeviceModules.AlarmMask;
 
 namespace DEVICE_BRTF22
 {

@@ -182,14 +182,14 @@ namespace DEVICE_BRTF22
             // positions are the CenterAlarms bit constants.
             if (alarmlist != null)
             {
-                CenterVoltage.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.SUPPLYVOLTAGE) ? (int)AlarmLevel.LvlCritical : (int)AlarmLevel.LvlNone);
-                Tamper.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.TAMPER) ? (int)AlarmLevel.LvlCritical : (int)AlarmLevel.LvlNone);
+                CenterVoltage.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.SUPPLYVOLTAGE) ? 2 : 0);
+                Tamper.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.TAMPER) ? 2 : 0);
 
                 // A set TAMPER bit shows OPEN. A clear or missing bit shows CLOSED.
                 Tamper.FieldObject.SetMomValue(alarmlist.ElementAtOrDefault(CenterAlarms.TAMPER) ? "OPEN" : "CLOSED", false, false, true);
-                Temp.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.MODULETEMPERATURE) ? (int)AlarmLevel.LvlCritical : (int)AlarmLevel.LvlNone);
-                LDMonitor.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.LDALARM) ? (int)AlarmLevel.LvlCritical : (int)AlarmLevel.LvlNone);
-                PDMonitor.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.PDALARM) ? (int)AlarmLevel.LvlCritical : (int)AlarmLevel.LvlNone);
+                Temp.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.MODULETEMPERATURE) ? 2 : 0);
+                LDMonitor.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.LDALARM) ? 2 : 0);
+                PDMonitor.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(CenterAlarms.PDALARM) ? 2 : 0);
             }
         }
         #endregion

@@ -251,10 +251,10 @@ namespace DEVICE_BRTF22
                 // Indices 12 to 15 match the EXT1 to EXT4 bit positions in CenterAlarms, so they
                 // must move together with those constants. ElementAtOrDefault yields false for a
                 // list shorter than 16, which resets the level to none rather than throwing.
-                Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(12) ? (int)DeviceInterfaces.AlarmLevel.LvlCritical : (int)DeviceInterfaces.AlarmLevel.LvlNone);
-                Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(13) ? (int)DeviceInterfaces.AlarmLevel.LvlCritical : (int)DeviceInterfaces.AlarmLevel.LvlNone);
-                Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(14) ? (int)DeviceInterfaces.AlarmLevel.LvlCritical : (int)DeviceInterfaces.AlarmLevel.LvlNone);
-                Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(15) ? (int)DeviceInterfaces.AlarmLevel.LvlCritical : (int)DeviceInterfaces.AlarmLevel.LvlNone);
+                Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(12) ? 2 : 0);
+                Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(13) ? 2 : 0);
+                Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(14) ? 2 : 0);
+                Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist.ElementAtOrDefault(15) ? 2 : 0);
             }
         }
 
