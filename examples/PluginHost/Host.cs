@@ -29,6 +29,7 @@ namespace PluginHost
             { "PluginBRNL13", () => new PluginBRNL13() },
             { "PluginBRTM24", () => new DEVICE_BRTM24.PluginBRTM24() },
             { "PluginBRTM21", () => new PluginBRTM21() },
+            { "PluginBRTF22", () => new DEVICE_BRTF22.PluginBRTF22() },
         };
 
         /// <summary>

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DEVICE_BRTF22;
+using DeviceAgent;
+using MelveTro;
+using Lextm.SharpSnmpLib;
+using Xunit;
+
+namespace RepeaterPlugins.Tests.Devices.BRTF22
+{
+    /// <summary>
+    /// 015's detection message, as PluginBRTF22.GetDetectMessage hands it out on SNMPV2, executed
+    /// against the device stand-in on a free port of 127.0.0.1. PluginBRTF22 itself loads WPF
+    /// (IPlugin returns a UserControl), so its GetCompatibility (100 when DevFound) does not run here.
+    /// </summary>
+    public class DetectionTests
+    {
+        private const string TypeOid = "1.3.6.1.4.1.38142.3.2.0";
+        private const string SerialOid = "1.3.6.1.4.1.38142.3.3.0";
+
+        private static List<Variable> Table(string type = null, string serial = null)
+        {
+            var changes = new Dictionary<string, string>();
+            if (type != null) changes.Add(TypeOid, type);
+            if (serial != null) changes.Add(SerialOid, serial);
+            return Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "BRTF22.txt"))
+                .Select(v => changes.TryGetValue(v.Id.ToString().TrimStart('.'), out var text) ? new Variable(v.Id, new OctetString(text)) : v)
+                .ToList();
+        }
+
+        private static bool Detect(List<Variable> table)
+        {
+            using (var agent = new Agent(table))
+            {
+                agent.Start(0);
+                var settings = new Dictionary<string, string>
+                {
+                    { "SNMPVERSION", ((int)CommunicationChannels.SNMPV2).ToString() }, { "IP", "127.0.0.1" }, { "PORT", agent.Port.ToString() },
+                    { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
+                };
+                var message = new DetectMessage(CommunicationChannels.SNMPV2, settings);
+                Assert.Equal(message.ExecuteMessage(settings, null), message.DevFound);
+                return message.DevFound;
+            }
+        }
+
+        [Fact]
+        public void BRTF22Device_IsFound()
+        {
+            Assert.True(Detect(Table()));
+        }
+
+        [Theory]
+        [InlineData("MAR-BRTF22-B", "22001", true)]
+        [InlineData("BRTF26", "22001", false)]
+        [InlineData("BRTF22", "", false)]
+        public void TypeAndSerial_DecideDetection(string type, string serial, bool found)
+        {
+            Assert.Equal(found, Detect(Table(type, serial)));
+        }
+
+        [Fact]
+        public void UnknownOids_AreNotFound()
+        {
+            Assert.False(Detect(new List<Variable>()));
+        }
+    }
+}
