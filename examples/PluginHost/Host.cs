@@ -33,6 +33,7 @@ namespace PluginHost
             { "PluginBRTM21", () => new PluginBRTM21() },
             { "PluginBRTM19V1", () => new DEVICE_BRTM19V1.PluginBRTM19V1() },
             { "PluginBRSD10", () => new DEVICE_BRSD10.PluginBRSD10() },
+            { "PluginBRTF22", () => new DEVICE_BRTF22.PluginBRTF22() },
         };
 
         /// <summary>
