@@ -29,6 +29,8 @@ namespace PluginHost
             { "PluginBRNL13", () => new PluginBRNL13() },
             { "PluginBRTM24", () => new DEVICE_BRTM24.PluginBRTM24() },
             { "PluginBRTM21", () => new PluginBRTM21() },
+            { "PluginBRDF38", () => new DEVICE_BRDF38.PluginBRDF38() },
+            { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
         };
 
         /// <summary>
