@@ -34,6 +34,8 @@ namespace PluginHost
             { "PluginBRTM19V1", () => new DEVICE_BRTM19V1.PluginBRTM19V1() },
             { "PluginBRSD10", () => new DEVICE_BRSD10.PluginBRSD10() },
             { "PluginBRTF22", () => new DEVICE_BRTF22.PluginBRTF22() },
+            { "PluginBRDF38", () => new DEVICE_BRDF38.PluginBRDF38() },
+            { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
         };
 
         /// <summary>
