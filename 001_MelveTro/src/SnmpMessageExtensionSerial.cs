@@ -153,7 +153,7 @@ namespace MelveTro
 
 			private Dictionary<int, SNMPJobAbstract> requests = new Dictionary<int, SNMPJobAbstract>();
 
-			private System.Collections.Concurrent.ConcurrentQueue<SNMPJobAbstract> jobsToExecuteQueue = new System.Collections.Concurrent.ConcurrentQueue<SNMPJobAbstract>();
+			private System.Collections.Concurrent.ConcurrentQueue<Tuple<SNMPJobAbstract, SNMPJobAbstract.JobState>> jobsToExecuteQueue = new System.Collections.Concurrent.ConcurrentQueue<Tuple<SNMPJobAbstract, SNMPJobAbstract.JobState>>();
 
 			protected SNMPOverlappedResponseManager()
 			{
@@ -182,10 +182,13 @@ namespace MelveTro
 					// Timeout checks run on every pass, even when no job is queued.
 					Instance.FindAndRemoveTimeoutedJob();
 
-					SNMPJobAbstract nextJob = null;
-					if (jobsToExecuteQueue.TryDequeue(out nextJob))
+					Tuple<SNMPJobAbstract, SNMPJobAbstract.JobState> next = null;
+					if (jobsToExecuteQueue.TryDequeue(out next))
 					{
-						switch (nextJob.State)
+						// The state queued with the job, not its state now: a reply can arrive
+						// before the worker takes the job's Sent entry.
+						var nextJob = next.Item1;
+						switch (next.Item2)
 						{
 							// NotSent jobs are never put on this queue by the shown code, so they
 							// are dropped.
@@ -316,7 +319,7 @@ namespace MelveTro
 							nextJob.SendTimestampUTC = DateTime.UtcNow;
 							nextJob.State = SNMPJobAbstract.JobState.Sent;
 							// Queued so that the worker runs OnSend.
-							jobsToExecuteQueue.Enqueue(nextJob);
+							jobsToExecuteQueue.Enqueue(Tuple.Create(nextJob, nextJob.State));
 						}
 					}
 					return result;
@@ -352,7 +355,7 @@ namespace MelveTro
 				{
 					while (!jobsToExecuteQueue.IsEmpty)
 					{
-						SNMPJobAbstract job;
+						Tuple<SNMPJobAbstract, SNMPJobAbstract.JobState> job;
 						jobsToExecuteQueue.TryDequeue(out job);
 					}
 				}
@@ -438,7 +441,7 @@ namespace MelveTro
 										{
 											job.State = SNMPJobAbstract.JobState.HasResponse;
 											job.ResponseData = resp.Variables;
-											jobsToExecuteQueue.Enqueue(job);
+											jobsToExecuteQueue.Enqueue(Tuple.Create(job, job.State));
 										}
 										// Returns on the first matched reply; any later messages
 										// in the same payload are not looked at.
@@ -503,7 +506,7 @@ namespace MelveTro
 								requests.Remove(id);
 								result++;
 								job.State = SNMPJobAbstract.JobState.Timeouted;
-								jobsToExecuteQueue.Enqueue(job);
+								jobsToExecuteQueue.Enqueue(Tuple.Create(job, job.State));
 							}
 						}
 					}
