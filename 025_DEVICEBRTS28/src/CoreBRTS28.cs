@@ -6,6 +6,8 @@ using DEVICE_BRTS28.BRTS28.ConfigManagement;
 using DEVICE_BRTS28.ParameterBlocks;
 using DEVICE_BRTS28.UserControls;
 using DEVICE_BRTS28.ViewModels;
+using CommonDeviceModules.UserControls;
+using CommonDeviceModules.UserManagement;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -44,4 +44,29 @@ namespace DEVICE_BRTS28
 		NETWORKSETTINGS = 1,
 		SNMPSETTINGS
 	}
+
+	/// <summary>
+	/// Capability indexes passed to DeviceCapabilities.IsFunctionAvailable: bits of the device
+	/// options field and keys of its option table (9, 10, 6, 20), 23 the firmware rule and 29 the
+	/// function of the unmute fields.
+	/// </summary>
+	public enum CapEnum
+	{
+		TAMPDETECT = 6,
+		ADAPTIVEGAIN = 9,
+		MUTEHW = 10,
+		POWERMANAGER = 20,
+		MUTESW = 23,
+		UNMUTEHW = 29
+	}
+
+	/// <summary>
+	/// Alarm levels as CommandField.SetAlarmLevel takes them.
+	/// </summary>
+	public enum AlarmState
+	{
+		ALARM_GOOD = 0,
+		ALARM_INFO = 1,
+		ALARM_ERROR = 2
+	}
 }
