@@ -523,7 +523,7 @@ namespace CommonDeviceModules.SDR.SDRData
             // The overdrive field's alarm level comes from OverdriveAlarmConverter and is passed
             // unchanged to every channel, band included, as its link state.
             linkState = _overdrivestateDKF.FieldObject.IsAlarm; // overdrive alapján
-            _channels?.ForEach(x => x?.RefreshLinkState(linkState));
+            _channels?.ForEach(x => x?.AddLinkState(linkState));
 
             return true;
 

@@ -153,48 +153,48 @@ namespace CommonDeviceModules.SDR.SDRData
             // Must follow InitSDRFilterEnable, which assigns the FilterEnable properties; before
             // that they are null. Uplink and downlink receive the same field object for each
             // channel, so one enable value serves both directions.
-            _uplink.Band.AddFilterEnableField(FilterEnableBand);
-            _downlink.Band.AddFilterEnableField(FilterEnableBand);
-            _uplink.CH1.AddFilterEnableField(FilterEnableCh1);
-            _downlink.CH1.AddFilterEnableField(FilterEnableCh1);
-            _uplink.CH2.AddFilterEnableField(FilterEnableCh2);
-            _downlink.CH2.AddFilterEnableField(FilterEnableCh2);
-            _uplink.CH3.AddFilterEnableField(FilterEnableCh3);
-            _downlink.CH3.AddFilterEnableField(FilterEnableCh3);
-            _uplink.CH4.AddFilterEnableField(FilterEnableCh4);
-            _downlink.CH4.AddFilterEnableField(FilterEnableCh4);
-            _uplink.CH5.AddFilterEnableField(FilterEnableCh5);
-            _downlink.CH5.AddFilterEnableField(FilterEnableCh5);
-            _uplink.CH6.AddFilterEnableField(FilterEnableCh6);
-            _downlink.CH6.AddFilterEnableField(FilterEnableCh6);
-            _uplink.CH7.AddFilterEnableField(FilterEnableCh7);
-            _downlink.CH7.AddFilterEnableField(FilterEnableCh7);
-            _uplink.CH8.AddFilterEnableField(FilterEnableCh8);
-            _downlink.CH8.AddFilterEnableField(FilterEnableCh8);
+            _uplink.Band.AddFilterEnable(FilterEnableBand);
+            _downlink.Band.AddFilterEnable(FilterEnableBand);
+            _uplink.CH1.AddFilterEnable(FilterEnableCh1);
+            _downlink.CH1.AddFilterEnable(FilterEnableCh1);
+            _uplink.CH2.AddFilterEnable(FilterEnableCh2);
+            _downlink.CH2.AddFilterEnable(FilterEnableCh2);
+            _uplink.CH3.AddFilterEnable(FilterEnableCh3);
+            _downlink.CH3.AddFilterEnable(FilterEnableCh3);
+            _uplink.CH4.AddFilterEnable(FilterEnableCh4);
+            _downlink.CH4.AddFilterEnable(FilterEnableCh4);
+            _uplink.CH5.AddFilterEnable(FilterEnableCh5);
+            _downlink.CH5.AddFilterEnable(FilterEnableCh5);
+            _uplink.CH6.AddFilterEnable(FilterEnableCh6);
+            _downlink.CH6.AddFilterEnable(FilterEnableCh6);
+            _uplink.CH7.AddFilterEnable(FilterEnableCh7);
+            _downlink.CH7.AddFilterEnable(FilterEnableCh7);
+            _uplink.CH8.AddFilterEnable(FilterEnableCh8);
+            _downlink.CH8.AddFilterEnable(FilterEnableCh8);
 
             // Channels 9 and 10 are wired only for CH10 and CH16, and 11 to 16 only for CH16. For
             // Basic, any enable fields built above channel 8 stay unattached to the link channels.
             if (this._dkfType == DKFType.CH10 || this._dkfType == DKFType.CH16)
             {
-                _uplink.CH9.AddFilterEnableField(FilterEnableCh9);
-                _downlink.CH9.AddFilterEnableField(FilterEnableCh9);
-                _uplink.CH10.AddFilterEnableField(FilterEnableCh10);
-                _downlink.CH10.AddFilterEnableField(FilterEnableCh10);
+                _uplink.CH9.AddFilterEnable(FilterEnableCh9);
+                _downlink.CH9.AddFilterEnable(FilterEnableCh9);
+                _uplink.CH10.AddFilterEnable(FilterEnableCh10);
+                _downlink.CH10.AddFilterEnable(FilterEnableCh10);
 
                 if(_dkfType == DKFType.CH16)
                 {
-                    _uplink.CH11.AddFilterEnableField(FilterEnableCh11);
-                    _downlink.CH11.AddFilterEnableField(FilterEnableCh11);
-                    _uplink.CH12.AddFilterEnableField(FilterEnableCh12);
-                    _downlink.CH12.AddFilterEnableField(FilterEnableCh12);
-                    _uplink.CH13.AddFilterEnableField(FilterEnableCh13);
-                    _downlink.CH13.AddFilterEnableField(FilterEnableCh13);
-                    _uplink.CH14.AddFilterEnableField(FilterEnableCh14);
-                    _downlink.CH14.AddFilterEnableField(FilterEnableCh14);
-                    _uplink.CH15.AddFilterEnableField(FilterEnableCh15);
-                    _downlink.CH15.AddFilterEnableField(FilterEnableCh15);
-                    _uplink.CH16.AddFilterEnableField(FilterEnableCh16);
-                    _downlink.CH16.AddFilterEnableField(FilterEnableCh16);
+                    _uplink.CH11.AddFilterEnable(FilterEnableCh11);
+                    _downlink.CH11.AddFilterEnable(FilterEnableCh11);
+                    _uplink.CH12.AddFilterEnable(FilterEnableCh12);
+                    _downlink.CH12.AddFilterEnable(FilterEnableCh12);
+                    _uplink.CH13.AddFilterEnable(FilterEnableCh13);
+                    _downlink.CH13.AddFilterEnable(FilterEnableCh13);
+                    _uplink.CH14.AddFilterEnable(FilterEnableCh14);
+                    _downlink.CH14.AddFilterEnable(FilterEnableCh14);
+                    _uplink.CH15.AddFilterEnable(FilterEnableCh15);
+                    _downlink.CH15.AddFilterEnable(FilterEnableCh15);
+                    _uplink.CH16.AddFilterEnable(FilterEnableCh16);
+                    _downlink.CH16.AddFilterEnable(FilterEnableCh16);
                 }
             }
         }
