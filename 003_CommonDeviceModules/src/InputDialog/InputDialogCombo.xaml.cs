@@ -16,7 +16,7 @@ namespace CommonDeviceModules.InputDialog
 
         #region Public Constructors
 
-        public InputDialogCombo(IconTypes icon, string question, List<string> defaultAnswer)
+        public InputDialogCombo(IconTypes icon, string question, List<string> defaultAnswer, string title = null, string cancel = null)
         {
             this._dc = icon;
 
@@ -24,6 +24,8 @@ namespace CommonDeviceModules.InputDialog
             this.lblQuestion.Content = question;
             // A null list leaves the combo with no items, so Answer can then only be empty.
             if (defaultAnswer != null) { this.txtAnswer.ItemsSource = defaultAnswer; }
+            if (title != null) { this.Title = title; }
+            if (cancel != null) { this.btnDialogCancel.Content = cancel; }
             this.DataContext = this;
         }
 

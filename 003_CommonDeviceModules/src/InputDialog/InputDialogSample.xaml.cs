@@ -28,6 +28,13 @@ namespace CommonDeviceModules.InputDialog
             this.DataContext = this;
         }
 
+        public InputDialogSample(IconTypes icon, string question, string title, string cancel, string defaultAnswer, int maxLength)
+            : this(icon, question, defaultAnswer, maxLength)
+        {
+            this.Title = title;
+            this.btnDialogCancel.Content = cancel;
+        }
+
         #endregion Public Constructors
 
         #region Public Properties

@@ -46,6 +46,14 @@ namespace CommonDeviceModules.InputDialog
             this.AnswerLabel3.Content = defaultAnswer3;
         }
 
+        public InputDialogTriple(IconTypes icon, string question, string title, string cancel, string showpw, string defaultAnswer, string defaultAnswer2, string defaultAnswer3, ValidateInputStrings validator)
+            : this(icon, question, defaultAnswer, defaultAnswer2, defaultAnswer3, validator)
+        {
+            this.Title = title;
+            this.btnDialogCancel.Content = cancel;
+            this.PwVisibCB.Content = showpw;
+        }
+
         #endregion Public Constructors
 
         #region Public Properties

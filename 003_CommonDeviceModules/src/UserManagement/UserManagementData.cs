@@ -101,12 +101,21 @@ namespace CommonDeviceModules.UserManagement
 		}
 
 		/// <summary>
+		/// Creates a user the way the first time setup creates its admin, leaving the stock users
+		/// enabled. It blocks the calling thread.
+		/// </summary>
+		public void CreateNewUser(string newUserName, string newAuthKey, string newPrivKey, Dictionary<string, string> connectionParameters, IPAddress ip)
+		{
+			DoFactoryFirstTimeSetup(newUserName, newAuthKey, newPrivKey, connectionParameters, ip, false);
+		}
+
+		/// <summary>
 		/// Runs a fixed script against a factory-fresh device. It clones "sha1-aes" into the new
 		/// admin, replaces both "defaultKey" keys, enables the clone and gives it privilege "4".
-		/// Only then does it disable "sha1-NoPriv" and "sha1-aes", so a working account stays on
-		/// the device at every step. It blocks the calling thread.
+		/// Only then, on the first time setup, does it disable "sha1-NoPriv" and "sha1-aes", so a
+		/// working account stays on the device at every step. It blocks the calling thread.
 		/// </summary>
-		public void DoFactoryFirstTimeSetup(string newAdminName, string newAuthKey, string newPrivKey, Dictionary<string, string> connectionParameters, IPAddress ip)
+		public void DoFactoryFirstTimeSetup(string newAdminName, string newAuthKey, string newPrivKey, Dictionary<string, string> connectionParameters, IPAddress ip, bool factoryFirstTime = true)
 		{
 			int SleepTime = 1500;
 			RefreshSleep();
@@ -134,6 +143,8 @@ namespace CommonDeviceModules.UserManagement
 			SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newUser2.SourceUser, "4", newUser2.UserIXVEFENPrivOid);
 			RefreshSleep();
 
+			if (!factoryFirstTime)
+				return;
 			var newUser3 = UserByUserName("sha1-NoPriv");
 			SNMPv3UserManagement.DisableUser(ip, connectionParameters, newUser3.SourceUser);
 			RefreshSleep();
