@@ -19,7 +19,8 @@ using CommonHelpers;
 using DEVICE_BRTS31.BRTS31;
 using DEVICE_BRTS31.BRTS31.ConfigManagement;
 using DEVICE_BRTS31.BRTS31.ParameterBlocks;
-using DEVICE_BRTS31.UserControls;
+using CommonDeviceModules.UserControls;
+using CommonDeviceModules.UserManagement;
 using DEVICE_BRTS31.ViewModels;
 using Lextm.SharpSnmpLib;
 
@@ -189,6 +190,8 @@ namespace DEVICE_BRTS31
             }
 
             _usermanager = new UserManagementData();
+            _networkwin = new SubWindow<NetworkSettingsWindow>();
+            _snmpsettingswin = new SubWindow<W_SNMPSettings>();
 
             //Init pre-defined-display fields
             _ctime = new CommandField("Cycle Time", "", "", "", null, "---");
@@ -467,7 +470,7 @@ namespace DEVICE_BRTS31
             ModemSimUnlockingState.ControlVisible = modemSimCardUnlockAvailable ? Visibility.Visible : Visibility.Collapsed;
             // Check for gprs Modem ip is available
             var gprsIpAvailable = DevCapabilities.IsFunctionAvailable(DevCapFunctions.MODEM_GPRS_IP);
-            GPRSModemInfo.ModemPacketSwitchedIP.FieldObject.ControlVisible =
+            GPRSModemInfo.GprsIpAddress.FieldObject.ControlVisible =
                 gprsIpAvailable ? Visibility.Visible : Visibility.Collapsed;
 
             var modemOperatorAvailable = DevCapabilities.IsFunctionAvailable(DevCapFunctions.MODEM_OPERATOR);
@@ -547,7 +550,7 @@ namespace DEVICE_BRTS31
             // The invariant culture makes the dot the decimal separator on every locale.
             // Unparsable text leaves 0, which selects the old layout.
             double testversion = 0;
-            double.TryParse(GenProps.HWVersion.FieldObject.MomText.TrimStart('v'), NumberStyles.Number,
+            double.TryParse(GenProps.HardwareVersion.FieldObject.MomText.TrimStart('v'), NumberStyles.Number,
                 CultureInfo.InvariantCulture, out testversion);
             var newdisplay = testversion >= 2.0f;
 
@@ -1405,7 +1408,7 @@ namespace DEVICE_BRTS31
                 HModule.SetAdaptiveGain(CenterProp.GetAdapGainState());
             }
 
-            if (FactorySettings.IsInstalled(FactoryData.FEAT.POWERMANAGER))
+            if (FactorySettings.IsInstalled(DevCapFunctions.POWER_MANAGER))
             {
                 PowerMan.SyncData(refreshmodeauto, refreshnow);
                 PowerMan.RefreshAlarms(CenterAlarm.GetAlarmStateList());

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 namespace DEVICE_BRTS31
 {
+#if LOCAL_COPY // built once: CommandCode in EllaNix (002), ISNMPBlock in CommonDeviceModules (003)
     /// <summary>
     /// The values are explicit and contiguous, 0 to 16. Keep existing numbers when adding codes, so
     /// integer values already in use keep their meaning.
@@ -34,6 +35,7 @@ namespace DEVICE_BRTS31
         bool SyncData(bool autorefresh = true, bool forcerefresh = false);
         List<object> GetFieldConfig(bool superuser, bool onlyconfig);
     }
+#endif
 
     public delegate bool ActionDelegate(params object[] parameters);
 }

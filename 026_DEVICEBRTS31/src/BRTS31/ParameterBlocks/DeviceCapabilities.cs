@@ -179,7 +179,7 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
         }
 
         /// <summary>
-        /// All three fields share one SNMPConfig, are read-only with TIMEOUT_SLOW, and are given
+        /// All three fields share one SNMPConfig, are read with a slow 5000 ms timeout, and are given
         /// null device parameters. The OIDs here are written with a leading dot.
         /// </summary>
         protected override void InitFields(Dictionary<string, string> actparameters)
@@ -192,23 +192,23 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null, "---");
             snmpfld = new SNMPField(".1.3.6.1.4.1.38142.3.15.127.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             _deviceOptions = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(DeviceOptions);
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("Max SNMP Version"), null, "---");
             snmpfld = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             _maxSNMPversion = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(MaxSNMPVersion);
 
             // Backs MinSNMPVersion, which IsSpecFunctionAvailable reads for index 101.
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("Max SNMP Version"), null, "---");
             snmpfld = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             _minSNMPVersion = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(MinSNMPVersion);
         }

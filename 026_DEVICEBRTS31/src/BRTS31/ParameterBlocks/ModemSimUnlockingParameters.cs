@@ -37,7 +37,7 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
         /// <summary>
         /// Each field pairs a CommandField (display name, optional value converter, placeholder
         /// "---") with an SNMPField on a scalar OID ending in .0. Every field is created with
-        /// TYPE_READ and TIMEOUT_SLOW. The order in which fields are added here is the order that
+        /// 2 retries and a slow 5000 ms timeout. The order in which fields are added here is the order that
         /// GetSNMPFields and GetFieldConfig return them.
         /// </summary>
         protected override void InitFields(Dictionary<string, string> actparameters)
@@ -61,8 +61,8 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
                    .InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRTS31Parameters
                      .InEnabledDisabledConverter)), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.1.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             SIMUnlockingModeEnable = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(SIMUnlockingModeEnable);
 
@@ -72,8 +72,8 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("SIM Unlocking Mode Status")
                 .SetFieldValueConverter(new FieldValueConverter(ModemHelper.InSIMUnlockingModeStatusConverter)), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.2.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             SIMUnlockingModeStatus = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(SIMUnlockingModeStatus);
 
@@ -82,16 +82,16 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             // block is INTEGER.
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("Modem IMEI"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.10.0",
-                SnmpConstants.OCT_STRING,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.OctetString,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             ModemIMEI = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(ModemIMEI);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("SIM Card ICCID"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.15.0",
-                SnmpConstants.OCT_STRING,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.OctetString,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             SimCardICCID = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(SimCardICCID);
 
@@ -99,16 +99,16 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("SIM Insertion Status")
                 .SetFieldValueConverter(new FieldValueConverter(ModemHelper.InSIMinsertionStatusConverter)), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.20.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             SIMinsertionStatus = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(SIMinsertionStatus);
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PIN Status")
                 .SetFieldValueConverter(new FieldValueConverter(ModemHelper.InPINStatusConverter)), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.25.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PINStatus = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PINStatus);
 
@@ -116,56 +116,56 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PIN Lock Status")
                 .SetFieldValueConverter(new FieldValueConverter(ModemHelper.InPINLockStatusConverter)), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.30.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PINLockStatus = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PINLockStatus);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PIN Counter"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.35.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PINCounter = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PINCounter);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PUK Counter"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.40.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PUKCounter = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PUKCounter);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PIN Code"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.45.0",
-                SnmpConstants.OCT_STRING,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.OctetString,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PINCode = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PINCode);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PUK Code"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.50.0",
-                SnmpConstants.OCT_STRING,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.OctetString,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PUKCode = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PUKCode);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("SIM Unlock With PIN"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.55.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             SIMUnlockWithPIN = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(SIMUnlockWithPIN);
 
 
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("SIM Unlock With PUK"), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.60.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             SIMUnlockWithPUK = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(SIMUnlockWithPUK);
 
@@ -173,8 +173,8 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             cbcf = new CommandField(new CommandFieldConfig().SetDisplayName("PIN Operation Status")
                 .SetFieldValueConverter(new FieldValueConverter(ModemHelper.InPINoperationStatusConverter)), _deviceparameters, "---");
             snmpfld = new SNMPField("1.3.6.1.4.1.38142.2.10.40.65.0",
-                SnmpConstants.INTEGER,
-                snmpconfig, cbcf.DisplayName, -1, SnmpConstants.TYPE_READ, SnmpConstants.TIMEOUT_SLOW);
+                Lextm.SharpSnmpLib.SnmpType.Integer32,
+                snmpconfig, cbcf.DisplayName, -1, 2, 5000);
             PINOperationStatus = new SNMPCommandField(cbcf, snmpfld);
             _fieldlist.Add(PINOperationStatus);
         }
