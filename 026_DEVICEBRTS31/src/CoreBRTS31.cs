@@ -219,6 +219,7 @@ namespace DEVICE_BRTS31
             SIMCardUnlockVM = new SIMCardUnlockViewModel(ModemSimUnlockingParam);
 
             ((NormalNotify) TabSelect).PropertyChanged += TabSelect_PropertyChanged;
+            ProcessSwitches(connectionparameters);
             // The worker starts cycling before the constructor returns.
             Start(connectionparameters);
         }

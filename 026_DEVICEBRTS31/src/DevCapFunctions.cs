@@ -6,7 +6,8 @@ namespace DEVICE_BRTS31
     /// Capability indices for DeviceCapabilities.IsFunctionAvailable. Indices 0 to 31 are bits of
     /// the device's capability word, numbered as the shared FEAT bits; 101 and 102 are answered
     /// from the device's min/max SNMP version (101: the range includes v1, 102: max is v3 or more).
-    /// The modem functions follow the GSM modem bit.
+    /// The modem functions follow the GSM modem bit (as 009 shows its modem screens on it), PAM
+    /// alarms take bit 30, which the FEAT list leaves unnamed, and user management goes with SNMPv3.
     /// </summary>
     public static class DevCapFunctions
     {
