@@ -37,6 +37,7 @@ namespace PluginHost
             { "PluginBRDF38", () => new DEVICE_BRDF38.PluginBRDF38() },
             { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
             { "PluginBRTS28", () => new DEVICE_BRTS28.PluginBRTS28() },
+            { "PluginBRTS31", () => new DEVICE_BRTS31.PluginBRTS31() },
         };
 
         /// <summary>
