@@ -156,7 +156,7 @@ namespace DEVICE_BRMF38
 
 			SNMPChannel.SNMPField snf = new SNMPChannel.SNMPField(
 	            ".1.3.6.1.4.1.38142.5.1.1.2.103.2.9.1.0",
-	            (byte)DataType.INTEGER,
+	            (byte)SnmpType.Integer32,
 	            snmpconfig, cf.DisplayName,
 	            -1, 2, 1500);
 
@@ -171,7 +171,7 @@ namespace DEVICE_BRMF38
 
 			snf = new SNMPChannel.SNMPField(
 	            ".1.3.6.1.4.1.38142.5.1.1.2.103.2.9.3.0",
-	            (byte)DataType.INTEGER,
+	            (byte)SnmpType.Integer32,
 	            snmpconfig, cf.DisplayName,
 	            -1, 2, 1500);
 
@@ -186,7 +186,7 @@ namespace DEVICE_BRMF38
 
 			snf = new SNMPChannel.SNMPField(
 	            ".1.3.6.1.4.1.38142.5.1.1.2.103.2.9.4.0",
-	            (byte)DataType.INTEGER,
+	            (byte)SnmpType.Integer32,
 	            snmpconfig, cf.DisplayName,
 	            -1, 2, 1500);
 
@@ -201,7 +201,7 @@ namespace DEVICE_BRMF38
 
 			snf = new SNMPChannel.SNMPField(
 	            ".1.3.6.1.4.1.38142.5.1.1.2.103.2.9.5.0",
-	            (byte)DataType.INTEGER,
+	            (byte)SnmpType.Integer32,
 	            snmpconfig, cf.DisplayName,
 	            -1, 2, 1500);
 

@@ -59,7 +59,7 @@ namespace DEVICE_BRMF38
             // input. Column .2 holds the polarity and column .3 holds the name.
             SNMPChannel.SNMPField snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.2.1",
-                (byte)DataType.INTEGER,
+                (byte)SnmpType.Integer32,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -75,7 +75,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.2.2",
-                (byte)DataType.INTEGER,
+                (byte)SnmpType.Integer32,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -89,7 +89,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.2.3",
-                (byte)DataType.INTEGER,
+                (byte)SnmpType.Integer32,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -103,7 +103,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.2.4",
-                (byte)DataType.INTEGER,
+                (byte)SnmpType.Integer32,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -118,7 +118,7 @@ namespace DEVICE_BRMF38
             // Names are read as OCTET_STRING, while the polarity and fan values are INTEGER.
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.3.1",
-                (byte)DataType.OCTET_STRING,
+                (byte)SnmpType.OctetString,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -132,7 +132,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.3.2",
-                (byte)DataType.OCTET_STRING,
+                (byte)SnmpType.OctetString,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -146,7 +146,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.3.3",
-                (byte)DataType.OCTET_STRING,
+                (byte)SnmpType.OctetString,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -160,7 +160,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.103.2.9.6.1.3.4",
-                (byte)DataType.OCTET_STRING,
+                (byte)SnmpType.OctetString,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 
@@ -174,7 +174,7 @@ namespace DEVICE_BRMF38
 
             snf = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0",
-                (byte)DataType.INTEGER,
+                (byte)SnmpType.Integer32,
                 snmpconfig, cf.DisplayName,
                 -1, 2, 1500);
 

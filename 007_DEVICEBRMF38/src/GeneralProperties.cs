@@ -117,7 +117,7 @@ namespace DEVICE_BRMF38
                 .SetDisplayName("Device Type");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.2.0", SNMPDataTypes.STRING, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.2.0", SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
             _deviceType = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(DeviceType);
 
@@ -126,7 +126,7 @@ namespace DEVICE_BRMF38
                 .SetDisplayName("Serial Number");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.3.0", SNMPDataTypes.STRING, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.3.0", SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
             _serialnumber = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(SerialNumber);
 
@@ -135,7 +135,7 @@ namespace DEVICE_BRMF38
                 .SetDisplayName("Version");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.4.0", SNMPDataTypes.STRING, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.4.0", SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
             _version = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(Version);
 
@@ -144,7 +144,7 @@ namespace DEVICE_BRMF38
                 .SetDisplayName("Manufact. Date");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.5.0", SNMPDataTypes.STRING, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.5.0", SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
             _mandate = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(ManDate);
 
@@ -154,7 +154,7 @@ namespace DEVICE_BRMF38
                 .SetID("FREQCODE");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.6.0", SNMPDataTypes.STRING, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.6.0", SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
             _freqcode = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FreqCode);
 
@@ -165,7 +165,7 @@ namespace DEVICE_BRMF38
                 .SetFieldValueConverter(BRMF38Parameters.TrimEndConverter);
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.9.0", SNMPDataTypes.STRING, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.1.9.0", SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
             _iden = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(Iden);
 
@@ -174,7 +174,7 @@ namespace DEVICE_BRMF38
                 .SetDisplayName("ActUserPriv");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", SNMPDataTypes.INTEGER, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", SnmpType.Integer32, snmpconfig, cmdfield.DisplayName);
             _actuserprivilege = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(ActUserPrivilege);
 
@@ -183,7 +183,7 @@ namespace DEVICE_BRMF38
                 .SetDisplayName("FirstTimeSetup");
             cmdfield = new CommandField(config, _deviceparameters, "---");
 
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", SNMPDataTypes.INTEGER, snmpconfig, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", SnmpType.Integer32, snmpconfig, cmdfield.DisplayName);
             _firsttimesetup = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FirstTimeSetup);
         }

@@ -267,11 +267,11 @@ namespace DEVICE_BRMF38
                 snmpconfig = SNMPConfig.GetConfig(actparameters);
 
                 cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Actual State"), deviceparameters, "---");
-                snmpfield = new SNMPField(actualOID, SNMPDataTypes.INTEGER, snmpconfig, cmdfield.DisplayName);
+                snmpfield = new SNMPField(actualOID, SnmpType.Integer32, snmpconfig, cmdfield.DisplayName);
                 ActualState = new SNMPCommandField(cmdfield, snmpfield);
 
                 cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Install State"), deviceparameters, "---");
-                snmpfield = new SNMPField(installOID, SNMPDataTypes.INTEGER, snmpconfig, cmdfield.DisplayName);
+                snmpfield = new SNMPField(installOID, SnmpType.Integer32, snmpconfig, cmdfield.DisplayName);
                 InstallState = new SNMPCommandField(cmdfield, snmpfield);
 
                 // GetRelatedFields always passes a list, so the watch list exists even when it

@@ -137,7 +137,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             }
             foreach (AlarmItem item in _alarmmask)
             {
-                item.AlarmState = CommonHelpers.HelperClass.BitFromInt32(tmpalarm, item.AlarmIndex) ? (int)WarnAlarmStatus.Alarm : (int)WarnAlarmStatus.Normal;
+                item.AlarmState = CommonHelpers.HelperClass.BitFromInt32(tmpalarm, item.AlarmIndex) ? (int)AlarmClass.Alarm : (int)AlarmClass.None;
             }
             return tmplist;
         }
@@ -155,17 +155,17 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             snmpconfig = SNMPConfig.GetConfig(actparameters);
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Mom").SetUnit("°C"), _deviceparameters);
             // Read as INTEGER because the value is a bit word, not a measurement.
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.20.1.0", _oidPreTag, _rfIndex), (byte)SNMPClass.INTEGER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.20.1.0", _oidPreTag, _rfIndex), (byte)SnmpType.Integer32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _centeralarmmom = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(CenterAlarmMom);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Trap Mask").SetUnit(""), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.20.3.0", _oidPreTag, _rfIndex), (byte)SNMPClass.INTEGER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.20.3.0", _oidPreTag, _rfIndex), (byte)SnmpType.Integer32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _centeralarmtrapmask = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(CenterAlarmTrapMask);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Dry Mask").SetUnit(""), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.20.4.0", _oidPreTag, _rfIndex), (byte)SNMPClass.INTEGER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.20.4.0", _oidPreTag, _rfIndex), (byte)SnmpType.Integer32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _centeralarmdrymask = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(CenterAlarmDryMask);
         }

@@ -43,17 +43,17 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             SNMPChannel.SNMPField snmpobj = null;
             snmpconfig = SNMPConfig.GetConfig(actparameters);
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetFieldValueConverter(RFBaseParameters.LimitDecPlacesConverter).SetUnit("°C"), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.1.0", _oidPreTag, _rfIndex), (byte)SNMPClass.GAUGE, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.1.0", _oidPreTag, _rfIndex), (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _temperature = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(Temperature);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("LD Level").SetFieldValueConverter(RFBaseParameters.LimitDecPlacesConverter).SetUnit("V"), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.2.0", _oidPreTag, _rfIndex), (byte)SNMPClass.GAUGE, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.2.0", _oidPreTag, _rfIndex), (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _ldLevel = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(LDLevel);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("PD Level").SetFieldValueConverter(RFBaseParameters.LimitDecPlacesConverter).SetUnit("V"), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.3.0", _oidPreTag, _rfIndex), (byte)SNMPClass.GAUGE, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.3.0", _oidPreTag, _rfIndex), (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _pdLevel = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(PDLevel);
         }
@@ -129,9 +129,9 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
         {
             if (alarmlist != null && alarmlist.Count > 0)
             {
-                Temperature.FieldObject.SetAlarmLevel(alarmlist[RFCenterAlarms.TEMPERATURE] ? (int)WarnAlarmStatus.Alarm : (int)WarnAlarmStatus.Normal);
-                LDLevel.FieldObject.SetAlarmLevel(alarmlist[RFCenterAlarms.LDALARM] ? (int)WarnAlarmStatus.Alarm : (int)WarnAlarmStatus.Normal);
-                PDLevel.FieldObject.SetAlarmLevel(alarmlist[RFCenterAlarms.PDALARM] ? (int)WarnAlarmStatus.Alarm : (int)WarnAlarmStatus.Normal);
+                Temperature.FieldObject.SetAlarmLevel(alarmlist[RFCenterAlarms.TEMPERATURE] ? (int)AlarmClass.Alarm : (int)AlarmClass.None);
+                LDLevel.FieldObject.SetAlarmLevel(alarmlist[RFCenterAlarms.LDALARM] ? (int)AlarmClass.Alarm : (int)AlarmClass.None);
+                PDLevel.FieldObject.SetAlarmLevel(alarmlist[RFCenterAlarms.PDALARM] ? (int)AlarmClass.Alarm : (int)AlarmClass.None);
             }
         }
     }

@@ -58,17 +58,17 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             SNMPChannel.SNMPField snmpobj = null;
             snmpconfig = SNMPConfig.GetConfig(actparameters);
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SAVEINI").SetUnit(""), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.2.0", _oidPreTag, _rfIndex), (byte)SNMPClass.INTEGER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.2.0", _oidPreTag, _rfIndex), (byte)SnmpType.Integer32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _saveini = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(SaveINI);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("RECALL INI").SetUnit(""), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.3.0", _oidPreTag, _rfIndex), (byte)SNMPClass.INTEGER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.3.0", _oidPreTag, _rfIndex), (byte)SnmpType.Integer32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _recallini = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(RecallINI);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("RECALL FACTORY").SetUnit(""), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.4.0", _oidPreTag, _rfIndex), (byte)SNMPClass.INTEGER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.4.0", _oidPreTag, _rfIndex), (byte)SnmpType.Integer32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _recallfactory = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(RecallFactory);
         }

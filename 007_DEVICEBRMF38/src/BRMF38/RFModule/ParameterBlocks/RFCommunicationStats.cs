@@ -37,12 +37,12 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Packets Sent"), _deviceparameters);
             // Packets Sent is read as a COUNTER and Packets Lost as a GAUGE. Each field keeps its
             // own SNMP type.
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.2.3.25.5.0", _oidPreTag, _rfIndex), (byte)SNMPClass.COUNTER, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.2.3.25.5.0", _oidPreTag, _rfIndex), (byte)SnmpType.Counter32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _packetsSent = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(PacketsSent);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Packets Lost"), _deviceparameters);
-            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.2.3.25.10.0", _oidPreTag, _rfIndex), (byte)SNMPClass.GAUGE, snmpconfig, commandfield.DisplayName, -1, (int)ProcessingSide.Middle, 1500);
+            snmpobj = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.2.3.25.10.0", _oidPreTag, _rfIndex), (byte)SnmpType.Gauge32, snmpconfig, commandfield.DisplayName, -1, 2, 1500);
             _packetsLost = new SNMPCommandField(commandfield, snmpobj);
             _fieldlist.Add(PacketsLost);
         }

@@ -84,9 +84,9 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                                   .SetUnit("")
                                   .SetID("GAINDOWN"), _deviceparameters, "---");
 
-            sf = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.5.1.2.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
-            sfini = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.5.1.3.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
-            sffac = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.5.1.4.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.5.1.2.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sfini = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.5.1.3.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sffac = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.5.1.4.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
 
             _gain = new SNMPCommandField(cf, sf, sfini, sffac, null, null, null);
             _fieldlist.Add(Gain);
@@ -97,9 +97,9 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                                  .SetUnit("")
                                  .SetID("ALC"), _deviceparameters, "---");
 
-            sf = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.2.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
-            sfini = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.3.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
-            sffac = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.4.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.2.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sfini = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.3.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sffac = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.4.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
 
             _agcEnable = new SNMPCommandField(cf, sf, sfini, sffac, null, null, null);
             _fieldlist.Add(AGCEnable);
@@ -110,9 +110,9 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                                  .SetUnit("")
                                  .SetID("AGCLEVEL"), _deviceparameters, "---");
 
-            sf = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.5.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
-            sfini = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.6.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
-            sffac = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.7.1", _oidPreTag, _rfIndex), SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.5.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sfini = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.6.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sffac = new SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.6.1.7.1", _oidPreTag, _rfIndex), SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
 
             _agcLevel = new SNMPCommandField(cf, sf, sfini, sffac, null, null, null);
             _fieldlist.Add(AGCLevel);
@@ -123,7 +123,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                                  .SetFieldValueConverter(RFBaseParameters.LimitDecPlacesConverter)
                                  .SetUnit("dBm"), _deviceparameters, "---");
                                  
-            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.9.0", _oidPreTag, _rfIndex), SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.9.0", _oidPreTag, _rfIndex), SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
 
             _forwardPower = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(ForwardPower);

@@ -70,7 +70,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
 
             cf = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters, "---", System.Windows.Visibility.Visible);
             oid_mom = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.3.10.0", _oidPreTag, _rfIndex);
-            sf = new SNMPField(oid_mom, SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(oid_mom, SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _downforwardvolt = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(DownForwardVolt);
 
@@ -82,7 +82,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
 
             cf = new CommandField("Save Factory", "", "", "", _deviceparameters, "---", System.Windows.Visibility.Visible);
             oid_mom = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.1.5.0", _oidPreTag, _rfIndex);
-            sf = new SNMPField(oid_mom, SnmpDataType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(oid_mom, SnmpType.Integer32, actconfig, cf.DisplayName, -1, 2, 1500);
             _saveFactory = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(SaveFactory);
 

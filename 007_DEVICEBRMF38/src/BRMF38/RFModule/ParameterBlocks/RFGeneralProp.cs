@@ -105,7 +105,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                 .SetDisplayName("Device Type")
                 .SetUnit("");
             cf = new CommandField(cfConfigUp, _deviceparameters, "---");
-            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.2.0", _oidPreTag, _rfIndex), SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.2.0", _oidPreTag, _rfIndex), SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _deviceType = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(DeviceType);
 
@@ -114,7 +114,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                 .SetDisplayName("Serial Number")
                 .SetUnit("");
             cf = new CommandField(cfConfigUp, _deviceparameters, "---");
-            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.3.0", _oidPreTag, _rfIndex), SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.3.0", _oidPreTag, _rfIndex), SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _serialnumber = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(SerialNumber);
 
@@ -123,7 +123,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                 .SetDisplayName("Version")
                 .SetUnit("");
             cf = new CommandField(cfConfigUp, _deviceparameters, "---");
-            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.4.0", _oidPreTag, _rfIndex), SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.4.0", _oidPreTag, _rfIndex), SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _version = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(Version);
 
@@ -132,7 +132,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             cfConfigUp = new CommandFieldConfig()
                 .SetDisplayName("Manufact. Date");
             cf = new CommandField(cfConfigUp, _deviceparameters, "---");
-            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.5.0", _oidPreTag, _rfIndex), SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.5.0", _oidPreTag, _rfIndex), SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _mandate = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(ManDate);
 
@@ -141,7 +141,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
                 .SetDisplayName("Frequency Code")
                 .SetID("FREQCODE");
             cf = new CommandField(cfConfigUp, _deviceparameters, "---");
-            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.6.0", _oidPreTag, _rfIndex), SnmpDataType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
+            sf = new SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.2.6.0", _oidPreTag, _rfIndex), SnmpType.OctetString, actconfig, cf.DisplayName, -1, 2, 1500);
             _freqcode = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(FreqCode);
         }
@@ -186,9 +186,9 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             var countryCodeDict = HelperClass.ProcessCountryCode(FreqCode.FieldObject.MomText);
 
             _uplinkfreq.SetMomValue($"{countryCodeDict["FREQUP1MIN"]} - {countryCodeDict["FREQUP1MIN"] + countryCodeDict["BANDWIDTH"]} MHz",
-                saveAsSet: false, setInitValues: false, skipValidation: true);
+                false, false, true);
             _downlinkfreq.SetMomValue($"{countryCodeDict["FREQDOWN1MIN"]} - {countryCodeDict["FREQDOWN1MIN"] + countryCodeDict["BANDWIDTH"]} MHz",
-                 saveAsSet: false, setInitValues: false, skipValidation: true);
+                 false, false, true);
 
             return true;
         }
