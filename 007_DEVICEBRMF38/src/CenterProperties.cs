@@ -50,35 +50,35 @@ namespace DEVICE_BRMF38
 			var config = MelveTro.SNMPConfig.GetConfig(actparameters);
 			var field = new CommandField(new CommandFieldConfig().SetDisplayName("Center Voltage").SetFieldValueConverter(BRMF38Parameters.LimitDecPlacesConverter).SetUnit("V"), _deviceparameters,
 				"---");
-			var snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.25.0", EllaNix.DATATYPE.INT, config, field.DisplayName, -1, 2, 1500);
+			var snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.25.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_centervoltage = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(CenterVoltage);
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage A").SetFieldValueConverter(BRMF38Parameters.LimitDecPlacesConverter).SetUnit("V"), _deviceparameters,
 				"---");
-			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.1.0", EllaNix.DATATYPE.INT, config, field.DisplayName, -1, 2, 1500);
+			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.1.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_centervoltageA = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(CenterVoltageA);
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage B").SetFieldValueConverter(BRMF38Parameters.LimitDecPlacesConverter).SetUnit("V"), _deviceparameters,
 				"---");
-			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.20.0", EllaNix.DATATYPE.INT, config, field.DisplayName, -1, 2, 1500);
+			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.20.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_centervoltageB = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(CenterVoltageB);
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("Master Current").SetFieldValueConverter(BRMF38Parameters.LimitDecPlacesConverter).SetUnit("A"), _deviceparameters,
 				"---");
-			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.2.0", EllaNix.DATATYPE.INT, config, field.DisplayName, -1, 2, 1500);
+			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.2.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_centercurrent = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(CenterCurrent);
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("System Config State").SetUnit("").SetFieldValueConverter(BRMF38Parameters.InConfigStateConverter), _deviceparameters, "---");
-			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.3.0", EllaNix.DATATYPE.INT, config, field.DisplayName, -1, 2, 1500);
+			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.3.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_configState = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(ConfigState);
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("Update Config").SetID("SKIP"), _deviceparameters, "---");
 			// INT_SETONLY marks this object for writing only, unlike the INT fields read above.
-			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.6.0", EllaNix.DATATYPE.INT_SETONLY, config, field.DisplayName, -1, 2, 1500);
+			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.6.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_updateConfig = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(UpdateConfig);
 			field = new CommandField(new CommandFieldConfig().SetDisplayName("Save Config").SetID("SKIP"), _deviceparameters, "---");
-			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.7.0", EllaNix.DATATYPE.INT_SETONLY, config, field.DisplayName, -1, 2, 1500);
+			snmpField = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.7.0", SnmpType.Integer32, config, field.DisplayName, -1, 2, 1500);
 			_saveConfig = new SNMPCommandField(field, snmpField);
 			_fieldlist.Add(SaveConfig);
 		}
@@ -120,7 +120,7 @@ namespace DEVICE_BRMF38
 			{
 				foreach (SNMPCommandField field in _fieldlist)
 				{
-					if (field.FieldObject.IsAlarm != 0 && field.FieldObject.ControlVisible == ApplicationControlVisibility.Visible)
+					if (field.FieldObject.IsAlarm != 0 && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
 					{
 						error = true;
 					}

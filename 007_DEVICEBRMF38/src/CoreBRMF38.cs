@@ -23,6 +23,12 @@ using DEVICE_BRMF38.ViewModels;
 using System.Globalization;
 using CommandCode = EllaNix.CommandCode;
 using MelveTro.SNMPChannel;
+using CommonDeviceModules.UserManagement;
+using CommonHelpers.ViewHelpers;
+using NetworkSettingsWindow = CommonDeviceModules.UserControls.NetworkSettingsWindow;
+using W_SNMPSettings = CommonDeviceModules.UserControls.W_SNMPSettings;
+using DeviceSNMPSettings = DEVICE_BRDF38.DeviceSNMPSettings;
+using SnmpCommunities = DEVICE_BRDF38.SnmpCommunities;
 
 namespace DEVICE_BRMF38
 {
@@ -291,9 +297,9 @@ namespace DEVICE_BRMF38
 
         public CommandField ErrorLogState => _errorlogstate;
 
-        public SubWindow<UserControls.NetworkSettingsWindow> NetworkWin => _networkwin;
+        public SubWindow<NetworkSettingsWindow> NetworkWin => _networkwin;
 
-        public SubWindow<UserControls.W_SNMPSettings> SNMPSettingsWin => _snmpsettingswin;
+        public SubWindow<W_SNMPSettings> SNMPSettingsWin => _snmpsettingswin;
 
 
 
@@ -356,6 +362,7 @@ namespace DEVICE_BRMF38
 
             _errorLogData = new ErrorLog(ReadCustomList, connectionparameters, _deviceparameters, null);
             _errorLogInfo = new ErrorLogView(_errorLogData, _genprops, ErrorLogParameterSupported);
+            _errorLogInfo.FilterView = new ViewModels.ErrorLog.MasterErrorLogFilterViewModel(x => Application.Current.Dispatcher.BeginInvoke(x), ErrorLogParameterSupported);
 
             _debugdata = new DebugParameters(connectionparameters, _deviceparameters);
 
@@ -391,8 +398,8 @@ namespace DEVICE_BRMF38
 
 
 
-            _networkwin = new SubWindow<UserControls.NetworkSettingsWindow>();
-            _snmpsettingswin = new SubWindow<UserControls.W_SNMPSettings>();
+            _networkwin = new SubWindow<NetworkSettingsWindow>();
+            _snmpsettingswin = new SubWindow<W_SNMPSettings>();
 
 
             _configinfo = new DevConfigDisplay();
@@ -715,15 +722,15 @@ namespace DEVICE_BRMF38
                 case "External Alarm 2":
                 case "External Alarm 3":
                 case "External Alarm 4":
-                    return this.DevCapabilities?.IsFunctionAvailable(DevCapabilities.Features.EXTALARM) ?? true;
+                    return this.DevCapabilities?.IsFunctionAvailable(DeviceCapabilities.Features.EXTALARM) ?? true;
                 case "Tamper":
-                    return this.DevCapabilities?.IsFunctionAvailable(DevCapabilities.Features.TAMPER) ?? true;
+                    return this.DevCapabilities?.IsFunctionAvailable(DeviceCapabilities.Features.TAMPER) ?? true;
                 case "Fan":
-                    return this.DevCapabilities?.IsFunctionAvailable(DevCapabilities.Features.FAN) ?? true;
+                    return this.DevCapabilities?.IsFunctionAvailable(DeviceCapabilities.Features.FAN) ?? true;
                 case "Modem":
-                    return this.DevCapabilities?.IsFunctionAvailable(DevCapabilities.Features.MODEM) ?? true;
+                    return this.DevCapabilities?.IsFunctionAvailable(DeviceCapabilities.Features.MODEM) ?? true;
                 case "Supply Voltage B":
-                    return this.DevCapabilities?.IsFunctionAvailable(DevCapabilities.Features.REDUNDANTSUPPLY) ?? true;
+                    return this.DevCapabilities?.IsFunctionAvailable(DeviceCapabilities.Features.REDUNDANTSUPPLY) ?? true;
                 default:
                     return true;
 
@@ -885,15 +892,15 @@ namespace DEVICE_BRMF38
         private void HandleDeviceCapabilities()
         {
             //alarm error log
-            bool isErrorLog = DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.ERRORLOG);
+            bool isErrorLog = DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.ERRORLOG);
             ErrorLogState.ControlVisible = isErrorLog ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-            bool isEvents = DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.EVENTLOG);
+            bool isEvents = DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.EVENTLOG);
             // The log settings are shown only when the event log feature is absent.
             ErrorLogInfo.SettingsVisible = isEvents ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
 
             //power manager
 
-            bool isRedundantPowerSupply = DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.REDUNDANTSUPPLY);
+            bool isRedundantPowerSupply = DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.REDUNDANTSUPPLY);
             CenterProp.CenterVoltage.FieldObject.ControlVisible = isRedundantPowerSupply ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
             CenterProp.CenterVoltageA.FieldObject.ControlVisible = isRedundantPowerSupply ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
             CenterProp.CenterVoltageB.FieldObject.ControlVisible = isRedundantPowerSupply ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
@@ -901,11 +908,11 @@ namespace DEVICE_BRMF38
             // name. Otherwise entry 5 keeps the single-supply name.
             CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == 10).ToList().ForEach(y => y.IsSupported = isRedundantPowerSupply);
             CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == 5).ToList().ForEach(y => y.AlarmName = isRedundantPowerSupply ? "Supply Voltage A" : "Center Voltage");
-            bool isErrorLog2 = DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.ERRORLOG);
+            bool isErrorLog2 = DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.ERRORLOG);
             CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == 9).ToList().ForEach(x => x.IsSupported = isErrorLog2);
 
 
-            bool isTamper = DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.TAMPER);
+            bool isTamper = DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.TAMPER);
             CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == 4).ToList().ForEach(y => y.IsSupported = isTamper);
 
             //snmp v3
@@ -1368,18 +1375,18 @@ namespace DEVICE_BRMF38
                 }
 
                 Stopwatch sv = new Stopwatch();
-                // TTime reports the last cycle: INIT while it runs, NONE or RED01 by the result of
+                // TTime reports the last cycle: level 1 while it runs, 0 or 2 by the result of
                 // DeviceWork, and the elapsed time in milliseconds.
-                TTime.SetAlarmLevel(EllaNix.ElementBase.AlarmLevel.INIT);
+                TTime.SetAlarmLevel(1);
                 sv.Start();
                 //contains absolutely all refresh staff
                 if (DeviceWork(refreshmodeauto, forcerefreshall) == true)
                 {
-                    TTime.SetAlarmLevel(EllaNix.ElementBase.AlarmLevel.NONE);
+                    TTime.SetAlarmLevel(0);
                 }
                 else
                 {
-                    TTime.SetAlarmLevel(EllaNix.ElementBase.AlarmLevel.RED01);
+                    TTime.SetAlarmLevel(2);
                 }
                 sv.Stop();
                 TTime.SetMomValue(sv.ElapsedMilliseconds.ToString(), false, false, true);
@@ -1626,7 +1633,7 @@ namespace DEVICE_BRMF38
                 List<Object> readfields = GetFieldList(_deviceblocks, GetReadIDs());
                 // Without power management, fields whose description contains "Power Manager" are
                 // dropped from the batch.
-                if (!DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.POWERMANAGEMENT))
+                if (!DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.POWERMANAGEMENT))
                     readfields = readfields.Where(x => (x as SNMPField)?.FieldDescription?.Contains("Power Manager") == false).ToList();
 
                 if (_actconnection.Read(readfields, out List<Object> _readout, ActTargetIP))
@@ -1705,7 +1712,7 @@ namespace DEVICE_BRMF38
 
                     // Without the error log capability, the error log block is neither synced nor
                     // are its tables fetched.
-                    if (DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.ERRORLOG))
+                    if (DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.ERRORLOG))
                     {
                         forceRefresh = _tabselect.MomText == ((int)ERRORHISTORYSCREEN).ToString();
                         ErrorLogData.SyncData(refreshmodeauto & !forceRefresh, refreshnow);
@@ -2031,7 +2038,7 @@ namespace DEVICE_BRMF38
                 }
             }));
 
-            if (DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.POWERMANAGEMENT))
+            if (DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.POWERMANAGEMENT))
             {
                 this.TabSelect.MomText = ((int)POWERMANAGERSCREEN).ToString();
                 System.Threading.Thread.Sleep(1000);
@@ -2047,7 +2054,7 @@ namespace DEVICE_BRMF38
                 }));
             }
 
-            if (DevCapabilities.IsFunctionAvailable(DevCapabilities.Features.EXTALARM))
+            if (DevCapabilities.IsFunctionAvailable(DeviceCapabilities.Features.EXTALARM))
             {
                 this.TabSelect.MomText = ((int)EXTALARMSCREEN).ToString();
                 System.Threading.Thread.Sleep(1000);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
+using CommonDeviceModules.Views;
 
 namespace DEVICE_BRMF38
 {
@@ -13,7 +14,7 @@ namespace DEVICE_BRMF38
     /// notification using the property name as a string literal, so renaming a property means
     /// changing that string too.
     /// </summary>
-    public class ErrorItem : NormalNotify
+    public class ErrorItem : NormalNotify, IErrorItem
     {
         private List<AlarmItem> _masteralarmvalues;
         private List<AlarmItem> _rf1alarmvalues;

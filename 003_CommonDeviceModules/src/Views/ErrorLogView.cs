@@ -37,6 +37,8 @@ namespace CommonDeviceModules.Views
             this._settingsVisible = Visibility.Visible;
         }
 
+        public ErrorLogFilterView FilterView { get; set; }
+
         public Visibility SettingsVisible
         {
             get
