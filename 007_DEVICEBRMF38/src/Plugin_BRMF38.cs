@@ -104,15 +104,15 @@ namespace DEVICE_BRMF38
             {
                 new SupportedDevice("BRMF38", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.NONE
                 }),
                 new SupportedDevice("BRMF65", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.NONE
                 }),
                 new SupportedDevice("BRMF36", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.NONE
                 })
             };
         }
@@ -129,13 +129,14 @@ namespace DEVICE_BRMF38
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters,
             out List<IDetectMessage> messages)
         {
-            // Only NONE, USB and ETH produce a detect message; any other channel gives false and a
-            // null list.
+            // Only NONE, USB and ETH (SNMPV2, SNMPV3) produce a detect message; any other channel
+            // gives false and a null list.
             switch (actchannel)
             {
                 case CommunicationChannels.NONE:
                 case CommunicationChannels.USB:
-                case CommunicationChannels.TCPIP:
+                case CommunicationChannels.SNMPV2:
+                case CommunicationChannels.SNMPV3:
                     messages = new List<IDetectMessage> {new DetectMessage(actchannel, channelparameters)};
                     return true;
                 default:
