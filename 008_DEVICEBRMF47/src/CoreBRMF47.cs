@@ -15,6 +15,9 @@ using System.Windows;
 using System.Windows.Controls;
 using DEVICE_BRVF12;
 using DEVICE_BRMF47.ViewModels;
+using CommonDeviceModules.Views;
+using CommonDeviceModules.UserManagement;
+using CommonDeviceModules.SDR;
 
 namespace DEVICE_BRMF47
 {
@@ -76,7 +79,10 @@ namespace DEVICE_BRMF47
             _factorysettings = new FactoryData(connectionparameters, _deviceparameters);
             _networksettings = new DeviceNetworkSettings(connectionparameters, _deviceparameters);
             _snmpsettings = new DeviceSNMPSettings(connectionparameters, _deviceparameters);
-            _modulesTable = new ModulesTable(connectionparameters, _deviceparameters);
+            _subModules = new Dictionary<int, ISubModule>();
+            // Module discovery must run before TreeHandler and ManualConfigView are built, since
+            // both take the _subModules dictionary. The table watches the module types it read.
+            _modulesTable = new ModulesTable(connectionparameters, _deviceparameters, InitSubmodules());
             _devcommands = new DeviceCommands(connectionparameters, _deviceparameters);
             _extAlarms = new ExternalAlarms(connectionparameters, _deviceparameters);
             // ErrorLog receives ReadCustomList, which uses _errorLogInfo. That view is created on
@@ -122,8 +128,8 @@ namespace DEVICE_BRMF47
             _documentMode = new CommandField("", "", "", "", null);
 
 
-            _networkwin = new SubWindow<UserControls.NetworkSettingsWindow>();
-            _snmpsettingswin = new SubWindow<UserControls.W_SNMPSettings>();
+            _networkwin = new SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow>();
+            _snmpsettingswin = new SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings>();
             _configinfo = new DevConfigDisplay();
             _configmanager = new DeviceConfigData(_configinfo.InfoChanged, GetConfigList);
             _configUpdateState = new CommandField("", "", "", "", null);
@@ -134,11 +140,6 @@ namespace DEVICE_BRMF47
             _snmpUserManagerState = new CommandField("", "", "", "", null);
             _errorlogstate = new CommandField("", "", "", "", null);
             _externalState = new CommandField("", "", "", "", null);
-
-            _subModules = new Dictionary<int, ISubModule>();
-            // Module discovery must run before TreeHandler and ManualConfigView are built, since
-            // both take the _subModules dictionary.
-            InitSubmodules();
 
             _modulesTable.OnModuleStateChanged += this._modulesTable_OnModuleStateChanged;
             _modulesTable.OnModuleParameterChanged += this._modulesTable_OnModuleParameterChanged;
@@ -365,12 +366,12 @@ namespace DEVICE_BRMF47
             get { return _snmpsettingsstate; }
         }
 
-        public SubWindow<UserControls.NetworkSettingsWindow> NetworkWin
+        public SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow> NetworkWin
         {
             get { return _networkwin; }
         }
 
-        public SubWindow<UserControls.W_SNMPSettings> SNMPSettingsWin
+        public SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings> SNMPSettingsWin
         {
             get { return _snmpsettingswin; }
         }
@@ -511,8 +512,8 @@ namespace DEVICE_BRMF47
             CenterAlarm.SetSupportOptions(newCasingAlarms, true);
 
             var isExtAlarm = DevCapabilities.IsFunctionAvailable((int)CapabilityFunction.ExternalAlarms);
-            CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == (int)AlarmItemIndex.A_EXTDI1 || x.AlarmIndex == (int)AlarmItemIndex.A_EXTDI2 ||
-                                             x.AlarmIndex == (int)AlarmItemIndex.A_EXTDI3 || x.AlarmIndex == (int)AlarmItemIndex.A_EXTDI4).ToList().ForEach(x => x.IsSupported = isExtAlarm);
+            CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == CenterAlarms.EXT1 || x.AlarmIndex == CenterAlarms.EXT2 ||
+                                             x.AlarmIndex == CenterAlarms.EXT3 || x.AlarmIndex == CenterAlarms.EXT4).ToList().ForEach(x => x.IsSupported = isExtAlarm);
 
             var isRedundantSupply = DevCapabilities.IsFunctionAvailable((int)CapabilityFunction.RedundantPower);
             if (isRedundantSupply)
@@ -525,8 +526,8 @@ namespace DEVICE_BRMF47
                 this.CenterProp.SupplyVoltageA.FieldObject.DisplayName = "Supply Voltage";
                 this.CenterProp.SupplyVoltageB.FieldObject.ControlVisible = System.Windows.Visibility.Collapsed;
             }
-            this.CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == (int)AlarmItemIndex.A_SUPPLYA)?.ToList()?.ForEach(y => y.IsSupported = isRedundantSupply);
-            this.CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == (int)AlarmItemIndex.C_SUPPLY)?.ToList().ForEach(y => y.AlarmName = isRedundantSupply ? "Supply Voltage A" : "Supply Voltage");
+            this.CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == CenterAlarms.SUPPLYVOLTAGE_B)?.ToList()?.ForEach(y => y.IsSupported = isRedundantSupply);
+            this.CenterAlarm.AlarmMask.Where(x => x.AlarmIndex == CenterAlarms.SUPPLYVOLTAGE_A)?.ToList().ForEach(y => y.AlarmName = isRedundantSupply ? "Supply Voltage A" : "Supply Voltage");
 
             bool isSNMPv3 = false;
             if (this._actconnection.GetConnectionParameters().ContainsKey("SNMPVERSION"))
@@ -574,7 +575,7 @@ namespace DEVICE_BRMF47
         /// <summary>
         /// For the device (rfindex 0), only restart is shown. For an RF module (slave 0), only
         /// recall is shown. For a slave, recall is shown, and restart only when the selected module
-        /// implements IOption and reports OptionIDs.ANTENNABANK_RESTART.
+        /// implements IOption and reports CommonOptions.IsRestartSupported.
         /// </summary>
         protected void HandleCommandsSupport(int rfindex, int slaveindex)
         {
@@ -589,7 +590,7 @@ namespace DEVICE_BRMF47
                     IOption opt = this._selectedModule as IOption;
                     if (opt != null)
                     {
-                        restart = opt.IsOptionSupported((int)OptionIDs.ANTENNABANK_RESTART);
+                        restart = opt.IsOptionSupported(CommonOptions.IsRestartSupported);
                     }
                     else
                     {
@@ -999,16 +1000,16 @@ namespace DEVICE_BRMF47
                 }
 
                 Stopwatch st = new Stopwatch();
-                this.TTime.SetAlarmLevel((int)ColorAlarmLevels.HIGHGRAYED);
+                this.TTime.SetAlarmLevel((int)FieldAlarmLevel.Warning);
                 st.Start();
 
                 if (DeviceWork(autorefreshmode, refreshnow))
                 {
-                    this.TTime.SetAlarmLevel((int)ColorAlarmLevels.REGULAR);
+                    this.TTime.SetAlarmLevel((int)FieldAlarmLevel.NoAlarm);
                 }
                 else
                 {
-                    this.TTime.SetAlarmLevel((int)ColorAlarmLevels.ERROR);
+                    this.TTime.SetAlarmLevel((int)FieldAlarmLevel.Alarm);
                 }
                 st.Stop();
 
@@ -2104,8 +2105,8 @@ namespace DEVICE_BRMF47
         private CommandField _networksettingsstate;
         private CommandField _snmpsettingsstate;
 
-        private SubWindow<UserControls.NetworkSettingsWindow> _networkwin;
-        private SubWindow<UserControls.W_SNMPSettings> _snmpsettingswin;
+        private SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow> _networkwin;
+        private SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings> _snmpsettingswin;
         #endregion
     }
 }

@@ -39,35 +39,35 @@ namespace DEVICE_BRMF47
             // Data Index is read as an SNMP Integer and Timestamp as an OctetString. Type, Record
             // ID and the four alarm values are all Unsigned32, so each alarm value holds at most
             // 32 bits.
-            snmpField = new SNMPField(dataIndexOid, protocolTypes.Integer, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(dataIndexOid, SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             this.DataIndex = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Timestamp"), null, "---");
-            snmpField = new SNMPField(timeStampOid, protocolTypes.OctetString, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(timeStampOid, SnmpType.OctetString, snmpConfig, commandField.DisplayName);
             this.TimeStamp = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Type"), null, "---");
-            snmpField = new SNMPField(typeOid, protocolTypes.Unsigned32, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(typeOid, SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             this.Type = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 1"), null, "---");
-            snmpField = new SNMPField(alarmValue1Oid, protocolTypes.Unsigned32, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(alarmValue1Oid, SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             this.AlarmValue1 = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 2"), null, "---");
-            snmpField = new SNMPField(alarmValue2Oid, protocolTypes.Unsigned32, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(alarmValue2Oid, SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             this.AlarmValue2 = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 3"), null, "---");
-            snmpField = new SNMPField(alarmValue3Oid, protocolTypes.Unsigned32, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(alarmValue3Oid, SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             this.AlarmValue3 = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Value 4"), null, "---");
-            snmpField = new SNMPField(alarmValue4Oid, protocolTypes.Unsigned32, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(alarmValue4Oid, SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             this.AlarmValue4 = new SNMPCommandField(commandField, snmpField);
 
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Record ID"), null, "---");
-            snmpField = new SNMPField(recordIDOid, protocolTypes.Unsigned32, snmpConfig, commandField.DisplayName);
+            snmpField = new SNMPField(recordIDOid, SnmpType.Gauge32, snmpConfig, commandField.DisplayName);
             this.RecordID = new SNMPCommandField(commandField, snmpField);
 
         }

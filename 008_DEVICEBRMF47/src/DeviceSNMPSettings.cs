@@ -73,9 +73,9 @@ namespace DEVICE_BRMF47
             // Only a display converter is set here. The enable fields below also get a send
             // converter.
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _minsnmpversion = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.MinSNMPVersion);
 
@@ -84,9 +84,9 @@ namespace DEVICE_BRMF47
                                                 new FieldValueConverter(BRMF47Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRMF47Parameters.InEnabledDisabledConverter)), _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.1.6.3.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _globaltrapen = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.GlobalTrapEn);
 
@@ -95,9 +95,9 @@ namespace DEVICE_BRMF47
                                                 new FieldValueConverter(BRMF47Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRMF47Parameters.InEnabledDisabledConverter)), _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.1.6.7.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _hbenable = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.HBEnable);
 
@@ -105,9 +105,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Trap Interval").SetID("TFI").SetUnit("s"), _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.1.6.5.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _trapintervalfailed = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.TrapintervalFailed);
 
@@ -115,9 +115,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Interval").SetID("THBI").SetUnit("s"), _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.1.6.6.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _trapintervalhb = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.TrapintervalHB);
 

@@ -4,6 +4,7 @@ using MelveTro;
 using EllaNix;
 using MelveTro.SNMPChannel;
 using CommonHelpers;
+using CommonDeviceModules.ErrorLog;
 
 namespace DEVICE_BRMF47
 {
@@ -237,7 +238,7 @@ namespace DEVICE_BRMF47
                 new CommandFieldConfig()
                     .SetDisplayName("History DateTime"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.1.0", (byte)SNMPDataType.OCTETSTR, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.1.0", (byte)SnmpType.OctetString, config, field.DisplayName);
             _historyDateTime = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(HistoryDateTime);
             #endregion
@@ -246,7 +247,7 @@ namespace DEVICE_BRMF47
                     new CommandFieldConfig()
                         .SetDisplayName("Clear History"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.40.0", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.40.0", (byte)SnmpType.Integer32, config, field.DisplayName);
             _clearHistory = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ClearHistory);
             #endregion
@@ -255,7 +256,7 @@ namespace DEVICE_BRMF47
                     new CommandFieldConfig()
                         .SetDisplayName("Number of Entries"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.5.0", (byte)SNMPDataType.GAUGE, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.5.0", (byte)SnmpType.Gauge32, config, field.DisplayName);
             _numberOfVars = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(NumberOfVars);
             #endregion
@@ -270,7 +271,7 @@ namespace DEVICE_BRMF47
                         .SetFieldValueConverter(new FieldValueConverter(BRMF47Parameters.InEnabledDisabledConverter))
                         .SetSendValueConverter(new SendValueConverter(BRMF47Parameters.InEnabledDisabledConverter)),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.30.0", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.30.0", (byte)SnmpType.Integer32, config, field.DisplayName);
             _heartbeatEnable = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(HeartbeatEnable);
             #endregion
@@ -281,7 +282,7 @@ namespace DEVICE_BRMF47
                         .SetID("ERRINT")
                         .SetUnit("min"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.10.0", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.10.0", (byte)SnmpType.Integer32, config, field.DisplayName);
             _alarmInterval = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AlarmInterval);
             #endregion
@@ -292,7 +293,7 @@ namespace DEVICE_BRMF47
                         .SetID("ERRINTHB")
                         .SetUnit("min"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.20.0", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.20.0", (byte)SnmpType.Integer32, config, field.DisplayName);
             _heartbeatInterval = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(HeartbeatInterval);
             #endregion
@@ -395,7 +396,7 @@ namespace DEVICE_BRMF47
             {
                 // Each item's state comes from the mask bit at its AlarmIndex: a set bit gives
                 // ALARM, a clear bit gives OK.
-                item.AlarmState = HelperClass.BitFromUInt32(x, item.AlarmIndex) ? (int)AlarmStates.ALARM : (int)AlarmStates.OK;
+                item.AlarmState = HelperClass.BitFromUInt32(x, item.AlarmIndex) ? (int)AlarmMask.AlarmClass.Alarm : (int)AlarmMask.AlarmClass.None;
             }
             return retList;
         }

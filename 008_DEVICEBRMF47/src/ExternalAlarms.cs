@@ -76,7 +76,7 @@ namespace DEVICE_BRMF47
                     _deviceparameters, "---");
             // Polarity rows end in the contact number 1 to 4. Name rows use the same numbering
             // under column 3 instead of 2.
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.1", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.1", (byte)SnmpType.Integer32, config, field.DisplayName);
             _ext1polarity = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext1Polarity);
 
@@ -85,7 +85,7 @@ namespace DEVICE_BRMF47
                         .SetDisplayName("External Alarm 2 Polarity")
                         .SetID("EXT2"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.2", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.2", (byte)SnmpType.Integer32, config, field.DisplayName);
             _ext2polarity = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext2Polarity);
 
@@ -94,7 +94,7 @@ namespace DEVICE_BRMF47
                         .SetDisplayName("External Alarm 3 Polarity")
                         .SetID("EXT3"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.3", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.3", (byte)SnmpType.Integer32, config, field.DisplayName);
             _ext3polarity = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext3Polarity);
 
@@ -103,7 +103,7 @@ namespace DEVICE_BRMF47
                         .SetDisplayName("External Alarm 4 Polarity")
                         .SetID("EXT4"),
                     _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.4", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.2.4", (byte)SnmpType.Integer32, config, field.DisplayName);
             _ext4polarity = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext4Polarity);
 
@@ -113,7 +113,7 @@ namespace DEVICE_BRMF47
                         .SetID("EXT1NAME"),
                     _deviceparameters,
                     "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.1", (byte)SNMPDataType.OCTETSTR, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.1", (byte)SnmpType.OctetString, config, field.DisplayName);
             _ext1name = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext1Name);
 
@@ -123,7 +123,7 @@ namespace DEVICE_BRMF47
                         .SetID("EXT2NAME"),
                     _deviceparameters,
                     "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.2", (byte)SNMPDataType.OCTETSTR, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.2", (byte)SnmpType.OctetString, config, field.DisplayName);
             _ext2name = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext2Name);
 
@@ -133,7 +133,7 @@ namespace DEVICE_BRMF47
                         .SetID("EXT3NAME"),
                     _deviceparameters,
                     "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.3", (byte)SNMPDataType.OCTETSTR, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.3", (byte)SnmpType.OctetString, config, field.DisplayName);
             _ext3name = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext3Name);
 
@@ -143,7 +143,7 @@ namespace DEVICE_BRMF47
                         .SetID("EXT4NAME"),
                     _deviceparameters, 
                     "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.4", (byte)SNMPDataType.OCTETSTR, config, field.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.2.15.2.9.6.1.3.4", (byte)SnmpType.OctetString, config, field.DisplayName);
             _ext4name = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(Ext4Name);
 
@@ -153,7 +153,7 @@ namespace DEVICE_BRMF47
                     _deviceparameters, "---");
             // The fan field is created but never added to the field list. Sync, GetSNMPFields and
             // GetFieldConfig skip it; it can be reached only through FanInstalled.
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SNMPDataType.INTEGER, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpType.Integer32, config, field.DisplayName);
             _faninstalled = new SNMPCommandField(field, snmpfield);
 
             #endregion

@@ -109,9 +109,9 @@ namespace DEVICE_BRMF47
             // Raw integer bitmask. RefreshFEAT and SetFeat translate it to and from FeatOptions.
             snmpfield = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.15.2.100.1.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _feat = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.FEAT);
 
@@ -119,9 +119,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField("Bandwidth", string.Empty, "SETBANDWIDTH", string.Empty, _deviceparameters, "---", System.Windows.Visibility.Visible);
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config,  commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             // Bandwidth is built but not added to _fieldlist, so SyncData, GetSNMPFields and
             // GetFieldConfig skip it. It can be reached only through FactoryBandwidth.
             _factorybandwidth = new SNMPCommandField(commandfield, snmpfield);
@@ -131,9 +131,9 @@ namespace DEVICE_BRMF47
 
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.2.1.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _factoryserial = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.FactorySerial);
 
@@ -142,9 +142,9 @@ namespace DEVICE_BRMF47
 
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.2.5.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _factorymandate = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.FactoryManDate);
 
@@ -153,9 +153,9 @@ namespace DEVICE_BRMF47
 
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.2.2.60.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName, 
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _factoryfreq = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.FactoryFreq);
 
@@ -163,9 +163,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField("Duplex Dist.", "kHz", "DUPLEXDISTANCE", string.Empty, _deviceparameters, "---", System.Windows.Visibility.Visible);
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             // Like bandwidth, this field is left out of _fieldlist, so this block never syncs or
             // lists it.
             _factoryduplexdistance = new SNMPCommandField(commandfield, snmpfield);
@@ -174,9 +174,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField("Sensor Zero Current Offset", "V", "SENSOROFFSET", string.Empty, _deviceparameters, "---", System.Windows.Visibility.Visible);
             snmpfield = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.15.2.100.18.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             // The calibration values are read as octet strings, not integers, with the units V and
             // V/A.
             _sensorZeroCurrentOffset = new SNMPCommandField(commandfield, snmpfield);
@@ -186,9 +186,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField("Sensor Sensitivity", "V/A", "SENSORSENS", string.Empty, _deviceparameters, "---", System.Windows.Visibility.Visible);
             snmpfield = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.15.2.100.19.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _sensorSensitivity = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SensorSensitivity);
 

@@ -77,9 +77,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.2.15.1.2.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _deviceType = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.DeviceType);
 
@@ -87,9 +87,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.2.15.1.3.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _serialnumber = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.SerialNumber);
 
@@ -97,9 +97,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.2.15.1.4.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _version = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.Version);
 
@@ -107,9 +107,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.2.15.1.5.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _mandate = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.ManDate);
 
@@ -118,9 +118,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.2.15.1.6.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _freqcode = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.FreqCode);
 
@@ -128,9 +128,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 ".1.3.6.1.4.1.38142.5.1.1.2.15.1.9.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1,(ushort)SNMPChannel.ReqCommand.GetBulkV2,(ushort) SNMPChannel.SNMPTimeOut);
+                -1);
             // _iden holds the Remark field; GetFieldConfig returns it under the name Iden.
             _iden = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.Iden);
@@ -141,9 +141,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.2.1.6.60.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1,(ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _actuserprivilege = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.ActUserPrivilege);
 
@@ -151,9 +151,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.2.1.6.55.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_Integer,
+                (byte)SnmpType.Integer32,
                 config, commandfield.DisplayName, 
-                -1,(ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _firsttimesetup = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.FirstTimeSetup);
 
@@ -161,9 +161,9 @@ namespace DEVICE_BRMF47
             commandfield = new CommandField(fieldconfig, _deviceparameters, "---");
             snmpfield = new SNMPChannel.SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.2.15.1.25.0",
-                (byte)SNMPChannel.EncodingType.SnmpValueType_OctetString,
+                (byte)SnmpType.OctetString,
                 config, commandfield.DisplayName,
-                -1, (ushort)SNMPChannel.ReqCommand.GetBulkV2, (ushort)SNMPChannel.SNMPTimeOut);
+                -1);
             _hardwareVersion = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(this.HardwareVersion);
         }

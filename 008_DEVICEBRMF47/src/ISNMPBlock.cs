@@ -4,6 +4,7 @@ using System.Collections.Generic;
 namespace DEVICE_BRMF47
 {
     public delegate bool ActionDelegate(params object[] parameters);
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     /// <summary>
     /// Values are 0, 1, 2, 4 and 5. Unchanged equals Cleared | Changed.
     /// </summary>
@@ -22,6 +23,7 @@ namespace DEVICE_BRMF47
         bool SyncData(bool autorefresh = true, bool forcerefresh = false);
         List<object> GetFieldConfig(bool superuser, bool onlyconfig);
     }
+#endif
     /// <summary>
     /// Numbering starts at 1, so default value 0 names no window.
     /// </summary>

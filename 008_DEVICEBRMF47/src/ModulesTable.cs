@@ -78,12 +78,12 @@ namespace DEVICE_BRMF47
                 snmpcfg = SNMPConfig.GetConfig(actparameters);
 
                 cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Actual State"), deviceparameters, "---");
-                snmpfield = new SNMPField(actualOID, SNMPField.INTEGER_TOKEN, snmpcfg, cmdfield.DisplayName, -1);
+                snmpfield = new SNMPField(actualOID, (byte)SnmpType.Integer32, snmpcfg, cmdfield.DisplayName, -1);
                 ActualState = new SNMPCommandField(cmdfield, snmpfield, null, null, null);
 
 
                 cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Install State"), deviceparameters, "---");
-                snmpfield = new SNMPField(installOID, SNMPField.INTEGER_TOKEN, snmpcfg, cmdfield.DisplayName, -1);
+                snmpfield = new SNMPField(installOID, (byte)SnmpType.Integer32, snmpcfg, cmdfield.DisplayName, -1);
                 InstallState = new SNMPCommandField(cmdfield, snmpfield, null, null, null);
 
                 // The watch structures are created only when a list is given; CheckExtraParameters

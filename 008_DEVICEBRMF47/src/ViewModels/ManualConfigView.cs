@@ -6,6 +6,7 @@ namespace DEVICE_BRMF47.ViewModels {
   using CommonHelpers;
   using DEVICE_BRMF47.BRMF47.RFModule;
   using DEVICE_BRVF12;
+  using CenterProperties = DEVICE_BRMF47.CenterProperties;
 
   /// <summary>
   /// View model for the manual configuration table. It holds eight RF lines, each a fixed list of

@@ -66,21 +66,21 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.1.2.0", _oidPreTag, _rfIndex);
             // Every command is created as Integer32. A new command should use the same type so
             // writes to it match.
-            snmpf = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpf = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
             _saveini = new SNMPCommandField(cfield, snmpf);
             _fieldlist.Add(this.SaveINI);
 
 
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALL INI").SetUnit(""), _deviceparameters, "---");
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.1.3.0", _oidPreTag, _rfIndex);
-            snmpf = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpf = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
             _recallini = new SNMPCommandField(cfield, snmpf);
             _fieldlist.Add(this.RecallINI);
 
 
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALL FACTORY").SetUnit(""), _deviceparameters, "---");
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.1.4.0", _oidPreTag, _rfIndex);
-            snmpf = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpf = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
             _recallfactory = new SNMPCommandField(cfield, snmpf);
             _fieldlist.Add(this.RecallFactory);
 

@@ -65,13 +65,13 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             // These are sibling columns of one row: .5.1.2.1 is live, .5.1.3.1 is INI and .5.1.4.1
             // is factory. AGC enable uses .6.1.2/3/4 and AGC level uses .6.1.5/6/7.
             oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.5.1.2.1", _oidPreTag, _rfIndex);
-            snmpf = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpf = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
 
             oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.5.1.3.1", _oidPreTag, _rfIndex);
-            snmpfini = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpfini = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
 
             oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.5.1.4.1", _oidPreTag, _rfIndex);
-            snmpffactory = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpffactory = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
 
             // The argument order is live, INI, factory. GetSNMPFields returns the OIDs in that
             // same order.
@@ -80,13 +80,13 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
 
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("AGC Enable").SetUnit("").SetID("ALC"), _deviceparameters, "---");
             oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.6.1.2.1", _oidPreTag, _rfIndex);
-            snmpf = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpf = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
 
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.6.1.3.1", _oidPreTag, _rfIndex);
-            snmpfini = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpfini = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
 
             oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.6.1.4.1", _oidPreTag, _rfIndex);
-            snmpffactory = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpffactory = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
 
             _agcEnable = new SNMPCommandField(cfield, snmpf, snmpfini, snmpffactory);
             _fieldlist.Add(this.AGCEnable);

@@ -56,7 +56,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             // This uses the same command branch as RFCommands, where .1.1.5 follows save INI,
             // recall INI and recall factory at .1.1.2 to .1.1.4.
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.1.5.0", _oidPreTag, _rfIndex);
-            snmpf = new SNMPField(oid, (byte)BaseSnmpDataType.NetSnmpDataTypeInteger32, snmpconfig, cfield.DisplayName);
+            snmpf = new SNMPField(oid, (byte)SnmpType.Integer32, snmpconfig, cfield.DisplayName);
             _saveFactory = new SNMPCommandField(cfield, snmpf);
             _fieldlist.Add(this.SaveFactory);
 
