@@ -96,13 +96,12 @@ namespace DEVICE_BRMF47
         /// </returns>
         public List<SupportedDevice> GetSupportedDevices()
         {
-            // The model also lists NONE, so the plugin can be chosen and started without a live
-            // connection.
+            // The channels of the DetectMessage: SNMP v2c and v3.
             return new List<SupportedDevice>
             {
                 new SupportedDevice("BRMF47", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.TCPIP, CommunicationChannels.NONE
+                    CommunicationChannels.SNMPV2, CommunicationChannels.SNMPV3
                 })
             };
         }
@@ -119,13 +118,12 @@ namespace DEVICE_BRMF47
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters,
             out List<IDetectMessage> messages)
         {
-            // Only NONE, USB and TCPIP produce a detect message; any other channel gives false and a
+            // Only SNMPV2 and SNMPV3 produce a detect message; any other channel gives false and a
             // null list.
             switch (actchannel)
             {
-                case CommunicationChannels.NONE:
-                case CommunicationChannels.USB:
-                case CommunicationChannels.TCPIP:
+                case CommunicationChannels.SNMPV2:
+                case CommunicationChannels.SNMPV3:
                     messages = new List<IDetectMessage> {new DetectMessage(actchannel, channelparameters)};
                     return true;
                 default:
