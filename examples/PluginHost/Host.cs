@@ -39,6 +39,7 @@ namespace PluginHost
             { "PluginBRTS28", () => new DEVICE_BRTS28.PluginBRTS28() },
             { "PluginBRTS31", () => new DEVICE_BRTS31.PluginBRTS31() },
             { "PluginBRMF38", () => new DEVICE_BRMF38.PluginBRMF38() },
+            { "PluginBRMF47", () => new DEVICE_BRMF47.PluginBRMF47() },
         };
 
         /// <summary>
