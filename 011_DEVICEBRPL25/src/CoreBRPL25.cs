@@ -16,7 +16,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
 using DEVICE_BRPL25.ParameterBlocks;
-using DEVICE_BRPL25.UserControls;
+using CommonDeviceModules.UserControls;
+using CommonDeviceModules.UserManagement;
+using DEVICE_BRPL25.BRTS28.ConfigManagement;
 using System.Diagnostics;
 
 namespace DEVICE_BRPL25
