@@ -88,6 +88,7 @@ namespace CommonDeviceModules
             // Only the display name changes, and the SNMP fields keep their OIDs.
             _tableProperties.DisplayName=tableName ;
         }
+        public void ChangeVisibility(bool isVisible) => _tableProperties.ControlVisible = isVisible ? Visibility.Visible : Visibility.Collapsed;
 
 
         protected void InitFields(Dictionary<string, string> actparameters, string tableoid, string dummyname, string dummyunit, string dummydbmname, string dummydbunit)

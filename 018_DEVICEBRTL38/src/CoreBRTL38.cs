@@ -6,7 +6,8 @@ using DEVICE_BRTL38.BRTL38.CommandCodes;
 using DEVICE_BRTL38.BRTL38.ConfigManagement;
 using DEVICE_BRTL38.BRTL38.ParameterBlocks;
 using DEVICE_BRTL38.BRTL38.ViewModels;
-using DEVICE_BRTL38.UserControls;
+using CommonDeviceModules.UserControls;
+using CommonDeviceModules.UserManagement;
 using Lextm.SharpSnmpLib;
 using SmallUCLibrary;
 using System;
@@ -401,6 +402,7 @@ namespace DEVICE_BRTL38
             // FactoryView takes the blocks built above, so it must come after them.
             _factoryParameters = new FactoryView(FactorySettings, CenterProp, LModule, HModule);
 
+            ProcessSwitches(connectionparameters);
             Start(connectionparameters);
         }
 
@@ -642,7 +644,7 @@ namespace DEVICE_BRTL38
                     }
                 case CommandCode.V3USER_REFRESH:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.REFRESH,
+                        _usermanager.Addaction(UserManagementData.ActionID.REFRESH,
                             ActTargetIP,
                             ActConnection.GetConnectionParameters());
 
@@ -650,7 +652,7 @@ namespace DEVICE_BRTL38
                     }
                 case CommandCode.V3USER_CLONE:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.CLONEUSER,
+                        _usermanager.Addaction(UserManagementData.ActionID.CLONEUSER,
                             ActTargetIP,
                             ActConnection.GetConnectionParameters(),
                             commandvalue1);
@@ -658,36 +660,36 @@ namespace DEVICE_BRTL38
                     }
                 case CommandCode.V3USER_DELETE:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.DELETEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
+                        _usermanager.Addaction(UserManagementData.ActionID.DELETEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
                         return true;
                     }
                 case CommandCode.V3USER_ENABLE:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.ENABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
+                        _usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
 
                         return true;
                     }
                 case CommandCode.V3USER_DISABLE:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.DISABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
+                        _usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
 
                         return true;
                     }
                 case CommandCode.V3USER_CHANGEAUTHPW:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
+                        _usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
 
                         return true;
                     }
                 case CommandCode.V3USER_CHANGEPRIVPW:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
+                        _usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
 
                         return true;
                     }
                 case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
                     {
-                        _usermanager.Addaction(CommonHelpers.UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
+                        _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
                         return true;
                     }
                 case CommandCode.SAVEACTCONFIG:
@@ -696,7 +698,7 @@ namespace DEVICE_BRTL38
                         // "X_123". The factory flag is passed as "True" or "False".
                         string defname = $"{GenProps.DeviceType.FieldObject.MomText}_{GenProps.SerialNumber.FieldObject.MomText}";
 
-                        return _configmanager.SaveFile(defname, _factorymode.ToString(), commandvalue2);
+                        return _configmanager.SaveFile(_factorymode.ToString(), commandvalue2, defname);
                     }
                 case CommandCode.LOADCONFIG:
                     {

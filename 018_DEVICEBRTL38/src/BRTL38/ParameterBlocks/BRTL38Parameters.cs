@@ -1415,6 +1415,17 @@ namespace DEVICE_BRTL38.BRTL38.ParameterBlocks
             // "2", 3.5 gives "4", -0.5 gives "0". An unparseable reading gives "0".
             return ((int)Math.Round(dec, MidpointRounding.ToEven)).ToString();
         }
+        /// <summary>
+        /// One decimal place, ties to even, dot as separator (012's converter, read by the supply
+        /// voltages of CenterProperties).
+        /// </summary>
+        public static string LimitDecPlacesConverter(object o, params object[] parameters)
+        {
+            string str = o.ToString().Trim('\0');
+            double dOut = 0;
+            double.TryParse(str, NumberStyles.Number, CultureInfo.InvariantCulture, out dOut);
+            return Math.Round(dOut, 1, MidpointRounding.ToEven).ToString("0.0").Replace(',', '.');
+        }
         public static string InFreqCorrectionConverter(object o, params object[] parameters)
         {
             string str = o.ToString().Trim('\0');
