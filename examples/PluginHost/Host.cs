@@ -37,6 +37,7 @@ namespace PluginHost
             { "PluginBRDF38", () => new DEVICE_BRDF38.PluginBRDF38() },
             { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
             { "PluginBRPL25", () => new DEVICE_BRPL25.PluginBRPL25() },
+            { "PluginBRTL38", () => new DEVICE_BRTL38.PluginBRTL38() },
         };
 
         /// <summary>

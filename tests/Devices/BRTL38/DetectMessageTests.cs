@@ -97,5 +97,14 @@ namespace RepeaterPlugins.Tests.Devices.BRTL38
         {
             Assert.Equal(text, BRTL38Parameters.TruncConverter(value));
         }
+
+        [Theory]
+        [InlineData("12.25", "12.2")]
+        [InlineData("12.35", "12.4")]
+        [InlineData("x", "0.0")]
+        public void LimitDecPlacesConverter_ShowsSupplyVoltagesWithOneDecimal(string value, string text)
+        {
+            Assert.Equal(text, BRTL38Parameters.LimitDecPlacesConverter(value));
+        }
     }
 }
