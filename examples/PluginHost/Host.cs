@@ -40,6 +40,8 @@ namespace PluginHost
             { "PluginBRTS31", () => new DEVICE_BRTS31.PluginBRTS31() },
             { "PluginBRMF38", () => new DEVICE_BRMF38.PluginBRMF38() },
             { "PluginBRMF47", () => new DEVICE_BRMF47.PluginBRMF47() },
+            { "PluginBRPL25", () => new DEVICE_BRPL25.PluginBRPL25() },
+            { "PluginBRTL38", () => new DEVICE_BRTL38.PluginBRTL38() },
         };
 
         /// <summary>
