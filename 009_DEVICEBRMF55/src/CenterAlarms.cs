@@ -269,7 +269,7 @@ namespace DEVICE_BRMF55
 			}
 			foreach (var alarm in _alarmmask)
 			{
-				alarm.AlarmState = HelperClass.BitFromInt32(alarmstate, alarm.AlarmIndex) ? CommonDeviceModules.CommandField.ValueState.alert : CommonDeviceModules.CommandField.ValueState.normal;
+				alarm.AlarmState = HelperClass.BitFromInt32(alarmstate, alarm.AlarmIndex) ? 2 : 0;
 			}
 			return result;
 		}

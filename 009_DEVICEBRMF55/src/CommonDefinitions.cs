@@ -45,6 +45,7 @@ namespace DEVICE_BRMF55
         public const string RF8_CONNECTED = "RF8 Connected";
     }
 
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     /// <summary>
     /// GetSNMPFields hands out the raw SNMP objects; SyncData copies their values into the fields.
     /// </summary>
@@ -55,6 +56,7 @@ namespace DEVICE_BRMF55
         bool SyncData(bool autorefresh = true, bool forcerefresh = false);
         List<object> GetFieldConfig(bool superuser, bool onlyconfig);
     }
+#endif
 
     /// <summary>
     /// Values start at 1, so default(WindowCodes) is not a named member.

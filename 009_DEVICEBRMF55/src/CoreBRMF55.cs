@@ -111,8 +111,8 @@ namespace DEVICE_BRMF55
 		private CommandField _gprsmodemstate;
 		private CommandField _snmpv2OptionsState;
 		private bool _cliSecurityTabState;
-		private SubWindow<UserControls.NetworkSettingsWindow> _networkwin;
-		private SubWindow<UserControls.W_SNMPSettings> _snmpsettingswin;
+		private SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow> _networkwin;
+		private SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings> _snmpsettingswin;
 		private object _lock = new object();
 		private bool _notifyFirstTime = true;
 		private bool _firstcycle = true;
@@ -258,8 +258,8 @@ namespace DEVICE_BRMF55
 			_restartSupported = new CommandField("", "", "", "", null, "---");
 			_documentMode = new CommandField("", "", "", "", null, "---");
 
-			_networkwin = new SubWindow<UserControls.NetworkSettingsWindow>();
-			_snmpsettingswin = new SubWindow<UserControls.W_SNMPSettings>();
+			_networkwin = new SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow>();
+			_snmpsettingswin = new SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings>();
 
 			_configinfo = new DevConfigDisplay();
 			_configmanager = new DeviceConfigData(_configinfo.InfoChanged, GetConfigList);
@@ -735,12 +735,12 @@ namespace DEVICE_BRMF55
             get { return _snmpv2OptionsState; }
         }
 
-        public SubWindow<UserControls.NetworkSettingsWindow> NetworkWin
+        public SubWindow<CommonDeviceModules.UserControls.NetworkSettingsWindow> NetworkWin
         {
             get { return _networkwin; }
         }
 
-        public SubWindow<UserControls.W_SNMPSettings> SNMPSettingsWin
+        public SubWindow<CommonDeviceModules.UserControls.W_SNMPSettings> SNMPSettingsWin
         {
             get { return _snmpsettingswin; }
         }
@@ -841,8 +841,8 @@ namespace DEVICE_BRMF55
 
 			foreach (var blk in _deviceblocks)
 			{
-				nor |= blk.Item2.IsParameterMismatch(DevParamBlock.CheckMode.Normal);
-				mis |= blk.Item2.IsParameterMismatch(DevParamBlock.CheckMode.Mismatch);
+				nor |= blk.Item2.IsParameterMismatch(DevParamBlock.CheckMode.ReadSet);
+				mis |= blk.Item2.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
 			}
 
 			var subdevstates_ = new List<Dictionary<ParameterState, bool>>();
@@ -2776,16 +2776,16 @@ namespace DEVICE_BRMF55
             PowerManagerState.IsAlarm = nrmflg ? 1 : 0;
             PowerManagerState.IsLatchAlarm = mismflg ? 1 : 0;
 
-            mismflg = NetworkSettings.IsParameterMismatch(DevParamBlock.CheckMode.Mismatch);
+            mismflg = NetworkSettings.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
             NetworkSettingsState.IsLatchAlarm = mismflg ? 1 : 0;
 
-            mismflg = SNMPSettings.IsParameterMismatch(DevParamBlock.CheckMode.Mismatch);
+            mismflg = SNMPSettings.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
             SNMPSettingsState.IsLatchAlarm = mismflg ? 1 : 0;
 
-            bool modemmism = ModemInfo.IsParameterMismatch(DevParamBlock.CheckMode.Mismatch);
+            bool modemmism = ModemInfo.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
             ModemSettingsState.IsLatchAlarm = modemmism ? 1 : 0;
 
-            modemmism = GPRSModemInfo.IsParameterMismatch(DevParamBlock.CheckMode.Mismatch);
+            modemmism = GPRSModemInfo.IsParameterMismatch(DevParamBlock.CheckMode.ReadIni);
             GPRSModemState.IsLatchAlarm = modemmism ? 1 : 0;
         }
 

@@ -4,7 +4,6 @@ using EllaNix;
 using CommonDeviceModules;
 using CommonHelpers;
 using DEVICE_BRMF55.ViewModels;
-using DEVICE_OPTICAL_SLAVE;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,12 +12,13 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Windows;
-using DEVICE_BRMF55.BRMF55.UserManagement;
+using CommonDeviceModules.UserManagement;
 using Application = System.Windows.Application;
 using IPAddress = System.Net.IPAddress;
 
 namespace DEVICE_BRMF55
 {
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     /// <summary>
     /// One row of the device's SNMPv3 user table, shaped for binding. The raw parameter dictionary
     /// and the source SNMPv3User are kept so that actions can be sent back for the same user.
@@ -256,6 +256,8 @@ namespace DEVICE_BRMF55
         }
     }
 
+#endif
+
     /// <summary>
     /// Pairs an ActionID, stored as an int, with the handler and its argument array. Handlers read
     /// arguments by position, so the array layout must match what the handler expects.
@@ -295,6 +297,7 @@ namespace DEVICE_BRMF55
         }
     }
 
+#if LOCAL_COPY // built once, in CommonDeviceModules (003)
     /// <summary>
     /// Holds the user list shown in the UI and the queue of pending management actions. Actions are
     /// queued from the UI through Addaction and run later, one batch per ExecuteAction call.
@@ -850,6 +853,7 @@ namespace DEVICE_BRMF55
             }
         }
     }
+#endif
 
     public class DetectMessage : IDetectMessage
     {

@@ -275,7 +275,7 @@ namespace DEVICE_BRMF55
           {
             // The parameters are ignored here. The open dialog is shown later, on the thread that
             // calls ExecuteAction.
-            _actionlist.Enqueue(new ManagementAction((int)actaction, this.OpenFile));
+            _actionlist.Enqueue(new ManagementAction((int)actaction, this.OpenFile, null));
             return true;
           }
           break;

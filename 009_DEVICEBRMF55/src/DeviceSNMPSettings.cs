@@ -6,6 +6,7 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonDeviceModules.ParameterBlock;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -106,10 +107,10 @@ namespace DEVICE_BRMF55
         {
             switch (checkMode)
             {
-                case CheckMode.Group:
+                case CheckMode.ReadIni:
                     return false;
 
-                case CheckMode.Page:
+                case CheckMode.ReadSet:
                     return base.IsParameterMismatch(checkMode);
             }
 
@@ -140,7 +141,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig, _deviceparameters);
 
             snmpf = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0",
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -157,7 +158,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig, _deviceparameters);
 
             snmpf = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0",
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -174,7 +175,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig, _deviceparameters);
 
             snmpf = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0",
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -191,7 +192,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig, _deviceparameters);
 
             snmpf = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0",
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -207,7 +208,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig, _deviceparameters);
 
             snmpf = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0",
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -223,7 +224,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig, _deviceparameters);
 
             snmpf = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0",
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 

@@ -6,6 +6,7 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonDeviceModules;
 using CommonDeviceModules.ErrorLog;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -36,7 +37,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig);
 
             snmpf = new SNMPField(dataIndexOid,
-                                  SnmpLib_Local.SnmpDataType.INTEGER,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -49,7 +50,7 @@ namespace DEVICE_BRMF55
 
             // The timestamp is fetched as an octet string and not converted here.
             snmpf = new SNMPField(timeStampOid,
-                                  SnmpLib_Local.SnmpDataType.OCTET_STRING,
+                                  SnmpType.OctetString,
                                   config,
                                   comf.DisplayName);
 
@@ -63,7 +64,7 @@ namespace DEVICE_BRMF55
             // The type and the alarm values are read as ENUM, so the data type here must match how
             // the device encodes them.
             snmpf = new SNMPField(typeOid,
-                                  SnmpLib_Local.SnmpDataType.ENUM,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -75,7 +76,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig);
 
             snmpf = new SNMPField(alarmValue1Oid,
-                                  SnmpLib_Local.SnmpDataType.ENUM,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -87,7 +88,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig);
 
             snmpf = new SNMPField(alarmValue2Oid,
-                                  SnmpLib_Local.SnmpDataType.ENUM,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -99,7 +100,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig);
 
             snmpf = new SNMPField(alarmValue3Oid,
-                                  SnmpLib_Local.SnmpDataType.ENUM,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -111,7 +112,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig);
 
             snmpf = new SNMPField(alarmValue4Oid,
-                                  SnmpLib_Local.SnmpDataType.ENUM,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 
@@ -123,7 +124,7 @@ namespace DEVICE_BRMF55
             comf = new CommandField(fieldconfig);
 
             snmpf = new SNMPField(recordIDOid,
-                                  SnmpLib_Local.SnmpDataType.ENUM,
+                                  SnmpType.Integer32,
                                   config,
                                   comf.DisplayName);
 

@@ -89,7 +89,7 @@ namespace DEVICE_BRMF55
             comconf = new CommandFieldConfig()
             .SetDisplayName("Clear History");
             commandfield = new CommandField(comconf, _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.40.0", (byte)SnmpType.Integer, config, commandfield!.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.40.0", (byte)SnmpType.Integer32, config, commandfield!.DisplayName);
             _clearHistory = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(_clearHistory);
 
@@ -108,7 +108,7 @@ namespace DEVICE_BRMF55
             .SetFieldValueConverter(BRMF55Parameters.InEnabledDisabledConverter)
             .SetSendValueConverter(BRMF55Parameters.InEnabledDisabledConverter);
             commandfield = new CommandField(comconf, _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.30.0", (byte)(SnmpType.Integer), config, commandfield!.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.30.0", (byte)(SnmpType.Integer32), config, commandfield!.DisplayName);
             _heartbeatEnable = new SNMPCommandField(commandfield!, snmpfield);
             _fieldlist.Add(_heartbeatEnable);
 
@@ -117,7 +117,7 @@ namespace DEVICE_BRMF55
             .SetID("ERRINT")
             .SetUnit("min");
             commandfield = new CommandField(comconf, _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.10.0", (byte)(SnmpType.Integer), config, commandfield!.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.10.0", (byte)(SnmpType.Integer32), config, commandfield!.DisplayName);
             _alarmInterval = new SNMPCommandField(commandfield!, snmpfield);
             _fieldlist.Add(_alarmInterval);
 
@@ -126,7 +126,7 @@ namespace DEVICE_BRMF55
            .SetID("ERRINTHB")
            .SetUnit("min");
             commandfield = new CommandField(comconf, _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.20.0", (byte)(SnmpType.Integer), config, commandfield!.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.20.0", (byte)(SnmpType.Integer32), config, commandfield!.DisplayName);
             _heartbeatInterval = new SNMPCommandField(commandfield!, snmpfield);
             _fieldlist.Add(_heartbeatInterval);
         }

@@ -228,10 +228,10 @@ namespace DEVICE_BRMF55
 		{
 			if (alarmlist != null)
 			{
-				Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[0] ? CommonDeviceModules.CommandField.ValueState.alert : CommonDeviceModules.CommandField.ValueState.normal);
-				Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[1] ? CommonDeviceModules.CommandField.ValueState.alert : CommonDeviceModules.CommandField.ValueState.normal);
-				Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist[2] ? CommonDeviceModules.CommandField.ValueState.alert : CommonDeviceModules.CommandField.ValueState.normal);
-				Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist[3] ? CommonDeviceModules.CommandField.ValueState.alert : CommonDeviceModules.CommandField.ValueState.normal);
+				Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[0] ? 2 : 0);
+				Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[1] ? 2 : 0);
+				Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist[2] ? 2 : 0);
+				Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist[3] ? 2 : 0);
 			}
 		}
 		#endregion

@@ -8,6 +8,7 @@ using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -53,28 +54,28 @@ namespace DEVICE_BRMF55
                 _deviceparameters);
             // These are plain fields with no converter, so the community text is shown as read.
             // The four OIDs differ only in the 6.1 or 6.2 branch and in the last index.
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", TypeCode.String, snmpconfig, basefield.DisplayName, -1, 2);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", SnmpType.OctetString, snmpconfig, basefield.DisplayName, -1, 2);
             _readCommunity1 = new SNMPCommandField(basefield, snmpfield);
             _fieldlist.Add(ReadCommunity1);
 
             //Read Community2
             basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 2"),
                 _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", TypeCode.String, snmpconfig, basefield.DisplayName, -1, 2);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", SnmpType.OctetString, snmpconfig, basefield.DisplayName, -1, 2);
             _readCommunity2 = new SNMPCommandField(basefield, snmpfield);
             _fieldlist.Add(ReadCommunity2);
 
             //Write Community1
             basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 1"),
                 _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", TypeCode.String, snmpconfig, basefield.DisplayName, -1, 2);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", SnmpType.OctetString, snmpconfig, basefield.DisplayName, -1, 2);
             _writeCommunity1 = new SNMPCommandField(basefield, snmpfield);
             _fieldlist.Add(WriteCommunity1);
 
             //Write Community2
             basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 2"),
                 _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", TypeCode.String, snmpconfig, basefield.DisplayName, -1, 2);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", SnmpType.OctetString, snmpconfig, basefield.DisplayName, -1, 2);
             _writeCommunity2 = new SNMPCommandField(basefield, snmpfield);
             _fieldlist.Add(WriteCommunity2);
         }

@@ -6,8 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using EllaNix;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
-using DEVICE_BRMF55.InputDialog;
+using CommonDeviceModules.InputDialog;
 using DEVICE_BRMF55.ViewModels;
+using CommonDeviceModules.Views;
 using WindowUCLibrary;
 
 namespace DEVICE_BRMF55.UserControls

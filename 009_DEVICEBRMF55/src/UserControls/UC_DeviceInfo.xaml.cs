@@ -47,7 +47,7 @@ namespace DEVICE_BRMF55.UserControls
         {
             // Dialog opens with an empty default and 20 as its last argument; the remark is sent
             // only when it returns true.
-            var dialog = new InputDialog.InputDialogSample(InputDialog.IconTypes.Exclamation_Blue, "Enter new remark:", "", 20);
+            var dialog = new CommonDeviceModules.InputDialog.InputDialogSample(CommonDeviceModules.InputDialog.IconTypes.Exclamation_Blue, "Enter new remark:", "", 20);
             // Owning window keeps the dialog in front of this panel's window.
             dialog.Owner = Window.GetWindow(this);
             if (dialog.ShowDialog() == true)

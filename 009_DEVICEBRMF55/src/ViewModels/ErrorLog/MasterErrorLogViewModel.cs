@@ -86,7 +86,7 @@ namespace DEVICE_BRMF55.ViewModels.ErrorLog
                     item.RF8Values = ErrorHistory.GetAlarmStateList(item.RF8Values, entry.AlarmValue3.FieldObject.MomText);
                     item.RF8Values.ForEach(x => x.IsSupported = _isParameterSupported(x.AlarmName));
 
-                    item.RFModulesStatus = ErrorHistory.GetRFStateList(item.RFModulesStatus, entry.AlarmValue1.FieldObject.MomText);
+                    item.RFModulesStatus = (ErrorHistory as DEVICE_BRMF55.ErrorLog).GetRFStateList(item.RFModulesStatus, entry.AlarmValue1.FieldObject.MomText);
                     list.Add(item);
                 }
                 // The source list is replaced at once, while the displayed collection fills later

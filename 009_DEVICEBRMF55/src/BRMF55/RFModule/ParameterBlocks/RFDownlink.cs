@@ -159,13 +159,13 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             {
                 switch (checkMode)
                 {
-                    case CheckMode.INI:
+                    case CheckMode.ReadIni:
                         if (scf.FieldObject.MomText != scf.FieldObject.INITEXT)
                         {
                             return true;
                         }
                         break;
-                    case CheckMode.FAC:
+                    case CheckMode.ReadSet:
                         if (scf.FieldObject.MomText != scf.FieldObject.MomDisplayText)
                         {
                             return true;
