@@ -36,6 +36,7 @@ namespace PluginHost
             { "PluginBRTF22", () => new DEVICE_BRTF22.PluginBRTF22() },
             { "PluginBRDF38", () => new DEVICE_BRDF38.PluginBRDF38() },
             { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
+            { "PluginBRMF55", () => new DEVICE_BRMF55.PluginBRMF55() },
         };
 
         /// <summary>
