@@ -42,6 +42,7 @@ namespace PluginHost
             { "PluginBRMF47", () => new DEVICE_BRMF47.PluginBRMF47() },
             { "PluginBRPL25", () => new DEVICE_BRPL25.PluginBRPL25() },
             { "PluginBRTL38", () => new DEVICE_BRTL38.PluginBRTL38() },
+            { "PluginBRMF55", () => new DEVICE_BRMF55.PluginBRMF55() },
         };
 
         /// <summary>
