@@ -57,7 +57,7 @@ namespace DEVICE_BRTS28.BRTS28.ConfigManagement
         {
             ConnectionPrivilegeLevel clevel = ConnectionPrivilegeLevel.SNMPV2c;
 
-            if (connection is ChannelSNMP)
+            if (connection is ChannelSNMPBase)
             {
                 Dictionary<string, string> snmparams = connection.GetConnectionParameters();
                 string snmpver;

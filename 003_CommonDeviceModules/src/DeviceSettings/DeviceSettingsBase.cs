@@ -6,13 +6,16 @@ using System.Linq;
 namespace CommonDeviceModules.DeviceSettings
 {
     /// <summary>
-    /// Privilege of the user behind a connection, lowest first.
+    /// Privilege of the user behind a connection: 009 names it by role, 025 by SNMP version and level.
     /// </summary>
     public enum ConnectionPrivilegeLevel
     {
         Operator,
         Supervisor,
-        Admin
+        Admin,
+        SNMPV2c,
+        SNMPV3_LV1,
+        SNMPV3_LV2
     }
 
     /// <summary>
