@@ -1,3 +1,4 @@
+using DEVICE_Amplifiers;
 using DEVICE_BRNL13;
 using DEVICE_BRSC10;
 using DEVICE_BRTM21;
@@ -39,24 +40,47 @@ namespace PluginHost
         };
 
         /// <summary>
+        /// The registered sub-modules that are no plug-ins of their own: only a master's
+        /// getSubModule creates them, from the module's settings.
+        /// </summary>
+        public static readonly Dictionary<string, Func<ISubModule>> RegisteredSubModules = new Dictionary<string, Func<ISubModule>>
+        {
+            { "AmplifierModule", () => new AmplifierModule() },
+        };
+
+        /// <summary>
         /// Creates the registered plug-ins. A plug-in class implements IPlugin.GetMainControl's
         /// UserControl, so it loads only where the Windows desktop runtime is; one line says so.
         /// </summary>
         public static List<IPlugin> CreatePlugins(TextWriter log)
         {
-            var plugins = new List<IPlugin>();
-            foreach (var registered in Registered)
+            return Create(Registered, log);
+        }
+
+        /// <summary>
+        /// The sub-modules the getSubModule handed to masters chooses from: the plug-ins that are
+        /// sub-modules too, and the registered sub-modules (one line each that does not load).
+        /// </summary>
+        public static List<ISubModule> CreateSubModules(List<IPlugin> plugins, TextWriter log)
+        {
+            return plugins.OfType<ISubModule>().Concat(Create(RegisteredSubModules, log)).ToList();
+        }
+
+        private static List<T> Create<T>(Dictionary<string, Func<T>> registry, TextWriter log)
+        {
+            var created = new List<T>();
+            foreach (var registered in registry)
             {
                 try
                 {
-                    plugins.Add(registered.Value());
+                    created.Add(registered.Value());
                 }
                 catch (FileNotFoundException ex)
                 {
                     log.WriteLine("{0}: not loaded, it needs the Windows desktop runtime ({1} not found)", registered.Key, ex.FileName);
                 }
             }
-            return plugins;
+            return created;
         }
 
         /// <summary>
@@ -92,13 +116,15 @@ namespace PluginHost
         }
 
         /// <summary>
-        /// The getSubModule handed to masters: the registered sub-module scoring best on the
-        /// module's settings creates it; null when none scores.
+        /// The getSubModule handed to masters: the sub-module scoring best on the module's
+        /// settings creates it; null when none scores. One line says what it chose.
         /// </summary>
-        public static ISubModule GetSubModule(List<IPlugin> plugins, Dictionary<string, string> moduleSettings)
+        public static ISubModule GetSubModule(List<ISubModule> subModules, Dictionary<string, string> moduleSettings, TextWriter log)
         {
-            var best = plugins.OfType<ISubModule>().Select(x => new KeyValuePair<ISubModule, int>(x, x.GetCompatibility(moduleSettings)))
+            var best = subModules.Select(x => new KeyValuePair<ISubModule, int>(x, x.GetCompatibility(moduleSettings)))
                 .Where(x => x.Value > 0).OrderByDescending(x => x.Value).FirstOrDefault();
+            log.WriteLine("getSubModule {0}: {1} score {2}", string.Join(", ", moduleSettings.Select(x => x.Key + "=" + x.Value)),
+                best.Key?.GetType().Name ?? "none", best.Value);
             return best.Key?.CreateSubModule(moduleSettings);
         }
 
@@ -107,7 +133,7 @@ namespace PluginHost
         /// where it is a sub-module) and stops it. A start that fails for want of the Windows
         /// desktop runtime is said in one line.
         /// </summary>
-        public static bool Run(IPlugin plugin, List<IPlugin> plugins, IConnection channel, TextWriter log)
+        public static bool Run(IPlugin plugin, List<ISubModule> subModules, IConnection channel, TextWriter log)
         {
             string name = plugin.GetType().Name;
             Exception failure = null;
@@ -116,7 +142,7 @@ namespace PluginHost
             AppDomain.CurrentDomain.FirstChanceException += watch;
             try
             {
-                started = plugin.StartPlugin(channel, x => GetSubModule(plugins, x), x => x());
+                started = plugin.StartPlugin(channel, x => GetSubModule(subModules, x, log), x => x());
             }
             catch (Exception ex)
             {

@@ -26,6 +26,7 @@ namespace PluginHost
                 return 1;
             }
             var plugins = Host.CreatePlugins(Console.Out);
+            var subModules = Host.CreateSubModules(plugins, Console.Out);
             var scores = Host.Detect(plugins, channel, settings, Console.Out);
             var chosen = name != null ? scores.FirstOrDefault(x => x.Key.GetType().Name == name)
                                       : scores.OrderByDescending(x => x.Value).FirstOrDefault(x => x.Value > 0);
@@ -35,7 +36,7 @@ namespace PluginHost
                 return 1;
             }
             Console.WriteLine("Starting {0} (score {1}).", chosen.Key.GetType().Name, chosen.Value);
-            return Host.Run(chosen.Key, plugins, channel, Console.Out) ? 0 : 1;
+            return Host.Run(chosen.Key, subModules, channel, Console.Out) ? 0 : 1;
         }
     }
 }

@@ -59,5 +59,22 @@ namespace RepeaterPlugins.Tests.Host
             Assert.IsType<PluginOpticalSlave>(best.Key);
             Assert.Equal(100, best.Value);
         }
+
+        /// <summary>
+        /// A master's module settings naming an amplifier model: the getSubModule creates 005's
+        /// amplifier at the amplifier index given; settings naming no known module create none.
+        /// </summary>
+        [PluginsLoadFact]
+        public void GetSubModule_CreatesTheAmplifierOfTheSettings()
+        {
+            var subModules = PluginHost.Host.CreateSubModules(PluginHost.Host.CreatePlugins(TextWriter.Null), TextWriter.Null);
+            var settings = new Dictionary<string, string> { { "DeviceType", "BRRV25" }, { "RFIndex", "1" }, { "SlaveIndex", "2" }, { "AmpIndex", "3" } };
+
+            var module = PluginHost.Host.GetSubModule(subModules, settings, TextWriter.Null);
+
+            Assert.IsType<DEVICE_Amplifiers.AmplifierModule>(module);
+            Assert.Equal(3, module.GetModuleIndex());
+            Assert.Null(PluginHost.Host.GetSubModule(subModules, new Dictionary<string, string> { { "DeviceType", "XYZ" } }, TextWriter.Null));
+        }
     }
 }
