@@ -68,6 +68,7 @@ namespace OPTICAL_SLAVE
         GeneralProperties _genprops;
         CenterProperties _centerprop;
         CenterAlarms _centeralarm;
+        AutoShutdownOptions _autoMask;
         ExternalAlarms _extAlarms;
         LSawModuleData _uplink;
         HSawModuleData _downlink;
@@ -107,6 +108,8 @@ namespace OPTICAL_SLAVE
             _genprops = new GeneralProperties(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
             _centerprop = new CenterProperties(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
             _centeralarm = new CenterAlarms(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
+            // The auto-shutdown block takes its enable field from CenterProp.AutoShEn.
+            _autoMask = new AutoShutdownOptions(connectionparameters, _deviceparameters, _centerprop.AutoShEn, rfIndex, slaveIndex, isSubDevice);
             _extAlarms = new ExternalAlarms(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
             _uplink = new LSawModuleData(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
             _downlink = new HSawModuleData(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
@@ -118,6 +121,7 @@ namespace OPTICAL_SLAVE
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.GENPROPS, _genprops));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.CENTERPROP, _centerprop));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.CENTERALARM, _centeralarm));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.CENTERPROP, _autoMask));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.EXTALARMS, _extAlarms));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.UPLINK, _uplink));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.DOWNLINK, _downlink));
@@ -165,6 +169,7 @@ namespace OPTICAL_SLAVE
         public GeneralProperties GenProps { get { return _genprops; } }
         public CenterProperties CenterProp { get { return _centerprop; } }
         public CenterAlarms CenterAlarm { get { return _centeralarm; } }
+        public AutoShutdownOptions AutoMask { get { return _autoMask; } }
         public ExternalAlarms ExtAlarms { get { return _extAlarms; } }
         public LSawModuleData Uplink { get { return _uplink; } }
         public HSawModuleData Downlink { get { return _downlink; } }
@@ -416,6 +421,7 @@ namespace OPTICAL_SLAVE
                 block.RefreshAlarms(alarms);
             }
             this.CenterAlarm.RefreshAlarmMask(!isAlarmScreen || refreshnow);
+            this.AutoMask.RefreshAutoMask(!isAlarmScreen || refreshnow);
             if (readIDList == null)
             {
                 if (_makeDocument)
