@@ -262,8 +262,8 @@ namespace DEVICE_BRPL38
 
 
         /// <summary>
-        /// Writes the correction only through the 48 V calibration. Any target other than SupplyA
-        /// or SupplyB, including SupplyBoth, leaves everything unchanged. Both calibrations are
+        /// Writes the correction only through the 48 V calibration. Any target other than the
+        /// primary or redundant input the screen sends, including SupplyBoth, leaves everything unchanged. Both calibrations are
         /// built from the same OID dictionary, so the device register written here is the same one
         /// the 12 V calibration maps.
         /// </summary>
@@ -271,10 +271,10 @@ namespace DEVICE_BRPL38
         {
             switch (targetInput)
             {
-                case VoltageCalibration.TargetSupplyInput.SupplyA:
+                case VoltageCalibration.TargetSupplyInput.PrimaryInput:
                     _calibration48.CorrectionA.FieldObject.SetCommandValue(compValue);
                     break;
-                case VoltageCalibration.TargetSupplyInput.SupplyB:
+                case VoltageCalibration.TargetSupplyInput.RedundantInput:
                     _calibration48.CorrectionB.FieldObject.SetCommandValue(compValue);
                     break;
             }
@@ -299,14 +299,14 @@ namespace DEVICE_BRPL38
             Tuple<VoltageCalibration.NominalVoltage, VoltageCalibration.TargetSupplyInput> action;
             if (_compensationActions.TryDequeue(out action))
             {
-                // A NominalVoltage other than Volt12 or Volt48 is still removed from the queue,
-                // and nothing is done for it.
+                // The screen sends Low for the 12 V and High for the 48 V calibration. Any other
+                // NominalVoltage is still removed from the queue, and nothing is done for it.
                 switch (action.Item1)
                 {
-                    case VoltageCalibration.NominalVoltage.Volt12:
+                    case VoltageCalibration.NominalVoltage.Low:
                         _calibration12.DoCompensate(connectionParameters, action.Item2);
                         break;
-                    case VoltageCalibration.NominalVoltage.Volt48:
+                    case VoltageCalibration.NominalVoltage.High:
                         _calibration48.DoCompensate(connectionParameters, action.Item2);
                         break;
                 }
