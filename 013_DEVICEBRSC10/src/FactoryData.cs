@@ -299,14 +299,15 @@ namespace DEVICE_BRSC10
             Tuple<VoltageCalibration.NominalVoltage, VoltageCalibration.TargetSupplyInput> action;
             if (_compensationActions.TryDequeue(out action))
             {
-                // A NominalVoltage other than Volt12 or Volt48 is still removed from the queue,
-                // and nothing is done for it.
+                // The screen sends Nominal48Volt for the 48 V calibration. A NominalVoltage other
+                // than Volt12 or Nominal48Volt is still removed from the queue, and nothing is done
+                // for it.
                 switch (action.Item1)
                 {
                     case VoltageCalibration.NominalVoltage.Volt12:
                         _calibration12.DoCompensate(connectionParameters, action.Item2);
                         break;
-                    case VoltageCalibration.NominalVoltage.Volt48:
+                    case VoltageCalibration.NominalVoltage.Nominal48Volt:
                         _calibration48.DoCompensate(connectionParameters, action.Item2);
                         break;
                 }
