@@ -122,12 +122,12 @@ namespace DEVICE_BRNL13
         private IPAddress ActTargetIP => _acttargetip;
 
         /// <summary>
-        /// The factory user is "bhe" (as CoreBRPL38).
+        /// The factory user is "ixvefen", the factory keyword BRNL13Parameters takes.
         /// </summary>
         private bool CheckFactoryMode(Dictionary<string, string> connectionparameters)
         {
             _factorymode = connectionparameters != null && connectionparameters.ContainsKey("SNMPUSER") &&
-                connectionparameters["SNMPUSER"] == "bhe";
+                connectionparameters["SNMPUSER"] == "ixvefen";
             return _factorymode;
         }
 
@@ -266,7 +266,7 @@ namespace DEVICE_BRNL13
                         ActTargetIP);
                     _doFactoryFirstTime = false;
                 }
-                _deviceparameters.SetValue("factory", "", "", _factorymode ? "bhe" : "");
+                _deviceparameters.SetValue("factory", "", "", _factorymode ? "ixvefen" : "");
             }
         }
 
