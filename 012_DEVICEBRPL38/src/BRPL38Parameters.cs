@@ -831,7 +831,7 @@ namespace DEVICE_BRPL38
                 // ValidateValue's list, so no entered value is clamped by it there. The setting
                 // stays on this instance until the next "factory" call.
                 case "factory":
-                    if (paramvalue == "ixvefen")
+                    if (paramvalue == "bhe")
                     {
                         if (MUTETIME_MIN != 0)
                         {
