@@ -90,10 +90,14 @@ namespace DEVICE_BRTM21
                 _device.Stop();
         }
 
+        /// <summary>
+        /// Valid while the external-alarm block shows no value the user changed and has not yet
+        /// seen on the device (as 020 sums its blocks' mismatches); true without a device.
+        /// </summary>
         public bool ParameterStateValid(out Dictionary<ParameterState, bool> parameterStates)
         {
             parameterStates = null;
-            return true;
+            return !(_device?.ExtAlarms.IsParameterMismatch() ?? false);
         }
 
         public List<SupportedDevice> GetSupportedDevices()
