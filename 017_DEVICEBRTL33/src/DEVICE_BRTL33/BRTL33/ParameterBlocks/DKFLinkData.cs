@@ -2,6 +2,7 @@ using EllaNix;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
+using CommonDeviceModules.SDR.SDRData;
 
 namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
 {
@@ -384,8 +385,9 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
             _link = link;
             _dKFType = dKFType;
             // Each channel gets the same link, parameters and type as this block, so its OIDs
-            // follow the same link choice.
-            _band = new ChannelData(link, parameters, deviceparameters, 0, dKFType);
+            // follow the same link choice. The band's row is 9, or 11 in the ten-channel layout
+            // (as DKFData's band fields).
+            _band = new ChannelData(link, parameters, deviceparameters, 0, dKFType, dKFType == DKFType.CH10 ? 11 : 9);
             _ch1 = new ChannelData(link, parameters, deviceparameters, 1, dKFType);
             _ch2 = new ChannelData(link, parameters, deviceparameters, 2, dKFType);
             _ch3 = new ChannelData(link, parameters, deviceparameters, 3, dKFType);
