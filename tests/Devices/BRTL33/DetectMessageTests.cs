@@ -52,6 +52,8 @@ namespace RepeaterPlugins.Tests.Devices.BRTL33
 
             Assert.True(message.ExecuteMessage(Settings(), null));
             Assert.True(message.DevFound);
+            // the larger of the uplink (8) and downlink (10) channel counts goes to the Core
+            Assert.Equal(10, message.MaxSupportedChannel());
         }
 
         [Theory]
