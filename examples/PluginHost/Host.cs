@@ -53,6 +53,7 @@ namespace PluginHost
         public static readonly Dictionary<string, Func<ISubModule>> RegisteredSubModules = new Dictionary<string, Func<ISubModule>>
         {
             { "AmplifierModule", () => new AmplifierModule() },
+            { "PluginBRTL33", () => new DEVICE_BRTL33.PluginBRTL33() },
         };
 
         /// <summary>
