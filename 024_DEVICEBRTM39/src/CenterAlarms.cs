@@ -356,8 +356,8 @@ namespace DEVICE_BRTM39
             // The whole mask is written. Bits with no AlarmItem in the list, such as FANERROR,
             // MODEM, LOVERDRIVE and HOVERDRIVE, are always sent as 0, whatever the device held
             // before.
-            this.CenterAlarmTrapMask.FieldObject.SetCommandValue(dataString: tmparmmsk.ToString());
-            this.CenterAlarmDryMask.FieldObject.SetCommandValue(dataString: tmpdrymsk.ToString());
+            this.CenterAlarmTrapMask.FieldObject.SetCommandValue(tmparmmsk.ToString());
+            this.CenterAlarmDryMask.FieldObject.SetCommandValue(tmpdrymsk.ToString());
 
             tmparmmsk = 0x0;
             tmpdrymsk = 0x0;
@@ -375,8 +375,8 @@ namespace DEVICE_BRTM39
 
             // The uplink list only covers bits 0 to 3, so every higher bit of both uplink masks is
             // written as 0.
-            this.DKFUpTrapMask.FieldObject.SetCommandValue(dataString: tmparmmsk.ToString());
-            this.DKFUpDryMask.FieldObject.SetCommandValue(dataString: tmpdrymsk.ToString());
+            this.DKFUpTrapMask.FieldObject.SetCommandValue(tmparmmsk.ToString());
+            this.DKFUpDryMask.FieldObject.SetCommandValue(tmpdrymsk.ToString());
 
             tmparmmsk = 0x0;
             tmpdrymsk = 0x0;
@@ -392,8 +392,8 @@ namespace DEVICE_BRTM39
                 }
             }
 
-            this.DKFDownTrapMask.FieldObject.SetCommandValue(dataString: tmparmmsk.ToString());
-            this.DKFDownDryMask.FieldObject.SetCommandValue(dataString: tmpdrymsk.ToString());
+            this.DKFDownTrapMask.FieldObject.SetCommandValue(tmparmmsk.ToString());
+            this.DKFDownDryMask.FieldObject.SetCommandValue(tmpdrymsk.ToString());
         }
 
         /// <summary>

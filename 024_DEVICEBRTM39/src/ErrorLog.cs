@@ -7,6 +7,7 @@ using CommonDeviceModules.ParameterBlock;
 using MelveTro;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using CommonHelpers;
+using CommonDeviceModules.ErrorLog;
 
 namespace DEVICE_BRTM39
 {
@@ -326,17 +327,17 @@ namespace DEVICE_BRTM39
 			cfg = SNMPConfig.GetConfig(actparameters);
 
 			fieldCfg = new CommandField(new CommandFieldConfig().SetDisplayName("History DateTime"), _deviceparameters);
-			objCfg = new SNMPField(snmpId: "1.3.6.1.4.1.38142.2.15.1.0", asnType: (byte)4, cfg: cfg, logName: fieldCfg.DisplayName);
+			objCfg = new SNMPField(oid: "1.3.6.1.4.1.38142.2.15.1.0", fieldtype: (byte)4, config: cfg, displayname: fieldCfg.DisplayName);
 			_historyDateTime = new SNMPCommandField(fieldCfg, objCfg);
 			_fieldlist.Add(HistoryDateTime);
 
 			fieldCfg = new CommandField(new CommandFieldConfig().SetDisplayName("Clear History"), _deviceparameters);
-			objCfg = new SNMPField(snmpId: "1.3.6.1.4.1.38142.2.15.40.0", asnType: (byte)2, cfg: cfg, logName: fieldCfg.DisplayName);
+			objCfg = new SNMPField(oid: "1.3.6.1.4.1.38142.2.15.40.0", fieldtype: (byte)2, config: cfg, displayname: fieldCfg.DisplayName);
 			_clearHistory = new SNMPCommandField(fieldCfg, objCfg);
 			_fieldlist.Add(ClearHistory);
 
 			fieldCfg = new CommandField(new CommandFieldConfig().SetDisplayName("Number of Entries"), _deviceparameters);
-			objCfg = new SNMPField(snmpId: ".1.3.6.1.4.1.38142.2.15.5.0", asnType: (byte)66, cfg: cfg, logName: fieldCfg.DisplayName);
+			objCfg = new SNMPField(oid: ".1.3.6.1.4.1.38142.2.15.5.0", fieldtype: (byte)66, config: cfg, displayname: fieldCfg.DisplayName);
 			_numberOfVars = new SNMPCommandField(fieldCfg, objCfg);
 			_fieldlist.Add(NumberOfVars);
 
@@ -345,7 +346,7 @@ namespace DEVICE_BRTM39
 				.SetID("HBEN")
 				.SetFieldValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter)
 				.SetSendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter), _deviceparameters);
-			objCfg = new SNMPField(snmpId: ".1.3.6.1.4.1.38142.2.15.30.0", asnType: (byte)2, cfg: cfg, logName: fieldCfg.DisplayName);
+			objCfg = new SNMPField(oid: ".1.3.6.1.4.1.38142.2.15.30.0", fieldtype: (byte)2, config: cfg, displayname: fieldCfg.DisplayName);
 			_heartbeatEnable = new SNMPCommandField(fieldCfg, objCfg);
 			_fieldlist.Add(HeartbeatEnable);
 
@@ -353,7 +354,7 @@ namespace DEVICE_BRTM39
 				.SetDisplayName("Alarm Repetition Time")
 				.SetID("ERRINT")
 				.SetUnit("min"), _deviceparameters);
-			objCfg = new SNMPField(snmpId: ".1.3.6.1.4.1.38142.2.15.10.0", asnType: (byte)2, cfg: cfg, logName: fieldCfg.DisplayName);
+			objCfg = new SNMPField(oid: ".1.3.6.1.4.1.38142.2.15.10.0", fieldtype: (byte)2, config: cfg, displayname: fieldCfg.DisplayName);
 			_alarmInterval = new SNMPCommandField(fieldCfg, objCfg);
 			_fieldlist.Add(AlarmInterval);
 
@@ -361,7 +362,7 @@ namespace DEVICE_BRTM39
 					.SetDisplayName("Heartbeat Repetition Time")
 					.SetID("ERRINTHB")
 					.SetUnit("min"), _deviceparameters);
-			objCfg = new SNMPField(snmpId: ".1.3.6.1.4.1.38142.2.15.20.0", asnType: (byte)2, cfg: cfg, logName: fieldCfg.DisplayName);
+			objCfg = new SNMPField(oid: ".1.3.6.1.4.1.38142.2.15.20.0", fieldtype: (byte)2, config: cfg, displayname: fieldCfg.DisplayName);
 			_heartbeatInterval = new SNMPCommandField(fieldCfg, objCfg);
 			_fieldlist.Add(HeartbeatInterval);
 		}

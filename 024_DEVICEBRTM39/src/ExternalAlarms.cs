@@ -72,57 +72,57 @@ namespace DEVICE_BRTM39
                 SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
             // The last sub-identifier is the alarm number, 1 to 4. Column .2 holds the polarity
             // and column .3 holds the name.
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _ext1polarity = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext1Polarity);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("External Alarm 2 Polarity"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _ext2polarity = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext2Polarity);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("External Alarm 3 Polarity"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _ext3polarity = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext3Polarity);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("External Alarm 4 Polarity"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _ext4polarity = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext4Polarity);
 
             //(.1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.x)
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Ext1Name"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", Messages.ASN_Octet_String, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", SnmpType.OctetString, tmpconfig, cfield.DisplayName);
             _ext1name = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext1Name);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Ext2Name"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", Messages.ASN_Octet_String, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", SnmpType.OctetString, tmpconfig, cfield.DisplayName);
             _ext2name = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext2Name);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Ext3Name"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", Messages.ASN_Octet_String, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", SnmpType.OctetString, tmpconfig, cfield.DisplayName);
             _ext3name = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext3Name);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Ext4Name"), _deviceparameters);
-            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", Messages.ASN_Octet_String, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", SnmpType.OctetString, tmpconfig, cfield.DisplayName);
             _ext4name = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(Ext4Name);
 
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Fan Installed"), _deviceparameters);
             // This is a scalar object, hence the trailing .0 instead of an alarm index.
-            tmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
 
             _faninstalled = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(FanInstalled);
@@ -175,10 +175,10 @@ namespace DEVICE_BRTM39
             {
                 // The alarm level is set on the polarity fields only, so the name and fan fields
                 // never carry an alarm.
-                Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[0] ? Alarm_Level.MAJOR_ALARM : Alarm_Level.NOT_SIGNIFICANT);
-                Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[1] ? Alarm_Level.MAJOR_ALARM : Alarm_Level.NOT_SIGNIFICANT);
-                Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist[2] ? Alarm_Level.MAJOR_ALARM : Alarm_Level.NOT_SIGNIFICANT);
-                Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist[3] ? Alarm_Level.MAJOR_ALARM : Alarm_Level.NOT_SIGNIFICANT);
+                Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[0] ? 2 : 0);
+                Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[1] ? 2 : 0);
+                Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist[2] ? 2 : 0);
+                Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist[3] ? 2 : 0);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using CommonDeviceModules.ParameterBlock;
 using MelveTro;
+using MelveTro.SNMPChannel;
 using CommonDeviceModules;
 using CommonHelpers;
 

@@ -41,11 +41,11 @@ namespace DEVICE_BRTM39
         private string GetBaseOid(LinkID actlink)
         {
             string oid = string.Empty;
-            if (actlink == LinkID.LINK_RX)
+            if (actlink == LinkID.UPLINK)
             {
                 oid = ".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.75";
             }
-            else if (actlink == LinkID.LINK_TX)
+            else if (actlink == LinkID.DOWNLINK)
             {
                 oid = ".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.75";
             }
@@ -68,8 +68,8 @@ namespace DEVICE_BRTM39
 
             //(.1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.75.3.0)
             cfield = new CommandField(new CommandFieldConfig().
-                SetDisplayName("ISOL Start Frequency").SetUnit("MHz").SetID(_link == LinkID.LINK_RX ? "FREQUP" : "FREQDOWN"), _deviceparameters);
-            tmpfield = new SNMPField(GetBaseOid(_link) + ".3.0", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+                SetDisplayName("ISOL Start Frequency").SetUnit("MHz").SetID(_link == LinkID.UPLINK ? "FREQUP" : "FREQDOWN"), _deviceparameters);
+            tmpfield = new SNMPField(GetBaseOid(_link) + ".3.0", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _startfreq = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(StartFreq);
 
@@ -77,21 +77,21 @@ namespace DEVICE_BRTM39
             //(.1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.75.8.0)
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("ISOL State"), _deviceparameters);
-            tmpfield = new SNMPField(GetBaseOid(_link) + ".8.0", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField(GetBaseOid(_link) + ".8.0", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _isolstate = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(ISOLState);
 
             //(.1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.75.5.0)
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("ISOL Start"), _deviceparameters);
-            tmpfield = new SNMPField(GetBaseOid(_link) + ".5.0", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField(GetBaseOid(_link) + ".5.0", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _isolstart = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(ISOLStart);
 
             //(.1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.75.7.0)
             cfield = new CommandField(new CommandFieldConfig().
                 SetDisplayName("ISOL Valid Count"), _deviceparameters);
-            tmpfield = new SNMPField(GetBaseOid(_link) + ".7.0", Messages.ASN_INTEGER, tmpconfig, cfield.DisplayName);
+            tmpfield = new SNMPField(GetBaseOid(_link) + ".7.0", SnmpType.Integer32, tmpconfig, cfield.DisplayName);
             _isolvalidcount = new SNMPCommandField(cfield, tmpfield);
             _fieldlist.Add(ISOLValidCount);
 

@@ -81,8 +81,8 @@ namespace DEVICE_BRTM39
         /// <param name="deviceparameters">the device parameters</param>
         public ISOLManager(Dictionary<string, string> parameters, EllaNix.IParam deviceparameters = null) : base(parameters,deviceparameters)
         {
-            _uplinkisol = new ISOLData(LinkID.Uplink, parameters, deviceparameters);
-            _downlinkisol = new ISOLData(LinkID.Downlink, parameters, deviceparameters);
+            _uplinkisol = new ISOLData(LinkID.UPLINK, parameters, deviceparameters);
+            _downlinkisol = new ISOLData(LinkID.DOWNLINK, parameters, deviceparameters);
             _upfreqtable = new DatatDictionarytable();
             _downfreqtable = new DatatDictionarytable();
             _uptimetable = new DatatDictionarytable();
@@ -307,14 +307,14 @@ namespace DEVICE_BRTM39
                 return Math.Abs(val1 - val2) <= offset;
             }
 
-            Double downmax = _deviceparameters.GetMax("FREQDOWN", "DOWN");
-            Double downmin = _deviceparameters.GetMin("FREQDOWN", "DOWN");
+            Double downmax = _deviceparameters.GetMax("FREQDOWN", "DOWN", string.Empty);
+            Double downmin = _deviceparameters.GetMin("FREQDOWN", "DOWN", string.Empty);
             // Example: max minus min of 5,000,000 gives 5.0, so 51 samples.
             Double downspec = (double)((downmax - downmin) / 1000) / 1000;
 
 
-            Double upmax = _deviceparameters.GetMax("FREQUP", "UP");
-            Double upmin = _deviceparameters.GetMin("FREQUP", "UP");          
+            Double upmax = _deviceparameters.GetMax("FREQUP", "UP", string.Empty);
+            Double upmin = _deviceparameters.GetMin("FREQUP", "UP", string.Empty);          
             Double upspec = (double)((upmax - upmin) / 1000) / 1000;
 
             double specwidth = Math.Max(downspec, upspec);

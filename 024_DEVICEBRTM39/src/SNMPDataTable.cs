@@ -88,9 +88,9 @@ namespace DEVICE_BRTM39
             for (Int32 i = 0; i < _pointcount; i++)
             {
                 // OIDs are numbered from 1 under the start OID, independent of the key offset.
-                String _oid = ChannelSNMP.ConcatOids(_startoid, (i+1).ToString());
+                String _oid = MelveTro.SNMPByteChannel.ChannelSNMPByte.ConcatOids(_startoid, (i+1).ToString());
                 _commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters);
-                _snmpfield = new SNMPChannel.SNMPField(_oid, (Byte)ASN_Type.ASN_OCTET_STR, genericconfig, _commandfield.DisplayName, -1, 2, 1500);
+                _snmpfield = new SNMPChannel.SNMPField(_oid, (Byte)SnmpType.OctetString, genericconfig, _commandfield.DisplayName, -1, 2, 1500);
                 SNMPCommandField commandnode = new SNMPCommandField(_commandfield, _snmpfield);
                 _fieldlist.Add(commandnode);
                 // The key is the zero-based position plus indexoffset: with offset 10 and three

@@ -143,10 +143,10 @@ namespace DEVICE_BRTM39
             // this base plus a suffix.
             switch (actlink)
             {
-                case LinkID.UplinkID:
+                case LinkID.UPLINK:
                     oid = ".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.80";
                     break;
-                case LinkID.DownlinkID:
+                case LinkID.DOWNLINK:
                     oid = ".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.80";
                     break;
             }

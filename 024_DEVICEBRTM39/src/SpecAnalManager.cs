@@ -32,13 +32,13 @@ namespace DEVICE_BRTM39
         {
             switch (link)
             {
-                case LinkID.UplinkID:
+                case LinkID.UPLINK:
                     // Start() writes "1" again and also resets the clear flag, so the following
                     // syncs refill the spectrum.
                     _uplinkspec.SpecAnalStart.FieldObject.SetCommandValue("1");
                     _uplinkspec.Start();
                     break;
-                case LinkID.DownlinkID:
+                case LinkID.DOWNLINK:
                     _downlinkspec.SpecAnalStart.FieldObject.SetCommandValue("1");
                     _downlinkspec.Start();
                     break;
@@ -49,13 +49,13 @@ namespace DEVICE_BRTM39
         {
             switch (link)
             {
-                case LinkID.UplinkID:
+                case LinkID.UPLINK:
                     // Only the command is written and the clear flag stays as it was. A stopped
                     // link that was not cleared still copies its blocks into the spectrum on each
                     // sync.
                     _uplinkspec.SpecAnalStart.FieldObject.SetCommandValue("0");
                     break;
-                case LinkID.DownlinkID:
+                case LinkID.DOWNLINK:
                     _downlinkspec.SpecAnalStart.FieldObject.SetCommandValue("0");
                     break;
             }
@@ -65,10 +65,10 @@ namespace DEVICE_BRTM39
         {
             switch (link)
             {
-                case LinkID.UplinkID:
+                case LinkID.UPLINK:
                     _uplinkspec.ClearData();
                     break;
-                case LinkID.DownlinkID:
+                case LinkID.DOWNLINK:
                     _downlinkspec.ClearData();
                     break;
             }
@@ -129,8 +129,8 @@ namespace DEVICE_BRTM39
             CommandFieldConfig commandfieldconfig = null;
             // Both links get the same parameters and device parameters. Only the LinkID chooses
             // the OID base.
-            _uplinkspec = new SpecAnalData(LinkID.UplinkID, actparameters, _deviceparameters);
-            _downlinkspec = new SpecAnalData(LinkID.DownlinkID, actparameters, _deviceparameters);
+            _uplinkspec = new SpecAnalData(LinkID.UPLINK, actparameters, _deviceparameters);
+            _downlinkspec = new SpecAnalData(LinkID.DOWNLINK, actparameters, _deviceparameters);
             commandfieldconfig = new CommandFieldConfig().SetDisplayName("Function Enabled");
             _functionenabled = new CommandField(commandfieldconfig, _deviceparameters);
         }

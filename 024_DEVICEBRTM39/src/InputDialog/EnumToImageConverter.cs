@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
+using CommonDeviceModules.InputDialog;
 
 namespace DEVICE_BRTM39.InputDialog
 {

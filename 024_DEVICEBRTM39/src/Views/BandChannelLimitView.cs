@@ -1,4 +1,5 @@
 using CommonDeviceModules.SDR;
+using DEVICE_BRTM39.BRTM39.Views;
 using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 using System.Collections.ObjectModel;
 

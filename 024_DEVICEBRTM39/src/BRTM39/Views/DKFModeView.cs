@@ -7,6 +7,7 @@ using System.Windows;
 using CommonHelpers;
 using CommonDeviceModules.SDR;
 using EllaNix;
+using static SmallUCLibrary.ParamComboBoxWTabControlWCollection;
 
 namespace DEVICE_BRTM39.BRTM39.Views
 {
@@ -14,7 +15,7 @@ namespace DEVICE_BRTM39.BRTM39.Views
     /// One entry of the selectable mode list. ToString returns the display name so a list control
     /// can show it, and the setters raise change notices for binding.
     /// </summary>
-    public class ChannelMode : NormalNotify
+    public class ChannelMode : NormalNotify, ICustomItem
     {
         protected int _modeCode;
         protected string _displayName;
@@ -43,6 +44,18 @@ namespace DEVICE_BRTM39.BRTM39.Views
                 _displayName = value;
                 OnPropertyChanged("DisplayName");
             }
+        }
+
+        public string DisplayValue
+        {
+            get => DisplayName;
+            set => DisplayName = value;
+        }
+
+        public int SelectValue
+        {
+            get => ModeCode;
+            set => ModeCode = value;
         }
 
         public override string ToString()
@@ -156,7 +169,7 @@ namespace DEVICE_BRTM39.BRTM39.Views
 
             if (bandSupported)
             {
-                modes.Add(new ChannelMode((int)DKFChannelMode.BandMode, "BAND"));
+                modes.Add(new ChannelMode((int)DKFChannelMode.BANDMODE, "BAND"));
             }
 
             switch (maxchannels)
@@ -164,42 +177,42 @@ namespace DEVICE_BRTM39.BRTM39.Views
                 case 0:
                     break;
                 case 1:
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SingelChannelMode, "1Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
                     break;
                 case 2:
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SingelChannelMode, "1Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.TwoChannelMode, "2Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
                     break;
                 case 3:
                     break;
                 case 4:
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SingelChannelMode, "1Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.TwoChannelMode, "2Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.FourChannelMode, "4Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE4, "4Ch"));
                     break;
                 case 5:
                 case 6:
                 case 7:
                 case 8:
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SingelChannelMode, "1Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.TwoChannelMode, "2Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.FourChannelMode, "4Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.EightChannelMode, "8Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE4, "4Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE8, "8Ch"));
                     break;
                 case 9:
                 case 10:
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SingelChannelMode, "1Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.TwoChannelMode, "2Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.FourChannelMode, "4Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.EightChannelMode, "8Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.TenChannelMode, "10Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE4, "4Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE8, "8Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE10, "10Ch"));
                     break;
                 default:
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SingelChannelMode, "1Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.TwoChannelMode, "2Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.FourChannelMode, "4Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.EightChannelMode, "8Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.SixteenChannelMode, "16Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE4, "4Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE8, "8Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE16, "16Ch"));
                     break;
             }
 
@@ -241,11 +254,11 @@ namespace DEVICE_BRTM39.BRTM39.Views
         private void InitFields()
         {
             _dkfmodes = new ObservableCollection<ChannelMode>();
-            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.BandMode), "BAND"));
-            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.SingelChannelMode), "Ch1"));
-            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.TwoChannelMode), "Ch2"));
-            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.FourChannelMode), "Ch4"));
-            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.EightChannelMode), "Ch8"));
+            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.BANDMODE), "BAND"));
+            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.CHANNELMODE1), "Ch1"));
+            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.CHANNELMODE2), "Ch2"));
+            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.CHANNELMODE4), "Ch4"));
+            _dkfmodes.Add(new ChannelMode(((int)DKFChannelMode.CHANNELMODE8), "Ch8"));
 
             CommandFieldConfig cfconf  = new CommandFieldConfig()
                 .SetControlVisible(Visibility.Visible)
@@ -373,7 +386,7 @@ namespace DEVICE_BRTM39.BRTM39.Views
 
             if (valuetype == 0)
             {
-                if (actmode == DKFMode.BandMode)
+                if (actmode == DKFMode.BANDMODE)
                 {
                     _bandmode.ControlVisible = Visibility.Visible;
                     _ch1mode.ControlVisible = Visibility.Hidden;
@@ -387,7 +400,7 @@ namespace DEVICE_BRTM39.BRTM39.Views
                     _ch9mode.ControlVisible = Visibility.Hidden;
                     _ch10mode.ControlVisible = Visibility.Hidden;
                 }
-                else if (actmode == DKFMode.ChannelMode)
+                else if (actmode == DKFMode.CHANNELMODE)
                 {
                     _bandmode.ControlVisible = Visibility.Hidden;
                     // Level 0 shows Ch1, level 1 shows Ch1–2, level 2 shows Ch1–4, level 3 shows
@@ -408,23 +421,23 @@ namespace DEVICE_BRTM39.BRTM39.Views
 
             // If actmode is neither BandMode nor ChannelMode, _actchannelmode and the mode texts
             // keep their previous values.
-            if (actmode == DKFMode.BandMode)
+            if (actmode == DKFMode.BANDMODE)
             {
                 switch (valuetype)
                 {
                     case 0:
-                        _actchannelmode = DKFChannelMode.BandMode;
-                        _actDKFmode.SetMomValue(((int)DKFChannelMode.BandMode).ToString(), !autorefresh, forcerefresh);
+                        _actchannelmode = DKFChannelMode.BANDMODE;
+                        _actDKFmode.SetMomValue(((int)DKFChannelMode.BANDMODE).ToString(), !autorefresh, forcerefresh);
                         break;
                     case 1:
-                        _actDKFmode.INITEXT = ((int) DKFChannelMode.BandMode).ToString();
+                        _actDKFmode.INITEXT = ((int) DKFChannelMode.BANDMODE).ToString();
                         break;
                     case 2:
-                        _actDKFmode.FactoryText = ((int)DKFChannelMode.BandMode).ToString();
+                        _actDKFmode.FactoryText = ((int)DKFChannelMode.BANDMODE).ToString();
                         break;
                 }
             }
-            else if (actmode == DKFMode.ChannelMode)
+            else if (actmode == DKFMode.CHANNELMODE)
             {
                 // actchannelnumber is a level from 0 to 4, giving the 1, 2, 4, 8 and 10 channel
                 // modes in that order.
@@ -434,14 +447,14 @@ namespace DEVICE_BRTM39.BRTM39.Views
                         switch (valuetype)
                         {
                             case 0:
-                                _actchannelmode = DKFChannelMode.SingelChannelMode;
-                                _actDKFmode.SetMomValue(((int)DKFChannelMode.SingelChannelMode).ToString(), !autorefresh, forcerefresh);
+                                _actchannelmode = DKFChannelMode.CHANNELMODE1;
+                                _actDKFmode.SetMomValue(((int)DKFChannelMode.CHANNELMODE1).ToString(), !autorefresh, forcerefresh);
                                 break;
                             case 1:
-                                _actDKFmode.INITEXT = ((int) DKFChannelMode.SingelChannelMode).ToString();
+                                _actDKFmode.INITEXT = ((int) DKFChannelMode.CHANNELMODE1).ToString();
                                 break;
                             case 2:
-                                _actDKFmode.FactoryText = ((int)DKFChannelMode.SingelChannelMode).ToString();
+                                _actDKFmode.FactoryText = ((int)DKFChannelMode.CHANNELMODE1).ToString();
                                 break;
                         }
                         break;
@@ -449,14 +462,14 @@ namespace DEVICE_BRTM39.BRTM39.Views
                         switch (valuetype)
                         {
                             case 0:
-                                _actchannelmode = DKFChannelMode.TwoChannelMode;
-                                _actDKFmode.SetMomValue(((int) DKFChannelMode.TwoChannelMode).ToString(), !autorefresh, forcerefresh);
+                                _actchannelmode = DKFChannelMode.CHANNELMODE2;
+                                _actDKFmode.SetMomValue(((int) DKFChannelMode.CHANNELMODE2).ToString(), !autorefresh, forcerefresh);
                                 break;
                             case 1:
-                                _actDKFmode.INITEXT = ((int) DKFChannelMode.TwoChannelMode).ToString();
+                                _actDKFmode.INITEXT = ((int) DKFChannelMode.CHANNELMODE2).ToString();
                                 break;
                             case 2:
-                                _actDKFmode.FactoryText = ((int)DKFChannelMode.TwoChannelMode).ToString();
+                                _actDKFmode.FactoryText = ((int)DKFChannelMode.CHANNELMODE2).ToString();
                                 break;
                         }
                         break;
@@ -464,14 +477,14 @@ namespace DEVICE_BRTM39.BRTM39.Views
                         switch (valuetype)
                         {
                             case 0:
-                                _actchannelmode = DKFChannelMode.FourChannelMode;
-                                _actDKFmode.SetMomValue(((int)DKFChannelMode.FourChannelMode).ToString(), !autorefresh, forcerefresh);
+                                _actchannelmode = DKFChannelMode.CHANNELMODE4;
+                                _actDKFmode.SetMomValue(((int)DKFChannelMode.CHANNELMODE4).ToString(), !autorefresh, forcerefresh);
                                 break;
                             case 1:
-                                _actDKFmode.INITEXT = ((int)DKFChannelMode.FourChannelMode).ToString();
+                                _actDKFmode.INITEXT = ((int)DKFChannelMode.CHANNELMODE4).ToString();
                                 break;
                             case 2:
-                                _actDKFmode.FactoryText = ((int)DKFChannelMode.FourChannelMode).ToString();
+                                _actDKFmode.FactoryText = ((int)DKFChannelMode.CHANNELMODE4).ToString();
                                 break;
                         }
                         break;
@@ -479,14 +492,14 @@ namespace DEVICE_BRTM39.BRTM39.Views
                         switch (valuetype)
                         {
                             case 0:
-                                _actchannelmode = DKFChannelMode.EightChannelMode;
-                                _actDKFmode.SetMomValue(((int)DKFChannelMode.EightChannelMode).ToString(), !autorefresh, forcerefresh);
+                                _actchannelmode = DKFChannelMode.CHANNELMODE8;
+                                _actDKFmode.SetMomValue(((int)DKFChannelMode.CHANNELMODE8).ToString(), !autorefresh, forcerefresh);
                                 break;
                             case 1:
-                                _actDKFmode.INITEXT = ((int)DKFChannelMode.EightChannelMode).ToString();
+                                _actDKFmode.INITEXT = ((int)DKFChannelMode.CHANNELMODE8).ToString();
                                 break;
                             case 2:
-                                _actDKFmode.FactoryText = ((int)DKFChannelMode.EightChannelMode).ToString();
+                                _actDKFmode.FactoryText = ((int)DKFChannelMode.CHANNELMODE8).ToString();
                                 break;
                         }
                         break;
@@ -494,14 +507,14 @@ namespace DEVICE_BRTM39.BRTM39.Views
                         switch (valuetype)
                         {
                             case 0:
-                                _actchannelmode = DKFChannelMode.TenChannelMode;
-                                _actDKFmode.SetMomValue(((int)DKFChannelMode.TenChannelMode).ToString(), !autorefresh, forcerefresh);
+                                _actchannelmode = DKFChannelMode.CHANNELMODE10;
+                                _actDKFmode.SetMomValue(((int)DKFChannelMode.CHANNELMODE10).ToString(), !autorefresh, forcerefresh);
                                 break;
                             case 1:
-                                _actDKFmode.INITEXT = ((int)DKFChannelMode.TenChannelMode).ToString();
+                                _actDKFmode.INITEXT = ((int)DKFChannelMode.CHANNELMODE10).ToString();
                                 break;
                             case 2:
-                                _actDKFmode.FactoryText = ((int)DKFChannelMode.TenChannelMode).ToString();
+                                _actDKFmode.FactoryText = ((int)DKFChannelMode.CHANNELMODE10).ToString();
                                 break;
                         }
                         break;
@@ -539,31 +552,31 @@ namespace DEVICE_BRTM39.BRTM39.Views
                 // always uses 1.
                 switch (_actchannelmode)
                 {
-                    case DKFChannelMode.BandMode:
+                    case DKFChannelMode.BANDMODE:
                         _actDKFchannelindex.SetMomValue("0", false);
                         break;
-                    case DKFChannelMode.SingelChannelMode:
+                    case DKFChannelMode.CHANNELMODE1:
                         _actDKFchannelindex.SetMomValue("1", false);
                         break;
-                    case DKFChannelMode.TwoChannelMode:
+                    case DKFChannelMode.CHANNELMODE2:
                         if (actchanvalue < 1 || actchanvalue > 2)
                         {
                             _actDKFchannelindex.SetMomValue("1", false);
                         }
                         break;
-                    case DKFChannelMode.FourChannelMode:
+                    case DKFChannelMode.CHANNELMODE4:
                         if (actchanvalue < 1 || actchanvalue > 4)
                         {
                             _actDKFchannelindex.SetMomValue("1", false);
                         }
                         break;
-                    case DKFChannelMode.EightChannelMode:
+                    case DKFChannelMode.CHANNELMODE8:
                         if (actchanvalue < 1 || actchanvalue > 8)
                         {
                             _actDKFchannelindex.SetMomValue("1", false);
                         }
                         break;
-                    case DKFChannelMode.TenChannelMode:
+                    case DKFChannelMode.CHANNELMODE10:
                         if (actchanvalue < 1 || actchanvalue > 10)
                         {
                             _actDKFchannelindex.SetMomValue("1", false);
