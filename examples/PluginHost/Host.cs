@@ -37,6 +37,7 @@ namespace PluginHost
             { "PluginBRDF38", () => new DEVICE_BRDF38.PluginBRDF38() },
             { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
             { "PluginBRTS28", () => new DEVICE_BRTS28.PluginBRTS28() },
+            { "PluginBRTM39", () => new DEVICE_BRTM39.PluginBRTM39() },
         };
 
         /// <summary>
