@@ -54,6 +54,7 @@ namespace PluginHost
         {
             { "AmplifierModule", () => new AmplifierModule() },
             { "PluginBRTL33", () => new DEVICE_BRTL33.PluginBRTL33() },
+            { "PluginBRTM39", () => new DEVICE_BRTM39.PluginBRTM39() },
         };
 
         /// <summary>
