@@ -13,6 +13,7 @@ using CommonHelpers;
 using MelveTro;
 
 using DEVICE_BRVF12.BRVF12.ParameterBlocks;
+using DEVICE_BRVF12.ViewModels;
 
 namespace DEVICE_BRVF12
 {
@@ -43,6 +44,8 @@ namespace DEVICE_BRVF12
 		private ExternalAlarms _extAlarms;
 		private AmplifiersTable _amplifiers;
 		private CommunicationStatistics _commStats;
+		private AmplifiersViewModel _amplifiersvm;
+		private Func<Dictionary<string, string>, ISubModule> _getSubModule;
 
 		private CommandField _displayvalueindex;
 		private CommandField _tabselect;
@@ -71,6 +74,7 @@ namespace DEVICE_BRVF12
 		public ExternalAlarms ExtAlarms { get { return _extAlarms; } }
 		public AmplifiersTable Amplifiers { get { return _amplifiers; } }
 		public CommunicationStatistics CommStats { get { return _commStats; } }
+		public AmplifiersViewModel AmplifiersVM { get { return _amplifiersvm; } }
 		public CommandField DisplayValueIndex { get { return _displayvalueindex; } }
 		public CommandField TabSelect { get { return _tabselect; } }
 		public IConnection ActConnection { get { return _actconnection; } }
@@ -84,7 +88,7 @@ namespace DEVICE_BRVF12
 		#endregion
 
 		#region constructor
-		public CoreBRVF12(Dictionary<string, string> connectionparameters, IConnection actchannel, int rfIndex = 1, int slaveIndex = 1, bool isSubDevice = false, IParam deviceParameters = null)
+		public CoreBRVF12(Dictionary<string, string> connectionparameters, IConnection actchannel, int rfIndex = 1, int slaveIndex = 1, bool isSubDevice = false, IParam deviceParameters = null, Func<Dictionary<string, string>, ISubModule> getSubModule = null)
 		{
 			// The slave index is shifted by 3, as the OID templates carry slave 4 for the first
 			// slave position.
@@ -96,6 +100,7 @@ namespace DEVICE_BRVF12
 			_slaveIndex = slaveIndex;
 			_deviceblocks = new List<Tuple<int, DevParamBlock>>();
 			_actconnection = actchannel;
+			_getSubModule = getSubModule;
 			_waitfor = new System.Threading.AutoResetEvent(true);
 			IPAddress.TryParse(connectionparameters["IP"], out _acttargetip);
 			_deviceparameters = deviceParameters ?? new BRVFBaseParameters();
@@ -136,6 +141,12 @@ namespace DEVICE_BRVF12
 			_snmpsettingsstate = new CommandField("", "", "", "", null, "---", Visibility.Visible);
 			_isSubDevice = new CommandField("", "", "", "", null, "---", Visibility.Visible);
 			_isSubDevice.ControlVisible = isSubDevice ? Visibility.Collapsed : Visibility.Visible;
+
+			// The amplifier slots get their modules from the host's getSubModule; the amplifier
+			// table's install-state changes enable and disable them.
+			SNMPConfig ampconfig = SNMPConfig.GetConfig(connectionparameters);
+			_amplifiersvm = new AmplifiersViewModel(ampIndex => GetAmp(ampconfig, ampIndex));
+			_amplifiers.OnStatusChanged += (sender, e) => _amplifiersvm.RefreshStatus(e.AmpIndex, e.ActualState);
 
 			// A sub device never starts its own worker: its owner calls DeviceWork.
 			if (!_subDevice)
@@ -383,6 +394,29 @@ namespace DEVICE_BRVF12
 				idlist.Add(100);
 			}
 			return idlist;
+		}
+
+		/// <summary>
+		/// The amplifier at ampIndex, as the masters build their slots: its type is read from the
+		/// amplifier's own branch (amp N at N + 5, beside the connection state AmplifiersTable reads),
+		/// the host's getSubModule picks the module for that type and CreateSubModule builds it at
+		/// this RF, slave and amp index. No type, or no module for it, gives null.
+		/// </summary>
+		private ISubModule GetAmp(SNMPConfig config, int ampIndex)
+		{
+			object reply;
+			SNMPChannel.SNMPField typefield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.6.11.0", "1.3.6.1.4.1.38142.5.1.1.2.15.4", _rfIndex, _slaveIndex, ampIndex + 5), (byte)4, config, "Amp Type");
+			if (!typefield.TryGetValue(ActTargetIP, out reply) || reply.ToString() == string.Empty)
+			{
+				return null;
+			}
+			Dictionary<string, string> settings = new Dictionary<string, string>();
+			settings.Add("DeviceType", reply.ToString());
+			ISubModule submodule = _getSubModule?.Invoke(settings);
+			settings.Add("RFIndex", _rfIndex.ToString());
+			settings.Add("SlaveIndex", _slaveIndex.ToString());
+			settings.Add("AmpIndex", ampIndex.ToString());
+			return submodule?.CreateSubModule(settings);
 		}
 
 		private List<object> GetFieldList(List<Tuple<int, DevParamBlock>> devfields, List<int> actids)

@@ -288,7 +288,7 @@ namespace DEVICE_BRVF12
                 // The hardware number comes from the list-based GetCompatibility. Without a
                 // detection it is the default Version, "0.0".
                 connection.GetConnectionParameters().Add("HWVERSION", _detectedHwNumber.ToString());
-                _device = new CoreBRVF12(connection.GetConnectionParameters(), connection, _rfIndex, _slaveIndex, false, _deviceParameters);
+                _device = new CoreBRVF12(connection.GetConnectionParameters(), connection, _rfIndex, _slaveIndex, false, _deviceParameters, getSubModule);
                 return true;
             }
             catch (Exception)
