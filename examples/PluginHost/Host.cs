@@ -44,6 +44,8 @@ namespace PluginHost
             { "PluginBRPL25", () => new DEVICE_BRPL25.PluginBRPL25() },
             { "PluginBRTL38", () => new DEVICE_BRTL38.PluginBRTL38() },
             { "PluginBRMF55", () => new DEVICE_BRMF55.PluginBRMF55() },
+            { "PluginBRTL33", () => new DEVICE_BRTL33.PluginBRTL33() },
+            { "PluginBRTM39", () => new DEVICE_BRTM39.PluginBRTM39() },
         };
 
         /// <summary>
@@ -53,8 +55,6 @@ namespace PluginHost
         public static readonly Dictionary<string, Func<ISubModule>> RegisteredSubModules = new Dictionary<string, Func<ISubModule>>
         {
             { "AmplifierModule", () => new AmplifierModule() },
-            { "PluginBRTL33", () => new DEVICE_BRTL33.PluginBRTL33() },
-            { "PluginBRTM39", () => new DEVICE_BRTM39.PluginBRTM39() },
         };
 
         /// <summary>
