@@ -16,6 +16,8 @@ namespace DEVICE_BRTL44
         private bool _dryenable;
         private bool _drySupported;
         private bool _isSupported;
+        private CommandField _controlvisible = new CommandField(new CommandFieldConfig().SetDisplayName("Visible"), null, "1");
+        private string _link = string.Empty;
 
         /// <summary>
         /// Leaves the index at 0, the name null and every flag false, including IsSupported.
@@ -56,5 +58,12 @@ namespace DEVICE_BRTL44
         public bool DrySupported { get { return _drySupported; } set { _drySupported = value; OnPropertyChanged("DrySupported"); } }
 
         public bool IsSupported { get { return _isSupported; } set { _isSupported = value; OnPropertyChanged(nameof(IsSupported)); } }
+
+        /// <summary>
+        /// Whether the report document shows the row ("1") or hides it ("0"), and the link module
+        /// the row belongs to (none set here).
+        /// </summary>
+        public CommandField ControlVisible { get { return _controlvisible; } }
+        public string Link { get { return _link; } set { _link = value; OnPropertyChanged(nameof(Link)); } }
     }
 }

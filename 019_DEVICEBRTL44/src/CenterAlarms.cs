@@ -79,6 +79,34 @@ namespace DEVICE_BRTL44
         public const int ERRORLOGFULL = 30;
         #endregion
 
+        /// <summary>
+        /// The alarm rows the Core sets support for, by the center indices above. The rows of
+        /// other models (NO4RF_ALARM and on) are not in this block's lists: they lie past the 32
+        /// alarm bits, so they match no row.
+        /// </summary>
+        public enum AlarmType
+        {
+            EXT_ALARM1 = EXT1,
+            EXT_ALARM2 = EXT2,
+            EXT_ALARM3 = EXT3,
+            EXT_ALARM4 = EXT4,
+            TAMPER_ALARM = TAMPER,
+            FAN_ERROR = FANERROR,
+            MODEM_ERROR = MODEM,
+            POWER_BATTERY_LOW_ALARM = LOWBATTERY,
+            POWER_MAIN_LOW_ALARM = LOWMAINSUPPLY,
+            ACTIVE_ALARM = ERRORLOGFULL,
+            NO4RF_ALARM = 32,
+            NO3RF_ALARM,
+            LDSC_DL_ERROR,
+            LDSC_DL_CURR_ERROR,
+            ALC_UP_OV_ERROR,
+            ALC_DL_OV_ERROR,
+            ATPC_ERROR,
+            OSC_ERROR,
+            OPT_DL_LOW_ERROR
+        }
+
         #region DKF indices
         /// <summary>
         /// DKF values are bit positions shared by the uplink and downlink words. The uplink list
@@ -110,6 +138,18 @@ namespace DEVICE_BRTL44
         public const int DKFCHLOWPOWER15 = 19;
         public const int DKFCHLOWPOWER16 = 20;
         #endregion
+
+        /// <summary>
+        /// Downlink SDR rows of other models; this block's DKF lists hold none of them (past the
+        /// 32 alarm bits).
+        /// </summary>
+        public enum DKFDownAlarmType
+        {
+            NO4RF_ALARM = 32,
+            NO3RF_ALARM,
+            LDSC_UL_ERROR,
+            ALC_DL_ACTIVE
+        }
 
         private List<AlarmItem> _dkfupmask = null;
         public List<AlarmItem> DKFUpMask { get { return _dkfupmask; } }

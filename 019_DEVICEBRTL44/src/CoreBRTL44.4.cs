@@ -10,7 +10,6 @@ using DEVICE_BRTL44.BRTL44.Views;
 using System.Collections.Concurrent;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 using System.Net;
-using DEVICE_BRTL44.BRTL44.FilterData;
 
 namespace DEVICE_BRTL44
 {
@@ -181,10 +180,10 @@ namespace DEVICE_BRTL44
       		AutoMask.RefreshAlarms(CenterAlarm.GetAlarmStateList(LinkID.CENTER));
 			SetFields(AutoMask.FieldList, ActTargetIP);
 
-			double lfup = _deviceparameters.GetMin("FREQUP");
-			double lfdown = _deviceparameters.GetMin("FREQDOWN");
-			double hfup = _deviceparameters.GetMax("FREQUP");
-			double hfdown = _deviceparameters.GetMax("FREQDOWN");
+			double lfup = _deviceparameters.GetMin("FREQUP", string.Empty, string.Empty);
+			double lfdown = _deviceparameters.GetMin("FREQDOWN", string.Empty, string.Empty);
+			double hfup = _deviceparameters.GetMax("FREQUP", string.Empty, string.Empty);
+			double hfdown = _deviceparameters.GetMax("FREQDOWN", string.Empty, string.Empty);
 			// Point count is the number of 25 kHz steps over the range plus one, with the
 			// remainder cut off. For example, 900.0 to 901.0 MHz gives 40 + 1 = 41. Exactly one
 			// link gets true, namely the one whose lower limit is lower.

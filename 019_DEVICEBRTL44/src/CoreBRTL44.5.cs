@@ -364,13 +364,13 @@ namespace DEVICE_BRTL44
           foreach (int rollfactor in new List<int>() { 10, 20, 30, 40, 50 })
           {
             // включим ролл А
-            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompUp.TablePoints.Where(item => item.PointX.Name.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_A")))
+            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompUp.TablePoints.Where(item => item.PointX.DisplayName.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_A")))
             {
               // RolledIndicator is set on the dispatcher thread, together with the rest of the
               // window work.
               Application.Current.Dispatcher.Invoke(() =>
               {
-                p.RolledIndicator.MomValue = 1;
+                p.RolledIndicator.MomText = 1.ToString();
               });
 
             }
@@ -378,11 +378,11 @@ namespace DEVICE_BRTL44
             Thread.Sleep(500);
 
             // включим ролл G
-            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompDown.TablePoints.Where(item => item.PointX.Name.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_G")))
+            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompDown.TablePoints.Where(item => item.PointX.DisplayName.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_G")))
             {
               Application.Current.Dispatcher.Invoke(() =>
               {
-                p.RolledIndicator.MomValue = 1;
+                p.RolledIndicator.MomText = 1.ToString();
               });
 
             }
@@ -806,22 +806,22 @@ namespace DEVICE_BRTL44
           foreach (int rollfactor in new List<int>() { 10, 20, 30, 40, 50 })
           {
             // включим ролл А
-            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompUp.TablePoints.Where(item => item.PointX.Name.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_A")))
+            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompUp.TablePoints.Where(item => item.PointX.DisplayName.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_A")))
             {
               Application.Current.Dispatcher.Invoke(() =>
               {
-                p.RolledIndicator.MomValue = 1;
+                p.RolledIndicator.MomText = 1.ToString();
               });
             }
 
             Thread.Sleep(500);
 
             // включим ролл G
-            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompDown.TablePoints.Where(item => item.PointX.Name.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_G")))
+            foreach (DKFFreqAmpItem p in FactorySettings.AmpCompDown.TablePoints.Where(item => item.PointX.DisplayName.Contains((rollfactor == 1 ? 0 : rollfactor - 10).ToString("D2") + "_G")))
             {
               Application.Current.Dispatcher.Invoke(() =>
               {
-                p.RolledIndicator.MomValue = 1;
+                p.RolledIndicator.MomText = 1.ToString();
               });
             }
 

@@ -2,8 +2,8 @@ using MelveTro;
 using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonDeviceModules.Views;
+using CommonDeviceModules.UserManagement;
 using CommonHelpers;
-using DEVICE_BRTL44.BRTL44.FilterData;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 using DEVICE_BRTL44.BRTL44.Views;
 using DEVICE_BRTL44.ViewModels;
@@ -211,7 +211,7 @@ namespace DEVICE_BRTL44
 
         private GPRSModemParameters _gprsmodemInfo;
 
-        private BRTL44.FilterData.FilterData _filtermanager;
+        private FilterData _filtermanager;
 
         private SnmpCommunities _communitySettings;
 
@@ -621,7 +621,7 @@ namespace DEVICE_BRTL44
                 {16, DigitKF.CH16Filter}
             };
 
-            _filtermanager = new BRTL44.FilterData.FilterData(filterField, _digitKF, dkfChannelNumber, 1);
+            _filtermanager = new FilterData(filterField, _digitKF, dkfChannelNumber, 1);
 
             _filtermanager.StartFilterProcess(string.Empty);
 

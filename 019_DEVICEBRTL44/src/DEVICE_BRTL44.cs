@@ -7,6 +7,7 @@ using CommonHelpers;
 using System.Timers;
 using System.ComponentModel;
 using DEVICE_BRTL44.BRTL44.ParameterBlocks;
+using static CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.CapablityFeatBits;
 
 namespace DEVICE_BRTL44
 {
@@ -133,6 +134,7 @@ namespace DEVICE_BRTL44
     public const string LowPwrBand = "Band Low Power";
   }
 
+#if LOCAL_COPY // DKFType, DeviceMode, DKFMode, DKFChannelMode, LinkID, OffsetMode, ISOLMode: built once, in CommonDeviceModules.SDR (003)
   namespace BRTL44.ParameterBlocks
   {
     /// <summary>
@@ -217,6 +219,7 @@ namespace DEVICE_BRTL44
     IsolTimeDomain = 1,
     IsolFreqDomain = 2
   };
+#endif
 
 #if LOCAL_COPY // built once, in CommonDeviceModules (003)
   namespace InputDialog
@@ -269,6 +272,44 @@ namespace DEVICE_BRTL44
     NETWORKSETTINGS = 1,
     SNMPSETTINGS = 2
   };
+
+  /// <summary>
+  /// Capability bit positions that DeviceCapabilities.IsFunctionAvailable reads (the device's
+  /// feature bits, TetraDigitOffAirParameterBase.CapablityFeatBits.InDevice). The bits gating the
+  /// same fields in CoreBRTL33 (0, 10, 23) and CoreBRDF38 (28) give the other names.
+  /// </summary>
+  public enum Functionality
+  {
+    GenAlarmAll = InDevice.FEAT_DRYCONTACT,
+    FanSupport = InDevice.FEAT_FANINSTALLED,
+    ExternalAlarms = InDevice.FEAT_EXTALARM,
+    ModemSupport = InDevice.FEAT_GSMMODEM,
+    Tamper = InDevice.FEAT_TAMPER,
+    AutoAdaption = InDevice.FEAT_ADAPGAIN,
+    SpectrumData = InDevice.FEAT_MUTE,
+    ErrorLog = InDevice.FEAT_ERRORLOG,
+    AdaptSpeed = InDevice.FEAT_ADAPSPEED,
+    PowerManager = InDevice.FEAT_POWERMANAGER,
+    SupplyVoltageMonitor = InDevice.FEAT_REDUNDANTSUPPLY,
+    BandData = InDevice.FEAT_DELAYEDMUTE,
+    AutoShutdown = InDevice.FEAT_AUTOSHDN,
+    AdaptMaxGain = InDevice.FEAT_ADAPGAINMAXGAIN,
+    ErrorLogOnDemand = 28
+  }
+
+  public enum CapabilityIndex
+  {
+    POWERMANAGEMENT = InDevice.FEAT_POWERMANAGER
+  }
+
+  /// <summary>
+  /// The value sets of DKFModeView.ValidateChannelSettings besides the momentary one (0).
+  /// </summary>
+  public enum VisibilityModes
+  {
+    INIT = 1,
+    FACTORY = 2
+  }
 
 #if LOCAL_COPY // built once, in CommonDeviceModules (003)
   /// <summary>

@@ -51,8 +51,8 @@ namespace DEVICE_BRTL44
 
         public ISOLManager(Dictionary<string, string> parameters, EllaNix.IParam deviceparameters = null):base(parameters, deviceparameters)
         {
-            _uplinkisol = new ISOLData(BRTL44.ParameterBlocks.LinkID.UPLINK, parameters, deviceparameters);
-            _downlinkisol = new ISOLData(BRTL44.ParameterBlocks.LinkID.DOWNLINK, parameters, deviceparameters);
+            _uplinkisol = new ISOLData(LinkID.UPLINK, parameters, deviceparameters);
+            _downlinkisol = new ISOLData(LinkID.DOWNLINK, parameters, deviceparameters);
 
 
             _upfreqtable = new DatatDictionarytable();

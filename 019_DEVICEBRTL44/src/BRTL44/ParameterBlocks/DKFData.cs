@@ -206,8 +206,8 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
         {
             _dkfType = GetDKFType(dkfChannelNumber);
             _originalBandIndex = originalBandIndex.ToString();
-            _uplink = new DKFLinkData(LinkID.UPLINK, parameters, deviceparameters, _dkfType, _originalBandIndex);
-            _downlink = new DKFLinkData(LinkID.DOWNLINK, parameters, deviceparameters, _dkfType, _originalBandIndex);
+            _uplink = new DKFLinkData(LinkID.UPLINK, parameters, deviceparameters, _dkfType, originalBandIndex);
+            _downlink = new DKFLinkData(LinkID.DOWNLINK, parameters, deviceparameters, _dkfType, originalBandIndex);
             // InitFields replaces _fieldlist with a new list, so it must run before the Init*
             // calls and the AddRange below. Anything added to the list earlier would be dropped.
             InitFields(parameters);

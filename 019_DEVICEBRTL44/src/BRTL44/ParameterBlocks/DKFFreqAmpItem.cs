@@ -15,6 +15,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
         private int _rowindex;
         private SNMPCommandField _freqvalue;
         private SNMPCommandField _ampvalue;
+        private CommandField _rolledindicator;
 
         public DKFFreqAmpItem(LinkID link, int rowindex, Dictionary<string, string> parameters, IParam deviceparameters = null)
             : base(parameters, deviceparameters)
@@ -47,6 +48,16 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                 return _ampvalue;
             }
         }
+
+        /// <summary>
+        /// The row as a point of the compensation curve in the report document: X its frequency,
+        /// Y its amplitude, and the mark the document sets on the rolled points ("1").
+        /// </summary>
+        public CommandField PointX { get { return _freqvalue.FieldObject; } }
+
+        public CommandField PointY { get { return _ampvalue.FieldObject; } }
+
+        public CommandField RolledIndicator { get { return _rolledindicator; } }
 
         /// <summary>
         /// Builds base.column.row. Example: uplink, row 7, column 3 gives
@@ -97,6 +108,8 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             snmpfield = new SNMPChannel.SNMPField(GetOid(_actlink, _rowindex, 3), 2, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _ampvalue = new SNMPCommandField(cmdfield, snmpfield, snmpfieldini, snmpfieldfac, null, null, null);
             _fieldlist.Add(AmpValue);
+
+            _rolledindicator = new CommandField(new CommandFieldConfig().SetDisplayName("Rolled"), _deviceparameters, "0");
         }
 
         public override List<SNMPCommandField> GetFields()

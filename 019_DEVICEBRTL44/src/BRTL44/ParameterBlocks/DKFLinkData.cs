@@ -1,8 +1,9 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
+using Lextm.SharpSnmpLib;
 using EllaNix;
 using CommonHelpers;
-using DEVICE_BRTL44.BRTL44.ParameterBlocks.ChannelParameters;
+using CommonDeviceModules.SDR.SDRData;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -94,7 +95,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
         /// built only for CH10 and CH16, and channels 11 to 16 only for CH16. Channels the type
         /// does not include stay null.
         /// </summary>
-        public DKFLinkData(LinkID link, Dictionary<string, string> parameters, IParam deviceparameters = null, DKFType dKFType = DKFType.Basic, string upBandIndex = "9") : base(parameters, deviceparameters)
+        public DKFLinkData(LinkID link, Dictionary<string, string> parameters, IParam deviceparameters = null, DKFType dKFType = DKFType.Basic, int upBandIndex = 9) : base(parameters, deviceparameters)
         {
             this._dKFType = dKFType;
             _link = link;
@@ -110,10 +111,10 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             if (this._dKFType == DKFType.CH10 || this._dKFType == DKFType.CH16)
             {
-                // Channels 9 and 10 always get band index "9", whatever upBandIndex was passed.
+                // Channels 9 and 10 always get band index 9, whatever upBandIndex was passed.
                 // Every other channel and the band get upBandIndex.
-                _ch9 = new ChannelData(link, parameters, deviceparameters, 9, dKFType, "9");
-                _ch10 = new ChannelData(link, parameters, deviceparameters, 10, dKFType, "9");
+                _ch9 = new ChannelData(link, parameters, deviceparameters, 9, dKFType, 9);
+                _ch10 = new ChannelData(link, parameters, deviceparameters, 10, dKFType, 9);
             }
 
             if (this._dKFType == DKFType.CH16)
@@ -376,7 +377,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             command = new CommandField(commandCfg, _deviceparameters, "---");            
             // OIDs are the module base plus a suffix. For example, with link value 0 this reads
             // 1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.2.0.
-            obj = new SNMPField(MODULE_BRTL44 + ".5.2.0", (byte)ASNType.SNMP_ASN1_TYPE_OCTET_STRING, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.2.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _typeDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -385,7 +386,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Serial");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.5.0", (byte)ASNType.SNMP_ASN1_TYPE_OCTET_STRING, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.5.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _serialDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -394,7 +395,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Man. Date");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.10.0", (byte)ASNType.SNMP_ASN1_TYPE_OCTET_STRING, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.10.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _mandateDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -403,7 +404,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR HW. Ver.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.15.0", (byte)ASNType.SNMP_ASN1_TYPE_OCTET_STRING, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.15.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _hwverDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -412,7 +413,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR CPU Ver.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.20.0", (byte)ASNType.SNMP_ASN1_TYPE_OCTET_STRING, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.20.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _cpuDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -421,7 +422,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR FPGA Ver.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.25.0", (byte)ASNType.SNMP_ASN1_TYPE_OCTET_STRING, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.25.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _fpgaDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -430,7 +431,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR MAX Ch.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.30.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.30.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _maxchDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -439,7 +440,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR MAX Band");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.35.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.35.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _maxbandDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -448,7 +449,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Connected");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.40.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.40.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _connectedDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -457,7 +458,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ICE");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.1.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.1.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _ice = new SNMPCommandField(command,
                 obj,
                 null,
@@ -466,7 +467,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR UNIBAND");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.5.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.5.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _uniband = new SNMPCommandField(command,
                 obj,
                 null,
@@ -476,7 +477,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ISOL");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.10.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.10.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _isol = new SNMPCommandField(command,
                 obj,
                 null,
@@ -485,7 +486,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR 7MHz");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.15.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.15.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _mhz7 = new SNMPCommandField(command,
                 obj,
                 null,
@@ -494,7 +495,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Timed Mute");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.20.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.20.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _timedmute = new SNMPCommandField(command,
                 obj,
                 null,
@@ -503,7 +504,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Spec. Anal.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.25.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.25.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _spectanal = new SNMPCommandField(command,
                 obj,
                 null,
@@ -512,7 +513,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Supply Current").SetUnit("A");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.1.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.1.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _supplycurrenttDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -521,7 +522,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Temperature").SetUnit("°C");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.5.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.5.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _tempDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -530,7 +531,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Status");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.10.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.10.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _statusDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -539,7 +540,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Overdrive State").SetFieldValueConverter(TetraDigitOffAirParameterBase.InOverdriveConverter).SetFieldAlarmConverter(TetraDigitOffAirParameterBase.OverdriveAlarmConverter);
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.15.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.15.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _overdrivestateDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -548,7 +549,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Overdrive Level").SetUnit("dB");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.16.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.16.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _overdrivelevelDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -557,9 +558,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Attenuator");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.1.1.2.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objFactory = new SNMPField(MODULE_BRTL44 + ".15.1.1.3.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objIni = new SNMPField(MODULE_BRTL44 + ".15.1.1.4.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.1.1.2.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objFactory = new SNMPField(MODULE_BRTL44 + ".15.1.1.3.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objIni = new SNMPField(MODULE_BRTL44 + ".15.1.1.4.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _attenDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -571,9 +572,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             // A non-empty ID is what GetFieldConfig filters on.
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ALC En.").SetID("MUTE");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.2.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.3.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.4.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.2.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.3.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.4.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _alcDKFen = new SNMPCommandField(command,
                 obj,
                 null,
@@ -582,9 +583,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ALC Level").SetID("ALC");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.5.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.6.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.7.1", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.5.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.6.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.7.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
 
             // ALC Level is the only field built with both factory and ini objects. The
             // GetSNMPFields overloads and GetCurrentFieldList return three objects for it: main,
@@ -600,7 +601,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             // Dodatkowe offsety
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Power Offset").SetID("DKFOFFSETPOWER");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.100.5.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.100.5.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             // Power offset, input offset and the feature mask are never added to _fieldlist.
             // SyncData, GetFields, GetSNMPFields and IsBlockError do not reach them; they are
             // reached only through their properties.
@@ -611,7 +612,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Input Offset").SetID("DKFOFFSETINPUT");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.100.10.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.100.10.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _inputdkfoffset = new SNMPCommandField(command,
                                                             obj,
                                                             null,
@@ -619,7 +620,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR FEAT");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.100.15.0", (byte)ASNType.SNMP_ASN1_TYPE_INT, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.100.15.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _featmask = new SNMPCommandField(command,
                                                             obj,
                                                             null,

@@ -1,5 +1,6 @@
 using MelveTro;
 using EllaNix;
+using CommonDeviceModules.Modem;
 using CommonHelpers;
 using System.Collections.Generic;
 

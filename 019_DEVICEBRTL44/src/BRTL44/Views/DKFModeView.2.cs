@@ -86,6 +86,22 @@ namespace DEVICE_BRTL44.BRTL44.Views
 
         #region Methods
 
+        /// <summary>
+        /// The mode of a mode list code: the codes count the modes in order (0 BAND, 1 1Ch, 2 2Ch,
+        /// 3 4Ch, 4 8Ch, 5 10Ch), DKFChannelMode's values are channel counts.
+        /// </summary>
+        public static DKFChannelMode ModeOfCode(int modecode)
+        {
+            return _modesByCode[modecode];
+        }
+
+        private static readonly DKFChannelMode[] _modesByCode =
+        {
+            DKFChannelMode.BANDMODE, DKFChannelMode.CHANNELMODE1, DKFChannelMode.CHANNELMODE2,
+            DKFChannelMode.CHANNELMODE4, DKFChannelMode.CHANNELMODE8, DKFChannelMode.CHANNELMODE10,
+            DKFChannelMode.CHANNELMODE16, DKFChannelMode.INVALIDMODE
+        };
+
         private void InitDevModes()
         {
             _devmodes = new ObservableCollection<ICustomItem>
@@ -148,7 +164,7 @@ namespace DEVICE_BRTL44.BRTL44.Views
                     newmodes.Add(new ChannelMode(1, "1Ch"));
                     newmodes.Add(new ChannelMode(2, "2Ch"));
                     // ModeCode goes up by one per step while the labels double. The code is what
-                    // gets cast to DKFChannelMode for the index map.
+                    // gets turned into a DKFChannelMode (ModeOfCode) for the index map.
                     newmodes.Add(new ChannelMode(3, "4Ch"));
                     break;
 
@@ -222,7 +238,7 @@ namespace DEVICE_BRTL44.BRTL44.Views
                         // index 0; with BAND, BAND is at 0 and 1Ch is at 1. GetModeIndex in
                         // ValidateChannelSettings depends on this map.
                         _modeIndexes.TryAdd(
-                            (DKFChannelMode)newmodes[i].ModeCode, i);
+                            ModeOfCode(newmodes[i].ModeCode), i);
                     }
                 }
 
