@@ -16,7 +16,7 @@ namespace DEVICE_BRTL44
         private bool _dryenable;
         private bool _drySupported;
         private bool _isSupported;
-        private CommandField _controlvisible = new CommandField(new CommandFieldConfig().SetDisplayName("Visible"), null, "1");
+        private CommandField _controlvisible;
         private string _link = string.Empty;
 
         /// <summary>
@@ -60,10 +60,10 @@ namespace DEVICE_BRTL44
         public bool IsSupported { get { return _isSupported; } set { _isSupported = value; OnPropertyChanged(nameof(IsSupported)); } }
 
         /// <summary>
-        /// Whether the report document shows the row ("1") or hides it ("0"), and the link module
-        /// the row belongs to (none set here).
+        /// Whether the report document shows the row ("1") or hides it ("0"), made when the
+        /// document first asks, and the link module the row belongs to (none set here).
         /// </summary>
-        public CommandField ControlVisible { get { return _controlvisible; } }
+        public CommandField ControlVisible { get { return _controlvisible ?? (_controlvisible = new CommandField(new CommandFieldConfig().SetDisplayName("Visible"), null, "1")); } }
         public string Link { get { return _link; } set { _link = value; OnPropertyChanged(nameof(Link)); } }
     }
 }

@@ -38,6 +38,7 @@ namespace PluginHost
             { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
             { "PluginBRTS28", () => new DEVICE_BRTS28.PluginBRTS28() },
             { "PluginBRTS31", () => new DEVICE_BRTS31.PluginBRTS31() },
+            { "PluginBRTL44", () => new DEVICE_BRTL44.PluginBRTL44() },
         };
 
         /// <summary>

@@ -16,6 +16,9 @@ namespace RepeaterPlugins.Tests.Devices.BRTL44
     {
         private const string TypeOid = "1.3.6.1.4.1.38142.3.2.0";
         private const string SerialOid = "1.3.6.1.4.1.38142.3.3.0";
+        private const string HwOid = "1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0";
+        private const string UpChannelsOid = "1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0";
+        private const string DownChannelsOid = "1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0";
 
         private Agent _agent;
 
@@ -66,6 +69,30 @@ namespace RepeaterPlugins.Tests.Devices.BRTL44
 
             Assert.False(message.ExecuteMessage(Settings(), null));
             Assert.False(message.DevFound);
+        }
+
+        /// <summary>
+        /// What PluginBRTL44.GetCompatibility scores a found device by: the hardware version
+        /// (score 10 x version), the larger channel count and the model's parameter set.
+        /// </summary>
+        [Theory]
+        [InlineData("BRTL44", "v2.1", 4, 8, 2.1, 8, typeof(BRTL44Parameters))]
+        [InlineData("BRTL31", "v2.55", 16, 10, 2.55, 16, typeof(BRTL42Parameters))]
+        [InlineData("BRTM37", "", 16, 16, 0, 16, typeof(BRTM37Parameters))]
+        public void ExecuteMessage_ReadsWhatTheDeviceIsScoredBy(string type, string hw, int upChannels, int downChannels, double hwNumber, int channels, Type parameters)
+        {
+            var table = Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "BRTL44.txt"));
+            table[table.FindIndex(v => v.Id.ToString() == TypeOid)] = new Variable(new ObjectIdentifier(TypeOid), new OctetString(type));
+            table[table.FindIndex(v => v.Id.ToString() == HwOid)] = new Variable(new ObjectIdentifier(HwOid), new OctetString(hw));
+            table[table.FindIndex(v => v.Id.ToString() == UpChannelsOid)] = new Variable(new ObjectIdentifier(UpChannelsOid), new Integer32(upChannels));
+            table[table.FindIndex(v => v.Id.ToString() == DownChannelsOid)] = new Variable(new ObjectIdentifier(DownChannelsOid), new Integer32(downChannels));
+            StartAgent(table);
+            var message = new DetectMessage(CommunicationChannels.SNMPV2, Settings());
+
+            Assert.True(message.ExecuteMessage(Settings(), null));
+            Assert.Equal(hwNumber, message.GetHardwareNumber());
+            Assert.Equal(channels, message.MaxSupportedChannel());
+            Assert.IsType(parameters, message.GetDeviceParameters());
         }
 
         [Fact]
