@@ -3,7 +3,6 @@ using EllaNix;
 using CommonHelpers;
 using CommonDeviceModules.SDR.SDRData;
 using CommonDeviceModules.UserManagement;
-using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 using DEVICE_BRTL44.BRTL44.Views;
 using System;
 using System.Collections.Generic;
