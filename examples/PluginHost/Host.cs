@@ -55,6 +55,7 @@ namespace PluginHost
         public static readonly Dictionary<string, Func<ISubModule>> RegisteredSubModules = new Dictionary<string, Func<ISubModule>>
         {
             { "AmplifierModule", () => new AmplifierModule() },
+            { "PluginBRTL44", () => new DEVICE_BRTL44.PluginBRTL44() },
         };
 
         /// <summary>
