@@ -46,6 +46,7 @@ namespace PluginHost
             { "PluginBRMF55", () => new DEVICE_BRMF55.PluginBRMF55() },
             { "PluginBRTL33", () => new DEVICE_BRTL33.PluginBRTL33() },
             { "PluginBRTM39", () => new DEVICE_BRTM39.PluginBRTM39() },
+            { "PluginBRTL44", () => new DEVICE_BRTL44.PluginBRTL44() },
         };
 
         /// <summary>
@@ -55,7 +56,6 @@ namespace PluginHost
         public static readonly Dictionary<string, Func<ISubModule>> RegisteredSubModules = new Dictionary<string, Func<ISubModule>>
         {
             { "AmplifierModule", () => new AmplifierModule() },
-            { "PluginBRTL44", () => new DEVICE_BRTL44.PluginBRTL44() },
         };
 
         /// <summary>
