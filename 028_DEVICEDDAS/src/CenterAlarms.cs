@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using DEVICE_DDAS.DDAS;
 using MelveTro.SNMPChannel;
 using MelveTro;
+using static CommonDeviceModules.AlarmMask;
 using System.Windows.Documents;
 
 namespace DEVICE_DDAS
@@ -432,13 +433,13 @@ namespace DEVICE_DDAS
         /// AlarmItem lists. It is null when the value does not parse or the link is not one of the
         /// three cases, but states are still set, all to 0, because alarms stays 0.
         /// </summary>
-        public List<bool> GetAlarmStateList(DDAS.ParameterBlocks.LinkID linkID = DDAS.ParameterBlocks.LinkID.CENTER)
+        public List<bool> GetAlarmStateList(LinkID linkID = LinkID.CENTER)
         {
             List<bool> list = null;
             int alarms = 0;
             switch (linkID)
             {
-                case DDAS.ParameterBlocks.LinkID.CENTER:
+                case LinkID.CENTER:
                     if (int.TryParse(_centeralarmmom.FieldObject.MomText, out alarms))
                     {
                         list = GenerateList(alarms);
@@ -450,7 +451,7 @@ namespace DEVICE_DDAS
                         item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 2 : 0;
                     }
                     break;
-                case DDAS.ParameterBlocks.LinkID.DOWNLINK:
+                case LinkID.DOWNLINK:
                     if (int.TryParse(_dkfdownalarmmom.FieldObject.MomText, out alarms))
                     {
                         list = GenerateList(alarms);
@@ -460,7 +461,7 @@ namespace DEVICE_DDAS
                         item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 2 : 0;
                     }
                     break;
-                case DDAS.ParameterBlocks.LinkID.UPLINK:
+                case LinkID.UPLINK:
                     if (int.TryParse(_dkfupalarmmom.FieldObject.MomText, out alarms))
                     {
                         list = GenerateList(alarms);

@@ -201,43 +201,43 @@ namespace DEVICE_DDAS
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Center Voltage").SetUnit("V"), _deviceparameters, "---");
             var field01 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.1.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _centervoltage = new SNMPCommandField(cmdfield, field01, null, null);
             this._fieldlist.Add(CenterVoltage);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Center Current").SetUnit("A"), _deviceparameters, "---");
             var field02 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.2.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _centercurrent = new SNMPCommandField(cmdfield, field02, null, null);
             this._fieldlist.Add(CenterCurrent);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("L Module Voltage").SetUnit("V"), _deviceparameters, "---");
             var field03 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.3.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _lmodulevoltage = new SNMPCommandField(cmdfield, field03, null, null);
             this._fieldlist.Add(LModuleVoltage);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("H Module Voltage").SetUnit("V"), _deviceparameters, "---");
             var field04 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.4.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _hmodulevoltage = new SNMPCommandField(cmdfield, field04, null, null);
             this._fieldlist.Add(HModuleVoltage);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Current").SetUnit("A"), _deviceparameters, "---");
             var field05 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _fancurrent = new SNMPCommandField(cmdfield, field05, null, null);
             this._fieldlist.Add(FanCurrent);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Fan State"), _deviceparameters, "---");
             var field06 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _fanstate = new SNMPCommandField(cmdfield, field06, null, null);
             this._fieldlist.Add(FanState);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("RF State"), _deviceparameters, "---");
             var field07 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.9.0",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             // The converter is passed through the SNMPCommandField constructor here. The fields
             // below set it on the CommandFieldConfig instead.
             _rfstate = new SNMPCommandField(cmdfield, field07, null, null, new FieldValueConverter(DDASParameters.InOnOffErrorConverter), null, null);
@@ -256,7 +256,7 @@ namespace DEVICE_DDAS
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Power Manager")
                 .SetFieldValueConverter(new FieldValueConverter(DDASParameters.InConnectedConverter)), _deviceparameters, "---");
             var field10 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             _powermanagerstate = new SNMPCommandField(cmdfield, field10, null, null);
             this._fieldlist.Add(PowerManagerState);
 
@@ -267,11 +267,11 @@ namespace DEVICE_DDAS
                 .SetFieldValueConverter(new FieldValueConverter(DDASParameters.InOnOffErrorConverter)).SetSendValueConverter(new SendValueConverter(DDASParameters.InOnOffErrorConverter))
                 .SetID("RFPOWEN"), _deviceparameters, "---");
             var field11 = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.2.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             var field12 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.3.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             var field13 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.4.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             _rfonoff = new SNMPCommandField(cmdfield, field11, field12, field13);
             this._fieldlist.Add(RFOnOff);
 
@@ -281,11 +281,11 @@ namespace DEVICE_DDAS
                 .SetFieldValueConverter(new FieldValueConverter(DDASParameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(DDASParameters.InEnabledDisabledConverter))
                 .SetID("ADAPGAINEN"), _deviceparameters, "---");
             var field20 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.2.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             var field21 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.3.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             var field22 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.4.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             _adapen = new SNMPCommandField(cmdfield, field20, field21, field22);
             this._fieldlist.Add(AdapEn);
 
@@ -294,22 +294,22 @@ namespace DEVICE_DDAS
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Adap. Gain Lvl")
                 .SetID("ADAPGAINLEVEL").SetUnit("dBm"), _deviceparameters, "---");
             var field23 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.5.1",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             var field24 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.6.1",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             var field25 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.7.1",
-                SNMPChannel.SNMPField.SNMP_STRING, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.OctetString, config, cmdfield.DisplayName, -1, 2, 1500);
             _adaplevel = new SNMPCommandField(cmdfield, field23, field24, field25);
             this._fieldlist.Add(AdapLevel);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Adap. Gain Speed")
                 .SetID("ADAPGAINSPEED").SetUnit("dB/s"), _deviceparameters, "---");
             var field26 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.8.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             var field27 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.9.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             var field28 = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.10.1",
-                SNMPChannel.SNMPField.SNMP_INTEGER, config, cmdfield.DisplayName, -1, 2, 1500);
+                SnmpType.Integer32, config, cmdfield.DisplayName, -1, 2, 1500);
             _adapspeed = new SNMPCommandField(cmdfield, field26, field27, field28);
             this._fieldlist.Add(AdapSpeed);
         }

@@ -6,7 +6,6 @@ using System;
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
-using DEVICE_DDAS.DDAS.FilterData;
 using System.ComponentModel;
 using System.Threading;
 using DEVICE_DDAS.DDAS.ParameterBlocks.DemoData;
@@ -124,6 +123,8 @@ namespace DEVICE_DDAS
             // The remote demo data is built from the same connection parameters but is not added
             // to the block list. DeviceWork reads and writes it against SecondaryIP instead.
             _demoDasDataRemote = new DemoData(connectionparameters, _deviceparameters);
+            _isolhandler = new ISOLManager(connectionparameters, _deviceparameters);
+            _specanalhandler = new SpecAnalManager(connectionparameters, _deviceparameters);
 
             // Only these two blocks carry ID 1. This makes them the only ones read in DeviceWork,
             // switched by CHANGEDIPSLAY and collected by GetConfigList.
@@ -1200,8 +1201,8 @@ namespace DEVICE_DDAS
             // _faillimit at 3, GetCoreState reports Suspended from the fourth failure in a row.
             _failedcycles = (err > 0) ? (_failedcycles + 1) : 0;
 
-            // The result is true whenever the consecutive-failure count is above zero.
-            return _failedcycles > 0;
+            // The result is true when this cycle did not fail.
+            return _failedcycles == 0;
         }
 
         private int ReadFields(List<SNMPCommandField> fieldstoread, IPAddress actip)

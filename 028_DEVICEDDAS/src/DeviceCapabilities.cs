@@ -117,7 +117,7 @@ namespace DEVICE_DDAS
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null, "---");
             // The name passed here has no "Uplink " prefix, unlike the objects of the module
             // block.
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.127.0", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.127.0", (byte)SnmpType.Integer32,
                 actcfg, actfield.DisplayName, -1, 2, 1500);
 
             this._deviceOptions = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);

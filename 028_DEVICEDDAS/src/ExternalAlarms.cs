@@ -97,43 +97,43 @@ namespace DEVICE_DDAS
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters, "---");
       // Polarity is an integer in column .2 of the alarm table. The last OID part is the input
       // number, 1 to 4.
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.1", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _ext1polarity = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext1Polarity);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.2", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _ext2polarity = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext2Polarity);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.3", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _ext3polarity = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext3Polarity);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.2.4", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _ext4polarity = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext4Polarity);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Ext1Name"), _deviceparameters, "---");
       // Names are strings in column .3 of the same table, indexed the same way as the polarities.
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)(SimpleTypeIDs.STRINGN_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.1", (byte)(SnmpType.OctetString), config, basefield.DisplayName, -1, 2, 1500);
       _ext1name = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext1Name);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Ext2Name"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)(SimpleTypeIDs.STRINGN_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.2", (byte)(SnmpType.OctetString), config, basefield.DisplayName, -1, 2, 1500);
       _ext2name = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext2Name);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Ext3Name"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)(SimpleTypeIDs.STRINGN_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.3", (byte)(SnmpType.OctetString), config, basefield.DisplayName, -1, 2, 1500);
       _ext3name = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext3Name);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("Ext4Name"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)(SimpleTypeIDs.STRINGN_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.30.1.1.3.4", (byte)(SnmpType.OctetString), config, basefield.DisplayName, -1, 2, 1500);
       _ext4name = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.Ext4Name);
     }

@@ -1,4 +1,5 @@
 using MelveTro;
+using EllaNix;
 using CommonHelpers;
 using DEVICE_DDAS;
 using System;
@@ -338,8 +339,8 @@ namespace DEVICE_DDAS
 
         private void TimeDomainHandler()
         {
-            int upcount = _uptimetable.DataPoints;
-            int downcount = _downtimetable.DataPoints;
+            int upcount = _uptimetable.DataPoints.Count;
+            int downcount = _downtimetable.DataPoints.Count;
         }
 
         public override List<SNMPCommandField> GetFields()
@@ -429,7 +430,7 @@ namespace DEVICE_DDAS
             // always distinct, so Add cannot throw here.
             for (int i = 0; i < _pointcount; i++)
             {
-                string fulloid = ChannelSNMP.ConcatOids(_startoid, (i+1).ToString());
+                string fulloid = MelveTro.SNMPByteChannel.ChannelSNMPByte.ConcatOids(_startoid, (i+1).ToString());
                 cf = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters,"---");
                 snmpfield = new SNMPChannel.SNMPField(fulloid, (byte)4, snmpconfig, cf.DisplayName);
                 SNMPCommandField field = new SNMPCommandField(cf, snmpfield, null, null, null, null, null);

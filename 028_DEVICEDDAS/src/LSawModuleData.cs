@@ -293,7 +293,7 @@ namespace DEVICE_DDAS
             // InConnectedConverter breaks the disconnect check.
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Connected").SetID("MCONN").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InConnectedConverter))
                 .SetFieldAlarmConverter(new CommonHelpers.FieldAlarmConverter(DDASParameters.OnOffAlarmConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             // Status fields pass null for the Ini and Fac objects, so GetSNMPFields adds one SNMP
             // object for each of them.
@@ -301,75 +301,75 @@ namespace DEVICE_DDAS
             _fieldlist.Add(this.ModuleConnected);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Version"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._moduleversion = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.ModuleVersion);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Synthesizer").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InLockUnlockConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._synt = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.Synt);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._temperature = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.Temperature);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Overdrive State").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InOverdriveConverter))
                 .SetFieldAlarmConverter(new CommonHelpers.FieldAlarmConverter(DDASParameters.OverdriveAlarmConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._overdrivestate = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.OverdriveState);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._overdrivelevel = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.OverdriveLevel);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._forwardpower = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.ForwardPower);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._current = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.Current);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Supply Voltage").SetUnit("V"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._supplyvoltage = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.SupplyVoltage);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Module State").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InPamConverter))
                 .SetFieldAlarmConverter(new CommonHelpers.FieldAlarmConverter(DDASParameters.PamAlarmConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._pamstate = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.PAMState);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._alcregvolt = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.ALCRegVolt);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("PAM Current").SetUnit("A"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._pamcurrent = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.PAMCurrent);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Mute State").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InActiveConverter)).SetFieldAlarmConverter(new CommonHelpers.FieldAlarmConverter(DDASParameters.ActiveAlarmConverter)).SetControlVisible(Visibility.Visible), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._mutestate = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.MuteState);
@@ -378,14 +378,14 @@ namespace DEVICE_DDAS
             // Gain Min and Gain Max are read-only limits. SyncData publishes their text as the
             // GAIN/UP/MIN and GAIN/UP/MAX device parameters, so they must stay in _fieldlist to be
             // refreshed before that happens.
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.11.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.11.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
 
             this._gainmin = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.GainMin);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Gain Max").SetUnit("dB"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.12.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.12.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._gainmax = new SNMPCommandField(actfield, actswpsnmp, null, null, null, null, null);
             _fieldlist.Add(this.GainMax);
@@ -394,11 +394,11 @@ namespace DEVICE_DDAS
             // The main, Ini and Fac objects differ only in the second-to-last OID component (8, 9
             // and 10). The Ini and Fac objects are returned by GetSNMPFields but never by
             // GetFieldConfig.
-            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.8.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.8.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.9.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actinisnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.9.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.10.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actfacsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.10.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._gain = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.Gain);
@@ -406,11 +406,11 @@ namespace DEVICE_DDAS
             // ALC Level is read as INT32 while Gain uses INT16, and its value passes through
             // TruncConverter before display.
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALC").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.TruncConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", (byte)SNMPChannel.cASN1Types.INT32,
+            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", (byte)SnmpType.Integer32,
                actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", (byte)SNMPChannel.cASN1Types.INT32,
+            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._alc = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.ALC);
@@ -420,11 +420,11 @@ namespace DEVICE_DDAS
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetID("OVERP").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InEnabledDisabledConverter))
                 .SetSendValueConverter(new CommonHelpers.SendValueConverter(DDASParameters.InEnabledDisabledConverter)), _deviceparameters, "---");
 
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", (byte)SnmpType.Integer32,
             actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", (byte)SnmpType.Integer32,
             actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", (byte)SnmpType.Integer32,
             actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._overdriveprot = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.OverdriveProt);
@@ -432,11 +432,11 @@ namespace DEVICE_DDAS
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Frequency ").SetID("FREQUP").SetUnit("MHz"), _deviceparameters, "---");
 
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", (byte)SnmpType.Integer32,
             actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", (byte)SnmpType.Integer32,
             actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", (byte)SnmpType.Integer32,
             actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._freq = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.Freq);
@@ -446,32 +446,32 @@ namespace DEVICE_DDAS
             // Time and the Mute State status field.
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Mute").SetID("MUTE").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.InEnabledDisabledConverter))
                 .SetSendValueConverter(new CommonHelpers.SendValueConverter(DDASParameters.InEnabledDisabledConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actinisnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actfacsnmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._muteen = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.MuteEn);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Mute Level").SetID("MUTEL").SetUnit("dBm").SetFieldValueConverter(new CommonHelpers.FieldValueConverter(DDASParameters.TruncConverter)), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", (byte)SNMPChannel.cASN1Types.INT32,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", (byte)SNMPChannel.cASN1Types.INT32,
+            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", (byte)SNMPChannel.cASN1Types.INT32,
+            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
 
             this._mutelevel = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.MuteLevel);
 
             actfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Mute Time").SetID("MUTES").SetUnit("(s)"), _deviceparameters, "---");
-            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actswpsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actinisnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
-            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", (byte)SNMPChannel.cASN1Types.INT16,
+            actfacsnmp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", (byte)SnmpType.Integer32,
              actcfg, prepend + actfield.DisplayName, -1, 2, 1500);
             this._mutespeed = new SNMPCommandField(actfield, actswpsnmp, actinisnmp, actfacsnmp, null, null, null);
             _fieldlist.Add(this.MuteSpeed);

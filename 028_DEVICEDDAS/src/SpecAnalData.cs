@@ -279,9 +279,9 @@ namespace DEVICE_DDAS
             return true;
         }
 
-        public override List<CommonHelpers.SNMPCommandField> GetFields()
+        public override List<SNMPCommandField> GetFields()
         {
-            List<CommonHelpers.SNMPCommandField> returnlist = new List<SNMPCommandField>();
+            List<SNMPCommandField> returnlist = new List<SNMPCommandField>();
             returnlist.AddRange(this.FieldList);
             returnlist.AddRange(this._block1.GetFields());
             returnlist.AddRange(this._block2.GetFields());

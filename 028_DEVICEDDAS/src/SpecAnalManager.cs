@@ -148,9 +148,9 @@ namespace DEVICE_DDAS
             return true;
         }
 
-        public override List<CommonHelpers.SNMPCommandField> GetFields()
+        public override List<SNMPCommandField> GetFields()
         {
-            List<CommonHelpers.SNMPCommandField> returnlist = new List<SNMPCommandField>();
+            List<SNMPCommandField> returnlist = new List<SNMPCommandField>();
             returnlist.AddRange(this.FieldList);
             returnlist.AddRange(this._uplinkspec.GetFields());
             returnlist.AddRange(this._downlinkspec.GetFields());

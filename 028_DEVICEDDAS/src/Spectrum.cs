@@ -8,6 +8,7 @@ using DEVICE_DDAS.DDAS.ParameterBlocks;
 using DEVICE_DDAS.DDAS;
 using System.Windows;
 using EllaNix;
+using MelveTro;
 
 namespace DEVICE_DDAS
 {
@@ -243,22 +244,22 @@ namespace DEVICE_DDAS
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Start Frequency")
                                                            .SetUnit("MHz")
                                                            .SetID(_link == LinkID.UPLINK ? "FREQUP" : "FREQDOWN"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".3.0", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".3.0", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _startfreq = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.StartFreq);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL State"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".8.0", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".8.0", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _isolstate = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.ISOLState);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Start"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".5.0", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".5.0", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _isolstart = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.ISOLStart);
 
       basefield = new CommandField(new CommandFieldConfig().SetDisplayName("ISOL Valid Count"), _deviceparameters, "---");
-      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".7.0", (byte)(SimpleTypeIDs.INT_FIELD), config, basefield.DisplayName, -1, 2, 1500);
+      snmpfield = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".7.0", (byte)(SnmpType.Integer32), config, basefield.DisplayName, -1, 2, 1500);
       _isolvalidcount = new SNMPCommandField(basefield, snmpfield, null, null, null, null, null);
       _fieldlist.Add(this.ISOLValidCount);
 

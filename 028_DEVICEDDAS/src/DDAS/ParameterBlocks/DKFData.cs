@@ -251,7 +251,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             return false;
         }
         /// <summary>
-        /// Any field in _fieldlist whose IsAlarm is not AlarmEvents.OK makes the whole block report
+        /// Any field in _fieldlist whose IsAlarm is not NoAlarm makes the whole block report
         /// an error. When such a field is found, the link checks are skipped by the short-circuit
         /// of ||.
         /// </summary>
@@ -259,7 +259,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
         {
             bool alarm = false;
             foreach (SNMPCommandField param in _fieldlist)
-                if (param.FieldObject.IsAlarm != AlarmEvents.OK)
+                if (param.FieldObject.IsAlarm != (int)FieldAlarmLevel.NoAlarm)
                     alarm = true;
 
             return alarm ||

@@ -70,5 +70,25 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             }
             return summary;
         }
+
+        public virtual List<SNMPCommandField> GetFields()
+        {
+            return FieldList;
+        }
+
+        public virtual List<object> GetSNMPFields(bool isFactory = true, bool isIni = true)
+        {
+            return new List<object>();
+        }
+
+        public virtual bool SyncData(bool autorefresh = true, bool forcerefresh = false)
+        {
+            return false;
+        }
+
+        public virtual List<object> GetFieldConfig(bool superuser, bool onlyconfig)
+        {
+            return new List<object>();
+        }
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace DEVICE_DDAS.DDAS.Views
 {
+#if LOCAL_COPY // ChannelView is built in 003 (CommonDeviceModules.SDR)
     /// <summary>
     /// Holds the uplink and downlink data for one channel pair, with one LinkView per direction
     /// built from the same constructor arguments.
@@ -71,6 +72,8 @@ namespace DEVICE_DDAS.DDAS.Views
             return true;
         }
     }
+
+#endif
 
     /// <summary>
     /// Holds the fields for the device mode, the band/channel mode, the active channel index and
@@ -437,6 +440,7 @@ namespace DEVICE_DDAS.DDAS.Views
 
     }
 
+#if LOCAL_COPY // LinkView is built in 003 (CommonDeviceModules.SDR)
     public class LinkView
     {
         private DKFLinkData _link;
@@ -457,4 +461,5 @@ namespace DEVICE_DDAS.DDAS.Views
         public DevParamBlock Saw { get { return _saw; } }
 
     }
+#endif
 }
