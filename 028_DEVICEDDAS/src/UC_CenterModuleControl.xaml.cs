@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using CommonHelpers;
-using DEVICE_DDAS.InputDialog;
+using CommonDeviceModules.InputDialog;
 
 namespace DEVICE_DDAS
 {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Xceed.Wpf.Toolkit;
 using CommonHelpers;
+using EllaNix;
 
 namespace DEVICE_DDAS
 {

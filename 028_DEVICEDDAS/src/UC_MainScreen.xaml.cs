@@ -4,6 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DEVICE_DDAS.DDAS;
+using InputDialog = CommonDeviceModules.InputDialog;
+using EllaNix;
 
 namespace DEVICE_DDAS
 {
@@ -355,7 +357,7 @@ namespace DEVICE_DDAS
                 PluginDDAS PD = DataContext as PluginDDAS;
                 if(PD != null)
                 {
-                   PD.Device.SpecAnalHandler.StartSpecAnal(ParameterBlocks.LinkID.UPLINK);  
+                   PD.Device.SpecAnalHandler.StartSpecAnal(LinkID.UPLINK);  
 
                 }
             }
@@ -368,7 +370,7 @@ namespace DEVICE_DDAS
                 PluginDDAS PD = DataContext as PluginDDAS;
                 if (PD != null)
                 {
-                    PD.Device.SpecAnalHandler.StartSpecAnal(ParameterBlocks.LinkID.DOWNLINK);
+                    PD.Device.SpecAnalHandler.StartSpecAnal(LinkID.DOWNLINK);
 
                 }
             }
@@ -381,7 +383,7 @@ namespace DEVICE_DDAS
             {
                 PluginDDAS PD = DataContext as PluginDDAS;
                 if (PD != null)
-                    PD.Device.SpecAnalHandler.StopSpecAnal(ParameterBlocks.LinkID.UPLINK);
+                    PD.Device.SpecAnalHandler.StopSpecAnal(LinkID.UPLINK);
             }
             catch { }
         }
@@ -391,7 +393,7 @@ namespace DEVICE_DDAS
             {
                 PluginDDAS PD = DataContext as PluginDDAS;
                 if (PD != null)
-                    PD.Device.SpecAnalHandler.StopSpecAnal(ParameterBlocks.LinkID.DOWNLINK);
+                    PD.Device.SpecAnalHandler.StopSpecAnal(LinkID.DOWNLINK);
             }
             catch { }
         }

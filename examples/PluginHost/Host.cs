@@ -38,6 +38,7 @@ namespace PluginHost
             { "PluginBRPL38", () => new DEVICE_BRPL38.PluginBRPL38() },
             { "PluginBRTS28", () => new DEVICE_BRTS28.PluginBRTS28() },
             { "PluginBRTS31", () => new DEVICE_BRTS31.PluginBRTS31() },
+            { "PluginDDAS", () => new DEVICE_DDAS.PluginDDAS() },
         };
 
         /// <summary>

@@ -325,7 +325,7 @@ namespace DEVICE_DDAS.UserControls
         {
             // IsChecked is a nullable bool. Only an explicit true selects TIME; anything else runs
             // FREQ.
-            ISOLMode isolmode = (TimeDomainSelector.IsChecked == true) ? ISOLMode.TIME : ISOLMode.FREQ;
+            ISOLMode isolmode = (TimeDomainSelector.IsChecked == true) ? ISOLMode.IsolTimeDomain : ISOLMode.IsolFreqDomain;
             // If DataContext is not an ISOLManager, the call throws and the catch swallows it, so
             // the click has no effect.
             try

@@ -488,13 +488,13 @@ namespace DEVICE_DDAS.UserControls
                     SignalDisplay.ActFreq.Content = (actpoint.ElementAt(0).XValue / 1000.0).ToString("0.000");
                     // The cast binds before the multiplication, so this is int arithmetic. X
                     // values above 2147483 exceed the int range after multiplying by 1000.
-                    SignalDisplay.ActChannellbl.Content = HelperClass.ChannelNumberFromFreq((int)actpoint.ElementAt(0).XValue*1000, IsUplink);
+                    SignalDisplay.L1.Content = HelperClass.ChannelNumberFromFreq((int)actpoint.ElementAt(0).XValue*1000, IsUplink);
                 }
                 else
                 {
                     SignalDisplay.ActdBLbl.Content = "N/A";
                     SignalDisplay.ActFreq.Content = "N/A";
-                    SignalDisplay.ActChannellbl.Content = "N/A";
+                    SignalDisplay.L1.Content = "N/A";
                 }
             }
 
@@ -507,13 +507,13 @@ namespace DEVICE_DDAS.UserControls
                     {
                         SignalDisplay.HolddBLbl.Content = holdpoint.ElementAt(0).YValues[0];
                         SignalDisplay.HoldFreq.Content = (holdpoint.ElementAt(0).XValue / 1000.0).ToString("0.000");
-                        SignalDisplay.HoldChannellbl.Content = HelperClass.ChannelNumberFromFreq((int)holdpoint.ElementAt(0).XValue * 1000, IsUplink);
+                        SignalDisplay.L2.Content = HelperClass.ChannelNumberFromFreq((int)holdpoint.ElementAt(0).XValue * 1000, IsUplink);
                     }
                     else
                     {
                         SignalDisplay.HolddBLbl.Content = "N/A";
                         SignalDisplay.HoldFreq.Content = "N/A";
-                        SignalDisplay.HoldChannellbl.Content = "N/A";
+                        SignalDisplay.L2.Content = "N/A";
                     }
                 }
             }

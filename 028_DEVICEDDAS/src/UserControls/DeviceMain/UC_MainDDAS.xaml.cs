@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using CommonHelpers;
 using DEVICE_DDAS.UserControls.DemoControl;
+using EllaNix;
 
 namespace DEVICE_DDAS.UserControls.DeviceMain
 {
