@@ -1154,6 +1154,9 @@ namespace DEVICE_DDAS
                         SetFields(DemoDasDataRemote.FieldList, remoteip);
                     }
 
+                    UserManager.ExecuteAction();
+                    ConfigManager.ExecuteAction();
+
                     // Without an SNMPVERSION entry, the visibility of the V3 options is left as it
                     // was.
                     if (_actconnection.GetConnectionParameters().ContainsKey("SNMPVERSION"))

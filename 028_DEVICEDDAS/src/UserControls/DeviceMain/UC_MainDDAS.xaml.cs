@@ -26,11 +26,11 @@ namespace DEVICE_DDAS.UserControls.DeviceMain
       }
 
       /// <summary>
-      /// The parameter's field ID is passed as the SET_FREQOFFSET argument.
+      /// The parameter's field ID and value are passed as the SET_FREQOFFSET arguments.
       /// </summary>
       private void UC_DemoParameters_OnCommand(object sender, DEVICE_DDAS.UserControls.DemoControl.UC_DemoParameters.CommandEventArgs e)
       {
-         (this.DataContext as CoreDDAS)?.ParseCommand(CommandCode.SET_FREQOFFSET, e.CommandID, "");
+         (this.DataContext as CoreDDAS)?.ParseCommand(CommandCode.SET_FREQOFFSET, e.CommandID, e.CommandValue);
       }
    }
 }
