@@ -47,6 +47,7 @@ namespace PluginHost
             { "PluginBRTL33", () => new DEVICE_BRTL33.PluginBRTL33() },
             { "PluginBRTM39", () => new DEVICE_BRTM39.PluginBRTM39() },
             { "PluginBRTL44", () => new DEVICE_BRTL44.PluginBRTL44() },
+            { "PluginDDAS", () => new DEVICE_DDAS.PluginDDAS() },
         };
 
         /// <summary>
