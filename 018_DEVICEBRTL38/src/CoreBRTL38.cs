@@ -3,7 +3,7 @@ using static MelveTro.SnmpMessageExtensionSerial;
 using EllaNix;
 using CommonHelpers;
 using DEVICE_BRTL38.BRTL38.CommandCodes;
-using DEVICE_BRTL38.BRTL38.ConfigManagement;
+using DEVICE_BRPL38.BRTS28.ConfigManagement;
 using DEVICE_BRTL38.BRTL38.ParameterBlocks;
 using DEVICE_BRTL38.BRTL38.ViewModels;
 using CommonDeviceModules.UserControls;
@@ -98,7 +98,7 @@ namespace DEVICE_BRTL38
 
         private DevConfigDisplay _configinfo;
 
-        private DEVICE_BRTL38.BRTL38.ConfigManagement.DeviceConfigData _configmanager;
+        private DeviceConfigData _configmanager;
 
         private UserManagementData _usermanager;
 
@@ -118,7 +118,7 @@ namespace DEVICE_BRTL38
             get { return _centerprop; }
         }
 
-        public BRTL38.ParameterBlocks.DeviceCapabilities DevCapabilities
+        public DeviceCapabilities DevCapabilities
         {
             get { return _devcapabilities; }
         }
@@ -153,12 +153,12 @@ namespace DEVICE_BRTL38
             get { return _extAlarms; }
         }
 
-        public BRTL38.ParameterBlocks.ModemParameters ModemInfo
+        public ModemParameters ModemInfo
         {
             get { return _modemInfo; }
         }
 
-        public BRTL38.ParameterBlocks.SnmpCommunities CommunitySettings
+        public SnmpCommunities CommunitySettings
         {
             get { return _communitySettings; }
         }
@@ -173,7 +173,7 @@ namespace DEVICE_BRTL38
             get { return _configinfo; }
         }
 
-        public DEVICE_BRTL38.BRTL38.ConfigManagement.DeviceConfigData ConfigManager
+        public DeviceConfigData ConfigManager
         {
             get { return _configmanager; }
         }
@@ -211,7 +211,7 @@ namespace DEVICE_BRTL38
         private CommandField _snmpsettingsstate;
         private GeneralProperties _genprops;
         private CenterProperties _centerprop;
-        private BRTL38.ParameterBlocks.DeviceCapabilities _devcapabilities;
+        private DeviceCapabilities _devcapabilities;
         private CenterAlarms _centeralarm;
         private LSawModuleData _lmodule;
         private HSawModuleData _hmodule;
@@ -220,8 +220,8 @@ namespace DEVICE_BRTL38
         private PowerManager _powerman;
 
         private ExternalAlarms _extAlarms;
-        private BRTL38.ParameterBlocks.ModemParameters _modemInfo;
-        private BRTL38.ParameterBlocks.SnmpCommunities _communitySettings;
+        private ModemParameters _modemInfo;
+        private SnmpCommunities _communitySettings;
         private DebugParameters _debugdata;
         public CommandField DisplayValueIndex
         {
@@ -316,7 +316,7 @@ namespace DEVICE_BRTL38
             _genprops = new GeneralProperties(connectionparameters, _deviceparameters);
             _centerprop = new CenterProperties(connectionparameters, _deviceparameters);
             _centeralarm = new CenterAlarms(connectionparameters, _deviceparameters);
-            _devcapabilities = new BRTL38.ParameterBlocks.DeviceCapabilities(connectionparameters, _deviceparameters);
+            _devcapabilities = new DeviceCapabilities(connectionparameters, _deviceparameters);
             _lmodule = new LSawModuleData(connectionparameters, _deviceparameters);
             _hmodule = new HSawModuleData(connectionparameters, _deviceparameters);
             _factorysettings = new FactoryData(connectionparameters, _deviceparameters);
@@ -327,8 +327,8 @@ namespace DEVICE_BRTL38
             // AutoMask takes CenterProp's AutoSHDN field, so CenterProp must be built first.
             _autoMask = new ParameterBlocks.AutoShutdownOptions(connectionparameters, _deviceparameters, _centerprop.AutoSHDN);
             _extAlarms = new ExternalAlarms(connectionparameters, _deviceparameters);
-            _modemInfo = new BRTL38.ParameterBlocks.ModemParameters(connectionparameters, _deviceparameters);
-            _communitySettings = new BRTL38.ParameterBlocks.SnmpCommunities(connectionparameters, _deviceparameters);
+            _modemInfo = new ModemParameters(connectionparameters, _deviceparameters);
+            _communitySettings = new SnmpCommunities(connectionparameters, _deviceparameters);
             _debugdata = new DebugParameters(connectionparameters, _deviceparameters);
 
             // DebugData is registered under FACTORY_DATA in every mode, but GetReadIDs requests
@@ -390,7 +390,7 @@ namespace DEVICE_BRTL38
 
             //parameter config
             _configinfo = new DevConfigDisplay();
-            _configmanager = new DEVICE_BRTL38.BRTL38.ConfigManagement.DeviceConfigData(_configinfo.InfoChanged, GetConfigList);
+            _configmanager = new DeviceConfigData(_configinfo.InfoChanged, GetConfigList);
 
             _devicemainstate = new CommandField();
             _externalstate = new CommandField();
@@ -703,12 +703,12 @@ namespace DEVICE_BRTL38
                 case CommandCode.LOADCONFIG:
                     {
 
-                        _configmanager.Addaction(DEVICE_BRTL38.BRTL38.ConfigManagement.DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
+                        _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                         break;
                     }
                 case CommandCode.APPLYCONFIG:
                     {
-                        _configmanager.Addaction(DEVICE_BRTL38.BRTL38.ConfigManagement.DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, _configmanager.UserParameters, _actconnection);
+                        _configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, _configmanager.UserParameters, _actconnection);
                         break;
                     }
                 case CommandCode.CHANGEDIPSLAY:
