@@ -2758,7 +2758,7 @@ namespace DEVICE_BRMF55
 			{
 				return new BRMF55.RFModule.BRMF26HW2Parameters();
 			}
-			return new BRMF55.RFModule.RFParameters();
+			return new RFParameters();
 		}
 
         /// <summary>

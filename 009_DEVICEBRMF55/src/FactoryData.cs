@@ -1,7 +1,7 @@
 using MelveTro;
 using EllaNix;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
-using DEVICE_BRMF55.BRTS28.ParameterBlocks;
+using DEVICE_BRNL13.BRTS28.ParameterBlocks;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
