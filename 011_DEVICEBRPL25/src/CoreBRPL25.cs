@@ -15,10 +15,10 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
-using DEVICE_BRPL25.ParameterBlocks;
+using DEVICE_BRPL38.ParameterBlocks;
 using CommonDeviceModules.UserControls;
 using CommonDeviceModules.UserManagement;
-using DEVICE_BRPL25.BRTS28.ConfigManagement;
+using DEVICE_BRPL38.BRTS28.ConfigManagement;
 using System.Diagnostics;
 
 namespace DEVICE_BRPL25
