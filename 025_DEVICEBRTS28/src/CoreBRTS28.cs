@@ -3,7 +3,6 @@ using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonHelpers;
 using DEVICE_BRTS28.BRTS28.ConfigManagement;
-using DEVICE_BRTS28.ParameterBlocks;
 using DEVICE_BRTS28.UserControls;
 using DEVICE_BRTS28.ViewModels;
 using CommonDeviceModules.UserControls;
@@ -54,7 +53,7 @@ namespace DEVICE_BRTS28
         private DEVICE_BRTS28.BRTS28.ConfigManagement.DeviceConfigData _configmanager;
         private UserManagementData _usermanager;
         private DeviceCommands _devcommands;
-        private DEVICE_BRTS28.ParameterBlocks.SnmpCommunities _communitySettings;
+        private DEVICE_BRPL38.ParameterBlocks.SnmpCommunities _communitySettings;
         private DeviceNetworkSettings _networksettings;
         private DeviceSNMPSettings _snmpsettings;
         private GeneralProperties _genprops;
