@@ -3,7 +3,6 @@ using EllaNix;
 using CommonDeviceModules;
 using CommonDeviceModules.Calibration;
 using CommonHelpers;
-using DEVICE_BRSC10.BRTS28.ParameterBlocks;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
