@@ -10,7 +10,7 @@ using Xceed.Wpf.Toolkit;
 using CommonDeviceModules;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using DEVICE_BRTL33.BRTL33.Views;
+using DEVICE_BRTL44.BRTL44.Views;
 namespace DEVICE_BRTL33
 {
     public class SpecAnalData : DevParamBlock
