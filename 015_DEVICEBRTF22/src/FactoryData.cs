@@ -2,7 +2,7 @@ using MelveTro;
 using MelveTro.SNMPChannel;
 using EllaNix;
 using CommonHelpers;
-using DEVICE_BRTF22.BRTF22.ParameterBlocks;
+using DEVICE_BRNL13.BRTS28.ParameterBlocks;
 using System;
 using System.Collections.Generic;
 using System.Windows;
