@@ -11,7 +11,7 @@ using CommonDeviceModules.ParameterDecriptors;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using System.ComponentModel;
 using CommonDeviceModules.SDR;
-using DEVICE_BRTM39.BRTM39.ParameterBlocks;
+using DEVICE_BRTL44.BRTL44.ParameterBlocks;
 
 namespace DEVICE_BRTM39
 {
