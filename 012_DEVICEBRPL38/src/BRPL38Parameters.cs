@@ -339,6 +339,11 @@ namespace DEVICE_BRPL38
         /// throwing on duplicate keys. IsConfigField looks only at whether a key is present, so the
         /// stored true values are never read here.
         /// </summary>
+        /// <summary>
+        /// The factory user's keyword that the Core hands over as the "factory" value.
+        /// </summary>
+        protected virtual string FactoryKeyword { get { return "bhe"; } }
+
         public BRPL38Parameters()
         {
             if (ConfigParametersDic == null)
@@ -831,7 +836,7 @@ namespace DEVICE_BRPL38
                 // ValidateValue's list, so no entered value is clamped by it there. The setting
                 // stays on this instance until the next "factory" call.
                 case "factory":
-                    if (paramvalue == "bhe")
+                    if (paramvalue == FactoryKeyword)
                     {
                         if (MUTETIME_MIN != 0)
                         {
