@@ -31,6 +31,8 @@ namespace CommonHelpers
 		/// in order, by the indices (RF index, slave index, amplifier index; or a switch index).
 		/// Example: ("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.5.7.0", "1.3.6.1.4.1.38142.5.1.1.2.103.4", 2, 5)
 		/// gives "1.3.6.1.4.1.38142.5.1.1.2.103.4.2.5.5.7.0". A leading dot of the template is kept.
+		/// A preTag ending in the scalar instance ".0" (013, 014 and 027 CenterAlarms use
+		/// "...15.4.0" for OIDs "...15.4.1.4...") stands for its parent: the indices follow "...15.4".
 		/// Throws ArgumentException when the OID does not start with preTag or has too few components
 		/// after it: the devices' OID validators rely on that.
 		/// </summary>
@@ -38,7 +40,8 @@ namespace CommonHelpers
 		{
 			string lead = oid.StartsWith(".") ? "." : string.Empty;
 			string[] parts = oid.Trim('.').Split('.');
-			string[] pre = preTag.Trim('.').Split('.');
+			string prefix = preTag.Trim('.');
+			string[] pre = (prefix.EndsWith(".0") ? prefix.Substring(0, prefix.Length - 2) : prefix).Split('.');
 			if (parts.Length < pre.Length + indices.Length || !parts.Take(pre.Length).SequenceEqual(pre))
 			{
 				throw new ArgumentException(string.Format("OID {0} is not below {1}", oid, preTag));

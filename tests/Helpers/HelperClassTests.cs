@@ -19,6 +19,15 @@ namespace RepeaterPlugins.Tests.Helpers
             Assert.Equal(expected, HelperClass.GenerateOid(template, Pre, indices));
         }
 
+        /// <summary>027's CenterAlarms (and 013's, 014's) give the prefix "...15.4.0" for OIDs "...15.4.1.4...".</summary>
+        [Theory]
+        [InlineData(1, 4, "1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0")]
+        [InlineData(2, 3, "1.3.6.1.4.1.38142.5.1.1.2.15.4.2.3.3.11.1.0")]
+        public void GenerateOid_APrefixEndingInTheInstanceZero_PutsTheIndicesAfterItsParent(int rf, int slave, string expected)
+        {
+            Assert.Equal(expected, HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", "1.3.6.1.4.1.38142.5.1.1.2.15.4.0", rf, slave));
+        }
+
         [Theory]
         [InlineData("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.5.7.0")]
         [InlineData("1.3.6.1.4.1.38142.5.1.1.2.103.4.1")]

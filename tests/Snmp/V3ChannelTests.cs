@@ -95,6 +95,18 @@ namespace RepeaterPlugins.Tests.Snmp
         }
 
         [Fact]
+        public void SNMPField_TrySetValue_AsAV3User_WritesTheValue_AndTryGetValueGivesItBack()
+        {
+            var settings = Settings(_agent.Port, "admin", "SHA1", "adminauth123", "AES", "adminpriv123");
+            var field = new SNMPField(IdenOid, 4, SNMPConfig.GetConfig(settings));
+
+            Assert.True(field.TrySetValue(System.Net.IPAddress.Loopback, "SITE-5"));
+
+            Assert.True(new SNMPField(IdenOid, 4, SNMPConfig.GetConfig(settings)).TryGetValue(System.Net.IPAddress.Loopback, out var value));
+            Assert.Equal("SITE-5", value);
+        }
+
+        [Fact]
         public void ChannelSNMPByte_ConvertReadRequest_V3_GivesTheFieldsTheAgentsValues()
         {
             var settings = Settings(_agent.Port, "admin", "SHA1", "adminauth123", "AES", "adminpriv123");

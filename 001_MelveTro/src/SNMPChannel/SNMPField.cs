@@ -71,12 +71,25 @@ namespace MelveTro.SNMPChannel
 
         public SNMPResponsePacket SetValue(IPAddress targetip, object value)
         {
+            ISnmpMessage request;
+            var vars = new List<Variable>() { new Variable(new ObjectIdentifier(_oid), ChannelSNMPByte.ConvertSendValue(_fieldtype, value)) };
             if (_config.GetSNMPVersion() == SNMPVersions.SNMPv3)
             {
-                return null;
+                try
+                {
+                    var report = Messenger.GetNextDiscovery(SnmpType.GetRequestPdu).GetResponse(_timeout, new IPEndPoint(targetip, _config.GetPort()));
+                    request = new SetRequestMessage(VersionCode.V3, Messenger.NextMessageId, Messenger.NextRequestId, new OctetString(_config.GetUserName()), vars,
+                        ChannelSNMPByte.ConfigPrivProvider(_config as SNMPConfig), Messenger.MaxMessageSize, report);
+                }
+                catch (System.Exception)
+                {
+                    return null;
+                }
             }
-            var request = new SetRequestMessage(Messenger.NextRequestId, VersionCode.V2, new OctetString(_config.GetWriteCommunity()),
-                new List<Variable>() { new Variable(new ObjectIdentifier(_oid), ChannelSNMPByte.ConvertSendValue(_fieldtype, value)) });
+            else
+            {
+                request = new SetRequestMessage(Messenger.NextRequestId, VersionCode.V2, new OctetString(_config.GetWriteCommunity()), vars);
+            }
             return Exchange(request, targetip);
         }
 

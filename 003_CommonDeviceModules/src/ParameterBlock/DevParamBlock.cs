@@ -242,15 +242,21 @@ namespace CommonDeviceModules.ParameterBlock
 
     public virtual List<object> GetSNMPFields()
     {
-      return new List<object>();
+      return OverridesGetSNMPFields(typeof(bool), typeof(bool)) ? GetSNMPFields(true, true) : new List<object>();
     }
     /// <summary>
     /// A call with no arguments binds to the parameterless overload above, not to this one, because
-    /// C# prefers the candidate that needs no omitted optional arguments.
+    /// C# prefers the candidate that needs no omitted optional arguments; so each form hands on to
+    /// the one the block overrides.
     /// </summary>
     public virtual List<object> GetSNMPFields(bool isFactory = true, bool isIni = true)
     {
-      return new List<object>();
+      return OverridesGetSNMPFields() ? GetSNMPFields() : new List<object>();
+    }
+
+    private bool OverridesGetSNMPFields(params Type[] parameters)
+    {
+      return GetType().GetMethod(nameof(GetSNMPFields), parameters).DeclaringType != typeof(DevParamBlock);
     }
 
     public virtual bool SyncData(bool autorefresh = true, bool forcerefresh = false)
