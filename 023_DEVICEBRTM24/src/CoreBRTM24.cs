@@ -34,9 +34,6 @@ namespace DEVICE_BRTM24
         private CommandField _displayvalueindex;
         private CommandField _ttime;
         private CommandField _devicemainstate;
-        private CommandField _externalstate;
-        private CommandField _networksettingsstate;
-        private CommandField _snmpsettingsstate;
 
         private IConnection _actconnection;
         private IPAddress _acttargetip;
@@ -52,9 +49,6 @@ namespace DEVICE_BRTM24
         public CommandField DisplayValueIndex { get { return _displayvalueindex; } }
         public CommandField TTime { get { return _ttime; } }
         public CommandField DeviceMainState { get { return _devicemainstate; } }
-        public CommandField ExternalState { get { return _externalstate; } }
-        public CommandField NetworkSettingsState { get { return _networksettingsstate; } }
-        public CommandField SNMPSettingsState { get { return _snmpsettingsstate; } }
         public IConnection ActConnection { get { return _actconnection; } }
 
         public CoreBRTM24(Dictionary<string, string> connectionparameters, IConnection actchannel)
@@ -76,9 +70,6 @@ namespace DEVICE_BRTM24
             _displayvalueindex = new CommandField("", "", "", "", null, "---");
             _ttime = new CommandField("Cycle Time", "", "", "", null, "---");
             _devicemainstate = new CommandField("", "", "", "", null, "---");
-            _externalstate = new CommandField("", "", "", "", null, "---");
-            _networksettingsstate = new CommandField("", "", "", "", null, "---");
-            _snmpsettingsstate = new CommandField("", "", "", "", null, "---");
 
             StartWorker();
         }

@@ -108,10 +108,10 @@ namespace DEVICE_BRTM24
         {
             parameterStates = null;
             int erroralarm = 0;
-            // Sum of the latch alarm counts of four state groups. Any non-zero total means
+            // The latch alarm count of the device's main state. Any non-zero count means
             // invalid, and with no device the result is valid. parameterStates is always null.
             if (Device != null)
-                erroralarm = Device.DeviceMainState.IsLatchAlarm + Device.ExternalState.IsLatchAlarm + Device.NetworkSettingsState.IsLatchAlarm + Device.SNMPSettingsState.IsLatchAlarm;
+                erroralarm = Device.DeviceMainState.IsLatchAlarm;
             return erroralarm == 0;
         }
 
