@@ -61,6 +61,7 @@ namespace DEVICE_BRSC10
         private bool _dorecovery;
         private bool _makeDocument;
         private bool _doFactoryFirstTime;
+        private CreateUserEventArgs _newuser;
 
         private BRSC10Parameters _deviceparameters;
 
@@ -493,6 +494,14 @@ namespace DEVICE_BRSC10
             }
             #region device commands
         /// <summary>
+        /// Records a user for the worker to create in its next pass, as it does the first-time setup.
+        /// </summary>
+        public void CreateUser(CreateUserEventArgs newuser)
+        {
+            _newuser = newuser;
+        }
+
+        /// <summary>
         /// This function handles the windows separately from the device structure.
         /// </summary>
         /// <param name="window"></param>
@@ -789,6 +798,11 @@ namespace DEVICE_BRSC10
                 {
                     UserManager.DoFactoryFirstTimeSetup("tms-user", "<FACTORY_KEY>", "<FACTORY_KEY>", _actconnection.GetConnectionParameters(), ActTargetIP);
                     _doFactoryFirstTime = false;
+                }
+                if (_newuser != null)
+                {
+                    UserManager.CreateNewUser(_newuser.UserName, _newuser.AuthKey, _newuser.PrivKey, _actconnection.GetConnectionParameters(), ActTargetIP);
+                    _newuser = null;
                 }
                 AccessLevel.ControlVisible = _factorymode ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                 // Stored every pass so parameter lookups see the current factory state as "bhe" or

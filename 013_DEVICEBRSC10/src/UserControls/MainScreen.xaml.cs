@@ -471,6 +471,23 @@ namespace DEVICE_BRSC10.UserControls
         }
         #endregion
 
+        #region CreateUser_Click Event 
+
+        /// <summary>
+        /// Hands the user typed in the factory first-time setup to the core, whose worker creates it.
+        /// </summary>
+        private void CreateUser_Click(object sender, CreateUserEventArgs e)
+        {
+            try
+            {
+                PluginBRSC10 thisDevicesPlugin = null;
+                thisDevicesPlugin = DataContext as PluginBRSC10;
+                thisDevicesPlugin.Device.CreateUser(e);
+            }
+            catch { }
+        }
+        #endregion
+
         #region GetManual_Click Event 
 
         /// <summary>
