@@ -21,6 +21,7 @@ namespace DEVICE_BRTF22
         private int _failedcycles;
 
         private List<Tuple<int, DevParamBlock>> _deviceblocks;
+        private BRTF22Parameters _deviceparameters;
         private DevConfigDisplay _configinfo;
         private DeviceConfigData _configmanager;
         private GeneralProperties _genprops;
@@ -43,13 +44,14 @@ namespace DEVICE_BRTF22
             _waitfor = new AutoResetEvent(true);
             IPAddress.TryParse(connectionparameters["IP"], out _acttargetip);
 
-            _genprops = new GeneralProperties(connectionparameters);
-            _centerprops = new CenterProperties(connectionparameters);
-            _centeralarms = new CenterAlarms(connectionparameters);
-            _extalarms = new ExternalAlarms(connectionparameters);
-            _lmodule = new LSawModuleData(connectionparameters);
-            _hmodule = new HSawModuleData(connectionparameters);
-            _powerman = new PowerManager(connectionparameters);
+            _deviceparameters = new BRTF22Parameters();
+            _genprops = new GeneralProperties(connectionparameters, _deviceparameters);
+            _centerprops = new CenterProperties(connectionparameters, _deviceparameters);
+            _centeralarms = new CenterAlarms(connectionparameters, _deviceparameters);
+            _extalarms = new ExternalAlarms(connectionparameters, _deviceparameters);
+            _lmodule = new LSawModuleData(connectionparameters, _deviceparameters);
+            _hmodule = new HSawModuleData(connectionparameters, _deviceparameters);
+            _powerman = new PowerManager(connectionparameters, _deviceparameters);
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, GenProps));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, CenterProps));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, CenterAlarmsData));
@@ -61,7 +63,7 @@ namespace DEVICE_BRTF22
             // Group 2 is read only in factory mode (see GetReadIDs).
             if (CheckFactoryMode(connectionparameters))
             {
-                _factorysettings = new FactoryData(connectionparameters);
+                _factorysettings = new FactoryData(connectionparameters, _deviceparameters);
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>(2, FactorySettings));
             }
             _configinfo = new DevConfigDisplay();
