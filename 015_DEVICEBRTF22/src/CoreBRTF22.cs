@@ -104,10 +104,8 @@ namespace DEVICE_BRTF22
             switch (command)
             {
                 case CommandCode.SAVEACTCONFIG:
-                    return _configmanager.SaveFile(commandvalue1, commandvalue2,
-                        string.Format("{0}_{1}_{2}_{3}", GenProps.DeviceType.FieldObject.MomText,
-                            GenProps.SerialNumber.FieldObject.MomText, bool.Parse(commandvalue2) ? "config" : "report",
-                            DateTime.Now.ToString("yyyy_MM_dd")));
+                    return _configmanager.SaveFile(string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText,
+                        GenProps.SerialNumber.FieldObject.MomText), "", commandvalue1, commandvalue2);
                 case CommandCode.LOADCONFIG:
                     _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                     return false;

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using CommonDeviceModules;
+using DEVICE_BRDF38.BRTS28.ConfigManagement;
+using DeviceAgent;
+using MelveTro;
+using MelveTro.SNMPChannel;
+using Xunit;
+
+namespace RepeaterPlugins.Tests.Devices.BRTF22
+{
+    /// <summary>
+    /// The config manager as CoreBRTF22 builds it (006's DeviceConfigData reporting to the
+    /// DevConfigDisplay whose values UC_DevConfigManager shows), applying a configuration to the
+    /// device stand-in.
+    /// </summary>
+    public class ConfigApplyTests
+    {
+        private const string RemarkOid = "1.3.6.1.4.1.38142.5.1.1.1.15.10.5.9.0";
+
+        [Fact]
+        public void ApplyConfig_ShowsItsProgressAndWritesTheDevice()
+        {
+            using (var agent = new Agent(Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "BRTF22.txt"))))
+            {
+                agent.Start(0);
+                var channel = new ChannelSNMPBase();
+                Assert.True(channel.Connect(new Dictionary<string, string>
+                {
+                    { "SNMPVERSION", ((int)CommunicationChannels.SNMPV2).ToString() }, { "IP", "127.0.0.1" }, { "PORT", agent.Port.ToString() },
+                    { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
+                }));
+                var display = new DevConfigDisplay();
+                var shown = new List<string>();
+                display.PropertyChanged += (s, e) => { if (e.PropertyName == "ProgressMax") shown.Add(display.Progress + "/" + display.ProgressMax); };
+                var config = new DeviceConfigData(display.InfoChanged);
+
+                config.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE,
+                    new List<SNMPConfigParameter> { new SNMPConfigParameter(RemarkOid, "FIBRE-EAST", 4, "Remark", true) }, channel);
+                config.ExecuteAction();
+
+                Assert.Equal(new[] { "0/1", "1/1", "1/1", "0/1", "0/1" }, shown);
+                var remark = new SNMPConfigParameter(RemarkOid, null, 4, "", false);
+                Assert.True(channel.Read(new List<object> { remark }, out _));
+                Assert.Equal("FIBRE-EAST", remark.FieldReadbackValue);
+            }
+        }
+    }
+}
