@@ -52,11 +52,11 @@ namespace DEVICE_BRTF22
         }
 
         /// <summary>
-        /// The part's one screen that reaches its Core: the config manager, bound to this plug-in.
+        /// The host makes this plug-in the screen's DataContext.
         /// </summary>
         public UserControl GetMainControl()
         {
-            return new UserControls.UC_DevConfigManager() { DataContext = this };
+            return new UserControls.MainScreen();
         }
 
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)
