@@ -21,6 +21,7 @@ namespace DEVICE_BRTF22
         private int _failedcycles;
 
         private List<Tuple<int, DevParamBlock>> _deviceblocks;
+        private BRTF22Parameters _deviceparameters;
         private DevConfigDisplay _configinfo;
         private DeviceConfigData _configmanager;
         private GeneralProperties _genprops;
@@ -43,13 +44,14 @@ namespace DEVICE_BRTF22
             _waitfor = new AutoResetEvent(true);
             IPAddress.TryParse(connectionparameters["IP"], out _acttargetip);
 
-            _genprops = new GeneralProperties(connectionparameters);
-            _centerprops = new CenterProperties(connectionparameters);
-            _centeralarms = new CenterAlarms(connectionparameters);
-            _extalarms = new ExternalAlarms(connectionparameters);
-            _lmodule = new LSawModuleData(connectionparameters);
-            _hmodule = new HSawModuleData(connectionparameters);
-            _powerman = new PowerManager(connectionparameters);
+            _deviceparameters = new BRTF22Parameters();
+            _genprops = new GeneralProperties(connectionparameters, _deviceparameters);
+            _centerprops = new CenterProperties(connectionparameters, _deviceparameters);
+            _centeralarms = new CenterAlarms(connectionparameters, _deviceparameters);
+            _extalarms = new ExternalAlarms(connectionparameters, _deviceparameters);
+            _lmodule = new LSawModuleData(connectionparameters, _deviceparameters);
+            _hmodule = new HSawModuleData(connectionparameters, _deviceparameters);
+            _powerman = new PowerManager(connectionparameters, _deviceparameters);
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, GenProps));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, CenterProps));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, CenterAlarmsData));
@@ -61,7 +63,7 @@ namespace DEVICE_BRTF22
             // Group 2 is read only in factory mode (see GetReadIDs).
             if (CheckFactoryMode(connectionparameters))
             {
-                _factorysettings = new FactoryData(connectionparameters);
+                _factorysettings = new FactoryData(connectionparameters, _deviceparameters);
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>(2, FactorySettings));
             }
             _configinfo = new DevConfigDisplay();
@@ -102,10 +104,8 @@ namespace DEVICE_BRTF22
             switch (command)
             {
                 case CommandCode.SAVEACTCONFIG:
-                    return _configmanager.SaveFile(commandvalue1, commandvalue2,
-                        string.Format("{0}_{1}_{2}_{3}", GenProps.DeviceType.FieldObject.MomText,
-                            GenProps.SerialNumber.FieldObject.MomText, bool.Parse(commandvalue2) ? "config" : "report",
-                            DateTime.Now.ToString("yyyy_MM_dd")));
+                    return _configmanager.SaveFile(string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText,
+                        GenProps.SerialNumber.FieldObject.MomText), "", commandvalue1, commandvalue2);
                 case CommandCode.LOADCONFIG:
                     _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                     return false;
