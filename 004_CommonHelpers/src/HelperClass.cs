@@ -63,19 +63,26 @@ namespace CommonHelpers
 			return ((value >> bit) & 1) == 1;
 		}
 
+		private static Dictionary<string, string> _frequencyCodes;
+
 		/// <summary>
 		/// The band limits of a frequency (country) code, in MHz: FREQUP1MIN, FREQDOWN1MIN and
 		/// BANDWIDTH always, and whatever further keys the code gives (FREQUP2MIN, FREQDOWN2MIN,
 		/// BANDWIDTH2 for a second band, BANDWIDTHUP1/BANDWIDTHDOWN1, AMPCOMPFREQSTEP).
-		/// The code's text format is not fixed by the devices' callers, so it is decided here: a list
-		/// of KEY=value entries separated by ';', values in MHz with '.' as the decimal point, e.g.
-		/// "FREQUP1MIN=380;FREQDOWN1MIN=390;BANDWIDTH=10". Keys are not case-sensitive. Entries
-		/// without '=' or with a value that is not a number are skipped, so a bare code such as
-		/// "F0149" gives 0 for the three base keys: the callers index them without checking.
+		/// A device code ("390", "F0149") is looked up in FrequencyCodes.txt beside this assembly, one
+		/// line per code: the code, then its limits as KEY=value entries separated by ';', values in
+		/// MHz with '.' as the decimal point, e.g. "390 FREQUP1MIN=380;FREQDOWN1MIN=390;BANDWIDTH=10".
+		/// A text that is no code of the file is read as such entries itself. Keys are not
+		/// case-sensitive. Entries without '=' or with a value that is not a number are skipped, so
+		/// an unknown code gives 0 for the three base keys: the callers index them without checking.
 		/// BANDWIDTHUP1 and BANDWIDTHDOWN1 default to BANDWIDTH.
 		/// </summary>
 		public static Dictionary<string, double> ProcessCountryCode(string countrycode)
 		{
+			_frequencyCodes = _frequencyCodes ?? File.ReadLines(Path.Combine(Path.GetDirectoryName(typeof(HelperClass).Assembly.Location), "FrequencyCodes.txt"))
+				.Select(x => x.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries)).Where(x => x.Length == 2 && !x[0].StartsWith("#")).ToDictionary(x => x[0], x => x[1]);
+			_frequencyCodes.TryGetValue((countrycode ?? string.Empty).Trim(), out string limits);
+			countrycode = limits ?? countrycode;
 			var result = new Dictionary<string, double>();
 			foreach (string entry in (countrycode ?? string.Empty).Split(';'))
 			{

@@ -27,6 +27,7 @@ namespace DEVICE_BRSC10
 
         private VoltageCalibration _calibration12;
         private VoltageCalibration _calibration48;
+        private VoltageCalibration _calibration60;
         private List<FactoryOptItem> _featoptions;
 
         private SNMPCommandField _feat;
@@ -298,9 +299,9 @@ namespace DEVICE_BRSC10
             Tuple<VoltageCalibration.NominalVoltage, VoltageCalibration.TargetSupplyInput> action;
             if (_compensationActions.TryDequeue(out action))
             {
-                // The screen sends Nominal48Volt for the 48 V calibration. A NominalVoltage other
-                // than Volt12 or Nominal48Volt is still removed from the queue, and nothing is done
-                // for it.
+                // The screen sends Nominal48Volt and Nominal60Volt for the 48 V and 60 V
+                // calibrations. Any other NominalVoltage than these and Volt12 is still removed from
+                // the queue, and nothing is done for it.
                 switch (action.Item1)
                 {
                     case VoltageCalibration.NominalVoltage.Volt12:
@@ -308,6 +309,9 @@ namespace DEVICE_BRSC10
                         break;
                     case VoltageCalibration.NominalVoltage.Nominal48Volt:
                         _calibration48.DoCompensate(connectionParameters, action.Item2);
+                        break;
+                    case VoltageCalibration.NominalVoltage.Nominal60Volt:
+                        _calibration60.DoCompensate(connectionParameters, action.Item2);
                         break;
                 }
             }
@@ -606,6 +610,8 @@ namespace DEVICE_BRSC10
                 VoltageCalibration.NominalVoltage.Volt12, actparameters);
             _calibration48 = new VoltageCalibration(calibrationOids, VoltageCalibration.CalibrationMode.Voltage,
                 VoltageCalibration.NominalVoltage.Volt48, actparameters);
+            _calibration60 = new VoltageCalibration(calibrationOids, VoltageCalibration.CalibrationMode.Voltage,
+                VoltageCalibration.NominalVoltage.Nominal60Volt, actparameters);
 
             // Calibration fields go into the list after every other field, so they are synced
             // after the scalar factory fields.

@@ -66,6 +66,25 @@ namespace CommonDeviceModules.Calibration
             get { return Field(CalibrationFieldId.CorrectionB) ?? Field(CalibrationFieldId.CorrectionFactorSupplyB); }
         }
 
+        /// <summary>
+        /// The nominal supply voltage, the OID ending 4.3.100.109.0 under each caller's unit: named
+        /// NominalVoltage (006), ExpectedSupplyInput (012/013 FactoryData) or VoltCalRead (013's
+        /// Core, the OID its FactoryData calls ExpectedSupplyInput).
+        /// </summary>
+        private SNMPCommandField NominalVoltageField
+        {
+            get { return Field(CalibrationFieldId.NominalVoltage) ?? Field(CalibrationFieldId.ExpectedSupplyInput) ?? Field(CalibrationFieldId.VoltCalRead); }
+        }
+
+        /// <summary>
+        /// The compensation command, the OID ending 4.3.5.0: CompensationCommand (006) or VH (013's
+        /// Core, which names 006's OIDs 100.109 to 6.0 VoltCalRead, VoltCalRef, VoltCalStatus, VH, VL).
+        /// </summary>
+        private SNMPCommandField CompensationCommandField
+        {
+            get { return Field(CalibrationFieldId.CompensationCommand) ?? Field(CalibrationFieldId.VH); }
+        }
+
         private SNMPCommandField Field(CalibrationFieldId id)
         {
             SNMPCommandField field;
@@ -85,10 +104,10 @@ namespace CommonDeviceModules.Calibration
             SNMPConfig config = SNMPConfig.GetConfig(connectionParameters);
             bool ok = true;
             string volts = Regex.Match(_nominal.ToString(), @"\d+").Value;
-            if (Field(CalibrationFieldId.NominalVoltage) != null && volts != "")
-                ok &= Field(CalibrationFieldId.NominalVoltage).SNMPObject.TrySetValue(config.GetIP(), volts);
-            if (Field(CalibrationFieldId.CompensationCommand) != null)
-                ok &= Field(CalibrationFieldId.CompensationCommand).SNMPObject.TrySetValue(config.GetIP(), ((int)target).ToString());
+            if (NominalVoltageField != null && volts != "")
+                ok &= NominalVoltageField.SNMPObject.TrySetValue(config.GetIP(), volts);
+            if (CompensationCommandField != null)
+                ok &= CompensationCommandField.SNMPObject.TrySetValue(config.GetIP(), ((int)target).ToString());
             if (CorrectionA != null)
                 ok &= CorrectionA.ReadField(config.GetIP());
             if (CorrectionB != null)

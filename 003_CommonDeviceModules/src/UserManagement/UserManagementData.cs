@@ -14,8 +14,8 @@ namespace CommonDeviceModules.UserManagement
 	public partial class UserManagementData
 	{
 		/// <summary>
-		/// Used to run changes to Users on the UI thread. When it is null, changes run inline on
-		/// the calling thread.
+		/// Used to run changes to Users on the UI thread: the application's dispatcher unless the
+		/// caller hands its own.
 		/// </summary>
 		private Func<Delegate, object[], object> _asyncDispatcher;
 
@@ -32,6 +32,11 @@ namespace CommonDeviceModules.UserManagement
 		private List<string> _v3usernames;
 
 		private UserDisplay _selecteduser;
+
+		/// <summary>
+		/// The device of the last refresh, which the wizard's new user is created on.
+		/// </summary>
+		private IPAddress _targetIp;
 
 		/// <summary>
 		/// A thread-safe queue lets one thread enqueue actions while another drains them with
@@ -85,8 +90,8 @@ namespace CommonDeviceModules.UserManagement
 
 		public UserManagementData(Dictionary<string, string> connectionParameters = null, Func<Delegate, object[], object> asyncDispatcher = null, Func<Delegate, object[], object> syncDispatcher = null)
 		{
-			this._asyncDispatcher = asyncDispatcher;
-			this._syncDispatcher = syncDispatcher;
+			this._asyncDispatcher = asyncDispatcher ?? ((method, args) => Application.Current.Dispatcher.BeginInvoke(method, args));
+			this._syncDispatcher = syncDispatcher ?? ((method, args) => Application.Current.Dispatcher.Invoke(method, args));
 			this._connectionParameters = connectionParameters;
 			this._users = new ObservableCollection<UserDisplay>();
 			this._actionlist = new ConcurrentQueue<ManagementAction>();
@@ -113,14 +118,15 @@ namespace CommonDeviceModules.UserManagement
 		/// Runs a fixed script against a factory-fresh device. It clones "sha1-aes" into the new
 		/// admin, replaces both "defaultKey" keys, enables the clone and gives it privilege "4".
 		/// Only then, on the first time setup, does it disable "sha1-NoPriv" and "sha1-aes", so a
-		/// working account stays on the device at every step. It blocks the calling thread.
+		/// working account stays on the device at every step. It blocks the calling thread. The
+		/// wizard hands its template user, the template's keys and the privilege code instead.
 		/// </summary>
-		public void DoFactoryFirstTimeSetup(string newAdminName, string newAuthKey, string newPrivKey, Dictionary<string, string> connectionParameters, IPAddress ip, bool factoryFirstTime = true)
+		public void DoFactoryFirstTimeSetup(string newAdminName, string newAuthKey, string newPrivKey, Dictionary<string, string> connectionParameters, IPAddress ip, bool factoryFirstTime = true, NewUserConfig wizard = null)
 		{
 			int SleepTime = 1500;
 			RefreshSleep();
 
-			var user = UserByUserName("sha1-aes");
+			var user = UserByUserName(wizard?.TemplateUser.UserName ?? "sha1-aes");
 			SNMPv3UserManagement.CloneUser(ip, connectionParameters, user.SourceUser, newAdminName);
 			Thread.Sleep(SleepTime);
 
@@ -128,11 +134,11 @@ namespace CommonDeviceModules.UserManagement
 			// objects.
 			RefreshSleep();
 			var newUser = UserByUserName(newAdminName);
-			SNMPv3UserManagement.ChangeAuthPassword(ip, connectionParameters, newUser.SourceUser, "defaultKey", newAuthKey);
+			SNMPv3UserManagement.ChangeAuthPassword(ip, connectionParameters, newUser.SourceUser, wizard?.TemplateAuthKey ?? "defaultKey", newAuthKey);
 			RefreshSleep();
 
 			var newUser1 = UserByUserName(newAdminName);
-			SNMPv3UserManagement.ChangePrivPassword(ip, connectionParameters, newUser1.SourceUser, "defaultKey", newPrivKey);
+			SNMPv3UserManagement.ChangePrivPassword(ip, connectionParameters, newUser1.SourceUser, wizard?.TemplatePrivkey ?? "defaultKey", newPrivKey);
 			RefreshSleep();
 
 			var newUser2 = UserByUserName(newAdminName);
@@ -140,7 +146,7 @@ namespace CommonDeviceModules.UserManagement
 			RefreshSleep();
 
 			newUser2 = UserByUserName(newAdminName);
-			SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newUser2.SourceUser, "4", newUser2.UserIXVEFENPrivOid);
+			SNMPv3UserManagement.ChangeIXVEFENPriv(ip, connectionParameters, newUser2.SourceUser, wizard?.NewUserPrivLevel ?? "4", newUser2.UserIXVEFENPrivOid);
 			RefreshSleep();
 
 			if (!factoryFirstTime)
@@ -180,6 +186,7 @@ namespace CommonDeviceModules.UserManagement
 		private bool AddNewUser(IManagementActionConfig actionConfig, params object[] parameters)
 		{
 			NewUserConfig newUserConfig = ((parameters != null ? parameters.Length : 0) >= 1 ? parameters[0] as NewUserConfig : null);
+			DoFactoryFirstTimeSetup(newUserConfig.NewUserName, newUserConfig.UserAuthKey, newUserConfig.UserPrivKey, this._connectionParameters, this._targetIp, false, newUserConfig);
 			return false;
 		}
 
@@ -347,6 +354,8 @@ namespace CommonDeviceModules.UserManagement
 				Dictionary<string, string> strs = parameters[1] as Dictionary<string, string>;
 				if (pAddress != null & strs != null)
 				{
+					this._targetIp = pAddress;
+					this._connectionParameters = strs;
 					// Users is cleared before the device is queried. If the user table comes back
 					// null, the list stays empty and false is returned.
 					Action action = () => this.Users.Clear();
@@ -451,7 +460,8 @@ namespace CommonDeviceModules.UserManagement
 		}
 
 		/// <summary>
-		/// Returns true once the action is queued. NEWUSERWIZARD is queued but still returns false.
+		/// Returns true once the action is queued. NEWUSERWIZARD is queued but still returns false;
+		/// it creates the user of its NewUserConfig on the device of the last refresh.
 		/// Missing entries in actionparameters throw IndexOutOfRangeException here, not later.
 		/// </summary>
 		public bool Addaction(UserManagementData.ActionID actaction, IManagementActionConfig actionConfig, params object[] actionparameters)

@@ -1,13 +1,17 @@
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using System;
+using System.Collections;
 using System.Windows;
+using System.Windows.Input;
 
 namespace CommonDeviceModules.Views
 {
     /// <summary>
     /// Error log page of a device: its error log block, the general properties it is shown with,
-    /// which logged parameters the device supports, and whether the log settings are shown.
+    /// which logged parameters the device supports, and whether the log settings are shown. A
+    /// refresh asks the block for its table; the entries of the completed fetch (the block's own
+    /// ErrorEntry objects) become HistoryItems.
     /// </summary>
     public class ErrorLogView : NormalNotify
     {
@@ -25,6 +29,14 @@ namespace CommonDeviceModules.Views
 
         private int _progressMax;
 
+        private IList _historyItems;
+
+        private object _selectedLog;
+
+        private bool _pendingFetchRequest;
+
+        private Visibility _progressVisible = Visibility.Collapsed;
+
         /// <summary>
         /// Without a check every logged parameter counts as supported.
         /// </summary>
@@ -35,6 +47,58 @@ namespace CommonDeviceModules.Views
             this._isParameterSupported = isParameterSupported ?? (x => true);
             this._channelNumber = channelNumber;
             this._settingsVisible = Visibility.Visible;
+            this.RefreshCommand = new RelayCommand(x => RequestFetch(), null);
+            // The blocks raise the completed fetch under DataFetchCompleted (ErrorLogBase) or
+            // OnFetchCompleted (the devices' own ErrorLog), each with its own FetchEventArgs.
+            var fetchCompleted = errorLog.GetType().GetEvent("DataFetchCompleted") ?? errorLog.GetType().GetEvent("OnFetchCompleted");
+            Action<object, EventArgs> completed = (sender, e) => TakeFetch(e);
+            fetchCompleted.AddEventHandler(errorLog, Delegate.CreateDelegate(fetchCompleted.EventHandlerType, completed.Target, completed.Method));
+        }
+
+        /// <summary>
+        /// Asks the block for numberOfEntries entries (0: all); the Core's polling reads them.
+        /// </summary>
+        public void RequestFetch(int numberOfEntries = 0)
+        {
+            PendingFetchRequest = true;
+            ProgressVisible = Visibility.Visible;
+            ((dynamic)_errorLog).RequestTableFetch(numberOfEntries);
+        }
+
+        /// <summary>
+        /// The block hands null instead of its event arguments when the read failed.
+        /// </summary>
+        private void TakeFetch(EventArgs e)
+        {
+            PendingFetchRequest = false;
+            ProgressVisible = Visibility.Collapsed;
+            HistoryItems = e == null ? null : (IList)((dynamic)e).ErrorEntries;
+        }
+
+        public ICommand RefreshCommand { get; }
+
+        public IList HistoryItems
+        {
+            get { return _historyItems; }
+            set { _historyItems = value; OnPropertyChanged("HistoryItems"); }
+        }
+
+        public object SelectedLog
+        {
+            get { return _selectedLog; }
+            set { _selectedLog = value; OnPropertyChanged("SelectedLog"); }
+        }
+
+        public bool PendingFetchRequest
+        {
+            get { return _pendingFetchRequest; }
+            set { _pendingFetchRequest = value; OnPropertyChanged("PendingFetchRequest"); }
+        }
+
+        public Visibility ProgressVisible
+        {
+            get { return _progressVisible; }
+            set { _progressVisible = value; OnPropertyChanged("ProgressVisible"); }
         }
 
         public ErrorLogFilterView FilterView { get; set; }

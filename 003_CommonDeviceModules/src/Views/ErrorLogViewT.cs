@@ -4,13 +4,15 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
+using System.Windows.Input;
 using static CommonDeviceModules.Views.ViewModelHelper;
 
 namespace CommonDeviceModules.Views
 {
     /// <summary>
-    /// Error history page over a device's error-log block: each completed table fetch is handed
-    /// to SyncAfterRead, where the device's view model turns the entries into its own items.
+    /// Error history page over a device's error-log block: a refresh asks the block for its
+    /// table, and each completed table fetch is handed to SyncAfterRead, where the device's view
+    /// model turns the entries into its own items in HistoryItems.
     /// </summary>
     public abstract class ErrorLogView<T> : NormalNotify
     {
@@ -26,6 +28,7 @@ namespace CommonDeviceModules.Views
         private bool _pendingFetchRequest;
         private Visibility _progressVisible;
         private Visibility _settingsVisible;
+        private T _selectedLog;
 
         /// <summary>
         /// Without a check every logged parameter counts as supported.
@@ -42,6 +45,27 @@ namespace CommonDeviceModules.Views
             _progressVisible = Visibility.Collapsed;
             _settingsVisible = Visibility.Visible;
             _errorHistory.DataFetchCompleted += (sender, e) => SyncAfterRead(e.ErrorEntries, e.FetchTime);
+            RefreshCommand = new RelayCommand(x => RequestFetch(), null);
+        }
+
+        /// <summary>
+        /// Asks the block for numberOfEntries entries (0: all); the Core's polling reads them.
+        /// </summary>
+        public void RequestFetch(int numberOfEntries = 0)
+        {
+            PendingFetchRequest = true;
+            ProgressVisible = Visibility.Visible;
+            _errorHistory.RequestTableFetch(numberOfEntries);
+        }
+
+        public ICommand RefreshCommand { get; }
+
+        public ObservableCollection<T> HistoryItems { get { return _historyItems; } }
+
+        public T SelectedLog
+        {
+            get { return _selectedLog; }
+            set { _selectedLog = value; OnPropertyChanged("SelectedLog"); }
         }
 
         public ErrorLogBase ErrorHistory { get { return _errorHistory; } }

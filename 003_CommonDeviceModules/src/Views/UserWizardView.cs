@@ -180,8 +180,9 @@ namespace CommonDeviceModules.Views
                 userconfig.NewUserName = args.UserName;
                 userconfig.UserAuthKey = args.AuthKey;
                 userconfig.UserPrivKey = args.PrivKey;
-                // The level is passed on as the text of the selected value.
-                userconfig.NewUserPrivLevel = args.SelectedPrivLevel.ToString();
+                // The level is passed on as the privilege code of the selected level (readonly,
+                // readwrite, admin).
+                userconfig.NewUserPrivLevel = new[] { ReadOnlyPriv, ReadWritePriv, AdminPriv }[args.SelectedPrivLevelIndex].ToString();
                 
                 // A null callback counts as failure.
                 if(_onNewUser?.Invoke(userconfig) ?? false)
