@@ -99,8 +99,17 @@ namespace RepeaterPlugins.Tests.Helpers
             Assert.Equal(2.5, two["BANDWIDTH2"]);
         }
 
+        [Fact]
+        public void ProcessCountryCode_GivesTheLimitsOfACodeOfFrequencyCodesTxt()
+        {
+            var limits = HelperClass.ProcessCountryCode("390");
+            Assert.Equal(380, limits["FREQUP1MIN"]);
+            Assert.Equal(390, limits["FREQDOWN1MIN"]);
+            Assert.Equal(10, limits["BANDWIDTH"]);
+        }
+
         [Theory]
-        [InlineData("F0149")]
+        [InlineData("F9999")]
         [InlineData("---")]
         [InlineData("FREQUP1MIN=abc")]
         [InlineData(null)]
