@@ -492,6 +492,35 @@ namespace DEVICE_BRPL38.UserControls
 			(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.RECOVERPW, false.ToString());
 		}
 
+		#region Config manager
+		/// <summary>
+		/// The button's Tag is the only-config flag: "True" saves the config, "False" the report.
+		/// </summary>
+		private void SaveConfig_Click(object sender, RoutedEventArgs e)
+		{
+			try
+			{
+				(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), (sender as Button).Tag.ToString());
+			}
+			catch
+			{
+				return;
+			}
+		}
+		private void LoadConfig_Click(object sender, RoutedEventArgs e)
+		{
+			(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.LOADCONFIG);
+		}
+		private void ApplyConfig_Click(object sender, RoutedEventArgs e)
+		{
+			(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.APPLYCONFIG);
+		}
+		#endregion
+		private void FactoryFirstTime_Click(object sender, RoutedEventArgs e)
+		{
+			(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.FACTORYFIRST);
+		}
+
 		#region Document Screenshot
 		private void DocumentScreenShot_Click(object sender, RoutedEventArgs e)
 		{
