@@ -498,14 +498,7 @@ namespace DEVICE_BRPL38.UserControls
 		/// </summary>
 		private void SaveConfig_Click(object sender, RoutedEventArgs e)
 		{
-			try
-			{
-				(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), (sender as Button).Tag.ToString());
-			}
-			catch
-			{
-				return;
-			}
+			(this.DataContext as PluginBRPL38).Device.ParseCommand(CommandCode.SAVEACTCONFIG, false.ToString(), (sender as Button).Tag.ToString());
 		}
 		private void LoadConfig_Click(object sender, RoutedEventArgs e)
 		{
