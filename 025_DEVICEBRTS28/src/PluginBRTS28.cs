@@ -60,12 +60,9 @@ namespace DEVICE_BRTS28
             return (_device == null) ? true : _device.Stop();
         }
 
-        /// <summary>
-        /// The part has no main screen: the plainest UserControl, with this plugin as DataContext.
-        /// </summary>
         public UserControl GetMainControl()
         {
-            return new UserControl() { DataContext = this };
+            return new UserControls.MainScreen();
         }
 
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)
