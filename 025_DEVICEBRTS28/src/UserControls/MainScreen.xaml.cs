@@ -9,8 +9,8 @@ using System.Windows.Input;
 namespace DEVICE_BRTS28.UserControls
 {
     /// <summary>
-    /// The BRTS28's main screen. The host sets the PluginBRTS28 as DataContext; every handler
-    /// hands its request to the plugin's CoreBRTS28.
+    /// The BRTS28's main screen. The host sets the PluginBRTS28 as DataContext; the buttons hand
+    /// their requests to the plugin's CoreBRTS28, the field rows to their CommandField.
     /// </summary>
     public partial class MainScreen : UserControl
     {
