@@ -7,8 +7,8 @@ using EllaNix;
 namespace RF_SWITCH
 {
     /// <summary>
-    /// Plug-in of the RF switch (modelled on PluginOpticalSlave). No detection string for the switch
-    /// is known, so it sends no detect message and the host starts it by name.
+    /// Plug-in of the RF switch (modelled on PluginOpticalSlave): detected by its DetectMessage on the
+    /// SNMP channels, or started by name.
     /// </summary>
     public class PluginSwitch : IPlugin
     {
@@ -37,6 +37,11 @@ namespace RF_SWITCH
 
         public int GetCompatibility(List<IDetectMessage> parameters)
         {
+            foreach (IDetectMessage message in parameters)
+            {
+                if (message.GetType().Equals(typeof(DetectMessage)) && (message as DetectMessage).DevFound)
+                    return 100;
+            }
             return 0;
         }
 
@@ -74,13 +79,21 @@ namespace RF_SWITCH
 
         public UserControl GetMainControl()
         {
-            return new RF_SWITCH_UserControl() { DataContext = this };
+            return new RF_SWITCH_UserControl();
         }
 
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)
         {
-            messages = null;
-            return false;
+            switch (actchannel)
+            {
+                case CommunicationChannels.SNMPV2:
+                case CommunicationChannels.SNMPV3:
+                    messages = new List<IDetectMessage>() { new DetectMessage(actchannel, channelparameters) };
+                    return true;
+                default:
+                    messages = null;
+                    return false;
+            }
         }
 
         public bool ParameterStateValid(out Dictionary<ParameterState, bool> parameterStates)

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DeviceAgent;
+using Lextm.SharpSnmpLib;
 using MelveTro;
 using MelveTro.SNMPChannel;
 using RF_SWITCH;
@@ -11,7 +13,8 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
 {
     /// <summary>
     /// The parts of 030 that load no WPF type: the value converters of its blocks, the name-to-OID
-    /// catalogue and the config upload of DeviceConfigData against the device stand-in on 127.0.0.1.
+    /// catalogue, and the detection and the config upload of DeviceConfigData against the device
+    /// stand-in on 127.0.0.1.
     /// </summary>
     public class SwitchTests : IDisposable
     {
@@ -19,6 +22,8 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
         private const string HwOid = "1.3.6.1.4.1.38142.5.1.50.20.2.25.0";
         private const string TypeOid = "1.3.6.1.4.1.38142.5.1.50.20.2.2.0";
         private const string SaveIniOid = "1.3.6.1.4.1.38142.5.1.50.20.1.2.0";
+        private const string DetectTypeOid = "1.3.6.1.4.1.38142.3.2.0";
+        private const string DetectSerialOid = "1.3.6.1.4.1.38142.3.3.0";
 
         private readonly Agent _agent;
 
@@ -65,6 +70,35 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
         {
             Assert.True(global::RF_SWITCH.Mib.Mib.GetEntry("ixvefenBUSW18SerialNumber").HasValue);
             Assert.Null(global::RF_SWITCH.Mib.Mib.GetEntry("no such entry"));
+        }
+
+        /// <summary>
+        /// PluginSwitch hands this message out on SNMPV2 and scores 100 when it found the device;
+        /// the plug-in itself loads WPF, so the message runs here on its own.
+        /// </summary>
+        [Theory]
+        [InlineData("BUSW18", "18001", true)]
+        [InlineData("BRTM19", "18001", false)]
+        [InlineData("BUSW18", "", false)]
+        public void DetectMessage_FindsTheSwitchType_WithASerial(string type, string serial, bool found)
+        {
+            var changes = new Dictionary<string, string> { { DetectTypeOid, type }, { DetectSerialOid, serial } };
+            var table = Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "RF_SWITCH.txt"))
+                .Select(v => changes.TryGetValue(v.Id.ToString().TrimStart('.'), out var text) ? new Variable(v.Id, new OctetString(text)) : v)
+                .ToList();
+            using (var agent = new Agent(table))
+            {
+                agent.Start(0);
+                var settings = new Dictionary<string, string>
+                {
+                    { "SNMPVERSION", "4" }, { "IP", "127.0.0.1" }, { "PORT", agent.Port.ToString() },
+                    { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
+                };
+                var message = new DetectMessage(CommunicationChannels.SNMPV2, settings);
+
+                Assert.Equal(found, message.ExecuteMessage(settings, null));
+                Assert.Equal(found, message.DevFound);
+            }
         }
 
         [Fact]
