@@ -38,6 +38,15 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
             _agent.Dispose();
         }
 
+        private static Dictionary<string, string> Settings(int port)
+        {
+            return new Dictionary<string, string>
+            {
+                { "SNMPVERSION", "4" }, { "IP", "127.0.0.1" }, { "PORT", port.ToString() },
+                { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
+            };
+        }
+
         [Theory]
         [InlineData("0", "DISABLED")]
         [InlineData("1\0", "ENABLED")]
@@ -89,11 +98,7 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
             using (var agent = new Agent(table))
             {
                 agent.Start(0);
-                var settings = new Dictionary<string, string>
-                {
-                    { "SNMPVERSION", "4" }, { "IP", "127.0.0.1" }, { "PORT", agent.Port.ToString() },
-                    { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
-                };
+                var settings = Settings(agent.Port);
                 var message = new DetectMessage(CommunicationChannels.SNMPV2, settings);
 
                 Assert.Equal(found, message.ExecuteMessage(settings, null));
@@ -105,11 +110,7 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
         public void ApplyConfig_WritesOnlyValidSetFields_ThenSaveIni()
         {
             var channel = new ChannelSNMPBase();
-            Assert.True(channel.Connect(new Dictionary<string, string>
-            {
-                { "SNMPVERSION", "4" }, { "IP", "127.0.0.1" }, { "PORT", _agent.Port.ToString() },
-                { "READCOMMUNITY", "public" }, { "WRITECOMMUNITY", "private" },
-            }));
+            Assert.True(channel.Connect(Settings(_agent.Port)));
             var config = new DeviceConfigData(null, null, oid => oid, oid => oid != HwOid, () => false);
             var file = new List<SNMPConfigParameter>
             {
