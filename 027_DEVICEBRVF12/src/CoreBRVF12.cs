@@ -45,6 +45,7 @@ namespace DEVICE_BRVF12
 		private AmplifiersTable _amplifiers;
 		private CommunicationStatistics _commStats;
 		private AmplifiersViewModel _amplifiersvm;
+		private Dictionary<int, ISubModule> _ampModules = new Dictionary<int, ISubModule>();
 		private Func<Dictionary<string, string>, ISubModule> _getSubModule;
 
 		private CommandField _displayvalueindex;
@@ -143,10 +144,18 @@ namespace DEVICE_BRVF12
 			_isSubDevice.ControlVisible = isSubDevice ? Visibility.Collapsed : Visibility.Visible;
 
 			// The amplifier slots get their modules from the host's getSubModule; the amplifier
-			// table's install-state changes enable and disable them.
+			// table's install-state changes enable and disable them, and give a slot that has no
+			// module yet another try.
 			SNMPConfig ampconfig = SNMPConfig.GetConfig(connectionparameters);
 			_amplifiersvm = new AmplifiersViewModel(ampIndex => GetAmp(ampconfig, ampIndex));
-			_amplifiers.OnStatusChanged += (sender, e) => _amplifiersvm.RefreshStatus(e.AmpIndex, e.ActualState);
+			_amplifiers.OnStatusChanged += (sender, e) =>
+			{
+				if (!_ampModules.ContainsKey(e.AmpIndex))
+				{
+					_amplifiersvm.RefreshModule(e.AmpIndex, GetAmp(ampconfig, e.AmpIndex));
+				}
+				_amplifiersvm.RefreshStatus(e.AmpIndex, e.ActualState);
+			};
 
 			// A sub device never starts its own worker: its owner calls DeviceWork.
 			if (!_subDevice)
@@ -287,6 +296,10 @@ namespace DEVICE_BRVF12
 					ExtAlarms.RefreshAlarms(CenterAlarm.GetAlarmStateList());
 
 					Amplifiers.SyncData(refreshmodeauto, refreshnow);
+					foreach (ISubModule amp in _ampModules.Values)
+					{
+						amp.ReadAndSyncData(_actconnection, refreshmodeauto, refreshnow);
+					}
 					if (_subDevice)
 					{
 						CommStats.SyncData(refreshmodeauto, refreshnow);
@@ -400,7 +413,9 @@ namespace DEVICE_BRVF12
 		/// The amplifier at ampIndex, as the masters build their slots: its type is read from the
 		/// amplifier's own branch (amp N at N + 5, beside the connection state AmplifiersTable reads),
 		/// the host's getSubModule picks the module for that type and CreateSubModule builds it at
-		/// this RF, slave and amp index. No type, or no module for it, gives null.
+		/// this RF, slave and amp index. The module is kept for the work cycle, and its first read
+		/// builds its Core before the slot asks for its control. No type, or no module for it, gives
+		/// null.
 		/// </summary>
 		private ISubModule GetAmp(SNMPConfig config, int ampIndex)
 		{
@@ -416,7 +431,13 @@ namespace DEVICE_BRVF12
 			settings.Add("RFIndex", _rfIndex.ToString());
 			settings.Add("SlaveIndex", _slaveIndex.ToString());
 			settings.Add("AmpIndex", ampIndex.ToString());
-			return submodule?.CreateSubModule(settings);
+			ISubModule amp = submodule?.CreateSubModule(settings);
+			if (amp != null)
+			{
+				amp.ReadAndSyncData(_actconnection);
+				_ampModules[ampIndex] = amp;
+			}
+			return amp;
 		}
 
 		private List<object> GetFieldList(List<Tuple<int, DevParamBlock>> devfields, List<int> actids)

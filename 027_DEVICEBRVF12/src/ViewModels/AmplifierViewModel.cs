@@ -40,12 +40,11 @@ namespace DEVICE_BRVF12.ViewModels
 
         public void ChangeModule(ISubModule subModule)
         {
-            // A null module keeps the current sub-control.
+            // A null module keeps the current sub-control. The control keeps the DataContext its
+            // module gave it, and the slot is shown.
             if (subModule == null) return;
             AmpView.SubControl = subModule.GetSubControl();
-            // The sub-module itself becomes the DataContext, so the control's bindings resolve
-            // against it.
-            AmpView.SubControl.DataContext = subModule;
+            ChangeAmpVisibility(true);
         }
     }
 }
