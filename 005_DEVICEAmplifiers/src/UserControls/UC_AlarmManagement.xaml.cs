@@ -43,7 +43,7 @@ namespace DEVICE_Amplifiers.UserControls
         }
 
         /// <summary>
-        /// Writes only the first checkbox's state, as "1" or "0", to the CommandField bound as the
+        /// Writes only the first checkbox's state to the trap flag of the AlarmItem bound as the
         /// control's DataContext. Any exception, such as from a sender or DataContext of another
         /// type, ends the handler with no value written.
         /// </summary>
@@ -51,9 +51,9 @@ namespace DEVICE_Amplifiers.UserControls
         {
             try
             {
-                string value = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
+                bool value = (sender as LabelLampTwoCheckBox).IsCBOneChecked;
 
-                (((FrameworkElement)(sender as LabelLampTwoCheckBox)).DataContext as CommandField).SetCommandValue(value);
+                (((FrameworkElement)(sender as LabelLampTwoCheckBox)).DataContext as CommonDeviceModules.AlarmMask.AlarmItem).TrapEnable = value;
             }
             catch
             {
