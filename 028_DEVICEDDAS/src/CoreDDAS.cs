@@ -126,10 +126,13 @@ namespace DEVICE_DDAS
             _isolhandler = new ISOLManager(connectionparameters, _deviceparameters);
             _specanalhandler = new SpecAnalManager(connectionparameters, _deviceparameters);
 
-            // Only these two blocks carry ID 1. This makes them the only ones read in DeviceWork,
-            // switched by CHANGEDIPSLAY and collected by GetConfigList.
+            // Only these two blocks carry ID 1, so they are the ones DeviceWork reads every cycle.
+            // The ISOL and spectrum blocks carry their screen's number and are read, as in 019,
+            // while that tab is open (GetReadIDs).
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _genprops));            
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _demoDasData));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(ISOLSCREEN, _isolhandler));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(SPECSCREEN, _specanalhandler));
 
 
             _usermanager = new UserManagementData();
@@ -1067,10 +1070,18 @@ namespace DEVICE_DDAS
 
         List<int> GetReadIDs()
         {
-            return new List<int>()
+            List<int> ret = new List<int>()
             {
                 1
             };
+            foreach (int screen in new[] { ISOLSCREEN, SPECSCREEN })
+            {
+                if (TabSelect.MomText == screen.ToString())
+                {
+                    ret.Add(screen);
+                }
+            }
+            return ret;
         }
 
         bool DeviceWork(bool refreshmodeauto = true, bool refreshnow = false)
@@ -1089,8 +1100,8 @@ namespace DEVICE_DDAS
                 SetFields(DevCommands.FieldList, ActTargetIP);
 
                 // Only blocks registered with an ID from GetReadIDs are read here, which are the
-                // general properties and the main demo data. The other blocks are only synced and
-                // written below.
+                // general properties and the main demo data, plus the ISOL or spectrum block while
+                // its tab is open. The other blocks are only synced and written below.
                 var fieldstoread = GetFieldList(_deviceblocks, GetReadIDs());
 
                 bool success = false;
@@ -1153,6 +1164,23 @@ namespace DEVICE_DDAS
                         DemoDasDataRemote.SyncData(refreshmodeauto, refreshnow);
                         SetFields(DemoDasDataRemote.FieldList, remoteip);
                     }
+
+                    ISOLHandler.SyncData(refreshmodeauto, refreshnow);
+                    SetFields(ISOLHandler.FieldList, ActTargetIP);
+                    SetFields(ISOLHandler.UplinkISOL.FieldList, ActTargetIP);
+                    SetFields(ISOLHandler.DownlinkISOL.FieldList, ActTargetIP);
+
+                    // As in 019: the spectrum takes one point per 25 kHz over each link's range,
+                    // the ISOL one per 100 kHz over the downlink range.
+                    double lfup = _deviceparameters.GetMin("FREQUP", string.Empty, string.Empty);
+                    double lfdown = _deviceparameters.GetMin("FREQDOWN", string.Empty, string.Empty);
+                    double hfup = _deviceparameters.GetMax("FREQUP", string.Empty, string.Empty);
+                    double hfdown = _deviceparameters.GetMax("FREQDOWN", string.Empty, string.Empty);
+                    SpecAnalHandler.UplinkSpec.ModifySpectrumLimits(lfup, (int)((hfup - lfup) / 25e3) + 1);
+                    SpecAnalHandler.DownlinkSpec.ModifySpectrumLimits(lfdown, (int)((hfdown - lfdown) / 25e3) + 1);
+                    ISOLHandler.ModifySpectrumLimits(lfup, lfdown, (int)((hfdown - lfdown) / 100e3) + 1);
+                    SpecAnalHandler.SyncData(refreshmodeauto, refreshnow);
+                    SetFields(SpecAnalHandler.GetFields(), ActTargetIP);
 
                     UserManager.ExecuteAction();
                     ConfigManager.ExecuteAction();
