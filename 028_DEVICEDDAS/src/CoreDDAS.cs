@@ -710,7 +710,7 @@ namespace DEVICE_DDAS
                     _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, new object[] { ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2});                    
                     return true;
                 case CommandCode.SAVEACTCONFIG:
-                    return _configmanager.SaveFile(new object[] { commandvalue1, commandvalue2 });
+                    return _configmanager.SaveFile(new object[] { commandvalue1, commandvalue2, string.Empty });
                 case CommandCode.LOADCONFIG:
                     _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
                     return false;
