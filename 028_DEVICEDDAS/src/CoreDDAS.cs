@@ -677,9 +677,11 @@ namespace DEVICE_DDAS
                     return true;
                case CommandCode.CHANGE_DKFMODE:
                     int m = 0;                   
+                    // The value is the index in ModeView.DKFModes (BAND, Ch1, Ch2, Ch4, Ch8), while
+                    // DKFChannelMode's values are channel counts: index n above 0 is 2^(n-1).
                     if (int.TryParse(commandvalue1, out m ))
                     {
-                        DigitKF.ChangeDKFMode((DKFChannelMode)(m));
+                        DigitKF.ChangeDKFMode((DKFChannelMode)(m < 1 ? m : 1 << (m - 1)));
                         ModeView.ActDKFMode.UpdateCount = 4;
                     }
                     return true;
