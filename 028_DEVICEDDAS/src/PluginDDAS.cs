@@ -74,7 +74,7 @@ namespace DEVICE_DDAS
 
         public UserControl GetMainControl()
         {
-            return new UC_MainScreen() { DataContext = this };
+            return new UC_MainScreen();
         }
 
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)

@@ -408,6 +408,34 @@ namespace DEVICE_DDAS
         }
 
         /// <summary>
+        /// The ISOL control beside each chart starts its own domain; both stop the same way.
+        /// </summary>
+        private void ISOLFreqStart_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                (DataContext as PluginDDAS).Device.ISOLHandler.StartISOL(ISOLMode.IsolFreqDomain);
+            }
+            catch { }
+        }
+        private void ISOLTimeStart_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                (DataContext as PluginDDAS).Device.ISOLHandler.StartISOL(ISOLMode.IsolTimeDomain);
+            }
+            catch { }
+        }
+        private void ISOLStop_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                (DataContext as PluginDDAS).Device.ISOLHandler.StopISOL();
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Because this handler is async void, exceptions are caught here and shown instead of
         /// escaping to the dispatcher.
         /// </summary>
