@@ -30,6 +30,7 @@ namespace DEVICE_BRTL44
         private SNMPCommandField _logicalCondition = null;
         private SNMPCommandField _autoSHDN = null;
         private SNMPCommandField _autoSHDNState = null;
+        private SNMPCommandField _moduleSHDN = null;
 
         /// <summary>
         /// AutoShutdownOptionsクラスのコンストラクタ
@@ -53,6 +54,7 @@ namespace DEVICE_BRTL44
         public SNMPCommandField LogicalCondition { get => _logicalCondition; }
         public SNMPCommandField AutoSHDN { get => _autoSHDN; }
         public SNMPCommandField AutoSHDNState { get => _autoSHDNState; }
+        public SNMPCommandField ModuleSHDN { get => _moduleSHDN; }
 
         /// <summary>
         /// The item order here is the display order, and each name is tied to its fixed bit index.
@@ -206,6 +208,15 @@ namespace DEVICE_BRTL44
 
             _autoSHDNState = new SNMPCommandField(commandfield, fieldsnmp);
             _fieldlist.Add(AutoSHDNState);
+
+            // Module SHDN (shown in factory mode by CoreBRTL44, as 018's copy): the device object
+            // it reads is not in the repository, so it has no SNMP object, stays out of the field
+            // list and keeps its "---" text.
+            commandfield = new CommandField(new CommandFieldConfig()
+                .SetDisplayName("Module SHDN"),
+                _deviceparameters,
+                "---");
+            _moduleSHDN = new SNMPCommandField(commandfield, null);
 
             return;
         }

@@ -621,7 +621,7 @@ namespace DEVICE_BRTL44
 
                     foreach (AlarmItem item in this._alarmmask)
                     {
-                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 1 : 0;
+                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? AlarmValues.ALARM_LEVEL_MAJOR : AlarmValues.ALARM_LEVEL_CLEARED;
                     }
                     break;
                 case LinkID.DOWNLINK:
@@ -632,7 +632,7 @@ namespace DEVICE_BRTL44
 
                     foreach (AlarmItem item in this._dkfdownmask)
                     {
-                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 1 : 0;
+                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? AlarmValues.ALARM_LEVEL_MAJOR : AlarmValues.ALARM_LEVEL_CLEARED;
                     }
                     break;
                 case LinkID.UPLINK:
@@ -643,7 +643,7 @@ namespace DEVICE_BRTL44
 
                     foreach (AlarmItem item in this._dkfupmask)
                     {
-                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? 1 : 0;
+                        item.AlarmState = HelperClass.BitFromInt32(alarms, item.AlarmIndex) ? AlarmValues.ALARM_LEVEL_MAJOR : AlarmValues.ALARM_LEVEL_CLEARED;
                     }
                     break;
             }

@@ -488,7 +488,7 @@ namespace DEVICE_BRTL44
             this.ViewStates.ModemSettingsState.ControlVisible = isModemSupport ? Visibility.Visible : Visibility.Collapsed;
             this.ViewStates.GPRSModemState.ControlVisible = isModemSupport ? Visibility.Visible : Visibility.Collapsed;
             // Shown only in factory mode, independent of the capabilities.
-            this.AutoMask.AutoSHDN.FieldObject.ControlVisible = this._factorymode ? Visibility.Visible : Visibility.Collapsed;
+            this.AutoMask.ModuleSHDN.FieldObject.ControlVisible = this._factorymode ? Visibility.Visible : Visibility.Collapsed;
 
             bool errorLogModule = DevCapabilities.IsFunctionAvailable((int)Functionality.ErrorLog);
             this.ViewStates.ErrorLogState.ControlVisible = errorLogModule ? Visibility.Visible : Visibility.Collapsed;

@@ -181,6 +181,7 @@ namespace DEVICE_BRTL44
                     DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                     return true;
                 case CommandCode.FACTORYFIRST:
+                    _firstTimePayload = commandvalue1;
                     _doFactoryFirstTime = true;
                     return true;
                 case CommandCode.CHANGE_OFFSET:
@@ -527,15 +528,17 @@ namespace DEVICE_BRTL44
                 _makeDocument = false;
             }
 
-            // This runs once and in this order. The SNMP trap settings are written immediately, a
-            // full read follows, then the screenshot document, then the report and config files,
-            // then the first-time setup.
+            // This runs once and in this order. The SNMP trap settings and the chosen setup type
+            // (the model's SNMP context, as 006's first-time setup writes it) are written
+            // immediately, a full read follows, then the screenshot document, then the report and
+            // config files, then the first-time setup.
             if (_doFactoryFirstTime)
             {
                 SNMPSettings.GlobalTrapEn.FieldObject.SetCommandValue("1");
                 SNMPSettings.Row1.TrapEnable.FieldObject.SetCommandValue("1");
                 SNMPSettings.Row1.TrapCommunity.FieldObject.SetCommandValue("monitor-account");
                 SNMPSettings.Row1.TrapTarget.FieldObject.SetCommandValue("10.188.111.41");
+                SNMPSettings.SNMPContext.FieldObject.SetCommandValue(_firstTimePayload.ToString());
                 SetFields(SNMPSettings.FieldList, ActTargetIP);
                 DeviceWork(true, true);
                 CreateDocument();
@@ -796,6 +799,7 @@ namespace DEVICE_BRTL44
                 ret.Add(MODEMSCREEN);
                 ret.Add(GPRSMODEMSCREEN);
                 ret.Add(AUTOMASKSCREEN);
+                ret.Add(ERRORSCREEN);
                 ret.Add(COMMUNITYSCREEN);
 
                 if (_factorymode)
@@ -807,7 +811,7 @@ namespace DEVICE_BRTL44
             {
                 // The open tab's blocks: the screens whose blocks are registered under their
                 // screen number.
-                foreach (int screen in new[] { ISOLSCREEN, SPECSCREEN, MODEMSCREEN, GPRSMODEMSCREEN, AUTOMASKSCREEN, NETWORKSCREEN, ALARMSCREEN, SNMPSCREEN, EXTALARMSCREEN, COMMUNITYSCREEN })
+                foreach (int screen in new[] { ISOLSCREEN, SPECSCREEN, MODEMSCREEN, GPRSMODEMSCREEN, AUTOMASKSCREEN, NETWORKSCREEN, ALARMSCREEN, SNMPSCREEN, EXTALARMSCREEN, ERRORSCREEN, COMMUNITYSCREEN })
                 {
                     if (TabSelect.MomText == screen.ToString())
                     {

@@ -16,6 +16,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
         private SNMPCommandField _freqvalue;
         private SNMPCommandField _ampvalue;
         private CommandField _rolledindicator;
+        private CommandField _pointx;
 
         public DKFFreqAmpItem(LinkID link, int rowindex, Dictionary<string, string> parameters, IParam deviceparameters = null)
             : base(parameters, deviceparameters)
@@ -50,10 +51,12 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
         }
 
         /// <summary>
-        /// The row as a point of the compensation curve in the report document: X its frequency,
-        /// Y its amplitude, and the mark the document sets on the rolled points ("1").
+        /// The row as a point of the compensation curve in the report document: X the point's name,
+        /// the zero-based row in two digits and "_A" (uplink) or "_G" (downlink), by which the
+        /// document picks the rolled points; Y its amplitude, and the mark the document sets on
+        /// the rolled points ("1").
         /// </summary>
-        public CommandField PointX { get { return _freqvalue.FieldObject; } }
+        public CommandField PointX { get { return _pointx; } }
 
         public CommandField PointY { get { return _ampvalue.FieldObject; } }
 
@@ -110,6 +113,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             _fieldlist.Add(AmpValue);
 
             _rolledindicator = new CommandField(new CommandFieldConfig().SetDisplayName("Rolled"), _deviceparameters, "0");
+            _pointx = new CommandField(new CommandFieldConfig().SetDisplayName((_rowindex - 1).ToString("D2") + (_actlink == LinkID.UPLINK ? "_A" : "_G")), _deviceparameters, "---");
         }
 
         public override List<SNMPCommandField> GetFields()
