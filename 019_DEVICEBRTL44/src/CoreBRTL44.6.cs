@@ -528,17 +528,15 @@ namespace DEVICE_BRTL44
                 _makeDocument = false;
             }
 
-            // This runs once and in this order. The SNMP trap settings and the chosen setup type
-            // (the model's SNMP context, as 006's first-time setup writes it) are written
-            // immediately, a full read follows, then the screenshot document, then the report and
-            // config files, then the first-time setup.
+            // This runs once and in this order. The SNMP trap settings are written immediately, a
+            // full read follows, then the screenshot document, then the report and config files,
+            // then the first-time setup.
             if (_doFactoryFirstTime)
             {
                 SNMPSettings.GlobalTrapEn.FieldObject.SetCommandValue("1");
                 SNMPSettings.Row1.TrapEnable.FieldObject.SetCommandValue("1");
                 SNMPSettings.Row1.TrapCommunity.FieldObject.SetCommandValue("monitor-account");
                 SNMPSettings.Row1.TrapTarget.FieldObject.SetCommandValue("10.188.111.41");
-                SNMPSettings.SNMPContext.FieldObject.SetCommandValue(_firstTimePayload.ToString());
                 SetFields(SNMPSettings.FieldList, ActTargetIP);
                 DeviceWork(true, true);
                 CreateDocument();
