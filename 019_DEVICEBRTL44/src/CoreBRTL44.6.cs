@@ -181,6 +181,7 @@ namespace DEVICE_BRTL44
                     DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                     return true;
                 case CommandCode.FACTORYFIRST:
+                    _firstTimePayload = commandvalue1;
                     _doFactoryFirstTime = true;
                     return true;
                 case CommandCode.CHANGE_OFFSET:
@@ -796,6 +797,7 @@ namespace DEVICE_BRTL44
                 ret.Add(MODEMSCREEN);
                 ret.Add(GPRSMODEMSCREEN);
                 ret.Add(AUTOMASKSCREEN);
+                ret.Add(ERRORSCREEN);
                 ret.Add(COMMUNITYSCREEN);
 
                 if (_factorymode)
@@ -807,7 +809,7 @@ namespace DEVICE_BRTL44
             {
                 // The open tab's blocks: the screens whose blocks are registered under their
                 // screen number.
-                foreach (int screen in new[] { ISOLSCREEN, SPECSCREEN, MODEMSCREEN, GPRSMODEMSCREEN, AUTOMASKSCREEN, NETWORKSCREEN, ALARMSCREEN, SNMPSCREEN, EXTALARMSCREEN, COMMUNITYSCREEN })
+                foreach (int screen in new[] { ISOLSCREEN, SPECSCREEN, MODEMSCREEN, GPRSMODEMSCREEN, AUTOMASKSCREEN, NETWORKSCREEN, ALARMSCREEN, SNMPSCREEN, EXTALARMSCREEN, ERRORSCREEN, COMMUNITYSCREEN })
                 {
                     if (TabSelect.MomText == screen.ToString())
                     {
