@@ -40,7 +40,8 @@ namespace DEVICE_BRDF38.UserControls
   }
 
   /// <summary>
-  /// Main screen of the standalone plug-in: the device screens of SubMainScreen, bound to the plug-in.
+  /// Main screen of the standalone plug-in: the cycle time and parameter state above the device
+  /// screens of SubMainScreen, bound to the plug-in.
   /// </summary>
   public partial class MainScreen : UserControl
   {
