@@ -85,7 +85,7 @@ namespace DEVICE_BRDF38
             _cnvm = new SNMPCommandField(cmdfield, snmpField);
             // The login check is an exact, case-sensitive string match. Any other user gets no
             // CNVM entry in the list, though the CNVM property still returns the field.
-            if (snmpcfg.GetUserName() == "bhe")
+            if (snmpcfg.GetUserName() == "serviceuser")
                 FieldList.Add(CNVM);
 
             cmdfield = new CommandField(new CommandFieldConfig()
@@ -107,7 +107,7 @@ namespace DEVICE_BRDF38
             snmpField = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.1.5.0", _oidPreTag, _rfIndex, _slaveIndex), BRDFBaseParameters.STATUS_TYPE,
                 snmpcfg, cmdfield.DisplayName);
             _savefactory = new SNMPCommandField(cmdfield, snmpField);
-            if (snmpcfg.GetUserName() == "bhe")
+            if (snmpcfg.GetUserName() == "serviceuser")
                 FieldList.Add(SaveFactory);
 
             cmdfield = new CommandField(new CommandFieldConfig()
@@ -115,7 +115,7 @@ namespace DEVICE_BRDF38
             snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", 4,
                 snmpcfg, cmdfield.DisplayName);
             _setdebug = new SNMPCommandField(cmdfield, snmpField);
-            if (snmpcfg.GetUserName() == "bhe")
+            if (snmpcfg.GetUserName() == "serviceuser")
                 FieldList.Add(SetDebug);
 
 
