@@ -53,8 +53,10 @@ namespace DEVICE_BRMF47
         /// </summary>
         public CoreBRMF47(Dictionary<string, string> connectionparameters,
                         IConnection actchannel,
-                        Func<Dictionary<string, string>, ISubModule> getSubModule = null)
+                        Func<Dictionary<string, string>, ISubModule> getSubModule = null,
+                        Action<Action> dispatch = null)
         {
+            _dispatch = dispatch;
             _connectionparameters = connectionparameters;
             _refreshmodeauto = true;
             _refreshnow = false;

@@ -257,8 +257,7 @@ namespace DEVICE_BRMF47
             StopPlugin();
             try
             {
-                // The core takes no dispatch delegate; its module events run on the worker.
-                _device = new CoreBRMF47(connection.GetConnectionParameters(), connection, getSubModule);
+                _device = new CoreBRMF47(connection.GetConnectionParameters(), connection, getSubModule, dispatch);
 
                 return true;
             }
