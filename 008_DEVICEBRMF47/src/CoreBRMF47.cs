@@ -841,7 +841,8 @@ namespace DEVICE_BRMF47
                 case CommandCode.SAVEACTCONFIG:
                     {
                         // The file base name is "<DeviceType>_<SerialNumber>". SaveFile reports
-                        // the name it actually wrote, and that name is handed to every submodule.
+                        // the name it actually wrote, and its folder is handed to every submodule,
+                        // which saves its own file there.
                         // The results are ANDed, so one submodule returning false, or one that is
                         // not an IModuleCore, makes the whole save report false.
                         string fname = string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText, GenProps.SerialNumber.FieldObject.MomText);
@@ -849,7 +850,7 @@ namespace DEVICE_BRMF47
                         var success = this._configmanager.SaveFile(fname, out fnamewrite, _factorymode.ToString(), commandvalue2);
                         foreach (var item in _subModules.Values)
                         {
-                            success &= (item as IModuleCore)?.ParseCommand(command, fnamewrite, commandvalue2) ?? false;
+                            success &= (item as IModuleCore)?.ParseCommand(command, System.IO.Path.GetDirectoryName(fnamewrite), commandvalue2) ?? false;
                         }
                         return success;
                     }
