@@ -169,11 +169,12 @@ namespace DEVICE_BRMF47.BRMF47.RFModule
         }
 
         /// <summary>
-        /// No RF module screen came with the files: an empty control for the master's RF view.
+        /// The RF module's alarm screen; the master sets this module as its DataContext, and the
+        /// screen shows its CenterAlarm.
         /// </summary>
         public UserControl GetSubControl()
         {
-            return new UserControl();
+            return new UserControls.UC_AlarmManagement();
         }
 
         public bool HasAnyError()
