@@ -19,6 +19,8 @@ namespace DEVICE_BRSD10
 
         public CoreBRSD10(Dictionary<string, string> connectionparameters, IConnection connection, int rfIndex = 1, int slaveIndex = 1)
         {
+            // Slave 1 sits at table position 4 (as in 013's Core): every block gets the shifted index.
+            slaveIndex += 3;
             _actconnection = connection;
             IPAddress.TryParse(connectionparameters["IP"], out _acttargetip);
             IParam deviceparameters = new BRSD10Parameters();
