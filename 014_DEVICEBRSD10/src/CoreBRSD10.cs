@@ -1,6 +1,7 @@
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
+using CommonDeviceModules.Views;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -9,7 +10,8 @@ namespace DEVICE_BRSD10
 {
     /// <summary>
     /// The shortest core of a BRSD10 sub-device (trimmed from 013's CoreBRSC10): the eight blocks at
-    /// one rf/slave index, one bulk read a cycle, then each block syncs from it.
+    /// one rf/slave index, one bulk read a cycle, then each block syncs from it. ErrorLogInfo asks
+    /// for the error history, which the next cycle fetches.
     /// </summary>
     public class CoreBRSD10
     {
@@ -32,6 +34,7 @@ namespace DEVICE_BRSD10
             HModule = new HSawModuleData(connectionparameters, deviceparameters, rfIndex, slaveIndex);
             AmpParams = new AmplifierParameters(connectionparameters, deviceparameters, rfIndex, slaveIndex);
             ErrorHistory = new ErrorLog(ReadTables, connectionparameters, deviceparameters);
+            ErrorLogInfo = new ErrorLogView(ErrorHistory, GenProps);
         }
 
         public GeneralProperties GenProps { get; }
@@ -42,6 +45,7 @@ namespace DEVICE_BRSD10
         public HSawModuleData HModule { get; }
         public AmplifierParameters AmpParams { get; }
         public ErrorLog ErrorHistory { get; }
+        public ErrorLogView ErrorLogInfo { get; }
 
         public List<DevParamBlock> DeviceBlocks => new List<DevParamBlock>() { GenProps, CenterProp, CenterAlarm, DevCapabilities, LModule, HModule, AmpParams, ErrorHistory };
 
