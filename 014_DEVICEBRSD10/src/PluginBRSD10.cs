@@ -205,12 +205,17 @@ namespace DEVICE_BRSD10
 
         public int GetCompatibility(Dictionary<string, string> parameters)
         {
-            return 0;
+            string deviceType;
+            return parameters != null && parameters.TryGetValue("DeviceType", out deviceType) && deviceType.Contains("SD10") ? 100 : 0;
         }
 
         public ISubModule CreateSubModule(Dictionary<string, string> pluginParameters)
         {
-            return null;
+            // The master's address of the module (unshifted, as the Core shifts the slave); a missing one is 1.
+            string rf = null, slave = null;
+            pluginParameters?.TryGetValue("RFIndex", out rf);
+            pluginParameters?.TryGetValue("SlaveIndex", out slave);
+            return new PluginBRSD10(int.TryParse(rf, out int rfIndex) ? rfIndex : 1, int.TryParse(slave, out int slaveIndex) ? slaveIndex : 1);
         }
 
         public List<string> GetScreenShots()
