@@ -446,9 +446,9 @@ namespace DEVICE_BRMF38
         /// <summary>
         /// Probes up to 8 RF slots, each with 4 slave slots, synchronously. Returns the SNMPField
         /// for each slot keyed rf * 10 + slave, with the RF module itself at rf * 10. Every slot
-        /// gets a field, but only slots whose type read returns non-empty text get an entry in
-        /// _subModules. The worst case is 3 version reads plus 40 slot reads, each waiting on its
-        /// own timeout.
+        /// gets a field and every RF slot an entry in _subModules; a slave slot gets one only when
+        /// its type read returns non-empty text. The worst case is 3 version reads plus 40 slot
+        /// reads, each waiting on its own timeout.
         /// </summary>
         private Dictionary<int, SNMPField> InitSubmodules()
         {
@@ -549,6 +549,12 @@ namespace DEVICE_BRMF38
                     // Add throws on a duplicate key. Each r is visited once, so keys 10, 20 … 80
                     // are unique here.
                     _subModules.Add(r * 10, new BRMF38.RFModule.CoreRF(_connectionparameters, r, param));
+                }
+                else
+                {
+                    // An empty RF slot holds a CoreRF too: the tree, the system config view and the
+                    // module-state handler read rf * 10 for every RF line.
+                    _subModules.Add(r * 10, new BRMF38.RFModule.CoreRF(_connectionparameters, r, GetRFModuleParameter(hwVersion, deviceVersion, "")));
                 }
                 snmpFields.Add(r * 10, snmpfield);
                 for (int s = 1; s < 5; s++)
