@@ -1218,8 +1218,9 @@ namespace DEVICE_BRMF38
                         string version = "";
                         if (commandParameters != null)
                         {
-                            // Indexing throws when SaveFile returns parameters without VERSION.
-                            version = commandParameters[CommandParameterID.VERSION].ToString();
+                            // The sub-modules get the folder of the master's file: a BRDF38 slave
+                            // saves its own file straight into it.
+                            version = commandParameters[CommandParameterID.Directory].ToString();
                         }
 
                         foreach (var submodule in _subModules.Values)
