@@ -104,15 +104,15 @@ namespace DEVICE_BRMF38
             {
                 new SupportedDevice("BRMF38", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.SNMPV3, CommunicationChannels.NONE
                 }),
                 new SupportedDevice("BRMF65", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.SNMPV3, CommunicationChannels.NONE
                 }),
                 new SupportedDevice("BRMF36", new List<CommunicationChannels>
                 {
-                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.NONE
+                    CommunicationChannels.USB, CommunicationChannels.SNMPV2, CommunicationChannels.SNMPV3, CommunicationChannels.NONE
                 })
             };
         }
