@@ -165,11 +165,12 @@ namespace DEVICE_BRMF38.BRMF38.RFModule
         }
 
         /// <summary>
-        /// No RF module screen came with the files: an empty control for the master's RF view.
+        /// The RF module's alarm management. The master makes this module the DataContext of the
+        /// control returned, so the alarm control inside keeps its own: the RF alarms.
         /// </summary>
         public UserControl GetSubControl()
         {
-            return new UserControl();
+            return new UserControl { Content = new UserControls.UC_AlarmManagement { DataContext = CenterAlarm } };
         }
 
         public bool HasAnyError()
