@@ -25,6 +25,20 @@ namespace DEVICE_BRMF55
         public const string TRAPHBINT_ID = "THBI";
         public const string ERROR_INT = "ERRINT";
         public const string ERROR_INT_HB = "ERRINTHB";
+        /// <summary>
+        /// Ranges for the NTP, SMS, current sensor and voltage correction fields. SMS intervals
+        /// are those of the sibling sets (010, 012: 30 s or 0 s up to one year), and the NTP sync
+        /// interval, also in seconds, takes the same; the sensor ranges are 003's
+        /// DeviceParametersBase. The NTP time offset (-12 to 14 h) and the voltage correction
+        /// (-5 to 5 V in 0.01 steps) are in no file of the repository: chosen from their units.
+        /// </summary>
+        public const string NTPSYNCINTERVAL_ID = "NTPSYNCINTERVAL";
+        public const string NTPTIMEOFFSET_ID = "NTPTIMEOFFSET";
+        public const string SMSMININTERVAL_ID = "SMSMININTERVAL";
+        public const string SMSALARMINTERVAL_ID = "SMSALARMINTERVAL";
+        public const string SENSORSENS_ID = "SENSORSENS";
+        public const string SENSOROFFSET_ID = "SENSOROFFSET";
+        public const string VOLTAGECORRECTION_ID = "VOLTAGECORRECTION";
         #endregion COMMON PARAMETERS
 
         /// <summary>
@@ -98,8 +112,17 @@ namespace DEVICE_BRMF55
                 case TRAPHBINT_ID:
                 case ERROR_INT_HB:
                 case ERROR_INT:
+                case NTPSYNCINTERVAL_ID:
+                case NTPTIMEOFFSET_ID:
+                case SMSMININTERVAL_ID:
+                case SMSALARMINTERVAL_ID:
                     {
                         return "0";
+                    }
+                case SENSORSENS_ID:
+                case SENSOROFFSET_ID:
+                    {
+                        return "0.000";
                     }
                 default:
                     {
@@ -125,6 +148,28 @@ namespace DEVICE_BRMF55
                     {
                         return 10080;
                     }
+                case NTPSYNCINTERVAL_ID:
+                case SMSMININTERVAL_ID:
+                case SMSALARMINTERVAL_ID:
+                    {
+                        return 31536000;
+                    }
+                case NTPTIMEOFFSET_ID:
+                    {
+                        return 14;
+                    }
+                case SENSORSENS_ID:
+                    {
+                        return 2.0;
+                    }
+                case SENSOROFFSET_ID:
+                    {
+                        return 3.0;
+                    }
+                case VOLTAGECORRECTION_ID:
+                    {
+                        return 5.0;
+                    }
                 default:
                     {
                         return DEF_MAX;
@@ -140,6 +185,22 @@ namespace DEVICE_BRMF55
                 case ERROR_INT_HB:
                     {
                         return 1;
+                    }
+                case SMSMININTERVAL_ID:
+                    {
+                        return 30;
+                    }
+                case NTPTIMEOFFSET_ID:
+                    {
+                        return -12;
+                    }
+                case SENSOROFFSET_ID:
+                    {
+                        return -3.0;
+                    }
+                case VOLTAGECORRECTION_ID:
+                    {
+                        return -5.0;
                     }
                 default:
                     {
@@ -173,8 +234,21 @@ namespace DEVICE_BRMF55
                 case TRAPHBINT_ID:
                 case ERROR_INT:
                 case ERROR_INT_HB:
+                case NTPSYNCINTERVAL_ID:
+                case NTPTIMEOFFSET_ID:
+                case SMSMININTERVAL_ID:
+                case SMSALARMINTERVAL_ID:
                     {
                         return 1;
+                    }
+                case SENSORSENS_ID:
+                case SENSOROFFSET_ID:
+                    {
+                        return 0.001;
+                    }
+                case VOLTAGECORRECTION_ID:
+                    {
+                        return 0.01;
                     }
                 default:
                     {

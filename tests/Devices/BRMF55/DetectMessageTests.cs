@@ -128,6 +128,12 @@ namespace RepeaterPlugins.Tests.Devices.BRMF55
         [InlineData("ERRINTHB", "MAX", 10080)]
         [InlineData("TFI", "STEP", 1)]
         [InlineData("REMARK", "MAX", 0)]
+        [InlineData("NTPSYNCINTERVAL", "MAX", 31536000)]
+        [InlineData("NTPTIMEOFFSET", "MIN", -12)]
+        [InlineData("SMSMININTERVAL", "MIN", 30)]
+        [InlineData("SMSALARMINTERVAL", "STEP", 1)]
+        [InlineData("SENSOROFFSET", "MIN", -3)]
+        [InlineData("VOLTAGECORRECTION", "STEP", 0.01)]
         public void GetParam_GivesTheMasterLimits(string id, string range, double value)
         {
             Assert.Equal(value, new BRMF55Parameters().GetParam(id, "", range));
