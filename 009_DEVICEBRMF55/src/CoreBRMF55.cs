@@ -1072,6 +1072,11 @@ namespace DEVICE_BRMF55
 				case CommandCode.LOADCONFIG:
 				case CommandCode.APPLYCONFIG:
 				case CommandCode.MAKEDOCUMENT:
+					// An RF module's configuration and document are the master's (GetConfigList,
+					// CreateDocument), so with one selected these fall through to the second switch.
+					if (_selectedModule is CoreRF)
+						break;
+					goto case CommandCode.RECALLINI;
 				case CommandCode.RECALLINI:
 				case CommandCode.SAVEINI:
 				case CommandCode.RECALLFACTORY:
@@ -1216,7 +1221,7 @@ namespace DEVICE_BRMF55
 
                 case CommandCode.MAKEDOCUMENT:
                     {
-                        if (_selectedModule != this)
+                        if (_selectedModule != this && !(_selectedModule is CoreRF))
                         {
                             _selectedModule.ParseCommand(command, commandvalue1, commandvalue2, null);
                         }

@@ -34,6 +34,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
         private RFUplink _uplink;
         private RFFactory _factory;
         private RFCommunicationStats _communicationStats;
+        private RFCommands _commands;
 
         private CommandField _displayvalueindex;
         #endregion
@@ -46,6 +47,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
         public RFUplink Uplink { get { return _uplink; } }
         public RFFactory Factory { get { return _factory; } }
         public RFCommunicationStats CommunicationStats { get { return _communicationStats; } }
+        public RFCommands Commands { get { return _commands; } }
         public CommandField DisplayValueIndex { get { return _displayvalueindex; } }
 
         public Dictionary<ParameterState, bool> ModuleState => ValidateParameters();
@@ -70,6 +72,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             _uplink = new RFUplink(connectionparameters, rfIndex, _deviceparameters);
             _factory = new RFFactory(connectionparameters, rfIndex, _deviceparameters);
             _communicationStats = new RFCommunicationStats(connectionparameters, rfIndex, _deviceparameters);
+            _commands = new RFCommands(connectionparameters, rfIndex, _deviceparameters);
 
             // Item1 is the read group; 100 is what the master reads of a lost module.
             _deviceblocks = new List<Tuple<int, DevParamBlock>>();
@@ -77,6 +80,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(3, CenterAlarm));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(10, Downlink));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(10, Uplink));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(11, Commands));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(20, Factory));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(100, CommunicationStats));
 
@@ -91,7 +95,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
         }
 
         /// <summary>
-        /// Writes the pending edits, reads the groups in readIDList (all groups when
+        /// Writes the pending commands and edits, reads the groups in readIDList (all groups when
         /// null) and syncs them. The master passes its refresh mode and requests.
         /// </summary>
         public bool ReadAndSyncData(List<int> readIDList, IConnection actchannel, bool refreshmodeauto = true, bool refreshnow = false)
@@ -99,6 +103,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             if (actchannel == null)
                 return false;
 
+            SetFields(Commands.FieldList, _acttargetip);
             List<int> ids = readIDList ?? GetReadIDs();
             List<object> readfields = new List<object>();
             foreach (int id in ids)
@@ -153,12 +158,9 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             return $"RF Module {_rfIndex}";
         }
 
-        /// <summary>
-        /// No RF module screen came with the files: an empty control for the master's RF view.
-        /// </summary>
         public UserControl GetSubControl()
         {
-            return new UserControl();
+            return new UserControls.UC_RFModule();
         }
 
         public bool HasAnyError()
@@ -222,8 +224,9 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
         }
 
         /// <summary>
-        /// The display index changes at once. The configuration is saved by the master, whose list
-        /// holds this module's fields (GetConfigList), so SAVEACTCONFIG has nothing more to do here.
+        /// The display index changes at once; the INI and factory commands are written by the next
+        /// ReadAndSyncData. The configuration is saved by the master, whose list holds this
+        /// module's fields (GetConfigList), so SAVEACTCONFIG has nothing more to do here.
         /// </summary>
         public bool ParseCommand(CommandCode command, string commandvalue1 = "", string commandvalue2 = "",
             Dictionary<CommandParameterID, Object> commandParameters = null)
@@ -241,6 +244,15 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
                         DisplayValueIndex.SetMomValue(newindex.ToString(), false, false, true);
                     }
                     return false;
+                case CommandCode.RECALLINI:
+                    Commands.RecallINI.FieldObject.SetCommandValue("1");
+                    return true;
+                case CommandCode.SAVEINI:
+                    Commands.SaveINI.FieldObject.SetCommandValue("1");
+                    return true;
+                case CommandCode.RECALLFACTORY:
+                    Commands.RecallFactory.FieldObject.SetCommandValue("1");
+                    return true;
                 case CommandCode.SAVEACTCONFIG:
                     return true;
                 default:
