@@ -564,13 +564,11 @@ namespace DEVICE_BRMF55.UserControls
         }
 
         /// <summary>
-        /// A new UserWizardView with null arguments is used only to apply the user set up in the
-        /// wizard.
+        /// The user manager's wizard queues the user set up in the wizard for the polling cycle.
         /// </summary>
         private void UC_FirstTimeSetupWizzard_OnApplyButtonClick(object sender, SetupWizzardArgs e)
         {
-            UserWizardView wizzard = new UserWizardView(null, null, null);
-            wizzard.ApplyNewUser(e);
+            (this.DataContext as PluginBRMF55).Device.UserManager.WizardView.ApplyNewUser(e);
         }
 
         /// <summary>
