@@ -227,7 +227,7 @@ namespace DEVICE_BRTM39
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("Fan State"), _deviceparameters);
             // Fan State is read through InOnOffErrorConverter, and its alarm level is driven by
             // RefreshAlarms from alarm index 7.
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _fanstate = new SNMPCommandField(_cfield, _sfield, null, null, TetraDigitOffAirParameterBase.InOnOffErrorConverter, null, null);
             _fieldlist.Add(this.FanState);
 
@@ -268,7 +268,7 @@ namespace DEVICE_BRTM39
 
             // Bandwidth
             _cfield = new CommandField("Bandwidth", "", "SETBANDWIDTH", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _factorybandwidth = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryBandwidth);
 
@@ -280,13 +280,13 @@ namespace DEVICE_BRTM39
 
             // ManDate
             _cfield = new CommandField("Man. Date", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _factorymandate = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryManDate);
 
             // FreqCodes
             _cfield = new CommandField("Freq. Code", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _factoryfreq = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryFreq);
 
@@ -334,13 +334,13 @@ namespace DEVICE_BRTM39
 
             // Up Forward Volt
             _cfield = new CommandField("Up FWPM Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _upforwardvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpForwardVolt);
 
             // Down Forward Volt
             _cfield = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _downforwardvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownForwardVolt);
 
@@ -354,14 +354,14 @@ namespace DEVICE_BRTM39
 
             // Up ALC Volt
             _cfield = new CommandField("Up ALC Volt", "V", "FACALC", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _upalcvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpALCVolt);
 
 
             // Down ALC Volt
             _cfield = new CommandField("Down ALC Volt", "V", "FACALC", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _downalcvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownALCVolt);
 
@@ -372,13 +372,13 @@ namespace DEVICE_BRTM39
 
             // Up Overd Volt
             _cfield = new CommandField("Up Overd Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _upoverdvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpOverdVolt);
 
             // Down Overd Volt
             _cfield = new CommandField("Down Overd Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _downoverdvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownOverdVolt);
 
@@ -389,7 +389,7 @@ namespace DEVICE_BRTM39
 
             // Up Mute Volt
             _cfield = new CommandField("Up Mute Volt", "V", "FACMUTE", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.27.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.27.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             _upmutevolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpMuteVolt);
 
@@ -488,7 +488,7 @@ namespace DEVICE_BRTM39
             _fieldlist.Add(DKFULSerialNumber);
 
             _cfield = new CommandField("SDR Man. Date", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.5.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.5.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
             DKFULManDate = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULManDate);
 
@@ -519,10 +519,10 @@ namespace DEVICE_BRTM39
 
         public override List<CommonDeviceModules.SNMPCommandField> GetFields()
         {
-            return FieldList;
-
-
-
+            List<SNMPCommandField> ret = new List<SNMPCommandField>(FieldList);
+            ret.AddRange(AmpCompUp.GetFields());
+            ret.AddRange(AmpCompDown.GetFields());
+            return ret;
         }
         /// <summary>
         /// Collects every SNMP object to poll. The main object of each field is always added, and
