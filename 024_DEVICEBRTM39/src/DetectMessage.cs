@@ -148,11 +148,29 @@ namespace DEVICE_BRTM39
             } 
         }
         /// <summary>
-        /// The part holds one parameter set, the one PluginBRTM39 starts with, for every model.
+        /// 019's parameter sets by model; a model 019 has none for (BRTM48, MAR-24) keeps the set
+        /// PluginBRTM39 starts with.
         /// </summary>
         internal IParam GetDeviceParameters()
         {
-            return new TetraDigitOffAirParameterBase();
+            IParam param = new TetraDigitOffAirParameterBase();
+            if (_deviceType.Contains("RTM39"))
+            {
+                param = new DEVICE_BRTL44.BRTM39Parameters();
+            }
+            if (_deviceType.Contains("RTM32"))
+            {
+                param = new DEVICE_BRTL44.BRTM32Parameters();
+            }
+            if (_deviceType.Contains("RTM47"))
+            {
+                param = new DEVICE_BRTL44.BRTM47Parameters();
+            }
+            if (_deviceType.Contains("RTM37"))
+            {
+                param = new DEVICE_BRTL44.BRTM37Parameters();
+            }
+            return param;
         }
 
         /// <summary>
