@@ -12,6 +12,7 @@ using CommonHelpers;
 using CommonDeviceModules.SDR.SDRData;
 using DEVICE_BRTM39.BRTM39.Views;
 using DEVICE_BRTM39.Views;
+using CommonDeviceModules.Views;
 
 namespace DEVICE_BRTM39
 {
@@ -23,9 +24,11 @@ namespace DEVICE_BRTM39
     /// </summary>
     public class CoreBRTM39
     {
-        // block keys, CoreBRTL44's screen numbers
+        // block keys, CoreBRTL44's screen numbers; ALARMSCREEN and FACTORYSCREEN are also the
+        // UC_MainScreen tabs whose lists the polling leaves alone while they are shown
         private const int DEVICESCREEN = 0;
         private const int POWERMANAGERSCREEN = 1;
+        private const int ALARMSCREEN = 2;
         private const int FACTORYSCREEN = 7;
         private const int ISOLSCREEN = 9;
         private const int SPECSCREEN = 10;
@@ -51,10 +54,12 @@ namespace DEVICE_BRTM39
         private ISOLManager _isolhandler;
         private SpecAnalManager _specanalhandler;
         private ErrorLog _errorLogData;
+        private ErrorLogView _errorLogInfo;
         private DKFModeView _modeview;
         private BandChannelLimitView _limitViewFactory;
 
         private CommandField _ttime;
+        private CommandField _tabselect;
         private CommandField _devicemainstate;
         private CommandField _powermanagerstate;
         private CommandField _networksettingsstate;
@@ -62,6 +67,7 @@ namespace DEVICE_BRTM39
 
         private IConnection _actconnection;
         private IPAddress _acttargetip;
+        private Action<Action> _dispatch;
 
         private BackgroundWorker _deviceworker;
         private AutoResetEvent _waitfor;
@@ -82,9 +88,11 @@ namespace DEVICE_BRTM39
         public ISOLManager ISOLHandler { get { return _isolhandler; } }
         public SpecAnalManager SpecAnalHandler { get { return _specanalhandler; } }
         public ErrorLog ErrorLogData { get { return _errorLogData; } }
+        public ErrorLogView ErrorLogInfo { get { return _errorLogInfo; } }
         public DKFModeView ModeView { get { return _modeview; } }
         public BandChannelLimitView LimitViewFactory { get { return _limitViewFactory; } }
         public CommandField TTime { get { return _ttime; } }
+        public CommandField TabSelect { get { return _tabselect; } }
         public CommandField DeviceMainState { get { return _devicemainstate; } }
         public CommandField PowerManagerState { get { return _powermanagerstate; } }
         public CommandField NetworkSettingsState { get { return _networksettingsstate; } }
@@ -94,18 +102,21 @@ namespace DEVICE_BRTM39
         /// <summary>
         /// dkfChannelNumber sizes the SDR block; upBandIndex reaches it through ValidateBandIndex,
         /// as in CoreBRTL44. refreshOnRequest is 019's per-page refresh, which this core does not
-        /// have: it always polls.
+        /// have: it always polls. dispatch is the host's UI-thread runner (the application's
+        /// dispatcher when none is given).
         /// </summary>
         public CoreBRTM39(Dictionary<string, string> connectionparameters,
                           IConnection actchannel,
                           int dkfChannelNumber = 8,
                           IParam deviceParameters = null,
                           bool refreshOnRequest = false,
-                          int upBandIndex = 9)
+                          int upBandIndex = 9,
+                          Action<Action> dispatch = null)
         {
             _refreshmodeauto = true;
             _refreshnow = false;
             _actconnection = actchannel;
+            _dispatch = dispatch;
             _waitfor = new AutoResetEvent(true);
             // A missing "IP" key throws here; an unparsable one leaves the target null.
             IPAddress.TryParse(connectionparameters["IP"], out _acttargetip);
@@ -113,7 +124,7 @@ namespace DEVICE_BRTM39
             _deviceparameters = deviceParameters ?? new CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase();
 
             _genprops = new GeneralProperties(connectionparameters, _deviceparameters);
-            _centerprop = new CenterProperties(connectionparameters, _deviceparameters);
+            _centerprop = new CenterProperties(connectionparameters, _deviceparameters, IsFeatureSupported);
             _centeralarm = new CenterAlarms(connectionparameters, _deviceparameters);
             _extalarms = new ExternalAlarms(connectionparameters, _deviceparameters);
             _factorysettings = new FactoryData(connectionparameters, _deviceparameters);
@@ -123,6 +134,7 @@ namespace DEVICE_BRTM39
             _isolhandler = new ISOLManager(connectionparameters, _deviceparameters);
             _specanalhandler = new SpecAnalManager(connectionparameters, _deviceparameters);
             _errorLogData = new ErrorLog(ReadCustomList, connectionparameters, _deviceparameters, () => false);
+            _errorLogInfo = new ErrorLogView(_errorLogData, _genprops);
 
             _deviceblocks = new List<Tuple<int, DevParamBlock>>();
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, _genprops));
@@ -144,6 +156,7 @@ namespace DEVICE_BRTM39
             _limitViewFactory = new BandChannelLimitView();
 
             _ttime = new CommandField("Cycle Time", "", "", "", null, "---");
+            _tabselect = new CommandField("", "", "", "", null, "---");
             _devicemainstate = new CommandField("", "", "", "", null, "---");
             _powermanagerstate = new CommandField("", "", "", "", null, "---");
             _networksettingsstate = new CommandField("", "", "", "", null, "---");
@@ -164,6 +177,16 @@ namespace DEVICE_BRTM39
 
             if (index > 8) return index;
             else return 9;
+        }
+
+        /// <summary>
+        /// CenterProperties' feature check: the FEAT bit of the feature (20: Power Manager), as
+        /// FactoryData.RefreshFEAT decodes it. Unsupported until FEAT has been read.
+        /// </summary>
+        private bool IsFeatureSupported(int featureId)
+        {
+            int feat;
+            return int.TryParse(FactorySettings?.FEAT.FieldObject.MomText, out feat) && feat.BitFromInt32(featureId);
         }
 
         public PluginState GetCoreState()
@@ -241,7 +264,11 @@ namespace DEVICE_BRTM39
         /// <summary>
         /// Reads every block, syncs it and writes back what was changed, hands the alarm words to
         /// the blocks and the SDR channel counts to the mode view, and runs a requested error log
-        /// fetch. Only consecutive failed reads count toward ERROR.
+        /// fetch. As in CoreBRTL44, the spectrum and ISOL limits follow the FREQUP/FREQDOWN
+        /// ranges (spectrum points 25 kHz apart, ISOL points 100 kHz apart over the downlink
+        /// range, the lower band taken as uplink), and the alarm masks and the feature options
+        /// are loaded from the device except while their tab is shown. Only consecutive failed
+        /// reads count toward ERROR.
         /// </summary>
         public bool DeviceWork(bool refreshmodeauto = true, bool refreshnow = false)
         {
@@ -255,6 +282,13 @@ namespace DEVICE_BRTM39
                 List<object> devlist;
                 if (_actconnection.Read(fields, out devlist, new object[] { _acttargetip }))
                 {
+                    double upMinFreq = _deviceparameters.GetMin("FREQUP", string.Empty, string.Empty, new object[0]);
+                    double downMinFreq = _deviceparameters.GetMin("FREQDOWN", string.Empty, string.Empty, new object[0]);
+                    double upMaxFreq = _deviceparameters.GetMax("FREQUP", string.Empty, string.Empty, new object[0]);
+                    double downMaxFreq = _deviceparameters.GetMax("FREQDOWN", string.Empty, string.Empty, new object[0]);
+                    SpecAnalHandler.UplinkSpec.ModifySpectrumLimits(upMinFreq, (int)((upMaxFreq - upMinFreq) / 25000d) + 1, upMinFreq < downMinFreq);
+                    SpecAnalHandler.DownlinkSpec.ModifySpectrumLimits(downMinFreq, (int)((downMaxFreq - downMinFreq) / 25000d) + 1, !(upMinFreq < downMinFreq));
+                    ISOLHandler.ModifySpectrumLimits(upMinFreq, downMinFreq, (int)((downMaxFreq - downMinFreq) / 100000d) + 1);
                     foreach (var block in _deviceblocks)
                     {
                         block.Item2.SyncData(refreshmodeauto, refreshnow);
@@ -266,6 +300,15 @@ namespace DEVICE_BRTM39
                     PowerMan.RefreshAlarms(centeralarms);
                     DigitKF.UpLink.RefreshAlarms(CenterAlarm.GetAlarmStateList(LinkID.UPLINK));
                     DigitKF.DownLink.RefreshAlarms(CenterAlarm.GetAlarmStateList(LinkID.DOWNLINK));
+                    if (TabSelect.MomText != ALARMSCREEN.ToString())
+                    {
+                        CenterAlarm.RefreshAlarmMask();
+                    }
+                    if (TabSelect.MomText != FACTORYSCREEN.ToString())
+                    {
+                        FactorySettings.RefreshFEAT();
+                        FactorySettings.RefreshSDRFEAT();
+                    }
 
                     RefreshModeView(refreshmodeauto, refreshnow);
                     ErrorLogData.FetchTables();
@@ -279,7 +322,8 @@ namespace DEVICE_BRTM39
 
         /// <summary>
         /// CoreBRTL44's mode view update: current mode and channel from the SDR block, and the
-        /// offered modes on the UI thread, which raises ModeChanged with the channel count.
+        /// offered modes on the UI thread (through the host's dispatch), which raises ModeChanged
+        /// with the channel count.
         /// </summary>
         private void RefreshModeView(bool refreshmodeauto, bool refreshnow)
         {
@@ -298,7 +342,7 @@ namespace DEVICE_BRTM39
             bool bandSupported = upMaxBand > 0 && downMaxBand > 0;
             ModeView.ValidateChannelSettings(upMaxCh, downMaxCh, (DKFMode)opmodeMOM, channelIndex, 0, refreshmodeauto, refreshnow);
 
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            Action update = () =>
             {
                 try
                 {
@@ -307,7 +351,11 @@ namespace DEVICE_BRTM39
                 catch
                 {
                 }
-            }));
+            };
+            if (_dispatch != null)
+                _dispatch(update);
+            else
+                Application.Current.Dispatcher.BeginInvoke(update);
         }
 
         /// <summary>

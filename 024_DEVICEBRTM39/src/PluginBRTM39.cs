@@ -162,7 +162,7 @@ namespace DEVICE_BRTM39
         {
             _detectedChNumber = chNumber;
             IConnection connect = _device.ActConnection;
-            CoreBRTM39 tempCore = new CoreBRTM39(connect.GetConnectionParameters(), connect, _detectedChNumber, _deviceParameters, false, _uplinkBandIndex);
+            CoreBRTM39 tempCore = new CoreBRTM39(connect.GetConnectionParameters(), connect, _detectedChNumber, _deviceParameters, false, _uplinkBandIndex, _dispatch);
             if (_device != null)
             {
                 // Unhook the old core before stopping it so it cannot raise a channel change that
@@ -185,7 +185,7 @@ namespace DEVICE_BRTM39
                 // Detach the handler so a replaced core no longer calls back into this plugin.
                 if (_device != null)
                     _device.ChannelNumberChanged -= _device_ChannelNumberChanged;
-                _device = new CoreBRTM39(connection.GetConnectionParameters(), connection, _detectedChNumber, _deviceParameters,false, _uplinkBandIndex);
+                _device = new CoreBRTM39(connection.GetConnectionParameters(), connection, _detectedChNumber, _deviceParameters,false, _uplinkBandIndex, _dispatch);
                 _device.ChannelNumberChanged += _device_ChannelNumberChanged;
                 return true;
             }
