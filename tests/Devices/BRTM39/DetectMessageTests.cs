@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using DEVICE_BRTM39;
 using DeviceAgent;
 using Lextm.SharpSnmpLib;
@@ -79,6 +80,20 @@ namespace RepeaterPlugins.Tests.Devices.BRTM39
 
             Assert.Equal(found, message.ExecuteMessage(Settings(), null));
             Assert.Equal(found, message.DevFound);
+        }
+
+        [Theory]
+        [InlineData("BRTM37", typeof(DEVICE_BRTL44.BRTM37Parameters))]
+        [InlineData("BRTM48", typeof(TetraDigitOffAirParameterBase))]
+        public void GetDeviceParameters_TakesTheModelsParameterSetFrom019(string model, Type parameters)
+        {
+            var table = Agent.LoadTable(Path.Combine(AppContext.BaseDirectory, "BRTM39.txt"));
+            table[table.FindIndex(v => v.Id.ToString() == TypeOid)] = new Variable(new ObjectIdentifier(TypeOid), new OctetString(model));
+            StartAgent(table);
+            var message = new DetectMessage(CommunicationChannels.TCPIP, Settings());
+
+            Assert.True(message.ExecuteMessage(Settings(), null));
+            Assert.IsType(parameters, message.GetDeviceParameters());
         }
 
         [Fact]
