@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
+using CommonDeviceModules.Views;
 using CommonHelpers;
 using EllaNix;
 using MelveTro;
@@ -74,6 +75,7 @@ namespace OPTICAL_SLAVE
         HSawModuleData _downlink;
         SnmpCommunities _communitySettings;
         ErrorLogBlock _errorLog;
+        ErrorLogView _errorLogInfo;
         FactoryData _factorysettings;
         CommunicationStatistics _commStats;
         FactoryView _factoryParameters;
@@ -115,6 +117,7 @@ namespace OPTICAL_SLAVE
             _downlink = new HSawModuleData(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
             _communitySettings = new SnmpCommunities(connectionparameters, _deviceparameters);
             _errorLog = new ErrorLogBlock(rfIndex, slaveIndex, ReadSNMPList, SetSNMPField, connectionparameters, _deviceparameters);
+            _errorLogInfo = new ErrorLogView(_errorLog, _genprops);
             _factorysettings = new FactoryData(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
             _commStats = new CommunicationStatistics(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
 
@@ -174,7 +177,8 @@ namespace OPTICAL_SLAVE
         public LSawModuleData Uplink { get { return _uplink; } }
         public HSawModuleData Downlink { get { return _downlink; } }
         public SnmpCommunities CommunitySettings { get { return _communitySettings; } }
-        internal ErrorLogBlock ErrorLog { get { return _errorLog; } }
+        public ErrorLogBlock ErrorLog { get { return _errorLog; } }
+        public ErrorLogView ErrorLogInfo { get { return _errorLogInfo; } }
         public FactoryData FactorySettings { get { return _factorysettings; } }
         public FactoryView FactoryParameters { get { return _factoryParameters; } }
         public CommunicationStatistics CommStats { get { return _commStats; } }

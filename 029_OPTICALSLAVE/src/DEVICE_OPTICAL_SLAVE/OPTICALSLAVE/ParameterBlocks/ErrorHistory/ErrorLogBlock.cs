@@ -11,7 +11,7 @@ using static OPTICAL_SLAVE.SlaveBaseParameters;
 
 namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
 {
-    internal class ErrorLogBlock : ErrorLogBase
+    public class ErrorLogBlock : ErrorLogBase
     {
         #region Declarations
 
