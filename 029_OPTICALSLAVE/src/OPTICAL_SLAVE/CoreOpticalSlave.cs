@@ -276,6 +276,10 @@ namespace OPTICAL_SLAVE
                 case CommandCode.REFRESHNOW:
                     _refreshnow = true;
                     return false;
+                case CommandCode.FACTORYFIRST:
+                    // 030's first-time setup, which this Core follows, also writes SNMP, network and
+                    // user settings that a slave has no block for; here it is the full read and the
+                    // document that follows it.
                 case CommandCode.MAKEDOCUMENT:
                     _makeDocument = true;
                     return true;
