@@ -26,6 +26,7 @@ namespace OPTICAL_SLAVE
         private SNMPCommandField _feat, _slaveAddress, _slaveAddressB, _manualFan, _fanCurrent, _factoryserial, _factorymandate;
         private SNMPCommandField _factoryfreq, _upServiceAtten, _downServiceAtten, _rfSHDNMode, _sensorZeroCurrentOffset, _sensorSensitivity;
         private SNMPCommandField _nominalSupplyVoltage, _upforwardvolt, _downforwardvolt;
+        private SNMPCommandField _saveFactory, _cnvm;
         private SnmpFactoryTable _uplinkforwardtable, _downlinkforwardtable;
         private SNMPCommandField _upalcvolt, _downalcvolt;
         private SnmpFactoryTable _uplinkalctable, _downlinkalctable;
@@ -69,6 +70,8 @@ namespace OPTICAL_SLAVE
         public SNMPCommandField FactorySerial { get { return _factoryserial; } }
         public SNMPCommandField FactoryManDate { get { return _factorymandate; } }
         public SNMPCommandField FactoryFreq { get { return _factoryfreq; } }
+        public SNMPCommandField SaveFactory { get { return _saveFactory; } }
+        public SNMPCommandField CNVM { get { return _cnvm; } }
         public SNMPCommandField UpServiceAtten { get { return _upServiceAtten; } }
         public SNMPCommandField DownServiceAtten { get { return _downServiceAtten; } }
         public SNMPCommandField RfSHDNMode { get { return _rfSHDNMode; } }
@@ -205,6 +208,20 @@ namespace OPTICAL_SLAVE
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", 4, config, cfield.DisplayName, -1, 2, 1500);
             _factoryfreq = new SNMPCommandField(cfield, snmpfield);
             _fieldlist.Add(FactoryFreq);
+
+            // The commands of the factory screen's Save Factory and CNVM buttons: save factory on
+            // the slave's command branch (.1.5 below the indexes, as 006's SAVEFACTORY), CNVM at
+            // the fixed OID that 006, 019 and 030 use.
+            cfield = new CommandField("Save Factory", "", "", "", _deviceparameters);
+            oidstr = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.1.5.0", _oidPreTag, _rfIndex, _slaveIndex);
+            snmpfield = new SNMPChannel.SNMPField(oidstr, 2, config, cfield.DisplayName, -1, 2, 1500);
+            _saveFactory = new SNMPCommandField(cfield, snmpfield);
+            _fieldlist.Add(SaveFactory);
+
+            cfield = new CommandField("CNVM", "", "", "", _deviceparameters);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", 2, config, cfield.DisplayName, -1, 2, 1500);
+            _cnvm = new SNMPCommandField(cfield, snmpfield);
+            _fieldlist.Add(CNVM);
 
             cfield = new CommandField("Up Service Att", "", "SERATT", "", _deviceparameters);
             oidstr = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.100.7.0", _oidPreTag, _rfIndex, _slaveIndex);
