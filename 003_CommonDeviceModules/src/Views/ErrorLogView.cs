@@ -53,14 +53,21 @@ namespace CommonDeviceModules.Views
             var fetchCompleted = errorLog.GetType().GetEvent("DataFetchCompleted") ?? errorLog.GetType().GetEvent("OnFetchCompleted");
             Action<object, EventArgs> completed = (sender, e) => TakeFetch(e);
             fetchCompleted.AddEventHandler(errorLog, Delegate.CreateDelegate(fetchCompleted.EventHandlerType, completed.Target, completed.Method));
+            // ErrorLogBase blocks report their progress (FetchProgresChanged); the devices' own
+            // ErrorLog has none, there the Core steps Progress in its read.
+            var progressChanged = errorLog.GetType().GetEvent("FetchProgresChanged");
+            Action<object, EventArgs> progress = (sender, e) => { ProgressMax = ((dynamic)e).ProgressMax; Progress = ((dynamic)e).CurrentValue; };
+            progressChanged?.AddEventHandler(errorLog, Delegate.CreateDelegate(progressChanged.EventHandlerType, progress.Target, progress.Method));
         }
 
         /// <summary>
-        /// Asks the block for numberOfEntries entries (0: all); the Core's polling reads them.
+        /// Asks the block for numberOfEntries entries (0: all); the Core's polling reads them and
+        /// steps Progress from 0.
         /// </summary>
         public void RequestFetch(int numberOfEntries = 0)
         {
             PendingFetchRequest = true;
+            Progress = 0;
             ProgressVisible = Visibility.Visible;
             ((dynamic)_errorLog).RequestTableFetch(numberOfEntries);
         }
