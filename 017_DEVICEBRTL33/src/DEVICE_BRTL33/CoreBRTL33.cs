@@ -821,12 +821,15 @@ namespace DEVICE_BRTL33
                     {
                         var n1 = 0;
                         var a = int.TryParse(commandvalue1, out n1);
+                        // The value is the index in ModeView.DKFModes (BAND, 1Ch, 2Ch, 4Ch, 8Ch,
+                        // 10Ch), as ActDKFMode shows it; DKFChannelMode's values are channel counts.
+                        var mode = (DKFChannelMode)(n1 < 3 ? n1 : n1 == 5 ? 10 : 1 << (n1 - 1));
                         // A mode change is sent only for a parsed value that differs from the
                         // current mode. UpdateCount is set only when a change was sent.
                         if (a
-                            && n1 != (int)(ModeView.ActChannelMode))
+                            && mode != ModeView.ActChannelMode)
                         {
-                            DigitKF.ChangeDKFMode((DKFChannelMode)n1);
+                            DigitKF.ChangeDKFMode(mode);
                             ModeView.ActDKFMode.UpdateCount = 4;
                         }
                         return true;
