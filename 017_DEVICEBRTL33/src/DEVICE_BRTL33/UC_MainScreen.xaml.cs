@@ -31,6 +31,24 @@ namespace DEVICE_BRTL33
 		public UC_MainScreen()
 		{
 			InitializeComponent();
+			// UC_MainScreen.xaml (first commit) has one empty tab: the part's screens are placed
+			// there on the Core, and the spectrum buttons of UC_DetailedInformation raise this
+			// screen's handlers. Wheel steps over the parameters stay with their spinners.
+			var details = new UC_DetailedInformation();
+			details.UplinkSpecStart.Click += UplinkSpecStart_Click;
+			details.UplinkSpecStop.Click += UplinkSpecStop_Click;
+			details.UplinkSpecClear.Click += UplinkSpecClear_Click;
+			details.DownlinkSpecStart.Click += DownlinkSpecStart_Click;
+			details.DownlinkSpecStop.Click += DownlinkSpecStop_Click;
+			details.DownlinkSpecClear.Click += DownlinkSpecClear_Click;
+			var centerparams = new UC_CenterParams();
+			centerparams.MouseWheel += Mouse_Scroll;
+			var screens = new StackPanel { Children = { new UC_CenterModuleControl(), centerparams, details } };
+			screens.SetBinding(DataContextProperty, nameof(PluginBRTL33.Device));
+			var scroll = new ScrollViewer { Content = screens };
+			scroll.ScrollChanged += Scroll_Event;
+			scroll.PreviewMouseWheel += PrevMouse_Event;
+			OwnTabHeader.Content = scroll;
 		}
 
 		/// <summary>
