@@ -222,6 +222,9 @@ namespace DEVICE_BRTM24
                         block.Item2.SyncData(refreshmodeauto, refreshnow);
                         SetFields(block.Item2.FieldList, _acttargetip);
                     }
+                    // The alarm screen is always shown, so the edited flags take the device's
+                    // masks only on a forced refresh, as on 020's alarm tab.
+                    CenterAlarm.RefreshAlarmMask(refreshnow);
                     _failedcycles = 0;
                     return true;
                 }

@@ -1037,7 +1037,7 @@ namespace DEVICE_BRTS28
                     // The alarm mask is not refreshed while the alarm screen is shown. FEAT is not
                     // refreshed while the factory screen is shown.
                     if(_tabselect.MomText != ALARMSCREEN.ToString())
-                        CenterAlarm.RefreshAlarmMask();
+                        CenterAlarm.RefreshAlarmMask(true);
                     if(_tabselect.MomText != FACTORYSCREEN.ToString())
                         FactorySettings.RefreshFEAT();
 

@@ -29,7 +29,7 @@ namespace DEVICE_BRTS28.UserControls
                     CenterAlarms ca = button.DataContext as CenterAlarms;
                     if (ca != null)
                     {
-                        ca.RefreshAlarmMask();
+                        ca.RefreshAlarmMask(true);
                     }
                 }
             }
