@@ -1270,6 +1270,10 @@ namespace DEVICE_BRMF47
                         _subModules.Add(i * 10, new BRMF47.RFModule.CoreRF(_connectionparameters, i, rfpar));
                     }
                 }
+                // An empty RF slot holds a CoreRF too: the module tree and the module-state
+                // handler read i * 10 for every RF line.
+                if (!_subModules.ContainsKey(i * 10))
+                    _subModules.Add(i * 10, new BRMF47.RFModule.CoreRF(_connectionparameters, i, GetRFModuleParameter(product_type, version, "")));
                 subfields.Add(i * 10, sub);
                 for (int j = 1; j < subs + 1; j++)
                 {
