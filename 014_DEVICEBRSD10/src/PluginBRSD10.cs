@@ -113,8 +113,7 @@ namespace DEVICE_BRSD10
         }
         public bool ReadAndSyncData(IConnection actchannel, bool refreshmodeauto = true, bool refreshnow = false)
         {
-            // Creates the core on first sync if StartPlugin was never called, passing true as the
-            // last argument where StartPlugin passes false.
+            // Creates the core on first sync if StartPlugin was never called.
             if(_device == null)
                 _device = new CoreBRSD10(actchannel.GetConnectionParameters(), actchannel, _rfIndex, _slaveIndex);
             return _device?.DeviceWork(refreshmodeauto, refreshnow, actchannel) ?? false;
