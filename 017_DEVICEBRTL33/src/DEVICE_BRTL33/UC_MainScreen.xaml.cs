@@ -113,7 +113,7 @@ namespace DEVICE_BRTL33
 					if (ffield != null)
 					{
 						CommandField multifield = ffield.FieldObject;
-						multifield.SetCommandValue(menu.Tag.ToString());
+						multifield.SetCommandValue((menu.Tag ?? "1").ToString());
 					}
 				}
 			}
@@ -570,14 +570,16 @@ namespace DEVICE_BRTL33
 
 		/// <summary>
 		/// The null check on uc skips the call when DataContext is not the plugin. The catch also
-		/// drops any error raised by the spectrum handler.
+		/// drops any error raised by the spectrum handler. A start selects the Core's spectrum
+		/// screen (10, SPECSCREEN), whose block the Core reads after the first cycle only while
+		/// TabSelect names it; this screen's one tab sets no TabSelect.
 		/// </summary>
 		private void UplinkSpecStart_Click(object sender, EventArgs e)
 		{
 			try
 			{
 				var uc = DataContext as PluginBRTL33;
-				if (uc != null) uc.Device.SpecAnalHandler.StartSpecAnal(LinkID.UPLINK);
+				if (uc != null) { uc.Device.SpecAnalHandler.StartSpecAnal(LinkID.UPLINK); uc.Device.TabSelect.MomText = "10"; }
 			}
 			catch { }
 		}
@@ -587,7 +589,7 @@ namespace DEVICE_BRTL33
 			try
 			{
 				var uc = DataContext as PluginBRTL33;
-				if (uc != null) uc.Device.SpecAnalHandler.StartSpecAnal(LinkID.DOWNLINK);
+				if (uc != null) { uc.Device.SpecAnalHandler.StartSpecAnal(LinkID.DOWNLINK); uc.Device.TabSelect.MomText = "10"; }
 			}
 			catch { }
 		}
@@ -659,13 +661,14 @@ namespace DEVICE_BRTL33
 					{
 						// The Restart and Recall Factory buttons bind their DataContext to Device,
 						// so the sender's DataContext is the CoreBRTL33. The value written is the
-						// button's Tag as text.
+						// button's Tag as text; neither button of UC_MainScreen.xaml has one, so
+						// they write "1", as the Core's RECALLFACTORY does.
 						CoreBRTL33 _core = menu.DataContext as CoreBRTL33;
 						SNMPCommandField ffield = _core.DevCommands.Reboot;
 						if (ffield != null)
 						{
 							CommandField multifield = ffield.FieldObject;
-							multifield.SetCommandValue(menu.Tag.ToString());
+							multifield.SetCommandValue((menu.Tag ?? "1").ToString());
 						}
 					}
 				}

@@ -8,9 +8,9 @@ namespace DEVICE_BRTL33P.RTL33.Views
 {
     /// <summary>
     /// View of the device history: the history block it shows and the progress of a table read
-    /// (the Core sets ProgressMax to the field count and steps Progress per field read). A refresh
-    /// asks the block for its tables; the completed fetch, with its UserEntries and HistoryEntries,
-    /// becomes LastFetch.
+    /// (the Core sets ProgressMax to the field count and steps Progress per field read, from 0 at
+    /// each refresh). A refresh asks the block for its tables; the completed fetch, with its
+    /// UserEntries and HistoryEntries, becomes LastFetch.
     /// </summary>
     public class HistoryView : NormalNotify
     {
@@ -21,7 +21,7 @@ namespace DEVICE_BRTL33P.RTL33.Views
         public HistoryView(HistorySettings historydata)
         {
             HistoryData = historydata;
-            RefreshCommand = new RelayCommand(x => HistoryData.RequestTableFetch(), null);
+            RefreshCommand = new RelayCommand(x => { Progress = 0; HistoryData.RequestTableFetch(); }, null);
             // The Core's polling reads the requested tables (FetchTables) on its worker thread.
             HistoryData.OnFetchCompleted += (sender, e) => LastFetch = e;
         }
