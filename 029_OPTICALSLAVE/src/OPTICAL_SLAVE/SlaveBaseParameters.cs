@@ -26,6 +26,15 @@ namespace OPTICAL_SLAVE
             public const int WAVELENGTH_SET = 11;
         }
 
+        /// <summary>
+        /// The factory screen spins the service attenuation (SERATT) in the siblings' range (005,
+        /// 006: 0 to 6.5 dB in 0.5 dB steps); the slave's own range is in no file of the repository.
+        /// </summary>
+        public SlaveBaseParameters()
+        {
+            _parameterDescriptors.Add("SERATT", new ParameterSummary(0, 6.5, 0.5, "0.00"));
+        }
+
         #region CONVERTERS
 
         public static string InOnOffErrorConverter(object o, params object[] parameters)

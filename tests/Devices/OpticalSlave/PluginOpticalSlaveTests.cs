@@ -12,7 +12,8 @@ namespace RepeaterPlugins.Tests.Devices.OpticalSlave
 {
     /// <summary>
     /// The optical slave (029) below WPF: the detection message PluginOpticalSlave hands out, run
-    /// against the device stand-in serving BRTF26.txt, and the slave value converters.
+    /// against the device stand-in serving BRTF26.txt, the slave value converters and the service
+    /// attenuation range.
     /// PluginOpticalSlave itself loads WPF (IPlugin returns UserControls), so its GetCompatibility
     /// does not run here.
     /// </summary>
@@ -78,6 +79,14 @@ namespace RepeaterPlugins.Tests.Devices.OpticalSlave
             _agent.Dispose();
             Assert.False(message.ExecuteMessage(settings, null));
             Assert.False(message.DevFound);
+        }
+
+        [Theory]
+        [InlineData("MAX", 6.5)]
+        [InlineData("STEP", 0.5)]
+        public void ServiceAttenuation_SpinsInItsRange(string range, double value)
+        {
+            Assert.Equal(value, new SlaveBaseParameters().GetParam("SERATT", "", range));
         }
 
         [Theory]
