@@ -10,6 +10,16 @@ namespace RF_SWITCH
     /// </summary>
     public class SwitchBaseParameters : DeviceParametersBase
     {
+        /// <summary>
+        /// The protection time (SwitchParameters' SWITCHCYCLETIME, in msec) gets a range, so a spin
+        /// steps it instead of writing 0. No file of the repository gives one: 0 to 60000 msec in
+        /// 100 msec steps, chosen from its unit.
+        /// </summary>
+        public SwitchBaseParameters()
+        {
+            _parameterDescriptors.Add("SWITCHCYCLETIME", new ParameterSummary(0, 60000, 100, "0"));
+        }
+
         public static string InEnabledDisabledConverter(object o, params object[] parameters)
         {
             string stat = o.ToString().Trim('\0');

@@ -74,6 +74,17 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
             Assert.Equal(expected, SwitchBaseParameters.LimitDecPlacesConverter(raw));
         }
 
+        /// <summary>
+        /// The protection-time spinner steps by these limits; without them every spin wrote 0.
+        /// </summary>
+        [Fact]
+        public void ProtectionTime_HasTheRangeItsSpinnerSteps()
+        {
+            var parameters = new SwitchBaseParameters();
+            Assert.Equal(60000, parameters.GetParam("SWITCHCYCLETIME", "", "MAX"));
+            Assert.Equal(100, parameters.GetParam("SWITCHCYCLETIME", "", "STEP"));
+        }
+
         [Fact]
         public void MibGetEntry_FindsARegisteredName_AndNotAnUnknownOne()
         {
