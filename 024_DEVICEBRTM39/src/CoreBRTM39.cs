@@ -360,7 +360,8 @@ namespace DEVICE_BRTM39
 
         /// <summary>
         /// The error log's table reader: reads the SNMP objects of the given fields in batches of
-        /// seven, as CoreBRTL44 does. False for an empty list or a failed batch.
+        /// seven, stepping ErrorLogInfo's progress, as CoreBRTL44 does. False for an empty list or
+        /// a failed batch.
         /// </summary>
         protected bool ReadCustomList(List<SNMPCommandField> fieldList)
         {
@@ -376,10 +377,12 @@ namespace DEVICE_BRTM39
                     snmpObjectList.Add(item.SNMPObjectFac);
             }
             bool retval = true;
+            _errorLogInfo.ProgressMax = snmpObjectList.Count;
             for (int i = 0; i < snmpObjectList.Count; i += 7)
             {
                 List<object> result;
                 retval &= _actconnection.Read(snmpObjectList.Skip(i).Take(7).ToList(), out result, new object[] { _acttargetip });
+                _errorLogInfo.Progress = Math.Min(i + 7, snmpObjectList.Count);
             }
             return retval;
         }
