@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using EllaNix;
@@ -43,7 +45,33 @@ namespace DEVICE_BRTL33
 			details.DownlinkSpecClear.Click += DownlinkSpecClear_Click;
 			var centerparams = new UC_CenterParams();
 			centerparams.MouseWheel += Mouse_Scroll;
-			var screens = new StackPanel { Children = { new UC_CenterModuleControl(), centerparams, details } };
+			// Under them, 019's Save/Recall initial and independent-frequency commands of the Core's
+			// DevCommands (Menubutton_Click writes the Tag to the button's field; test_mousedown is the
+			// right-click debug box 019 has on its fields) and 012's SNMPv3 user panel, whose handlers
+			// read this screen's DataContext and act on the user the grid selects.
+			ButtonBase Raise(ButtonBase control, RoutedEventHandler click, string field = null, string tag = null)
+			{
+				control.Click += click;
+				control.Tag = tag;
+				if (field != null) control.SetBinding(DataContextProperty, field);
+				return control;
+			}
+			var indep = Raise(new CheckBox { Content = "Indep. frequencies" }, Indep_Click, "DevCommands.IndepFreq");
+			indep.MouseRightButtonDown += test_mousedown;
+			var users = new DataGrid();
+			users.SetBinding(ItemsControl.ItemsSourceProperty, "UserManager.Users");
+			users.SetBinding(Selector.SelectedItemProperty, new Binding("UserManager.SelectedUser") { Mode = BindingMode.OneWayToSource });
+			users.AutoGeneratingColumn += ColumnGenerate_Event;
+			var screens = new StackPanel { Children = { new UC_CenterModuleControl(), centerparams, details,
+				new StackPanel { Orientation = Orientation.Horizontal, Children = {
+					Raise(new Button { Content = "Save initial" }, Menubutton_Click, "DevCommands.SaveINI", "1"),
+					Raise(new Button { Content = "Recall initial" }, Menubutton_Click, "DevCommands.RecallINI", "1"), indep } },
+				new StackPanel { Orientation = Orientation.Horizontal, Children = {
+					Raise(new Button { Content = "Refresh" }, Refresh_Click), Raise(new Button { Content = "Clone" }, Clone_Click),
+					Raise(new Button { Content = "Enable" }, Enable_Click), Raise(new Button { Content = "Disable" }, Disable_Click),
+					Raise(new Button { Content = "Delete" }, Delete_Click), Raise(new Button { Content = "Change auth key" }, ChangeAuth_Click),
+					Raise(new Button { Content = "Change priv key" }, ChangePriv_Click), Raise(new Button { Content = "Privilege" }, IXVEFENPrivChange_Click) } },
+				users } };
 			screens.SetBinding(DataContextProperty, nameof(PluginBRTL33.Device));
 			var scroll = new ScrollViewer { Content = screens };
 			scroll.ScrollChanged += Scroll_Event;
