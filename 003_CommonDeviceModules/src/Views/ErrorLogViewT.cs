@@ -3,6 +3,7 @@ using CommonHelpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using static CommonDeviceModules.Views.ViewModelHelper;
@@ -46,6 +47,17 @@ namespace CommonDeviceModules.Views
             _settingsVisible = Visibility.Visible;
             _errorHistory.DataFetchCompleted += (sender, e) => SyncAfterRead(e.ErrorEntries, e.FetchTime);
             RefreshCommand = new RelayCommand(x => RequestFetch(), null);
+            ApplyFilterCommand = new RelayCommand(x => ShowItems(_filterView.FilterErrorHistory(_historyItemsSource.Cast<IErrorItem>().ToList()).Cast<T>()), null);
+            RemoveFilterCommand = new RelayCommand(x => ShowItems(_historyItemsSource), null);
+        }
+
+        /// <summary>
+        /// Shows the given items of the last fetch in HistoryItems, queued to the UI thread after
+        /// the adds SyncAfterRead may still have pending.
+        /// </summary>
+        private void ShowItems(IEnumerable<T> items)
+        {
+            _executeOnUIThread(() => { _historyItems.Clear(); foreach (T item in items) _historyItems.Add(item); });
         }
 
         /// <summary>
@@ -59,6 +71,10 @@ namespace CommonDeviceModules.Views
         }
 
         public ICommand RefreshCommand { get; }
+
+        public ICommand ApplyFilterCommand { get; }
+
+        public ICommand RemoveFilterCommand { get; }
 
         public ObservableCollection<T> HistoryItems { get { return _historyItems; } }
 
