@@ -383,8 +383,7 @@ namespace DEVICE_BRMF38
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(17, ErrorLogData));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(16, CommunitySettings));
 
-            // The user list is bound to the screen: it is changed on the UI thread.
-            this._usermanager = new UserManagementData(connectionparameters, (d, a) => Application.Current.Dispatcher.BeginInvoke(d, a));
+            this._usermanager = new UserManagementData(connectionparameters);
             _ctime = new CommandField("Cycle Time", "", "", "", null, "---", Visibility.Visible);
             _ttime = new CommandField("Cycle Time", "", "", "", null, "---", Visibility.Visible);
             _tabselect = new CommandField("", "", "", "", null, "---", Visibility.Visible);
