@@ -56,12 +56,9 @@ namespace DEVICE_BRPL25
             return (_device == null) ? true : _device.Stop();
         }
 
-        /// <summary>
-        /// The part has no main screen: the plainest UserControl.
-        /// </summary>
         public UserControl GetMainControl()
         {
-            return new UserControl();
+            return new UserControls.MainScreen();
         }
 
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)
