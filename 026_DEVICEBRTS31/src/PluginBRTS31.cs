@@ -54,12 +54,9 @@ namespace DEVICE_BRTS31
             return true;
         }
 
-        /// <summary>
-        /// The part has no main screen: the plainest UserControl.
-        /// </summary>
         public UserControl GetMainControl()
         {
-            return new UserControl();
+            return new UserControls.MainScreen();
         }
 
         public bool GetDetectMessage(CommunicationChannels actchannel, Dictionary<string, string> channelparameters, out List<IDetectMessage> messages)
