@@ -35,8 +35,6 @@ namespace DEVICE_Amplifiers
             _deviceParameters = param ?? new AmplifierBaseParameters();
         }
 
-        public CoreAmplifier Device => _device;
-
         public Dictionary<ParameterState, bool> ModuleState => _device?.ModuleState;
 
         /// <summary>

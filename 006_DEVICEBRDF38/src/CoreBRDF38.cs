@@ -514,8 +514,8 @@ namespace DEVICE_BRDF38
 				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, FactorySettings.UplinkMuteTable));
 			}
 
-			_band1 = new BandView(DisplayValueIndex, LModule, HModule, GenProps, CenterProp);
-			_band2 = new BandView(DisplayValueIndex, LModule2, HModule2, GenProps, CenterProp);
+			_band1 = new BandView(DisplayValueIndex, LModule, HModule);
+			_band2 = new BandView(DisplayValueIndex, LModule2, HModule2);
 			_factoryParameters = new FactoryView(FactorySettings, CenterProp, LModule, HModule, LModule2, HModule2);
 			_cliSecurityTabState = false;
 			ProcessSwitches(connectionparameters);

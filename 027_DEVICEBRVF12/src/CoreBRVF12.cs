@@ -64,7 +64,6 @@ namespace DEVICE_BRVF12
 		private CommandField _powermanagerstate;
 		private CommandField _networksettingsstate;
 		private CommandField _snmpsettingsstate;
-		private CommandField _isSubDevice;
 		#endregion
 
 		#region public properties
@@ -85,7 +84,6 @@ namespace DEVICE_BRVF12
 		public CommandField PowerManagerState { get { return _powermanagerstate; } }
 		public CommandField NetworkSettingsState { get { return _networksettingsstate; } }
 		public CommandField SNMPSettingsState { get { return _snmpsettingsstate; } }
-		public CommandField IsSubDevice { get { return _isSubDevice; } }
 		#endregion
 
 		#region constructor
@@ -140,8 +138,6 @@ namespace DEVICE_BRVF12
 			_powermanagerstate = new CommandField("", "", "", "", null, "---", Visibility.Collapsed);
 			_networksettingsstate = new CommandField("", "", "", "", null, "---", Visibility.Visible);
 			_snmpsettingsstate = new CommandField("", "", "", "", null, "---", Visibility.Visible);
-			_isSubDevice = new CommandField("", "", "", "", null, "---", Visibility.Visible);
-			_isSubDevice.ControlVisible = isSubDevice ? Visibility.Collapsed : Visibility.Visible;
 
 			// The amplifier slots get their modules from the host's getSubModule; the amplifier
 			// table's install-state changes enable and disable them, and give a slot that has no
