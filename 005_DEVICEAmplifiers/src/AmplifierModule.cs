@@ -12,8 +12,8 @@ namespace DEVICE_Amplifiers
 {
     /// <summary>
     /// The amplifier sub-module of a master unit: the master's getSubModule factory creates it from
-    /// the sub-module settings (DeviceType, RFIndex, SlaveIndex, AmpIndex), and it runs one
-    /// CoreAmplifier with the parameter set of the model.
+    /// the sub-module settings (DeviceType, RFIndex, SlaveIndex, AmpIndex, SECOND_DRYMASK_SUPPORT),
+    /// and it runs one CoreAmplifier with the parameter set of the model.
     /// </summary>
     public class AmplifierModule : ISubModule, IModuleCore
     {
@@ -66,6 +66,7 @@ namespace DEVICE_Amplifiers
             int slaveIndex = 1;
             int ampIndex = 1;
             string deviceType = string.Empty;
+            string secondDryMaskSupport = string.Empty;
 
             if (pluginParameters != null)
                 foreach (KeyValuePair<string, string> keyValuePair in pluginParameters)
@@ -84,10 +85,17 @@ namespace DEVICE_Amplifiers
                         case "DeviceType":
                             deviceType = keyValuePair.Value;
                             break;
+                        case AmplifierBaseParameters.SECOND_DRYMASK_SUPPORT_ID:
+                            secondDryMaskSupport = keyValuePair.Value;
+                            break;
                     }
                 }
 
-            return new AmplifierModule(rfIndex, slaveIndex, ampIndex, InitParametersByType(deviceType));
+            // The master hands its own second dry contact feature; the core builds its alarm block
+            // (and GetSubControl its screen) with the second dry mask when it is "True".
+            IParam param = InitParametersByType(deviceType);
+            param.SetValue(AmplifierBaseParameters.SECOND_DRYMASK_SUPPORT_ID, "", "", secondDryMaskSupport);
+            return new AmplifierModule(rfIndex, slaveIndex, ampIndex, param);
         }
 
         private static IParam InitParametersByType(string deviceType)

@@ -409,9 +409,11 @@ namespace DEVICE_BRVF12
 		/// The amplifier at ampIndex, as the masters build their slots: its type is read from the
 		/// amplifier's own branch (amp N at N + 5, beside the connection state AmplifiersTable reads),
 		/// the host's getSubModule picks the module for that type and CreateSubModule builds it at
-		/// this RF, slave and amp index. The module is kept for the work cycle, and its first read
-		/// builds its Core before the slot asks for its control. No type, or no module for it, gives
-		/// null.
+		/// this RF, slave and amp index, with this device's own second dry contact
+		/// (FEAT_SECONDARY_DRYCONTACT) as the amplifier's SECOND_DRYMASK_SUPPORT. The module is kept
+		/// for the work cycle, and its first read builds its Core (and loads its alarm masks) before
+		/// the slot asks for its control; the slot shows the alarm screen only, so the module is then
+		/// told that this is its tab. No type, or no module for it, gives null.
 		/// </summary>
 		private ISubModule GetAmp(SNMPConfig config, int ampIndex)
 		{
@@ -427,10 +429,13 @@ namespace DEVICE_BRVF12
 			settings.Add("RFIndex", _rfIndex.ToString());
 			settings.Add("SlaveIndex", _slaveIndex.ToString());
 			settings.Add("AmpIndex", ampIndex.ToString());
+			settings.Add("SECOND_DRYMASK_SUPPORT", _deviceparameters.IsFeatureSupported(BRVFBaseParameters.FEAT_SECONDARY_DRYCONTACT).ToString());
 			ISubModule amp = submodule?.CreateSubModule(settings);
 			if (amp != null)
 			{
 				amp.ReadAndSyncData(_actconnection);
+				// "1" is CoreAmplifier's ALARMSCREEN: its masks then refresh on Refresh only.
+				(amp as IModuleCore)?.ParseCommand(CommandCode.CHANGETAB, "1");
 				_ampModules[ampIndex] = amp;
 			}
 			return amp;
