@@ -500,8 +500,8 @@ namespace DEVICE_BRDF38
 			_paramComboBoxVM = new CommonDeviceModules.Views.ParamComboBoxViewModel(_snmpsettings.MinSNMPVersion.FieldObject, _snmpsettings.MaxSNMPVersion.FieldObject);
 
 			// CheckFactoryMode writes AccessLevel.ControlVisible and reads _subDevice. Both must
-			// be set before this call. The factory blocks are registered only here, so group 20 is
-			// empty outside factory mode.
+			// be set before this call. The factory blocks, and the debug settings of the Factory
+			// tab, are registered only here, so group 20 is empty outside factory mode.
 			if (CheckFactoryMode(connectionparameters))
 			{
 				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, FactorySettings));
@@ -512,6 +512,7 @@ namespace DEVICE_BRDF38
 				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, FactorySettings.DownlinkOverdTable));
 				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, FactorySettings.UplinkOverdTable));
 				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, FactorySettings.UplinkMuteTable));
+				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, DebugData));
 			}
 
 			_band1 = new BandView(DisplayValueIndex, LModule, HModule);
