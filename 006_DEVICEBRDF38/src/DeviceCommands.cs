@@ -83,9 +83,10 @@ namespace DEVICE_BRDF38
             snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", BRDFBaseParameters.STATUS_TYPE,
                 snmpcfg, cmdfield.DisplayName);
             _cnvm = new SNMPCommandField(cmdfield, snmpField);
-            // The login check is an exact, case-sensitive string match. Any other user gets no
-            // CNVM entry in the list, though the CNVM property still returns the field.
-            if (snmpcfg.GetUserName() == "serviceuser")
+            // The login check is an exact, case-sensitive match with the factory-mode user of
+            // CoreBRDF38.CheckFactoryMode. Any other user gets no CNVM entry in the list, though
+            // the CNVM property still returns the field. SaveFactory and SetDebug follow it.
+            if (snmpcfg.GetUserName() == "bhe")
                 FieldList.Add(CNVM);
 
             cmdfield = new CommandField(new CommandFieldConfig()
@@ -107,7 +108,7 @@ namespace DEVICE_BRDF38
             snmpField = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.1.5.0", _oidPreTag, _rfIndex, _slaveIndex), BRDFBaseParameters.STATUS_TYPE,
                 snmpcfg, cmdfield.DisplayName);
             _savefactory = new SNMPCommandField(cmdfield, snmpField);
-            if (snmpcfg.GetUserName() == "serviceuser")
+            if (snmpcfg.GetUserName() == "bhe")
                 FieldList.Add(SaveFactory);
 
             cmdfield = new CommandField(new CommandFieldConfig()
@@ -115,7 +116,7 @@ namespace DEVICE_BRDF38
             snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", 4,
                 snmpcfg, cmdfield.DisplayName);
             _setdebug = new SNMPCommandField(cmdfield, snmpField);
-            if (snmpcfg.GetUserName() == "serviceuser")
+            if (snmpcfg.GetUserName() == "bhe")
                 FieldList.Add(SetDebug);
 
 
