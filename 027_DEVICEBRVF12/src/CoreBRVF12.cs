@@ -64,7 +64,6 @@ namespace DEVICE_BRVF12
 		private CommandField _powermanagerstate;
 		private CommandField _networksettingsstate;
 		private CommandField _snmpsettingsstate;
-		private CommandField _isSubDevice;
 		#endregion
 
 		#region public properties
@@ -85,7 +84,6 @@ namespace DEVICE_BRVF12
 		public CommandField PowerManagerState { get { return _powermanagerstate; } }
 		public CommandField NetworkSettingsState { get { return _networksettingsstate; } }
 		public CommandField SNMPSettingsState { get { return _snmpsettingsstate; } }
-		public CommandField IsSubDevice { get { return _isSubDevice; } }
 		#endregion
 
 		#region constructor
@@ -140,8 +138,6 @@ namespace DEVICE_BRVF12
 			_powermanagerstate = new CommandField("", "", "", "", null, "---", Visibility.Collapsed);
 			_networksettingsstate = new CommandField("", "", "", "", null, "---", Visibility.Visible);
 			_snmpsettingsstate = new CommandField("", "", "", "", null, "---", Visibility.Visible);
-			_isSubDevice = new CommandField("", "", "", "", null, "---", Visibility.Visible);
-			_isSubDevice.ControlVisible = isSubDevice ? Visibility.Collapsed : Visibility.Visible;
 
 			// The amplifier slots get their modules from the host's getSubModule; the amplifier
 			// table's install-state changes enable and disable them, and give a slot that has no
@@ -413,9 +409,11 @@ namespace DEVICE_BRVF12
 		/// The amplifier at ampIndex, as the masters build their slots: its type is read from the
 		/// amplifier's own branch (amp N at N + 5, beside the connection state AmplifiersTable reads),
 		/// the host's getSubModule picks the module for that type and CreateSubModule builds it at
-		/// this RF, slave and amp index. The module is kept for the work cycle, and its first read
-		/// builds its Core before the slot asks for its control. No type, or no module for it, gives
-		/// null.
+		/// this RF, slave and amp index, with this device's own second dry contact
+		/// (FEAT_SECONDARY_DRYCONTACT) as the amplifier's SECOND_DRYMASK_SUPPORT. The module is kept
+		/// for the work cycle, and its first read builds its Core (and loads its alarm masks) before
+		/// the slot asks for its control; the slot shows the alarm screen only, so the module is then
+		/// told that this is its tab. No type, or no module for it, gives null.
 		/// </summary>
 		private ISubModule GetAmp(SNMPConfig config, int ampIndex)
 		{
@@ -431,10 +429,13 @@ namespace DEVICE_BRVF12
 			settings.Add("RFIndex", _rfIndex.ToString());
 			settings.Add("SlaveIndex", _slaveIndex.ToString());
 			settings.Add("AmpIndex", ampIndex.ToString());
+			settings.Add("SECOND_DRYMASK_SUPPORT", _deviceparameters.IsFeatureSupported(BRVFBaseParameters.FEAT_SECONDARY_DRYCONTACT).ToString());
 			ISubModule amp = submodule?.CreateSubModule(settings);
 			if (amp != null)
 			{
 				amp.ReadAndSyncData(_actconnection);
+				// "1" is CoreAmplifier's ALARMSCREEN: its masks then refresh on Refresh only.
+				(amp as IModuleCore)?.ParseCommand(CommandCode.CHANGETAB, "1");
 				_ampModules[ampIndex] = amp;
 			}
 			return amp;
