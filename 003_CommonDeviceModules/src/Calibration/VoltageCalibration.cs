@@ -48,8 +48,11 @@ namespace CommonDeviceModules.Calibration
             SNMPConfig config = SNMPConfig.GetConfig(parameters);
             foreach (var oid in oids)
             {
+                // The device's types: the nominal supply voltage (...4.3.100.109.0) is Integer32, as 029's
+                // "Nominal Supply Voltage" declares it; where the first commit types the other OIDs, OctetString.
+                bool nominalField = oid.Key == CalibrationFieldId.NominalVoltage || oid.Key == CalibrationFieldId.ExpectedSupplyInput || oid.Key == CalibrationFieldId.VoltCalRead;
                 var field = new SNMPCommandField(new CommandField(oid.Key.ToString(), "", oid.Key.ToString().ToUpper(), "", deviceparameters),
-                    new SNMPField(oid.Value, 4, config, oid.Key.ToString()));
+                    new SNMPField(oid.Value, (byte)(nominalField ? 2 : 4), config, oid.Key.ToString()));
                 _fields.Add(oid.Key, field);
                 _fieldlist.Add(field);
             }
@@ -76,15 +79,6 @@ namespace CommonDeviceModules.Calibration
             get { return Field(CalibrationFieldId.NominalVoltage) ?? Field(CalibrationFieldId.ExpectedSupplyInput) ?? Field(CalibrationFieldId.VoltCalRead); }
         }
 
-        /// <summary>
-        /// The compensation command, the OID ending 4.3.5.0: CompensationCommand (006) or VH (013's
-        /// Core, which names 006's OIDs 100.109 to 6.0 VoltCalRead, VoltCalRef, VoltCalStatus, VH, VL).
-        /// </summary>
-        private SNMPCommandField CompensationCommandField
-        {
-            get { return Field(CalibrationFieldId.CompensationCommand) ?? Field(CalibrationFieldId.VH); }
-        }
-
         private SNMPCommandField Field(CalibrationFieldId id)
         {
             SNMPCommandField field;
@@ -95,19 +89,18 @@ namespace CommonDeviceModules.Calibration
         /// Automatic compensation of one supply input. Based on the callers: FactoryData queues
         /// (nominal voltage, target input) pairs in SetAutoCompensateVoltage and hands each to the
         /// calibration of that nominal voltage, while SetManualCompensate writes the corrections
-        /// themselves; the OIDs name a nominal voltage and a compensation command. So this writes the
-        /// volts of the nominal voltage, sends the target input as compensation command, and reads
-        /// back the corrections the device computed. Fields a device does not give are skipped.
+        /// themselves. So this writes the volts of the nominal voltage and reads back the corrections
+        /// the device computed; an Offline calibration (013's Core) writes nothing. No code names the
+        /// value the compensation command (...4.3.5.0) takes for a target input, so none is sent.
+        /// Fields a device does not give are skipped.
         /// </summary>
         public bool DoCompensate(Dictionary<string, string> connectionParameters, TargetSupplyInput target)
         {
             SNMPConfig config = SNMPConfig.GetConfig(connectionParameters);
             bool ok = true;
             string volts = Regex.Match(_nominal.ToString(), @"\d+").Value;
-            if (NominalVoltageField != null && volts != "")
+            if (_mode != CalibrationMode.Offline && NominalVoltageField != null && volts != "")
                 ok &= NominalVoltageField.SNMPObject.TrySetValue(config.GetIP(), volts);
-            if (CompensationCommandField != null)
-                ok &= CompensationCommandField.SNMPObject.TrySetValue(config.GetIP(), ((int)target).ToString());
             if (CorrectionA != null)
                 ok &= CorrectionA.ReadField(config.GetIP());
             if (CorrectionB != null)
