@@ -40,8 +40,10 @@ namespace CommonDeviceModules
         private CommandField _tableProperties;
 
         public SnmpFactoryTable(Dictionary<string, string> parameters, string tableoid, SNMPCommandField monitor, string dummyname = "", string dummyunit = "V", string dummydbmname = "", string dummydbunit = "dB", bool monitorset = false)
-            : base(parameters)
+            : base(parameters, monitor.FieldObject.Props)
         {
+            // The device's parameters, which the monitor field carries, serve the table's fields
+            // and the Dummy/DummyDBM entries, as every first-commit copy gave them the device's.
             // InitFields replaces _fieldlist with a new list, so the monitor must be added after
             // it, or the monitor would be dropped from the list.
             InitFields(parameters, tableoid, dummyname, dummyunit, dummydbmname, dummydbunit);
