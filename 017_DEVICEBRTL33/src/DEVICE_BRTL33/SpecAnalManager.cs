@@ -89,32 +89,6 @@ namespace DEVICE_BRTL33
                     break;
             }
         }
-
-        public void SetAutoRefresh(LinkID link, bool automode)
-        {
-            switch (link)
-            {
-                case LinkID.UPLINK:
-                    break;
-                case LinkID.DOWNLINK:
-                    break;
-                default:
-                    break;
-            }
-        }
-
-        public void SetMaxHold(LinkID link, bool maxholdmode)
-        {
-            switch (link)
-            {
-                case LinkID.UPLINK:
-                    break;
-                case LinkID.DOWNLINK:
-                    break;
-                default:
-                    break;
-            }
-        }
         #endregion
 
 
