@@ -6,7 +6,6 @@ using System.Net;
 using System.Threading;
 using MelveTro;
 using EllaNix;
-using DEVICE_BRTF22.BRTF22.ConfigManagement;
 
 namespace DEVICE_BRTF22
 {
