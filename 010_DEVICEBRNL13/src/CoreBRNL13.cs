@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Net;
 using System.Threading;
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
-using CommonHelpers;
-using CommonDeviceModules.UserManagement;
 using DEVICE_BRNL13.ParameterBlocks;
-using DEVICE_BRNL13.BRTS28.ConfigManagement;
 
 namespace DEVICE_BRNL13
 {
@@ -20,18 +16,12 @@ namespace DEVICE_BRNL13
     /// </summary>
     public class CoreBRNL13
     {
-        private bool _refreshmodeauto;
-        private bool _refreshnow;
         private bool _factorymode;
-        private bool _doFactoryFirstTime;
         private int _faillimit = 3;
         private int _failedcycles;
 
         private BRNL13Parameters _deviceparameters;
         private List<Tuple<int, DevParamBlock>> _deviceblocks;
-        private DevConfigDisplay _configinfo;
-        private DeviceConfigData _configmanager;
-        private UserManagementData _usermanager;
         private DeviceCommands _devcommands;
         private SnmpCommunities _communitySettings;
         private DeviceNetworkSettings _networksettings;
@@ -43,7 +33,6 @@ namespace DEVICE_BRNL13
         private PowerManager _powerman;
         private OtherSettings _othersettings;
         private DebugParameters _debugdata;
-        private CommandField _displayvalueindex;
         private IConnection _actconnection;
         private IPAddress _acttargetip;
         private BackgroundWorker _deviceworker;
@@ -51,8 +40,6 @@ namespace DEVICE_BRNL13
 
         public CoreBRNL13(Dictionary<string, string> connectionparameters, IConnection actchannel)
         {
-            _refreshmodeauto = true;
-            _refreshnow = false;
             _deviceblocks = new List<Tuple<int, DevParamBlock>>();
             _actconnection = actchannel;
             _waitfor = new AutoResetEvent(true);
@@ -94,18 +81,10 @@ namespace DEVICE_BRNL13
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>(2, FactorySettings.UplinkGainCompTable));
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>(2, FactorySettings.DownlinkGainCompTable));
             }
-            _usermanager = new UserManagementData();
-            _displayvalueindex = new CommandField("");
-            _configinfo = new DevConfigDisplay();
-            _configmanager = new DeviceConfigData(_configinfo.InfoChanged, GetConfigList);
-
             Start(connectionparameters);
         }
 
         public List<Tuple<int, DevParamBlock>> DeviceBlocks => _deviceblocks;
-        public DevConfigDisplay ConfigInfo => _configinfo;
-        public DeviceConfigData ConfigManager => _configmanager;
-        public UserManagementData UserManager => _usermanager;
         public DeviceCommands DevCommands => _devcommands;
         public SnmpCommunities CommunitySettings => _communitySettings;
         public DeviceNetworkSettings NetworkSettings => _networksettings;
@@ -117,7 +96,6 @@ namespace DEVICE_BRNL13
         public PowerManager PowerMan => _powerman;
         public OtherSettings OtherSet => _othersettings;
         public DebugParameters DebugData => _debugdata;
-        public CommandField DisplayValueIndex => _displayvalueindex;
         public IConnection ActConnection => _actconnection;
         private IPAddress ActTargetIP => _acttargetip;
 
@@ -129,72 +107,6 @@ namespace DEVICE_BRNL13
             _factorymode = connectionparameters != null && connectionparameters.ContainsKey("SNMPUSER") &&
                 connectionparameters["SNMPUSER"] == "ixvefen";
             return _factorymode;
-        }
-
-        /// <summary>
-        /// Commands only queue actions or set flags; the worker carries them out on its next cycle.
-        /// </summary>
-        public bool ParseCommand(CommandCode command, string commandvalue1 = "", string commandvalue2 = "")
-        {
-            switch (command)
-            {
-                case CommandCode.FACTORYFIRST:
-                    _doFactoryFirstTime = true;
-                    return true;
-                case CommandCode.V3USER_REFRESH:
-                    _usermanager.Addaction(UserManagementData.ActionID.REFRESH, ActTargetIP, ActConnection.GetConnectionParameters());
-                    return true;
-                case CommandCode.V3USER_CLONE:
-                    _usermanager.Addaction(UserManagementData.ActionID.CLONEUSER, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1);
-                    return true;
-                case CommandCode.V3USER_DELETE:
-                    _usermanager.Addaction(UserManagementData.ActionID.DELETEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
-                    return true;
-                case CommandCode.V3USER_ENABLE:
-                    _usermanager.Addaction(UserManagementData.ActionID.ENABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
-                    return true;
-                case CommandCode.V3USER_DISABLE:
-                    _usermanager.Addaction(UserManagementData.ActionID.DISABLEUSER, ActTargetIP, ActConnection.GetConnectionParameters());
-                    return true;
-                case CommandCode.V3USER_CHANGEAUTHPW:
-                    _usermanager.Addaction(UserManagementData.ActionID.CHANGEAUTHKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
-                    return true;
-                case CommandCode.V3USER_CHANGEPRIVPW:
-                    _usermanager.Addaction(UserManagementData.ActionID.CHANGEPRIVKEY, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
-                    return true;
-                case CommandCode.V3USER_CHANGEBHEPRIVILEGE:
-                    _usermanager.Addaction(UserManagementData.ActionID.CHANGEBHEPRIV, ActTargetIP, ActConnection.GetConnectionParameters(), commandvalue1, commandvalue2);
-                    return true;
-                case CommandCode.SAVEACTCONFIG:
-                    return _configmanager.SaveFile(commandvalue1, commandvalue2,
-                        string.Format("{0}_{1}_{2}_{3}", GenProps.DeviceType.FieldObject.MomText,
-                            GenProps.SerialNumber.FieldObject.MomText, bool.Parse(commandvalue2) ? "config" : "report",
-                            DateTime.Now.ToString("yyyy_MM_dd")));
-                case CommandCode.LOADCONFIG:
-                    _configmanager.Addaction(DeviceConfigData.ActionID.LOADCONFIGFROMFILE);
-                    return false;
-                case CommandCode.APPLYCONFIG:
-                    _configmanager.Addaction(DeviceConfigData.ActionID.APPLYCONFIGTODEVICE, _configmanager.UserParameters, ActConnection);
-                    return false;
-                case CommandCode.CHANGEDIPSLAY:
-                    var indx = 0;
-                    if (int.TryParse(commandvalue1, out indx))
-                    {
-                        foreach (var dd in _deviceblocks)
-                            dd.Item2.ChangeDisplayIndex(indx);
-                        DisplayValueIndex.SetMomValue(indx.ToString());
-                    }
-                    return false;
-                case CommandCode.CHANGEREFRESHMODE:
-                    var val = true;
-                    bool.TryParse(commandvalue1, out val);
-                    _refreshmodeauto = val;
-                    return false;
-                case CommandCode.REFRESHNOW:
-                    _refreshnow = true;
-                    return false;
-            }
-            return false;
         }
 
         public PluginState GetCoreState()
@@ -249,23 +161,7 @@ namespace DEVICE_BRNL13
             while (!(sender as BackgroundWorker).CancellationPending)
             {
                 _waitfor.WaitOne(800);
-                var refreshnow = false;
-                var refreshmodeauto = _refreshmodeauto;
-                if (_refreshnow)
-                {
-                    refreshnow = true;
-                    _refreshnow = false;
-                }
-                DeviceWork(refreshmodeauto, refreshnow);
-
-                if (_doFactoryFirstTime)
-                {
-                    UserManager.DoFactoryFirstTimeSetup("tms-user",
-                        "<FACTORY_AUTH_KEY>",
-                        "<FACTORY_PRIV_KEY>", ActConnection.GetConnectionParameters(),
-                        ActTargetIP);
-                    _doFactoryFirstTime = false;
-                }
+                DeviceWork();
                 _deviceparameters.SetValue("factory", "", "", _factorymode ? "ixvefen" : "");
             }
         }
@@ -287,27 +183,6 @@ namespace DEVICE_BRNL13
             return returnvalue;
         }
 
-        /// <summary>
-        /// Used by DeviceConfigData as its config source; null when a block fails.
-        /// </summary>
-        private List<object> GetConfigList(bool bheuser = false, bool onlyconfig = false)
-        {
-            var cl = new List<object>();
-            foreach (var block in _deviceblocks)
-            {
-                try
-                {
-                    cl.AddRange(block.Item2.GetFieldConfig(bheuser, onlyconfig));
-                }
-                catch (Exception)
-                {
-                    Debug.WriteLine(string.Format("GetConfig Error! {0}", block.Item2?.ToString()));
-                    return null;
-                }
-            }
-            return cl;
-        }
-
         private List<int> GetReadIDs()
         {
             var readids = new List<int>();
@@ -319,7 +194,7 @@ namespace DEVICE_BRNL13
 
         /// <summary>
         /// One pass: write the pending commands, read every block of the read groups, then sync
-        /// each block and write what the user changed; queued config and user actions run last.
+        /// each block and write what the user changed.
         /// </summary>
         private bool DeviceWork(bool refreshmodeauto = true, bool refreshnow = false)
         {
@@ -341,23 +216,6 @@ namespace DEVICE_BRNL13
                     DevCommands.SyncData(refreshmodeauto, refreshnow);
                     if (_factorymode)
                         FactorySettings.RefreshFEAT();
-
-                    ConfigManager.ExecuteAction();
-                    var snmpver = 0;
-                    if (ActConnection.GetConnectionParameters().ContainsKey("SNMPVERSION") &&
-                        int.TryParse(ActConnection.GetConnectionParameters()["SNMPVERSION"], out snmpver) && snmpver == 5)
-                    {
-                        UserManager.ExecuteAction();
-                        var usernames = UserManager.V3UserNames;
-                        if (usernames != null)
-                        {
-                            SNMPSettings.Row1.RefreshUserNames(usernames);
-                            SNMPSettings.Row2.RefreshUserNames(usernames);
-                            SNMPSettings.Row3.RefreshUserNames(usernames);
-                            SNMPSettings.Row4.RefreshUserNames(usernames);
-                            SNMPSettings.Row5.RefreshUserNames(usernames);
-                        }
-                    }
                     _failedcycles = 0;
                     return true;
                 }

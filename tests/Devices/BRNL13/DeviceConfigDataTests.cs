@@ -10,7 +10,7 @@ using Xunit;
 namespace RepeaterPlugins.Tests.Devices.BRNL13
 {
     /// <summary>
-    /// 010's DeviceConfigData queue as CoreBRNL13 drives it (Addaction, then ExecuteAction in the
+    /// 010's DeviceConfigData queue as 015's CoreBRTF22 drives it (Addaction, then ExecuteAction in the
     /// worker's pass): apply a configuration to the device stand-in, save the device's fields to a file.
     /// </summary>
     public class DeviceConfigDataTests : IDisposable
