@@ -1349,6 +1349,10 @@ namespace DEVICE_BRTL38
 
             CenterAlarm.SyncData(refreshmodeauto, refreshnow);
             SetFields(CenterAlarm.FieldList, ActTargetIP);
+            // The GEN_PROPS batches come last and the alarm word in one of them, so the batches
+            // before it find an empty alarm list: the blocks below wait for the batch that reads it.
+            if (CenterAlarm.GetAlarmStateList().Count == 0)
+                return;
 
             GenProps.SyncData(refreshmodeauto, refreshnow);
             SetFields(GenProps.FieldList, ActTargetIP);
