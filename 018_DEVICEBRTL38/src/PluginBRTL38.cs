@@ -55,11 +55,11 @@ namespace DEVICE_BRTL38
         }
 
         /// <summary>
-        /// The part has no main screen: the plainest UserControl.
+        /// The host sets this plug-in as the screen's DataContext.
         /// </summary>
         public UserControl GetMainControl()
         {
-            return new UserControl();
+            return new UserControls.MainScreen();
         }
 
         /// <summary>
