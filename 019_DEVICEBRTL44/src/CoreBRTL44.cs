@@ -379,7 +379,7 @@ namespace DEVICE_BRTL44
 
             _autoMask = new AutoShutdownOptions(connectionparameters, _deviceparameters, _centerprop.AutoSHDN);
 
-            // A screen key may hold several blocks, so all four power manager blocks below are
+            // A screen key may hold several blocks, so all five power manager blocks below are
             // refreshed when that key is synced. Each block property must already refer to its
             // constructed object when it is added, which is why these adds come after the
             // constructions above.
@@ -390,6 +390,8 @@ namespace DEVICE_BRTL44
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, CenterProp));
 
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, CenterAlarm));
+
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, PowerMan));
 
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(LMODULEBLOCK, LModule));
 
