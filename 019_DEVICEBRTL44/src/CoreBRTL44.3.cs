@@ -341,6 +341,7 @@ namespace DEVICE_BRTL44
                 }
                 result &= ReadByDeviceList(fields, refreshmodeauto, refreshnow, null);
             }
+            ErrorLogData.FetchTables();
             SendAllPending();
             return result;
         }
