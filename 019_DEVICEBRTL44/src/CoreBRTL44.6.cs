@@ -181,7 +181,6 @@ namespace DEVICE_BRTL44
                     DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                     return true;
                 case CommandCode.FACTORYFIRST:
-                    _firstTimePayload = commandvalue1;
                     _doFactoryFirstTime = true;
                     return true;
                 case CommandCode.CHANGE_OFFSET:
