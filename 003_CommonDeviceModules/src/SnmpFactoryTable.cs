@@ -39,8 +39,12 @@ namespace CommonDeviceModules
         private CommandField _dummyDBM;
         private CommandField _tableProperties;
 
-        public SnmpFactoryTable(Dictionary<string, string> parameters, string tableoid, SNMPCommandField monitor, string dummyname = "", string dummyunit = "V", string dummydbmname = "", string dummydbunit = "dB", bool monitorset = false)
-            : base(parameters)
+        /// <summary>
+        /// deviceparameters validate what is typed or spun into the table's fields and manual
+        /// values; without them an edit of those fields finds no parameter set.
+        /// </summary>
+        public SnmpFactoryTable(Dictionary<string, string> parameters, string tableoid, SNMPCommandField monitor, string dummyname = "", string dummyunit = "V", string dummydbmname = "", string dummydbunit = "dB", bool monitorset = false, EllaNix.IParam deviceparameters = null)
+            : base(parameters, deviceparameters)
         {
             // InitFields replaces _fieldlist with a new list, so the monitor must be added after
             // it, or the monitor would be dropped from the list.

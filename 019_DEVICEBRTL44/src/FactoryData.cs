@@ -829,8 +829,8 @@ namespace DEVICE_BRTL44
             // A table receives its volt field through the property, so the volt field must be
             // assigned before the table is built. The table's own fields are appended after the
             // volt field.
-            _uplinkforwardtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.50", UpForwardVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
-            _downlinkforwardtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.55", DownForwardVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
+            _uplinkforwardtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.50", UpForwardVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false, _deviceparameters);
+            _downlinkforwardtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.55", DownForwardVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false, _deviceparameters);
             _fieldlist.AddRange(UplinkForwardTable.FieldList);
             _fieldlist.AddRange(DownlinkForwardTable.FieldList);
 
@@ -847,8 +847,8 @@ namespace DEVICE_BRTL44
 
             // The ALC and mute tables pass true as the last argument, while the forward, overdrive
             // and reflected tables pass false.
-            _uplinkalctable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.60", UpALCVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true);
-            _downlinkalctable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.65", DownALCVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true);
+            _uplinkalctable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.60", UpALCVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true, _deviceparameters);
+            _downlinkalctable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.65", DownALCVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true, _deviceparameters);
             _fieldlist.AddRange(UplinkALCTable.FieldList);
             _fieldlist.AddRange(DownlinkALCTable.FieldList);
 
@@ -863,8 +863,8 @@ namespace DEVICE_BRTL44
             _downoverdvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownOverdVolt);
 
-            _uplinkoverdtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.70", UpOverdVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
-            _downlinkoverdtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.75", DownOverdVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
+            _uplinkoverdtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.70", UpOverdVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false, _deviceparameters);
+            _downlinkoverdtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.75", DownOverdVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false, _deviceparameters);
             _fieldlist.AddRange(UplinkOverdTable.FieldList);
             _fieldlist.AddRange(DownlinkOverdTable.FieldList);
 
@@ -875,7 +875,7 @@ namespace DEVICE_BRTL44
             _upmutevolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpMuteVolt);
 
-            _uplinkmutetable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.80", UpMuteVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true);
+            _uplinkmutetable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.80", UpMuteVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true, _deviceparameters);
             _fieldlist.AddRange(UplinkMuteTable.FieldList);
 
 
@@ -884,7 +884,7 @@ namespace DEVICE_BRTL44
             _downReflectedVolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownReflectedVolt);
 
-            _downReflectedTable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.95", DownReflectedVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
+            _downReflectedTable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.95", DownReflectedVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false, _deviceparameters);
             _fieldlist.AddRange(DownReflectedTable.FieldList);
 
             // Uplink and downlink turbo differ only in the .4.1 and .4.2 segments of the OID.
