@@ -269,8 +269,9 @@ namespace DEVICE_BRTL44
             bool readFactory = true;
             int displayIndex;
             // DisplayValueIndex picks which extra value sets are read along with the current
-            // values: 0 none, 1 factory only, 2 init only. Any other or unparsable value reads
-            // both.
+            // values: 0 none, 1 (Initial) init only, 2 (Factory) factory only; readInit and
+            // readFactory go in as GetFieldDoubleList's factory and init flags. Any other or
+            // unparsable value reads both.
             if (int.TryParse(DisplayValueIndex.MomText, out displayIndex))
             {
                 switch (displayIndex)

@@ -634,7 +634,7 @@ namespace DEVICE_BRTL44
                     {
                         if (devparamblock.Item1 == actid)
                         {
-                            snmplist.AddRange(devparamblock.Item2.GetSNMPFields(isIniRead, isFactoryRead));
+                            snmplist.AddRange(devparamblock.Item2.GetSNMPFields(isFactoryRead, isIniRead));
                         }
                     }
                 }

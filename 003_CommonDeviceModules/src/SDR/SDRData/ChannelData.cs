@@ -179,6 +179,18 @@ namespace CommonDeviceModules.SDR.SDRData
             return field;
         }
 
+        /// <summary>
+        /// The display index (0 current, 1 initial, 2 factory) of every field, as SDRData sets it
+        /// on its own; the channel rows show the value it selects.
+        /// </summary>
+        public override void ChangeDisplayIndex(int newindex)
+        {
+            foreach (SNMPCommandField fieldobject in FieldList)
+            {
+                fieldobject.FieldObject.DisplayIndex = newindex;
+            }
+        }
+
         public override bool SyncData(bool autorefresh = true, bool forcerefresh = false)
         {
             foreach (SNMPCommandField fieldobject in FieldList)
