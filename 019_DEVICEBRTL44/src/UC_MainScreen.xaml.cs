@@ -503,6 +503,58 @@ namespace DEVICE_BRTL44
 
 
         /// <summary>
+        /// The button's Tag is the ISOL mode; IsolStop stops the measurement, the other modes
+        /// start it on the next cycle.
+        /// </summary>
+        private void ISOL_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                PluginBRTL44 plugin = DataContext as PluginBRTL44;
+                ISOLMode mode = (ISOLMode)(sender as Button).Tag;
+                if (mode == ISOLMode.IsolStop)
+                {
+                    plugin.Device.ISOLHandler.StopISOL();
+                }
+                else
+                {
+                    plugin.Device.ISOLHandler.StartISOL(mode);
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// A button of the channel strip selects its channel as the channel tabs do: channel n is
+        /// ActDKFChannelIndex n (0 is the band), whose change reads that channel's blocks.
+        /// </summary>
+        private void SelectChannel(int channel)
+        {
+            try
+            {
+                (DataContext as PluginBRTL44).Device.ModeView.ActDKFChannelIndex.MomText = channel.ToString();
+            }
+            catch { }
+        }
+
+        private void CHOne_Click(object sender, EventArgs e) { SelectChannel(1); }
+        private void CHTwo_Click(object sender, EventArgs e) { SelectChannel(2); }
+        private void CHThree_Click(object sender, EventArgs e) { SelectChannel(3); }
+        private void CHFour_Click(object sender, EventArgs e) { SelectChannel(4); }
+        private void CHFive_Click(object sender, EventArgs e) { SelectChannel(5); }
+        private void CHSix_Click(object sender, EventArgs e) { SelectChannel(6); }
+        private void CHSeven_Click(object sender, EventArgs e) { SelectChannel(7); }
+        private void CHEight_Click(object sender, EventArgs e) { SelectChannel(8); }
+        private void CHNine_Click(object sender, EventArgs e) { SelectChannel(9); }
+        private void CHTen_Click(object sender, EventArgs e) { SelectChannel(10); }
+        private void CHEleven_Click(object sender, EventArgs e) { SelectChannel(11); }
+        private void CHTwelve_Click(object sender, EventArgs e) { SelectChannel(12); }
+        private void CHThirteen_Click(object sender, EventArgs e) { SelectChannel(13); }
+        private void CHFourteen_Click(object sender, EventArgs e) { SelectChannel(14); }
+        private void CHFifteen_Click(object sender, EventArgs e) { SelectChannel(15); }
+        private void CHSixteen_Click(object sender, EventArgs e) { SelectChannel(16); }
+
+        /// <summary>
         /// The document command sends the text "False" as its first argument.
         /// </summary>
         private void FactoryDoc_Click(object sender, RoutedEventArgs e)
