@@ -181,7 +181,6 @@ namespace DEVICE_BRTL44
                     DevCommands.RecallINI.FieldObject.SetCommandValue("1");
                     return true;
                 case CommandCode.FACTORYFIRST:
-                    _firstTimePayload = commandvalue1;
                     _doFactoryFirstTime = true;
                     return true;
                 case CommandCode.CHANGE_OFFSET:
@@ -635,7 +634,7 @@ namespace DEVICE_BRTL44
                     {
                         if (devparamblock.Item1 == actid)
                         {
-                            snmplist.AddRange(devparamblock.Item2.GetSNMPFields(isIniRead, isFactoryRead));
+                            snmplist.AddRange(devparamblock.Item2.GetSNMPFields(isFactoryRead, isIniRead));
                         }
                     }
                 }
