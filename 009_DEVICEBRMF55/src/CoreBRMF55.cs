@@ -2675,6 +2675,10 @@ namespace DEVICE_BRMF55
                         _subModules.Add(i * 10, new BRMF55.RFModule.CoreRF(_connectionparameters, i, settings));
                     }
                 }
+                // An empty RF slot holds a CoreRF too: the module tree, the system config view and
+                // the module-state handler read i * 10 for every RF line.
+                if (!_subModules.ContainsKey(i * 10))
+                    _subModules.Add(i * 10, new BRMF55.RFModule.CoreRF(_connectionparameters, i, GetRFModuleParameter(type1, master_hw, "")));
 
                 // Added even when the read failed or came back empty, so ModulesTable always sees
                 // every slot.

@@ -49,7 +49,7 @@ namespace DEVICE_BRMF55.UserControls
 					}
                     else if (btn.DataContext is RFCenterAlarms rfcenterAlarms)
 					{
-                        rfcenterAlarms.RefreshAlarmMask();
+                        rfcenterAlarms.RefreshAlarmMask(true);
 					}
 				}
 			}

@@ -104,9 +104,8 @@ namespace DEVICE_BRMF55.ViewModels
                 }
                 else
                 {
-                    // The sub-module key is RFIndex * 10 + slave index, e.g. RF 3 gives 30. The
-                    // indexer throws if the key is absent, so every state other than Lost needs an
-                    // entry.
+                    // The sub-module key is RFIndex * 10 + slave index, e.g. RF 3 gives 30. Every
+                    // RF slot holds an entry, an empty one too (InitSubmodules).
                     rf.DeviceType = _subModule[rf.RFIndex * 10].GetModuleType();
                     rf.SerialNumber = _subModule[rf.RFIndex * 10].GetModuleSerial();
                     rf.DevStatus = _subModule[rf.RFIndex * 10].HasAnyError() ? DeviceContainer.DeviceStatus.Error : DeviceContainer.DeviceStatus.Ok;
@@ -126,9 +125,9 @@ namespace DEVICE_BRMF55.ViewModels
                         slave.Iden = $"Slave {slave.Slaveindex} on RF {slave.RFIndex}";
                         slave.DevStatus = DeviceContainer.DeviceStatus.Unknown;
                     }
-                    else
+                    else if (_subModule.ContainsKey(slave.RFIndex * 10 + slave.Slaveindex))
                     {
-                        // For example, slave 2 on RF 3 gives key 32.
+                        // For example, slave 2 on RF 3 gives key 32. An empty slot has no entry.
                         slave.DeviceType = _subModule[slave.RFIndex * 10 + slave.Slaveindex].GetModuleType();
                         slave.SerialNumber = _subModule[slave.RFIndex * 10 + slave.Slaveindex].GetModuleSerial();
                         slave.Iden = _subModule[slave.RFIndex * 10 + slave.Slaveindex].GetModuleIden();

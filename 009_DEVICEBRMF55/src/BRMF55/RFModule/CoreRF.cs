@@ -37,6 +37,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
         private RFCommands _commands;
 
         private CommandField _displayvalueindex;
+        private bool _masksLoaded;
         #endregion
 
         #region public properties
@@ -127,6 +128,10 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             List<bool> alarms = CenterAlarm.GetAlarmStateList();
             Downlink.RefreshAlarms(alarms);
             Uplink.RefreshAlarms(alarms);
+            // The trap and dry masks fill the alarm rows on the first sync and on a forced one;
+            // between them only the device's values (TrapEnableMom, DryEnableMom) follow.
+            CenterAlarm.RefreshAlarmMask(!_masksLoaded || refreshnow);
+            _masksLoaded = true;
             return true;
         }
 
