@@ -3122,6 +3122,10 @@ namespace DEVICE_BRMF55
             });
 
             List<string> fileNames = new List<string>();
+            // The master's pages are taken with the master shown; the selection comes back at the
+            // end.
+            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out _);
+            Application.Current.Dispatcher.Invoke(() => ParseCommand(CommandCode.CHANGEDEVICE, "0", "0"));
             TabSelect.MomText = TabId.DEVICESCREEN.ToString();
             // Captures display indices 0, 1 and 2 in turn; index 2 stays selected afterwards.
             ParseCommand(CommandCode.CHANGEDIPSLAY, "0", "");
@@ -3482,6 +3486,10 @@ namespace DEVICE_BRMF55
                     {
                         TreeData.SelectedModule = TreeData.MasterCollection[0].Children[rfindx - 1];
                     }
+                    // Shown as the tree shows a module: CHANGEDEVICE puts its screen on the Device
+                    // tab, built on the UI thread.
+                    TabSelect.MomText = TabId.DEVICESCREEN.ToString();
+                    Application.Current.Dispatcher.Invoke(() => ParseCommand(CommandCode.CHANGEDEVICE, rfindx.ToString(), slaveindx.ToString()));
                     // Gives the UI time to show the module before its own screenshots are taken.
                     Thread.Sleep(1000);
 
@@ -3505,6 +3513,7 @@ namespace DEVICE_BRMF55
                 {
                     window?.Hide();
                     window = null;
+                    ParseCommand(CommandCode.CHANGEDEVICE, selectedRf.ToString(), selectedSlave.ToString());
                 }
                 catch
                 {

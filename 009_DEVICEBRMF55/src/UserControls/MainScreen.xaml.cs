@@ -383,6 +383,15 @@ namespace DEVICE_BRMF55.UserControls
         }
 
         /// <summary>
+        /// Installs (checked) or removes the row's module in the stored system configuration.
+        /// </summary>
+        private void ConfigState_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBox box = sender as CheckBox;
+            (box?.DataContext as ManualConfigItem)?.ChangeConfigState(box.IsChecked == true);
+        }
+
+        /// <summary>
         /// Event to capture a screenshot of the window
         /// </summary>
         /// <param name="sender"></param>
