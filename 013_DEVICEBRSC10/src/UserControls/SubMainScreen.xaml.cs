@@ -193,7 +193,7 @@ namespace DEVICE_BRSC10.UserControls
                 case "UserName":
                     e.Column.Header = "User Name";
                     break;
-                case "UserBHEPriv":
+                case "UserIXVEFENPriv":
                     e.Column.Header = "Privilege";
                     break;
                 case "Status":
