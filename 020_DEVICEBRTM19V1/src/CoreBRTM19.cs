@@ -332,6 +332,7 @@ namespace DEVICE_BRTM19V1
             _deviceblocks.Add(_centeralarm);
             _deviceblocks.Add(_lmodule);
             _deviceblocks.Add(_hmodule);
+            _deviceblocks.Add(_powerman);
             _deviceblocks.Add(_networksettings);
             _deviceblocks.Add(_snmpsettings);
             _deviceblocks.Add(_devcommands);
@@ -873,9 +874,9 @@ namespace DEVICE_BRTM19V1
                         HModule.SetAdaptiveGain(CenterProp.GetAdapGainState());
                     }
 
-                    if (FactorySettings.IsInstalled(20))
+                    if (DevCapabilities.IsFunctionAvailable(20))
                     {
-                        // power manager, only request it from the device if the a power module is installed
+                        // power manager, only synced if the device names a power module among its capabilities
                         PowerMan.SyncData(refreshmodeauto, refreshnow);
                         PowerMan.RefreshAlarms(CenterAlarm.GetAlarmStateList());
                         SetFields(PowerMan.FieldList, ActTargetIP);
