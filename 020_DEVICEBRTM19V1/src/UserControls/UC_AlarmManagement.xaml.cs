@@ -58,6 +58,8 @@ namespace DEVICE_BRTM19V1.UserControls
                 string value = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
 
                 (((sender as LabelLampTwoCheckBox).DataContext) as CommandField).SetCommandValue(value);
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
             }
             catch (Exception ex) { }
         }
