@@ -21,10 +21,16 @@ namespace DEVICE_BRMF38
         private SNMPCommandField _restartRemoteDevice;
         private SNMPCommandField _resetCommunicationStats;
         private SNMPCommandField _refreshNow;
+        private string _factoryUser;
 
-        public DeviceCommands(Dictionary<string, string> parameters, EllaNix.IParam deviceparameters = null)
+        /// <summary>
+        /// factoryUser is the SNMP user of the Core's factory mode (BRMF38's by default; 009's Core
+        /// names its own).
+        /// </summary>
+        public DeviceCommands(Dictionary<string, string> parameters, EllaNix.IParam deviceparameters = null, string factoryUser = "ixvefen")
             : base(parameters, deviceparameters)
         {
+            _factoryUser = factoryUser;
             // Every command property stays null until this call. InitFields replaces the field
             // list, so calling it again rebuilds every command.
             InitFields(parameters);
@@ -63,9 +69,9 @@ namespace DEVICE_BRMF38
             gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", (byte)2, servercfg, fd.DisplayName);
             _cnvm = new SNMPCommandField(fd, gg, null, null);
             // CNVM is always built, so the property is never null after init. It is listed only
-            // when the configured user name is exactly "svcdebug" (ordinal, case-sensitive
+            // when the configured user name is exactly the factory user (ordinal, case-sensitive
             // compare). Other users never get it from GetFields or SyncData.
-            if (servercfg.GetUserName() == "svcdebug")
+            if (servercfg.GetUserName() == _factoryUser)
             {
                 _fieldlist.Add(CNVM);
             }
@@ -83,8 +89,8 @@ namespace DEVICE_BRMF38
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEFACTORY"), _deviceparameters);
             gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", (byte)2, servercfg, fd.DisplayName);
             _savefactory = new SNMPCommandField(fd, gg, null, null);
-            // Same service-user gate as CNVM.
-            if (servercfg.GetUserName() == "svcdebug")
+            // Same factory-user gate as CNVM.
+            if (servercfg.GetUserName() == _factoryUser)
             {
                 _fieldlist.Add(SaveFactory);
             }
@@ -92,8 +98,8 @@ namespace DEVICE_BRMF38
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETDEBUG"), _deviceparameters);
             gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", (byte)4, servercfg, fd.DisplayName);
             _setdebug = new SNMPCommandField(fd, gg, null, null);
-            // Same service-user gate as CNVM.
-            if (servercfg.GetUserName() == "svcdebug")
+            // Same factory-user gate as CNVM.
+            if (servercfg.GetUserName() == _factoryUser)
             {
                 _fieldlist.Add(SetDebug);
             }

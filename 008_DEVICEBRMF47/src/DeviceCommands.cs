@@ -60,9 +60,10 @@ namespace DEVICE_BRMF47
             uiConfig = new CommandField(new CommandFieldConfig().SetDisplayName("CNVM"), this._deviceparameters);
             field = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", 2, config, uiConfig.DisplayName, -1, 2, 1500);
             this._cnvm = new SNMPCommandField(uiConfig, field);
-            // CNVM is listed only when the SNMP user name is exactly "bhe". For any other user it
-            // is reachable only through its property and is never synced.
-            if (config.GetUserName() == "bhe")
+            // CNVM is listed only when the SNMP user name is exactly the factory user "ixvefen"
+            // (CoreBRMF47.CheckFactoryMode). For any other user it is reachable only through its
+            // property and is never synced.
+            if (config.GetUserName() == "ixvefen")
             {
                 this._fieldlist.Add(this.CNVM);
             }
@@ -77,8 +78,8 @@ namespace DEVICE_BRMF47
             uiConfig = new CommandField(new CommandFieldConfig().SetDisplayName("SAVEFACTORY"), this._deviceparameters);
             field = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", 2, config, uiConfig.DisplayName, -1, 2, 1500);
             this._savefactory = new SNMPCommandField(uiConfig, field);
-            // SaveFactory follows the same rule as CNVM and is listed only for the "bhe" user.
-            if (config.GetUserName() == "bhe")
+            // SaveFactory follows the same rule as CNVM and is listed only for the factory user.
+            if (config.GetUserName() == "ixvefen")
             {
                 this._fieldlist.Add(this.SaveFactory);
             }
@@ -86,8 +87,8 @@ namespace DEVICE_BRMF47
             uiConfig = new CommandField(new CommandFieldConfig().SetDisplayName("SETDEBUG"), this._deviceparameters);
             field = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", 4, config, uiConfig.DisplayName, -1, 2, 1500);
             this._setdebug = new SNMPCommandField(uiConfig, field);
-            // SetDebug is listed only for the "bhe" user.
-            if (config.GetUserName() == "bhe")
+            // SetDebug is listed only for the factory user.
+            if (config.GetUserName() == "ixvefen")
             {
                 this._fieldlist.Add(this.SetDebug);
             }
