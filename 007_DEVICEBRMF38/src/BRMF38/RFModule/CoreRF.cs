@@ -22,6 +22,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule
         #region private fields
         private int _rfIndex;
         private bool _factorymode;
+        private bool _masksloaded;
 
         private Dictionary<string, string> _connectionparameters;
         private IParam _deviceparameters;
@@ -126,6 +127,14 @@ namespace DEVICE_BRMF38.BRMF38.RFModule
                     SetFields(block.Item2.FieldList, _acttargetip);
                     block.Item2.SyncData(refreshmodeauto, refreshnow);
                 }
+            }
+
+            // The mask rows take the device's trap and dry masks on the first read of the alarms
+            // and on a forced one; in between they keep the edits not yet applied.
+            if (ids.Contains(3) && (refreshnow || !_masksloaded))
+            {
+                CenterAlarm.RefreshAlarmMask();
+                _masksloaded = true;
             }
 
             // The alarm word marks the measurements and the forward power; AGC on locks the gain.

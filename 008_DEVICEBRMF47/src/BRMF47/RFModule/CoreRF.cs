@@ -27,6 +27,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule
         #region private fields
         private int _rfIndex;
         private bool _factorymode;
+        private bool _masksloaded;
 
         private Dictionary<string, string> _connectionparameters;
         private IParam _deviceparameters;
@@ -131,6 +132,14 @@ namespace DEVICE_BRMF47.BRMF47.RFModule
                     SetFields(block.Item2.FieldList, _acttargetip);
                     block.Item2.SyncData(refreshmodeauto, refreshnow);
                 }
+            }
+
+            // The masks read are shown each time the alarms are read; the mask rows take them on
+            // the first read and on a forced one, in between they keep the edits not yet applied.
+            if (ids.Contains(3))
+            {
+                CenterAlarm.RefreshAlarmMask(refreshnow || !_masksloaded);
+                _masksloaded = true;
             }
 
             // The alarm word marks the measurements and the forward power.
