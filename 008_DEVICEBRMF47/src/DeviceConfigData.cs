@@ -305,9 +305,9 @@ namespace DEVICE_BRMF47
         /// parameters must not be null, because the null branch throws on ToString. parameters[1]
         /// sets both the config or report suffix and the onlyconfig flag of the save.
         /// </summary>
-        public bool SaveFile(string defaultFileName, out string savedFileName, params object[] parameters)
+        public bool SaveFile(string defaultFileName, out Dictionary<CommandParameterID, object> paramDictionary, params object[] parameters)
         {
-            savedFileName = string.Empty;
+            paramDictionary = new Dictionary<CommandParameterID, object>();
             string directoryName = string.Empty;
             string userInputFileName = string.Empty;
             bool result = false;
@@ -332,7 +332,6 @@ namespace DEVICE_BRMF47
                     string saveFileName = string.IsNullOrEmpty(userInputFileName) ? finalFileName : $"{userInputFileName}_{finalFileName}";
                     saveFileName = System.IO.Path.Combine(directoryName, saveFileName);
                     this.Addaction(ActionID.SAVECONFIGTOFILE, saveFileName, parameters[0], parameters[1]);
-                    savedFileName = saveFileName;
                     result = true;
                 }
                 catch (Exception ex)
@@ -342,6 +341,9 @@ namespace DEVICE_BRMF47
                 }
             }
 
+            // Both keys are always added, with empty strings when the dialog is cancelled.
+            paramDictionary.Add(CommandParameterID.Directory, directoryName);
+            paramDictionary.Add(CommandParameterID.FileLabel, userInputFileName);
             return result;
         }
         /// <summary>
