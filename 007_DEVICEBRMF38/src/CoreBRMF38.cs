@@ -18,7 +18,7 @@ using CommonDeviceModules;
 using CommonDeviceModules.Views;
 using System.Windows.Controls;
 using WindowUCLibrary;
-using DEVICE_BRMF38.BRTS28.ConfigManagement;
+using DeviceConfigData = DEVICE_BRMF47.DeviceConfigData;
 using DEVICE_BRMF38.ViewModels;
 using System.Globalization;
 using CommandCode = EllaNix.CommandCode;
@@ -1030,7 +1030,8 @@ namespace DEVICE_BRMF38
         }
         /// <summary>
         /// Works in two passes. The first pass routes commands. File, ini and capture commands go
-        /// only to the selected submodule when one is selected. Restart is handled in the first
+        /// only to the selected submodule when one is selected; with an RF module selected the
+        /// file and capture commands stay with the master. Restart is handled in the first
         /// pass. Every other command is forwarded to all submodules, and the second pass then runs
         /// it here.
         /// </summary>
@@ -1043,6 +1044,11 @@ namespace DEVICE_BRMF38
                 case CommandCode.LOADCONFIG:
                 case CommandCode.APPLYCONFIG:
                 case CommandCode.MAKEDOCUMENT:
+                    // An RF module's configuration and document are the master's (GetConfigList,
+                    // CreateDocument), so with one selected these go on to the second pass.
+                    if (_selectedModule is BRMF38.RFModule.CoreRF)
+                        break;
+                    goto case CommandCode.RECALLINI;
                 case CommandCode.RECALLINI:
                 case CommandCode.SAVEINI:
                 case CommandCode.RECALLFACTORY:
@@ -1163,7 +1169,7 @@ namespace DEVICE_BRMF38
                     return true;
 
                 case CommandCode.MAKEDOCUMENT:
-                    if (_selectedModule != this)
+                    if (_selectedModule != this && !(_selectedModule is BRMF38.RFModule.CoreRF))
                     {
                         _selectedModule.ParseCommand(command, commandvalue1, commandvalue2);
                     }
@@ -2000,6 +2006,12 @@ namespace DEVICE_BRMF38
             //system tab
             List<string> fileNames = new List<string>();
 
+            // The master's pages are taken with the master shown, the module pages below with each
+            // module selected as the tree selects it (CHANGEDEVICE, on the UI thread); the module
+            // selected before is shown again at the end.
+            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out int selectedAmp);
+            Application.Current.Dispatcher.Invoke(new System.Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, "0", "0")));
+
 
 
             //printing of tabs
@@ -2316,14 +2328,7 @@ namespace DEVICE_BRMF38
 
                         try
                         {
-                            // Tree nodes are addressed by position. RF n is child n - 1 of the
-                            // first root, and slave m is child m - 1 under it. The tree must list
-                            // modules in index order, with no gaps, for the right node to be
-                            // selected.
-                            if (submodule == 0)
-                                this.TreeData.SelectedModule = this.TreeData.MasterCollection[0].Children[rf - 1];
-                            else
-                                this.TreeData.SelectedModule = this.TreeData.MasterCollection[0].Children[rf - 1].Children[submodule - 1];
+                            Application.Current.Dispatcher.Invoke(new System.Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, rf.ToString(), submodule.ToString())));
                             System.Threading.Thread.Sleep(1000);
                             List<string> p = m.GetScreenShots();
                             if (p != null)
@@ -2342,6 +2347,7 @@ namespace DEVICE_BRMF38
 
                 }
             }
+            Application.Current.Dispatcher.Invoke(new System.Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, selectedRf.ToString(), selectedSlave.ToString())));
 
             Application.Current.Dispatcher.Invoke(new System.Action(() =>
             {

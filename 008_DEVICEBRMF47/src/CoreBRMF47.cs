@@ -669,8 +669,9 @@ namespace DEVICE_BRMF47
         {
             // The first switch handles forwarding to the selected submodule, and cases that return
             // here never reach the second switch. SAVECFG through RECALLFACTORY fall through to
-            // the second switch only when the device itself is selected. Every command not listed
-            // is first broadcast to all submodules and then handled below.
+            // the second switch only when the device itself is selected (the config and document
+            // commands also with an RF module selected). Every command not listed is first
+            // broadcast to all submodules and then handled below.
             switch (command)
             {
                 case CommandCode.RESTARTDEVICE:
@@ -690,6 +691,11 @@ namespace DEVICE_BRMF47
                 case CommandCode.LOADCONFIG:
                 case CommandCode.APPLYCONFIG:
                 case CommandCode.MAKEDOCUMENT:
+                    // An RF module's configuration and document are the master's (GetConfigList,
+                    // CreateDocument), so with one selected these go on to the second switch.
+                    if (_selectedModule is BRMF47.RFModule.CoreRF)
+                        break;
+                    goto case CommandCode.RECALLINI;
                 case CommandCode.RECALLINI:
                 case CommandCode.SAVEINI:
                 case CommandCode.RECALLFACTORY:
@@ -781,7 +787,7 @@ namespace DEVICE_BRMF47
                 // builds the screenshot document.
                 case CommandCode.MAKEDOCUMENT:
                     {
-                        if (_selectedModule != (IModuleCore)this)
+                        if (_selectedModule != (IModuleCore)this && !(_selectedModule is BRMF47.RFModule.CoreRF))
                         {
                             _selectedModule.ParseCommand(command, commandvalue1, commandvalue2);
                         }
@@ -841,16 +847,19 @@ namespace DEVICE_BRMF47
                 case CommandCode.SAVEACTCONFIG:
                     {
                         // The file base name is "<DeviceType>_<SerialNumber>". SaveFile reports
-                        // the name it actually wrote, and its folder is handed to every submodule,
-                        // which saves its own file there.
+                        // the folder chosen, which is handed to every submodule, which saves its
+                        // own file there.
                         // The results are ANDed, so one submodule returning false, or one that is
                         // not an IModuleCore, makes the whole save report false.
                         string fname = string.Format("{0}_{1}", GenProps.DeviceType.FieldObject.MomText, GenProps.SerialNumber.FieldObject.MomText);
-                        string fnamewrite;
+                        Dictionary<CommandParameterID, object> fnamewrite;
                         var success = this._configmanager.SaveFile(fname, out fnamewrite, _factorymode.ToString(), commandvalue2);
+                        // A cancelled dialog saves nothing, so the submodules are not asked either.
+                        if (!success)
+                            return false;
                         foreach (var item in _subModules.Values)
                         {
-                            success &= (item as IModuleCore)?.ParseCommand(command, System.IO.Path.GetDirectoryName(fnamewrite), commandvalue2) ?? false;
+                            success &= (item as IModuleCore)?.ParseCommand(command, fnamewrite[CommandParameterID.Directory].ToString(), commandvalue2) ?? false;
                         }
                         return success;
                     }
@@ -1738,7 +1747,11 @@ namespace DEVICE_BRMF47
             }));
 
             List<string> fileNames = new List<string>();
-            
+
+            // The pages are taken with the device shown (an RF module's document is the
+            // device's); the module selected before is shown again at the end.
+            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out int selectedAmp);
+            Application.Current.Dispatcher.Invoke(new Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, "0", "0")));
             this._tabselect.MomText = DEVICESCREEN.ToString();
             // The device screen is captured at display index 0, 1 and 2, and the index is left at
             // 2 afterwards.
@@ -1850,6 +1863,7 @@ namespace DEVICE_BRMF47
                 System.Threading.Thread.Sleep(1000);
                 Application.Current.Dispatcher.Invoke(new Action(() => { try { dosc(fileNames); } catch { } }));
             }
+            Application.Current.Dispatcher.Invoke(new Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, selectedRf.ToString(), selectedSlave.ToString())));
 
             Application.Current.Dispatcher.Invoke(new Action(() => 
             { try { tmpWindow?.Hide(); tmpWindow = null; } 
