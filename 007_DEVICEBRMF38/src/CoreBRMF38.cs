@@ -362,7 +362,6 @@ namespace DEVICE_BRMF38
 
             _errorLogData = new ErrorLog(ReadCustomList, connectionparameters, _deviceparameters, null);
             _errorLogInfo = new ErrorLogView(_errorLogData, _genprops, ErrorLogParameterSupported);
-            _errorLogInfo.FilterView = new ViewModels.ErrorLog.MasterErrorLogFilterViewModel(x => Application.Current.Dispatcher.BeginInvoke(x), ErrorLogParameterSupported);
 
             _debugdata = new DebugParameters(connectionparameters, _deviceparameters);
 
@@ -1867,7 +1866,9 @@ namespace DEVICE_BRMF38
         {
             PowerManagerState.ControlVisible = System.Windows.Visibility.Collapsed;
 
-            _errorLogInfo.FilterView.ValidateFilters();
+            // No filter view is set: the ErrorLogView lists the block's entries, which 009's
+            // filter (over ErrorItem) can't take.
+            _errorLogInfo.FilterView?.ValidateFilters();
         }
 
         /// <summary>

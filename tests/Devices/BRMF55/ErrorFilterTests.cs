@@ -2,13 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using CommonDeviceModules.Views;
 using DEVICE_BRMF38;
-using DEVICE_BRMF38.ViewModels.ErrorLog;
+using DEVICE_BRMF55.ViewModels.ErrorLog;
 using Xunit;
 
-namespace RepeaterPlugins.Tests.Devices.BRMF38
+namespace RepeaterPlugins.Tests.Devices.BRMF55
 {
     /// <summary>
-    /// The master's error history filter over the alarm groups of its entries (master, RF 1 to 8).
+    /// 009's master error history filter (007 holds no copy) over the alarm groups of its entries
+    /// (master, RF 1 to 8).
     /// </summary>
     public class ErrorFilterTests
     {
