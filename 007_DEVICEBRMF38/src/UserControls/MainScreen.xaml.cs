@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using EllaNix;
+using CommonDeviceModules.InputDialog;
 using DEVICE_BRMF38.ViewModels;
+using WindowUCLibrary;
 
 namespace DEVICE_BRMF38.UserControls
 {
@@ -56,6 +59,56 @@ namespace DEVICE_BRMF38.UserControls
         private void SaveConfig_Click(object sender, RoutedEventArgs e)
         {
             (this.DataContext as PluginBRMF38).Device.ParseCommand(CommandCode.SAVEACTCONFIG, "", (sender as Button).Tag.ToString());
+        }
+
+        /// <summary>
+        /// Writes the button's Tag to the command field that is its DataContext (the system
+        /// configuration's update and save).
+        /// </summary>
+        private void FieldCommand_Click(object sender, RoutedEventArgs e)
+        {
+            Button button = sender as Button;
+            (button.DataContext as SNMPCommandField).FieldObject.SetCommandValue(button.Tag.ToString());
+        }
+
+        /// <summary>
+        /// A system configuration row's box installs (ticked) or removes its module.
+        /// </summary>
+        private void ConfigState_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBox box = sender as CheckBox;
+            (box.DataContext as ManualConfigItem).ChangeConfigState(box.IsChecked == true);
+        }
+
+        /// <summary>
+        /// Changes the selected user's authentication or privacy key (the button's Tag), old key
+        /// first.
+        /// </summary>
+        private void ChangeKey_Click(object sender, RoutedEventArgs e)
+        {
+            InputDialogTriple inp = new InputDialogTriple(IconTypes.Exclamation_Blue, "Enter passwords:", "Old key", "New key", "Confirm new key", BRMF38Parameters.PasswordValidator);
+            inp.Owner = Window.GetWindow(this);
+            if (inp.ShowDialog() == true)
+                (this.DataContext as PluginBRMF38).Device.ParseCommand((CommandCode)Enum.Parse(typeof(CommandCode), (sender as Button).Tag.ToString()), inp.Answer, inp.Answer2);
+        }
+
+        /// <summary>
+        /// readonly is sent as 1, readwrite as 3, admin as 4, as the wizard does.
+        /// </summary>
+        private void Privilege_Click(object sender, RoutedEventArgs e)
+        {
+            List<string> privs = new List<string> { "readonly", "readwrite", "admin" };
+            InputDialogCombo inp = new InputDialogCombo(IconTypes.Cancel, "Select Privilege", privs);
+            if (inp.ShowDialog() == true && privs.Contains(inp.Answer))
+                (this.DataContext as PluginBRMF38).Device.ParseCommand(CommandCode.V3USER_CHANGEBHEPRIVILEGE, new[] { "1", "3", "4" }[privs.IndexOf(inp.Answer)]);
+        }
+
+        /// <summary>
+        /// The wizard's user is queued on the user manager; the Core's polling creates it.
+        /// </summary>
+        private void Wizard_OnApplyButtonClick(object sender, SetupWizzardArgs e)
+        {
+            (this.DataContext as PluginBRMF38).Device.UserManager.WizardView.ApplyNewUser(e);
         }
     }
 }

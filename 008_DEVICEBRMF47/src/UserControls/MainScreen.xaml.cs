@@ -78,6 +78,25 @@ namespace DEVICE_BRMF47.UserControls
             Device.ParseCommand(CommandCode.SAVEACTCONFIG, "", (sender as Button).CommandParameter as string);
         }
 
+        /// <summary>
+        /// Writes the button's Tag to the command field that is its DataContext (the system
+        /// configuration's update and save).
+        /// </summary>
+        private void FieldCommand_Click(object sender, RoutedEventArgs e)
+        {
+            Button button = sender as Button;
+            (button.DataContext as SNMPCommandField).FieldObject.SetCommandValue(button.Tag.ToString());
+        }
+
+        /// <summary>
+        /// A system configuration row's box installs (ticked) or removes its module.
+        /// </summary>
+        private void ConfigState_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBox box = sender as CheckBox;
+            (box.DataContext as ManualConfigItem).ChangeConfigState(box.IsChecked == true);
+        }
+
         private void Clone_Click(object sender, RoutedEventArgs e)
         {
             InputDialogSample inp = new InputDialogSample(IconTypes.Exclamation_Blue, "Enter new username:", "", 0);
