@@ -44,6 +44,18 @@ namespace DEVICE_BRMF38.UserControls
             (this.DataContext as PluginBRMF38).Device.Windowreq(WindowCodes.SNMPSETTINGS);
         }
 
+        private void ScreenShot_Click(object sender, RoutedEventArgs e)
+        {
+            (this.DataContext as PluginBRMF38).Device.Capture_Click(Window.GetWindow(this));
+        }
+
+        private async void GetManual_Click(object sender, RoutedEventArgs e)
+        {
+            Tuple<bool, string> answer = await (this.DataContext as PluginBRMF38).Device.ViewManualAsync();
+            if (!answer.Item1)
+                MessageBox.Show(answer.Item2, "Information");
+        }
+
         /// <summary>
         /// The button's Tag names the command; its CommandParameter, where set, is the first value.
         /// </summary>
