@@ -2010,7 +2010,7 @@ namespace DEVICE_BRMF38
             // The master's pages are taken with the master shown, the module pages below with each
             // module selected as the tree selects it (CHANGEDEVICE, on the UI thread); the module
             // selected before is shown again at the end.
-            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out int selectedAmp);
+            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out _);
             Application.Current.Dispatcher.Invoke(new System.Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, "0", "0")));
 
 

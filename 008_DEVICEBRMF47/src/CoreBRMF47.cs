@@ -1750,7 +1750,7 @@ namespace DEVICE_BRMF47
 
             // The pages are taken with the device shown (an RF module's document is the
             // device's); the module selected before is shown again at the end.
-            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out int selectedAmp);
+            _selectedModule.HasAddress(out int selectedRf, out int selectedSlave, out _);
             Application.Current.Dispatcher.Invoke(new Action(() => this.ParseCommand(CommandCode.CHANGEDEVICE, "0", "0")));
             this._tabselect.MomText = DEVICESCREEN.ToString();
             // The device screen is captured at display index 0, 1 and 2, and the index is left at
