@@ -24,6 +24,7 @@ namespace DEVICE_BRTM24
 
         private bool _refreshmodeauto;	// is it on automode?
         private bool _refreshnow;	// do a complete refesh
+        private bool _masksloaded;	// has the alarm mask been loaded once?
 
         private BRTM24Parameters _deviceparameters;
         private List<Tuple<int, DevParamBlock>> _deviceblocks;
@@ -223,8 +224,9 @@ namespace DEVICE_BRTM24
                         SetFields(block.Item2.FieldList, _acttargetip);
                     }
                     // The alarm screen is always shown, so the edited flags take the device's
-                    // masks only on a forced refresh, as on 020's alarm tab.
-                    CenterAlarm.RefreshAlarmMask(refreshnow);
+                    // masks after the first good read and on a forced refresh, as on 020's alarm tab.
+                    CenterAlarm.RefreshAlarmMask(refreshnow || !_masksloaded);
+                    _masksloaded = true;
                     _failedcycles = 0;
                     return true;
                 }
