@@ -11,8 +11,8 @@ namespace DEVICE_BRNL13
 
     /// <summary>
     /// Maintenance commands for the device. Every command field is always built, so its property is
-    /// never null after construction. Some commands enter the field list only for the service user,
-    /// and only listed fields are synced, checked or exported.
+    /// never null after construction. Some commands enter the field list only for the factory-mode
+    /// user of the Core that builds the block, and only listed fields are synced, checked or exported.
     /// </summary>
     public class DeviceCommands : DevParamBlock
     {
@@ -24,10 +24,15 @@ namespace DEVICE_BRNL13
         private SNMPCommandField _savefactory;
         private SNMPCommandField _setdebug;
         private SNMPCommandField _indepfreq;
+        private string _factoryuser;
 
-        public DeviceCommands(Dictionary<string, string> parameters, IParam deviceparameters = null)
+        /// <summary>
+        /// factoryuser is the Core's factory-mode user: CoreBRNL13's "ixvefen" unless given.
+        /// </summary>
+        public DeviceCommands(Dictionary<string, string> parameters, IParam deviceparameters = null, string factoryuser = "ixvefen")
             : base(parameters, deviceparameters)
         {
+            this._factoryuser = factoryuser;
             // InitFields runs here rather than in the base constructor, because it reads
             // _deviceparameters and the base constructor must assign that first.
             this.InitFields(parameters);
@@ -116,10 +121,10 @@ namespace DEVICE_BRNL13
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("CNVM"), this._deviceparameters, "---");
             field = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
             this._cnvm = new SNMPCommandField(commandFields, field, null, null, null, null, null);
-            // CNVM is only listed when the configured user name is exactly "devservice"
+            // CNVM is only listed when the configured user name is exactly the factory-mode user
             // (case-sensitive). For other users the property still returns the field, but
             // block-level sync, alarm and mismatch checks skip it.
-            if (config.GetUserName() == "devservice")
+            if (config.GetUserName() == this._factoryuser)
             {
                 this._fieldlist.Add(this.CNVM);
             }
@@ -138,7 +143,7 @@ namespace DEVICE_BRNL13
             field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
             this._savefactory = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             // The same user-name gate as CNVM applies here.
-            if (config.GetUserName() == "devservice")
+            if (config.GetUserName() == this._factoryuser)
             {
                 this._fieldlist.Add(this.SaveFactory);
             }
@@ -148,7 +153,7 @@ namespace DEVICE_BRNL13
             this._setdebug = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             // SETDEBUG has the same user-name gate. Its SNMPField type argument differs from the
             // other commands here.
-            if (config.GetUserName() == "devservice")
+            if (config.GetUserName() == this._factoryuser)
             {
                 this._fieldlist.Add(this.SetDebug);
             }

@@ -123,7 +123,7 @@ namespace DEVICE_BRTS28
             
             _networksettings = new DeviceNetworkSettings(connectionparameters, _deviceparameters);
             _snmpsettings = new DeviceSNMPSettings(connectionparameters, _deviceparameters);
-            _devcommands = new DeviceCommands(connectionparameters, _deviceparameters);
+            _devcommands = new DeviceCommands(connectionparameters, _deviceparameters, "factoryuser");
             _communitySettings = new ParameterBlocks.SnmpCommunities(connectionparameters, _deviceparameters);
             _debugdata = new DebugParameters(connectionparameters, _deviceparameters);
 
