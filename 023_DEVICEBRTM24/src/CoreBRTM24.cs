@@ -224,9 +224,11 @@ namespace DEVICE_BRTM24
                         SetFields(block.Item2.FieldList, _acttargetip);
                     }
                     // The alarm screen is always shown, so the edited flags take the device's
-                    // masks after the first good read and on a forced refresh, as on 020's alarm tab.
-                    CenterAlarm.RefreshAlarmMask(refreshnow || !_masksloaded);
-                    _masksloaded = true;
+                    // masks after the first good read of them and on a forced refresh, as on 020's
+                    // alarm tab.
+                    bool masksread = ids.Contains(CENTERALARMS);
+                    CenterAlarm.RefreshAlarmMask(refreshnow || masksread && !_masksloaded);
+                    _masksloaded |= masksread;
                     _failedcycles = 0;
                     return true;
                 }
