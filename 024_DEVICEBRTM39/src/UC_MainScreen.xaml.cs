@@ -38,6 +38,20 @@ namespace DEVICE_BRTM39
             }
         }
 
+        /// <summary>
+        /// The spinner's buttons and the mouse wheel step the field it is bound to within its
+        /// parameters' range; the Core writes the value in its next cycle.
+        /// </summary>
+        private void Spin_Event(object sender, Xceed.Wpf.Toolkit.SpinEventArgs e)
+        {
+            CommandField.OnSpinEvent(sender, e.Direction == Xceed.Wpf.Toolkit.SpinDirection.Increase);
+        }
+
+        private void Mouse_Spin(object sender, MouseWheelEventArgs e)
+        {
+            CommandField.OnSpinEvent(sender, e.Delta > 0);
+        }
+
         private void SetAlarmMask_Click(object sender, RoutedEventArgs e)
         {
             try
