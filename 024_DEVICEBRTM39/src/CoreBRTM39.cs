@@ -142,6 +142,15 @@ namespace DEVICE_BRTM39
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, _centeralarm));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, _powerman));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings));
+            // FactoryData keeps its calibration tables out of its own lists; they are factory
+            // blocks of their own, as in CoreBRTS28 (025).
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.DownlinkALCTable));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.UplinkALCTable));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.DownlinkForwardTable));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.UplinkForwardTable));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.DownlinkOverdTable));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.UplinkOverdTable));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(FACTORYSCREEN, _factorysettings.UplinkMuteTable));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(COMMUNITYSCREEN, _communitySettings));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(DKFCOMMONBLOCK, _digitKF));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(EXTALARMSCREEN, _extalarms));
