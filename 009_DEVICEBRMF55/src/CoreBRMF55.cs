@@ -207,7 +207,7 @@ namespace DEVICE_BRMF55
 			_modemInfo = new ModemParameters(connectionparameters, _deviceparameters);
 			_gprsmodemInfo = new GPRSModemParameters(connectionparameters, _deviceparameters);
             NTPSettingsParameters = new BRMF55.ParameterBlocks.NTPSettings(connectionparameters, _deviceparameters);
-            _devcommands = new DeviceCommands(connectionparameters, _deviceparameters);
+            _devcommands = new DeviceCommands(connectionparameters, _deviceparameters, "bhe");
 			_extAlarms = new ExternalAlarms(connectionparameters, _deviceparameters);
 			_communitySettings = new SnmpCommunities(connectionparameters, _deviceparameters);
 

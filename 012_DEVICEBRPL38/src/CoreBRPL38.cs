@@ -184,7 +184,7 @@ namespace DEVICE_BRPL38
             _powerman = new PowerManager(connectionparameters, _deviceparameters);
             _networksettings = new DeviceNetworkSettings(connectionparameters,_deviceparameters);
             _snmpsettings = new DeviceSNMPSettings(connectionparameters,_deviceparameters);
-            _devcommands = new DeviceCommands(connectionparameters, _deviceparameters);
+            _devcommands = new DeviceCommands(connectionparameters, _deviceparameters, "bhe");
             //only for settings
             _autoMask = new AutoShutdownOptions(connectionparameters,
                 _deviceparameters, _centerprop.AutoSHDN);

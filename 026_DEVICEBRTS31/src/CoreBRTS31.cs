@@ -166,6 +166,7 @@ namespace DEVICE_BRTS31
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, CenterAlarm));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, LModule));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, HModule));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(POWERMANAGERSCREEN, PowerMan));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(MODEMSCREEN, ModemInfo));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(GPRSMODEMSCREEN, GPRSModemInfo));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(MODEM_SIMCARD_UNLOCK_SCREEN, ModemSimUnlockingParam));
