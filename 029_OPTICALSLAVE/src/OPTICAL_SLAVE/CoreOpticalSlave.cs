@@ -94,6 +94,9 @@ namespace OPTICAL_SLAVE
             MelveTro.IConnection actchannel, IsFeatureSupported isMasterFeatureSupported,
             int rfIndex = 1, int slaveIndex = 1, bool isSubDevice = false, IParam deviceParameters = null)
         {
+            // Slave j sits at table position j + 3 (as 006, 013 and 030 shift it, and as 009 reads
+            // the slave types), so every block gets the shifted index: slave 1 reads ...10.4.<rf>.4.
+            slaveIndex += 3;
             _subDevice = isSubDevice;
             _isMasterFeatureSupported = isMasterFeatureSupported ?? new IsFeatureSupported((i) =>
             {
