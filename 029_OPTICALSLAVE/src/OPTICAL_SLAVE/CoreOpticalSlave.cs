@@ -153,6 +153,12 @@ namespace OPTICAL_SLAVE
             if (CheckFactoryMode(connectionparameters))
             {
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.FACTORY, _factorysettings));
+                // The factory screen's tables (as 012 and 017 register theirs): read, synced and
+                // their Set Real/Dummy values written with the factory block.
+                foreach (var table in _factoryParameters.UplinkTables.Concat(_factoryParameters.DownlinkTables).Concat(_factoryParameters.RSSITables))
+                {
+                    _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.FACTORY, table));
+                }
             }
             // Sub-devices get no worker of their own: the master polls them through DeviceWork.
             if (!_subDevice)
