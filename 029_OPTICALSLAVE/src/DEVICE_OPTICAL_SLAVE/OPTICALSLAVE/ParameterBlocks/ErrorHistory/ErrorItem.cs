@@ -156,7 +156,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
         /// <summary>
         /// Makes a new AlarmItem on every call, so no two entries share an item.
         /// </summary>
-        protected AlarmItem CreateItem(BitDescriptor bitDescriptor)
+        protected AlarmItem CreateItem(ErrorItemNames.BitDescriptor bitDescriptor)
         {
             return new AlarmItem(bitDescriptor.BitName, bitDescriptor.BitIndex);
         }

@@ -61,6 +61,21 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
         public const string RFSwitchDirectSNMPcontrolstatus = "RF Switch Direct SNMP control status";
 
         /// <summary>
+        /// Pairs an error item name with its bit index in the alarm value (nested here as 006's
+        /// ErrorItemNames has it).
+        /// </summary>
+        public struct BitDescriptor
+        {
+            public BitDescriptor(string bitName, int bitIndex)
+            {
+                BitName = bitName;
+                BitIndex = bitIndex;
+            }
+            public string BitName { get; }
+            public int BitIndex { get; }
+        }
+
+        /// <summary>
         /// Alarm bits use indices 0 to 31, each exactly once, in the same order as the constants
         /// above. ErrorItem uses all of them except 0, 3, 7, 21, 22 and 23.
         /// </summary>
