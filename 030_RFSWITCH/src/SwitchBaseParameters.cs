@@ -6,7 +6,7 @@ namespace RF_SWITCH
 {
     /// <summary>
     /// Parameter set of the RF switch: the shared device parameter table plus the value converters
-    /// its blocks name (as 006's BRDFBaseParameters has them). No feature is supported by default.
+    /// its blocks name (as 006's BRDFBaseParameters has them).
     /// </summary>
     public class SwitchBaseParameters : DeviceParametersBase
     {
@@ -18,6 +18,23 @@ namespace RF_SWITCH
         public SwitchBaseParameters()
         {
             _parameterDescriptors.Add("SWITCHCYCLETIME", new ParameterSummary(0, 60000, 100, "0"));
+        }
+
+        /// <summary>
+        /// The switch reports two features, chosen from what the core asks (no file of the
+        /// repository lists the switch's features): REF.FeatureID.FactoryData, without which
+        /// DeviceWork drops every field but the power manager's from its read, and 1013 (006's
+        /// FEAT_SNMP_COMMUNITIES), which shows, reads and writes the community settings.
+        /// </summary>
+        public override bool IsFeatureSupported(int featureID)
+        {
+            switch (featureID)
+            {
+                case (int)REF.FeatureID.FactoryData: return true;
+                case 1013: return true;
+
+                default: return base.IsFeatureSupported(featureID);
+            }
         }
 
         public static string InEnabledDisabledConverter(object o, params object[] parameters)
