@@ -5,7 +5,7 @@ using EllaNix;
 using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
-using RF_SWITCH.BRTS28.ParameterBlocks;
+using OPTICAL_SLAVE.BRTS28.ParameterBlocks;
 
 namespace RF_SWITCH
 {

@@ -1,4 +1,4 @@
-// Copied from 006 (DEVICE_BRDF38.BRTS28.ParameterBlocks.FactoryOptItem): FactoryData names it in this namespace.
+// Copied from 006 (DEVICE_BRDF38.BRTS28.ParameterBlocks.FactoryOptItem): FactoryData names it in this namespace; 030's FactoryData uses it too.
 using CommonHelpers;          // NormalNotify
 
 namespace OPTICAL_SLAVE.BRTS28.ParameterBlocks
