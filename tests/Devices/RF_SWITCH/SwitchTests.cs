@@ -12,9 +12,9 @@ using Xunit;
 namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
 {
     /// <summary>
-    /// The parts of 030 that load no WPF type: the value converters of its blocks, the name-to-OID
-    /// catalogue, and the detection and the config upload of DeviceConfigData against the device
-    /// stand-in on 127.0.0.1.
+    /// The parts of 030 that load no WPF type: the value converters and features of its parameter
+    /// set, the name-to-OID catalogue, and the detection and the config upload of DeviceConfigData
+    /// against the device stand-in on 127.0.0.1.
     /// </summary>
     public class SwitchTests : IDisposable
     {
@@ -83,6 +83,19 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
             var parameters = new SwitchBaseParameters();
             Assert.Equal(60000, parameters.GetParam("SWITCHCYCLETIME", "", "MAX"));
             Assert.Equal(100, parameters.GetParam("SWITCHCYCLETIME", "", "STEP"));
+        }
+
+        /// <summary>
+        /// CoreSwitchDevice.DeviceWork reads only power-manager fields while FeatureID.FactoryData is
+        /// unavailable, and reads and writes the communities only with feature 1013; the switch's
+        /// parameter set reports both, so DevCapabilities finds them before any field is read.
+        /// </summary>
+        [Theory]
+        [InlineData((int)global::RF_SWITCH.REF.FeatureID.FactoryData)]
+        [InlineData(1013)]
+        public void SwitchParameters_ReportTheFeaturesTheCoreReadsBy(int feature)
+        {
+            Assert.True(new SwitchBaseParameters().IsFeatureSupported(feature));
         }
 
         [Fact]
