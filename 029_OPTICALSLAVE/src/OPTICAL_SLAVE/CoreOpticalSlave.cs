@@ -94,6 +94,9 @@ namespace OPTICAL_SLAVE
             MelveTro.IConnection actchannel, IsFeatureSupported isMasterFeatureSupported,
             int rfIndex = 1, int slaveIndex = 1, bool isSubDevice = false, IParam deviceParameters = null)
         {
+            // Slave j sits at table position j + 3 (as 006, 013 and 030 shift it, and as 009 reads
+            // the slave types), so every block gets the shifted index: slave 1 reads ...10.4.<rf>.4.
+            slaveIndex += 3;
             _subDevice = isSubDevice;
             _isMasterFeatureSupported = isMasterFeatureSupported ?? new IsFeatureSupported((i) =>
             {
@@ -150,6 +153,12 @@ namespace OPTICAL_SLAVE
             if (CheckFactoryMode(connectionparameters))
             {
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.FACTORY, _factorysettings));
+                // The factory screen's tables (as 012 and 017 register theirs): read, synced and
+                // their Set Real/Dummy values written with the factory block.
+                foreach (var table in _factoryParameters.UplinkTables.Concat(_factoryParameters.DownlinkTables).Concat(_factoryParameters.RSSITables))
+                {
+                    _deviceblocks.Add(new Tuple<int, DevParamBlock>(READID.FACTORY, table));
+                }
             }
             // Sub-devices get no worker of their own: the master polls them through DeviceWork.
             if (!_subDevice)
