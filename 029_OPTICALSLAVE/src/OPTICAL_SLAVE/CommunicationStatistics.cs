@@ -1,4 +1,3 @@
-// Copied from 030 (RF_SWITCH.CommunicationStatistics): same OID tree; 009 reads Device.CommStats, and 030 builds on this copy (its own is left out).
 using MelveTro;
 using EllaNix;
 using CommonDeviceModules;
