@@ -126,11 +126,15 @@ namespace DEVICE_DDAS
             _isolhandler = new ISOLManager(connectionparameters, _deviceparameters);
             _specanalhandler = new SpecAnalManager(connectionparameters, _deviceparameters);
 
-            // Only these two blocks carry ID 1, so they are the ones DeviceWork reads every cycle.
-            // The ISOL and spectrum blocks carry their screen's number and are read, as in 019,
-            // while that tab is open (GetReadIDs).
+            // The blocks with ID 1 are the ones DeviceWork reads every cycle: those it syncs and
+            // writes every cycle (the alarms, general and centre properties, the capabilities that
+            // HandleDeviceCapabilities reads, the demo data). The ISOL and spectrum blocks carry
+            // their screen's number and are read, as in 019, while that tab is open (GetReadIDs).
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _genprops));            
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _demoDasData));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _centeralarm));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _devcapabilities));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>(1, _centerprop));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(ISOLSCREEN, _isolhandler));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>(SPECSCREEN, _specanalhandler));
 
@@ -1102,8 +1106,8 @@ namespace DEVICE_DDAS
                 SetFields(DevCommands.FieldList, ActTargetIP);
 
                 // Only blocks registered with an ID from GetReadIDs are read here, which are the
-                // general properties and the main demo data, plus the ISOL or spectrum block while
-                // its tab is open. The other blocks are only synced and written below.
+                // general properties, alarms, capabilities, centre properties and the main demo
+                // data, plus the ISOL or spectrum block while its tab is open.
                 var fieldstoread = GetFieldList(_deviceblocks, GetReadIDs());
 
                 bool success = false;
