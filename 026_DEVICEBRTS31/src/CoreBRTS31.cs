@@ -1410,7 +1410,7 @@ namespace DEVICE_BRTS31
                 HModule.SetAdaptiveGain(CenterProp.GetAdapGainState());
             }
 
-            if (FactorySettings.IsInstalled(DevCapFunctions.POWER_MANAGER))
+            if (DevCapabilities.IsFunctionAvailable(DevCapFunctions.POWER_MANAGER))
             {
                 PowerMan.SyncData(refreshmodeauto, refreshnow);
                 PowerMan.RefreshAlarms(CenterAlarm.GetAlarmStateList());
