@@ -1261,7 +1261,7 @@ namespace DEVICE_BRTL33
                     {
                         if (devparamblock.Item1 == actid)
                         {
-                            snmplist.AddRange(devparamblock.Item2.GetSNMPFields(isIniRead, isFactoryRead));
+                            snmplist.AddRange(devparamblock.Item2.GetSNMPFields(isFactoryRead, isIniRead));
                         }
                     }
                 }
