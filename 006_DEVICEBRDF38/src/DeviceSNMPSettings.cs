@@ -135,16 +135,18 @@ namespace DEVICE_BRDF38
       _fieldlist.Add(TrapintervalHB);
 
       // Rows are numbered 1 to 5 and appended after the scalar fields. FieldList is ordered
-      // scalars first, then rows 1 to 5.
-      _row1 = new TrapTableRowData(actparameters, 1);
+      // scalars first, then rows 1 to 5. The rows take this block's device parameters, which
+      // validate a typed or chosen community and target (the first-commit base gave them the
+      // device's by default).
+      _row1 = new TrapTableRowData(actparameters, 1, _deviceparameters);
       _fieldlist.AddRange(_row1.GetFields());
-      _row2 = new TrapTableRowData(actparameters, 2);
+      _row2 = new TrapTableRowData(actparameters, 2, _deviceparameters);
       _fieldlist.AddRange(_row2.GetFields());
-      _row3 = new TrapTableRowData(actparameters, 3);
+      _row3 = new TrapTableRowData(actparameters, 3, _deviceparameters);
       _fieldlist.AddRange(_row3.GetFields());
-      _row4 = new TrapTableRowData(actparameters, 4);
+      _row4 = new TrapTableRowData(actparameters, 4, _deviceparameters);
       _fieldlist.AddRange(_row4.GetFields());
-      _row5 = new TrapTableRowData(actparameters, 5);
+      _row5 = new TrapTableRowData(actparameters, 5, _deviceparameters);
       _fieldlist.AddRange(_row5.GetFields());
     }
 
