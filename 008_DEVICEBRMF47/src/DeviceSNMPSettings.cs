@@ -122,21 +122,21 @@ namespace DEVICE_BRMF47
             _fieldlist.Add(this.TrapintervalHB);
 
             //trap rows 1..5
-            _row1 = new TrapTableRowData(actparameters, 1);
+            _row1 = new TrapTableRowData(actparameters, 1, _deviceparameters);
             // Rows are numbered 1 to 5. Their fields are appended after the scalar settings, so
             // one sync pass covers them too.
             _fieldlist.AddRange(_row1.GetFields());
 
-            _row2 = new TrapTableRowData(actparameters, 2);
+            _row2 = new TrapTableRowData(actparameters, 2, _deviceparameters);
             _fieldlist.AddRange(_row2.GetFields());
 
-            _row3 = new TrapTableRowData(actparameters, 3);
+            _row3 = new TrapTableRowData(actparameters, 3, _deviceparameters);
             _fieldlist.AddRange(_row3.GetFields());
 
-            _row4 = new TrapTableRowData(actparameters, 4);
+            _row4 = new TrapTableRowData(actparameters, 4, _deviceparameters);
             _fieldlist.AddRange(_row4.GetFields());
 
-            _row5 = new TrapTableRowData(actparameters, 5);
+            _row5 = new TrapTableRowData(actparameters, 5, _deviceparameters);
             _fieldlist.AddRange(_row5.GetFields());
         }
         public override List<SNMPCommandField> GetFields()

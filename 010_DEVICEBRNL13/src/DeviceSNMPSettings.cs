@@ -165,15 +165,15 @@ namespace DEVICE_BRNL13
 
             // Every row gets the same actparameters and its own index, 1 to 5. The row object is
             // kept for the Row properties, and its fields are also copied into _fieldlist.
-            this._row1 = new TrapTableRowData(actparameters, 1);
+            this._row1 = new TrapTableRowData(actparameters, 1, _deviceparameters);
             this._fieldlist.AddRange(this._row1.GetFields());
-            this._row2 = new TrapTableRowData(actparameters, 2);
+            this._row2 = new TrapTableRowData(actparameters, 2, _deviceparameters);
             this._fieldlist.AddRange(this._row2.GetFields());
-            this._row3 = new TrapTableRowData(actparameters, 3);
+            this._row3 = new TrapTableRowData(actparameters, 3, _deviceparameters);
             this._fieldlist.AddRange(this._row3.GetFields());
-            this._row4 = new TrapTableRowData(actparameters, 4);
+            this._row4 = new TrapTableRowData(actparameters, 4, _deviceparameters);
             this._fieldlist.AddRange(this._row4.GetFields());
-            this._row5 = new TrapTableRowData(actparameters, 5);
+            this._row5 = new TrapTableRowData(actparameters, 5, _deviceparameters);
             this._fieldlist.AddRange(this._row5.GetFields());
         }
 

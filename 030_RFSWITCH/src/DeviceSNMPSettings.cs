@@ -110,15 +110,15 @@ namespace RF_SWITCH
 			// Each row receives the same parameters and its own row number from 1 to 5. Its fields
 			// are appended as one block, so all of row 1 precedes row 2, and so on; inserting a
 			// scalar field after this point would place it behind the rows.
-			_row1 = new TrapTableRowData(actparameters, 1);
+			_row1 = new TrapTableRowData(actparameters, 1, _deviceparameters);
 			_fieldlist.AddRange(_row1.GetFields());
-			_row2 = new TrapTableRowData(actparameters, 2);
+			_row2 = new TrapTableRowData(actparameters, 2, _deviceparameters);
 			_fieldlist.AddRange(_row2.GetFields());
-			_row3 = new TrapTableRowData(actparameters, 3);
+			_row3 = new TrapTableRowData(actparameters, 3, _deviceparameters);
 			_fieldlist.AddRange(_row3.GetFields());
-			_row4 = new TrapTableRowData(actparameters, 4);
+			_row4 = new TrapTableRowData(actparameters, 4, _deviceparameters);
 			_fieldlist.AddRange(_row4.GetFields());
-			_row5 = new TrapTableRowData(actparameters, 5);
+			_row5 = new TrapTableRowData(actparameters, 5, _deviceparameters);
 			_fieldlist.AddRange(_row5.GetFields());
 		}
 
