@@ -348,6 +348,7 @@ namespace DEVICE_BRTL38
             _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)CommandCode.MODEM_INFO, ModemInfo));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)CommandCode.GEN_PROPS, CommunitySettings));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)CommandCode.GEN_PROPS, AutoMask));
+            _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)CommandCode.GEN_PROPS, PowerMan));
 
             _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)CommandCode.NETWORK_SETTINGS, NetworkSettings));
             _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)CommandCode.SNMP_SETTINGS, SNMPSettings));

@@ -107,15 +107,6 @@ namespace DEVICE_BRPL25.UserControls
         }
 
         /// <summary>
-        /// The checkbox state goes to the bound SNMPCommandField as "1" or "0".
-        /// </summary>
-        private void Indep_Click(object sender, RoutedEventArgs e)
-        {
-            var box = sender as CheckBox;
-            (box.DataContext as SNMPCommandField).FieldObject.SetCommandValue(box.IsChecked.GetValueOrDefault() ? "1" : "0");
-        }
-
-        /// <summary>
         /// An on/off row's checker sends "1" when checked, else "0", to its CommandField.
         /// </summary>
         private void Click_Event(object sender, RoutedEventArgs e)
