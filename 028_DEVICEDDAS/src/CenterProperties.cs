@@ -380,8 +380,11 @@ namespace DEVICE_DDAS
         public override List<object> GetSNMPFields() {
             List<object> objectlist = new List<object>();
             foreach (SNMPCommandField item in this.FieldList) {
-                // SNMPObject is added without a null check, so Tamper adds a null entry here.
-                objectlist.Add(item.SNMPObject);
+                // Tamper has no SNMP object (RefreshAlarms fills it), so it adds no entry: a read
+                // of a null entry reads nothing and counts as a good read in DeviceWork.
+                if (item.SNMPObject != null) {
+                    objectlist.Add(item.SNMPObject);
+                }
                 // Only non-null second and third objects are added, so read-only fields contribute
                 // one entry each and writable settings contribute three.
                 if (item.SNMPObjectIni != null) {
