@@ -173,6 +173,9 @@ namespace RF_SWITCH
             if (CheckFactoryMode(connectionparameters))
             {
                 _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.FactoryData, _factorysettings));
+                // The factory tab's debug settings, which DeviceWork syncs and writes every cycle,
+                // are read with the factory block (as 006 registers its DebugData).
+                _deviceblocks.Add(new Tuple<int, DevParamBlock>((int)BlockID.FactoryData, _debugdata));
             }
 
 
