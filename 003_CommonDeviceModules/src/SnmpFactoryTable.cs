@@ -170,7 +170,9 @@ namespace CommonDeviceModules
             // index selects the row from 1 to 4, and any other value does nothing. sourceindex 0
             // copies the monitor reading into P, 1 copies the manual value into P, 2 copies
             // the manual dB value into DBM, and 3 copies Monitor2's display text into DBM. Any
-            // other sourceindex leaves the row unchanged.
+            // other sourceindex leaves the row unchanged, as does 3 on a table built without
+            // Monitor2 (029's and 030's Set Real of the third row).
+            if (sourceindex == 3 && Monitor2 == null) return;
             switch(index)
             {
                 default:return;
