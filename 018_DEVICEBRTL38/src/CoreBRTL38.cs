@@ -1383,9 +1383,10 @@ namespace DEVICE_BRTL38
                 HModule.SetAdaptiveGain(CenterProp.GetAdapGainState());
             }
 
-            // PowerMan is gated on the factory data reporting DEV_FUNC_POWER_MAGR as installed,
-            // while CreateDocument gates that screen on DevCapabilities.
-            if (FactorySettings.IsInstalled((int)CommandCode.DEV_FUNC_POWER_MAGR))
+            // PowerMan is synced when the device names the power manager among its capabilities,
+            // as CreateDocument gates that screen (FEAT, which FactorySettings reads, is read in
+            // factory mode only).
+            if (DevCapabilities.IsFunctionAvailable((int)CommandCode.DEV_FUNC_POWER_MAGR))
             {
                 PowerMan.SyncData(refreshmodeauto, refreshnow);
                 PowerMan.RefreshAlarms(CenterAlarm.GetAlarmStateList());
