@@ -28,6 +28,8 @@ namespace DEVICE_BRPL38
 
         private VoltageCalibration _calibration12;
         private VoltageCalibration _calibration48;
+        // The supply calibration OIDs both calibrations are built from; 013 builds its 60 V one from them.
+        protected Dictionary<VoltageCalibration.CalibrationFieldId, string> _calibrationOids;
         private List<FactoryOptItem> _featoptions;
 
         private SNMPCommandField _feat;
@@ -294,7 +296,7 @@ namespace DEVICE_BRPL38
         /// Handles at most one queued request per call, so the caller must keep calling to drain
         /// the queue. An empty queue makes the call a no-op.
         /// </summary>
-        public void DoAutoCompensate(Dictionary<string, string> connectionParameters)
+        public virtual void DoAutoCompensate(Dictionary<string, string> connectionParameters)
         {
             Tuple<VoltageCalibration.NominalVoltage, VoltageCalibration.TargetSupplyInput> action;
             if (_compensationActions.TryDequeue(out action))
@@ -601,6 +603,7 @@ namespace DEVICE_BRPL38
                 ".1.3.6.1.4.1.38142.5.1.1.1.100.2.35.0");
             calibrationOids.Add(VoltageCalibration.CalibrationFieldId.CorrectionFactorSupplyB,
                 ".1.3.6.1.4.1.38142.5.1.1.1.100.2.36.0");
+            _calibrationOids = calibrationOids;
 
             _calibration12 = new VoltageCalibration(calibrationOids, VoltageCalibration.CalibrationMode.Voltage,
                 VoltageCalibration.NominalVoltage.Volt12, actparameters);
