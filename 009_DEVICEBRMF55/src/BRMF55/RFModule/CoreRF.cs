@@ -128,10 +128,14 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             List<bool> alarms = CenterAlarm.GetAlarmStateList();
             Downlink.RefreshAlarms(alarms);
             Uplink.RefreshAlarms(alarms);
-            // The trap and dry masks fill the alarm rows on the first sync and on a forced one;
-            // between them only the device's values (TrapEnableMom, DryEnableMom) follow.
-            CenterAlarm.RefreshAlarmMask(!_masksLoaded || refreshnow);
-            _masksLoaded = true;
+            // The trap and dry masks fill the alarm rows on the first read of the alarms and on a
+            // forced one; between them only the device's values (TrapEnableMom, DryEnableMom)
+            // follow. A lost module's read leaves the alarms out.
+            if (ids.Contains(3))
+            {
+                CenterAlarm.RefreshAlarmMask(!_masksLoaded || refreshnow);
+                _masksLoaded = true;
+            }
             return true;
         }
 
