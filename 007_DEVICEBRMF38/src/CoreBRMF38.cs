@@ -620,13 +620,15 @@ namespace DEVICE_BRMF38
         private void _modulesTable_OnModuleStateChanged(object sender, ModulesTable.ModuleStateChangedArgs e)
         {
             // Reacts only to transitions between present (New, Ok) and absent (Lost, NotPresent).
-            // Other transitions, such as New to Ok, do nothing. The key rf * 10 + slave must exist
-            // in _subModules, or the indexer throws KeyNotFoundException, either here or inside
-            // the dispatched action.
+            // Other transitions, such as New to Ok, do nothing, and so does a slot with no module
+            // (a slave whose type was not read at the start).
             if (sender == null)
                 return;
 
             if (e == null)
+                return;
+
+            if (!_subModules.ContainsKey((e.RFIndex * SYSTEMCONFIGSCREEN) + e.SlaveIndex))
                 return;
 
             if (e.ActualState == ModulesTable.ModuleInstallState.New || e.ActualState == ModulesTable.ModuleInstallState.Ok)
@@ -1129,7 +1131,7 @@ namespace DEVICE_BRMF38
                             if (slaveOriIndex <= 0)
                             {
                                 RFModuleView.SubControl = null;
-                                // Throws KeyNotFoundException when no module exists at rf * 10.
+                                // Every RF slot holds a module, an empty one too (InitSubmodules).
                                 // DeviceIndex 0 shows the master, 1 the RF view and 2 the slave
                                 // view.
                                 var sub1 = _subModules[rfOriIndex * SYSTEMCONFIGSCREEN].GetSubControl();
@@ -1145,7 +1147,8 @@ namespace DEVICE_BRMF38
                                 }
                                 this.RFModuleView.SubControl.IsEnabled = !sublost;
                             }
-                            else
+                            // A slave slot with no module shows nothing.
+                            else if (_subModules.ContainsKey(rfOriIndex * SYSTEMCONFIGSCREEN + slaveOriIndex))
                             {
                                 this.SlaveModuleView.SubControl = _subModules[rfOriIndex * SYSTEMCONFIGSCREEN + slaveOriIndex].GetSubControl();
                                 this.SlaveModuleView.SubControl.DataContext = _subModules[rfOriIndex * SYSTEMCONFIGSCREEN + slaveOriIndex];

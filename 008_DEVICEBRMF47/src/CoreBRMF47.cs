@@ -758,7 +758,8 @@ namespace DEVICE_BRMF47
                                 }
                                 this.RFModuleView.SubControl.IsEnabled = !notpresent;
                             }
-                            else
+                            // A slave slot with no module shows nothing.
+                            else if (this._subModules.ContainsKey(rfindex * 10 + slaveindex))
                             {
                                 this.SlaveModuleView.SubControl = this._subModules[rfindex * 10 + slaveindex].GetSubControl();
                                 this.SlaveModuleView.SubControl.DataContext = this._subModules[rfindex * 10 + slaveindex];
@@ -1961,11 +1962,16 @@ namespace DEVICE_BRMF47
             {
                 return;
             }
+            // A slot with no module (a slave whose type was not read at the start) is left alone.
+            if (!this._subModules.ContainsKey(e.RFIndex * 10 + e.SlaveIndex))
+            {
+                return;
+            }
             if (e.ActualState == ModulesTable.ModuleInstallState.New || e.ActualState == ModulesTable.ModuleInstallState.Ok)
             {
-                // A module coming back from Lost or NotPresent is refreshed; there must be an
-                // entry at its key. The current selection is then redone on the UI thread, so a
-                // reappearing selected module gets its control enabled again.
+                // A module coming back from Lost or NotPresent is refreshed. The current selection
+                // is then redone on the UI thread, so a reappearing selected module gets its
+                // control enabled again.
                 if (e.PreviousState == ModulesTable.ModuleInstallState.Lost || e.PreviousState == ModulesTable.ModuleInstallState.NotPresent)
                 {
                     (this._subModules[e.RFIndex * 10 + e.SlaveIndex] as IModuleCore).ParseCommand(CommandCode.REFRESHNOW, "");

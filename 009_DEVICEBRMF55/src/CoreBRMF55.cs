@@ -369,14 +369,16 @@ namespace DEVICE_BRMF55
 
 		/// <summary>
 		/// Refreshes a module that returns after being lost or absent, and re-displays the
-		/// selection on the UI thread. The key rf * 10 + slave must exist in _subModules; a missing
-		/// key throws.
+		/// selection on the UI thread. A slot with no module (a slave whose type was not read at
+		/// the start) is left alone.
 		/// </summary>
 		private void _modulesTable_OnModuleStateChanged(object sender, ModulesTable.ModuleStateChangedArgs e)
 		{
 			if (sender == null)
 				return;
 			if (e == null)
+				return;
+			if (!_subModules.ContainsKey(e.RFIndex * 10 + e.SlaveIndex))
 				return;
 
 			if (e.ActualState == ModuleInstallState.New || e.ActualState == ModuleInstallState.Ok)
@@ -1175,8 +1177,8 @@ namespace DEVICE_BRMF55
                         // RF module was selected
                         if (_slot <= 0)
                         {
-                            // The RF key is rf * 10 with slave 0. The key must exist in
-                            // _subModules; a missing key throws.
+                            // The RF key is rf * 10 with slave 0. Every RF slot holds a
+                            // module, an empty one too (InitSubmodules).
                             RFModuleView.SubControl = null;
                             UserControl uc = _subModules[_rfindex * 10].GetSubControl();
                             uc.DataContext = _subModules[_rfindex * 10];
@@ -1195,8 +1197,8 @@ namespace DEVICE_BRMF55
                             // module.
                             _restartSupported.ControlVisible = Visibility.Collapsed;
                         }
-                        // Slave was selected
-                        else
+                        // Slave was selected; a slot with no module shows nothing.
+                        else if (_subModules.ContainsKey(_rfindex * 10 + _slot))
                         {
                             SlaveModuleView.SubControl = _subModules[_rfindex * 10 + _slot].GetSubControl();
                             SlaveModuleView.SubControl.DataContext = _subModules[_rfindex * 10 + _slot];

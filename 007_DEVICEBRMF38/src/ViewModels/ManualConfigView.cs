@@ -346,7 +346,10 @@ namespace DEVICE_BRMF38.ViewModels
                         case ModulesTable.ModuleInstallState.Ok:
                         case ModulesTable.ModuleInstallState.New:
                             // Serial, type and Iden come from the sub-module stored under key
-                            // line*10+k.
+                            // line*10+k; a slot with no module (type not read at the start) keeps
+                            // its row.
+                            if (slave == null)
+                                break;
                             line.DeviceSerial = slave.GetModuleSerial();
                             line.DeviceType = slave.GetModuleType();
                             line.Iden = slave.GetModuleIden();

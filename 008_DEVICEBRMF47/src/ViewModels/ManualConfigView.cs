@@ -314,7 +314,11 @@ namespace DEVICE_BRMF47.ViewModels {
 
           case ModulesTable.ModuleInstallState.Ok:
           case ModulesTable.ModuleInstallState.New:
-            // A slave reported as Ok or New is expected to have an entry under its key.
+            // A slave reported as Ok or New takes its texts from the entry under its key; a slot
+            // with no module (type not read at the start) keeps its row.
+            if (submod == null) {
+              continue;
+            }
             item.DeviceSerial = submod.GetModuleSerial();
             item.DeviceType = submod.GetModuleType();
             item.Iden = submod.GetModuleIden();

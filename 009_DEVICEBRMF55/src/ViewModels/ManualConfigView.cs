@@ -250,8 +250,10 @@ namespace DEVICE_BRMF55.ViewModels
                         
                         case ModulesTable.ModuleInstallState.Ok:
                         case ModulesTable.ModuleInstallState.New:
-                            // Ok and New slots need a submodule entry under their key, because
-                            // serial, type and iden are read from it directly.
+                            // Serial, type and iden are read from the submodule under the slot's
+                            // key; a slot with no module (type not read at the start) keeps its row.
+                            if (subMod == null)
+                                break;
                             item.DeviceSerial = subMod.GetModuleSerial();
                             item.DeviceType = subMod.GetModuleType();
                             item.Iden = subMod.GetModuleIden();
