@@ -54,9 +54,13 @@ namespace DEVICE_BRMF55.UserControls
             }
         }
 
+        /// <summary>
+        /// The version list raises this with its own key events; only a text box's Return sends
+        /// (the list holds none, so Return there sends nothing).
+        /// </summary>
         private void KeyPress_Event(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && e.OriginalSource is TextBox)
             {
 
                 CommonHelpers.CommandField.OnKeyHitEvent(sender, (e.OriginalSource as TextBox).Text);
