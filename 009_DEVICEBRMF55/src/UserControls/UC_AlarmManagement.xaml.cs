@@ -31,6 +31,8 @@ namespace DEVICE_BRMF55.UserControls
 				string newValue = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
 				CommandField field = (sender as FrameworkElement).DataContext as CommandField;
 				field.SetCommandValue(newValue);
+				// The click set the box's own value; clearing it lets the box follow the field again.
+				(sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
 			}
 			catch { }
 		}
