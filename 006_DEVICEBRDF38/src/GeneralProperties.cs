@@ -36,13 +36,15 @@ namespace DEVICE_BRDF38
 
         protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.103.4";
 
-        public GeneralProperties(Dictionary<string, string> parameters, IParam deviceparameters = null, int rfIndex = 1, int slaveIndex = 1) :
+        public GeneralProperties(Dictionary<string, string> parameters, IParam deviceparameters = null, int rfIndex = 1, int slaveIndex = 1, string oidPreTag = null) :
             base(parameters, deviceparameters)
         {
             // The indices must be set before InitFields, because the generated OIDs depend on
             // them.
             _rfIndex = rfIndex;
             _slaveIndex = slaveIndex;
+            // Another device's subtree (027) where its caller names one.
+            _oidPreTag = oidPreTag ?? _oidPreTag;
             InitFields(parameters);
         }
 
@@ -88,40 +90,40 @@ namespace DEVICE_BRDF38
 
             cfg = new CommandFieldConfig().SetDisplayName("Device Type");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            // Each literal OID starts with _oidPreTag, and GenerateOid also receives the RF and
+            // Each OID is built below _oidPreTag, and GenerateOid also receives the RF and
             // slave indices.
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _deviceType = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(DeviceType);
 
             cfg = new CommandFieldConfig().SetDisplayName("Serial Number");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _serialnumber = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(SerialNumber);
 
             cfg = new CommandFieldConfig().SetDisplayName("Version");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _version = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(Version);
 
             cfg = new CommandFieldConfig().SetDisplayName("Manufact. Date");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _mandate = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(ManDate);
 
             cfg = new CommandFieldConfig().SetDisplayName("Frequency Code").SetID("FREQCODE");
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.6.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.6.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _freqcode = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(FreqCode);
 
             // The remark passes through TrimEndConverter before display.
             cfg = new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK").SetFieldValueConverter(BRDFBaseParameters.TrimEndConverter);
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.9.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.9.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _iden = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(Iden);
 
@@ -129,7 +131,7 @@ namespace DEVICE_BRDF38
             fieldobject = new CommandField(cfg, _deviceparameters, "---");
             // Unlike the other identity fields this value is an INTEGER, shown through
             // InDeviceFunctionConverter.
-            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.2.50.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.4.2.50.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, fieldobject.DisplayName, -1, 2, 1500);
             _deviceIndex = new SNMPCommandField(fieldobject, snmpfield);
             _fieldlist.Add(DeviceIndex);
 

@@ -109,7 +109,8 @@ namespace DEVICE_BRVF12
 				_deviceparameters.SetValue("HWVERSION", "", "", connectionparameters["HWVERSION"]);
 			}
 
-			_genprops = new GeneralProperties(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
+			// 006's identity and statistics blocks, read in BRVF12's subtree (as its other blocks are).
+			_genprops = new GeneralProperties(connectionparameters, _deviceparameters, rfIndex, slaveIndex, "1.3.6.1.4.1.38142.5.1.1.2.15.4");
 			_centerprop = new CenterProperties(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
 			if ((_deviceparameters as BRVFBaseParameters)?.IsFeatureSupported(BRVFBaseParameters.FEAT_SECONDARY_DRYCONTACT) == true)
 			{
@@ -121,7 +122,7 @@ namespace DEVICE_BRVF12
 			}
 			_extAlarms = new ExternalAlarms(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
 			_amplifiers = new AmplifiersTable(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
-			_commStats = new CommunicationStatistics(connectionparameters, _deviceparameters, rfIndex, slaveIndex);
+			_commStats = new CommunicationStatistics(connectionparameters, _deviceparameters, rfIndex, slaveIndex, "1.3.6.1.4.1.38142.5.1.1.2.15.4");
 
 			// Item1 is the read group: GetReadIDs picks the groups, GetFieldList reads their blocks.
 			_deviceblocks.Add(new Tuple<int, DevParamBlock>(1, GenProps));

@@ -20,13 +20,15 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
         private SNMPCommandField _opticalLoss;
         protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.103.4";
 
-        public CommunicationStatistics(Dictionary<string, string> parameters, IParam deviceparameters = null, int rfIndex = 1, int slaveIndex = 1) :
+        public CommunicationStatistics(Dictionary<string, string> parameters, IParam deviceparameters = null, int rfIndex = 1, int slaveIndex = 1, string oidPreTag = null) :
                                 base(parameters, deviceparameters)
         {
             // The indices are stored before InitFields runs because GenerateOid builds every OID
             // from them.
             _rfIndex = rfIndex;
             _slaveIndex = slaveIndex;
+            // Another device's subtree (027) where its caller names one.
+            _oidPreTag = oidPreTag ?? _oidPreTag;
             InitFields(parameters);
         }
 
@@ -70,7 +72,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
             SNMPconfig = MelveTro.SNMPConfig.GetConfig(actparameters);
             cmdfield = new CommandField(new CommandFieldConfig().
                                              SetDisplayName("Packets Sent"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.25.5.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: HelperClass.GenerateOid("." + _oidPreTag + ".1.4.3.25.5.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _packetsSent = new SNMPCommandField(cmdfield, snmpfield);
 
@@ -79,7 +81,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
             // NCOMS.AllVars.CommunicationStats.PcktsLstTotal
             cmdfield = new CommandField(new CommandFieldConfig().
                                    SetDisplayName("Packets Lost"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.25.10.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: HelperClass.GenerateOid("." + _oidPreTag + ".1.4.3.25.10.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _packetsLost = new SNMPCommandField(cmdfield, snmpfield);
 
@@ -88,7 +90,7 @@ namespace DEVICE_BRDF38.BRDF38.ParameterBlocks
             // NCOMS.AllVars.CommunicationStats.FO_Loss
             cmdfield = new CommandField(new CommandFieldConfig().
                                             SetDisplayName("Optical Loss"), _deviceparameters, "---");
-            snmpfield = new SNMPField(oid: HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.3.70.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
+            snmpfield = new SNMPField(oid: HelperClass.GenerateOid("." + _oidPreTag + ".1.4.3.70.0", _oidPreTag, _rfIndex, _slaveIndex), fieldtype: (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config: SNMPconfig, displayname: cmdfield.DisplayName);
 
             _opticalLoss = new SNMPCommandField(cmdfield, snmpfield);
 
