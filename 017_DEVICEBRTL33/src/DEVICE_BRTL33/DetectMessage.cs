@@ -7,7 +7,8 @@ namespace DEVICE_BRTL33
 {
     /// <summary>
     /// Probes one device over SNMP. It counts as found only when the serial reads back non-empty
-    /// and the type string contains "RTL33"; channel limits are read only after that.
+    /// and the type string contains "RTL33" (or the model a subclass gives); channel limits are read
+    /// only after that.
     /// </summary>
     public class DetectMessage : IDetectMessage
     {
@@ -17,6 +18,7 @@ namespace DEVICE_BRTL33
         SNMPChannel.SNMPField _maxUplinkCH;
         SNMPChannel.SNMPField _maxDownlinkCH;
         bool _devfound;
+        string _model = "RTL33";
 
         /// <summary>
         /// Konstruktor - DEV - 
@@ -90,6 +92,15 @@ namespace DEVICE_BRTL33
         }
 
         /// <summary>
+        /// The same probe for another model of the family (018's BRTL38).
+        /// </summary>
+        protected DetectMessage(CommunicationChannels actchennel, Dictionary<string, string> parameters, string model)
+            : this(actchennel, parameters)
+        {
+            _model = model;
+        }
+
+        /// <summary>
         /// INT - DEV - Returns whether the device was detected
         /// </summary>
         public bool DevFound
@@ -132,7 +143,7 @@ namespace DEVICE_BRTL33
             // type read, type match. snmpvalue is reused, so by the Contains check it holds the
             // type value, not the serial.
             if (CommonHelpers.HelperClass.IpParser(executionparameters["IP"], out ipadr) && _serialfield.TryGetValue(ipadr, out snmpvalue)
-                && snmpvalue.ToString() != string.Empty && _devtypefield.TryGetValue(ipadr, out snmpvalue) && snmpvalue.ToString() != string.Empty && snmpvalue.ToString().Contains("RTL33"))
+                && snmpvalue.ToString() != string.Empty && _devtypefield.TryGetValue(ipadr, out snmpvalue) && snmpvalue.ToString() != string.Empty && snmpvalue.ToString().Contains(_model))
             {
                 _devfound = true;
                 // Return values are ignored. MaxSupportedChannel later reads FieldValue and treats
