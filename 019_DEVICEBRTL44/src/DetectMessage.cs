@@ -28,7 +28,12 @@ namespace DEVICE_BRTL44
 
         private bool _devfound;
 
-        private string _deviceType = "";
+        protected string _deviceType = "";
+
+        // Keep this list in step with GetDeviceParameters. A model mapped there but missing here
+        // is never detected.
+        private string[] _models = { "RTL44", "RTL47", "RTM39", "RTM32", "RTL31", "RTL42", "RTL48", "RTL39", "RTL35",
+                                     "RTS34", "RTS35", "RTL34", "RTM38", "RTM47", "RTM36", "RTM37", "RTL37" };
 
         public DetectMessage(CommunicationChannels actchennel, Dictionary<string, string> parameters) 
         {
@@ -137,6 +142,15 @@ namespace DEVICE_BRTL44
             }
 
             _devfound = false;
+        }
+
+        /// <summary>
+        /// The same probe for the models of another part (024's BRTM39).
+        /// </summary>
+        protected DetectMessage(CommunicationChannels actchennel, Dictionary<string, string> parameters, params string[] models)
+            : this(actchennel, parameters)
+        {
+            _models = models;
         }
 
         public bool DevFound 
@@ -292,25 +306,7 @@ namespace DEVICE_BRTL44
                         {
                             if (retval.ToString() != string.Empty)
                             {
-                                // Keep this list in step with GetDeviceParameters. A model mapped
-                                // there but missing here is never detected.
-                                if (retval.ToString().Contains("RTL44") ||
-                                    retval.ToString().Contains("RTL47") ||
-                                    retval.ToString().Contains("RTM39") ||
-                                    retval.ToString().Contains("RTM32") ||
-                                    retval.ToString().Contains("RTL31") ||
-                                    retval.ToString().Contains("RTL42") ||
-                                    retval.ToString().Contains("RTL48") ||
-                                    retval.ToString().Contains("RTL39") ||
-                                    retval.ToString().Contains("RTL35") ||
-                                    retval.ToString().Contains("RTS34") ||
-                                    retval.ToString().Contains("RTS35") ||
-                                    retval.ToString().Contains("RTL34") ||
-                                    retval.ToString().Contains("RTM38") ||
-                                    retval.ToString().Contains("RTM47") ||
-                                    retval.ToString().Contains("RTM36") ||
-                                    retval.ToString().Contains("RTM37") ||
-                                    retval.ToString().Contains("RTL37"))
+                                if (Array.Exists(_models, model => retval.ToString().Contains(model)))
                                 {
                                     _devfound = true;
                                     _deviceType = retval.ToString();
