@@ -1,144 +1,22 @@
-using System;
 using System.Net;
 using MelveTro;
-using MelveTro.SNMPChannel;
-using EllaNix;
-using CommonHelpers;
 using System.Collections.Generic;
 
 namespace DEVICE_BRSC10
 {
     /// <summary>
-    /// Probes a device over SNMP for serial number and type to decide whether this plugin handles
-    /// it.
+    /// 027's DetectMessage for the BRSC10: it handles the device when the type names SC10.
     /// </summary>
-    public class DetectMessage : IDetectMessage
+    public class DetectMessage : DEVICE_BRVF12.DetectMessage
     {
-        protected SNMPConfig snmpconfig;
-        protected SNMPField _devtypefield;
-        protected SNMPField _serialfield;
-        bool _devfound;
-        protected string _deviceType = "";
-
-        /// <summary>
-        /// Requires the keys SNMPVERSION, IP and PORT, plus SNMPSECURITY, SNMPPRIVPROT,
-        /// SNMPAUTHPROT, SNMPUSER, SNMPPRIV and SNMPAUTH on the V3 channel, or READCOMMUNITY and
-        /// WRITECOMMUNITY otherwise. A missing key throws KeyNotFoundException, and a non-numeric
-        /// PORT makes Convert.ToInt32 throw FormatException.
-        /// </summary>
         public DetectMessage(CommunicationChannels actchennel, Dictionary<string, string> parameters)
+            : base(actchennel, parameters)
         {
-            string VerStr = parameters["SNMPVERSION"];
-            int temp = 0;
-            int.TryParse(VerStr, out temp);
-
-
-            if (actchennel == CommunicationChannels.SNMPV3)
-            {                
-                SNMPv3Security secmode;
-                string actmode = parameters["SNMPSECURITY"];
-                // An unrecognised security string falls back to no authentication and no privacy,
-                // as do unknown privacy and auth protocol names.
-                switch (actmode)
-                {
-                    case "NANP":
-                        secmode = SNMPv3Security.NoAuthNoPriv;
-                        break;
-                    case "ANP":
-                        secmode = SNMPv3Security.AuthNoPriv;
-                        break;
-                    case "AP":
-                        secmode = SNMPv3Security.AuthPriv;
-                        break;
-                    default:
-                        secmode = SNMPv3Security.NoAuthNoPriv;
-                        break;
-                }
-                SNMPv3PrivModes privmode;
-                string privdesc = parameters["SNMPPRIVPROT"];
-                switch (privdesc)
-                {
-                    case "DES":
-                        privmode = SNMPv3PrivModes.DES;
-                        break;
-                    case "AES":
-                        privmode = SNMPv3PrivModes.AES;
-                        break;
-                    default :
-                        privmode = SNMPv3PrivModes.None;
-                        break;
-                }
-                SNMPv3AuthModes authmode;
-                string authmodestr = parameters["SNMPAUTHPROT"];
-                switch (authmodestr)
-                {
-                    case "MD5":
-                        authmode = SNMPv3AuthModes.MD5;
-                        break;
-                    case "SHA1":
-                        authmode = SNMPv3AuthModes.SHA1;
-                        break;
-                    default :
-                        authmode = SNMPv3AuthModes.None;
-                        break;
-                }
-                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]),
-                    "", "", secmode,
-                    parameters["SNMPUSER"],
-                    parameters["SNMPPRIV"],
-                    parameters["SNMPAUTH"],
-                    privmode,authmode);                
-                // Both branches read the same two OIDs and differ only in the SNMP config, so
-                // change them together.
-                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig, "", -1, 2, 1500);
-                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig, "", -1, 2, 1500);
-            }
-            else
-            {
-                snmpconfig = new SNMPConfig(SNMPVersions.SNMPv1, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"],
-                    parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
-                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig, "", -1, 2, 1500);
-                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig, "", -1, 2, 1500);
-            }
-            _devfound = false;
         }
 
-        public bool DevFound { get { return _devfound; } }
-
-        public byte[] GetByteMessage() { return null; }
-
-        public List<CommunicationChannels> GetSupportedChannels() { return new List<CommunicationChannels>() { { CommunicationChannels.SNMPV2 } }; }
-
-        public bool ExecuteMessage(Dictionary<string, string> executionparameters, IConnection actConnection)
+        protected override bool IsSupported(IPAddress ip, object devType)
         {
-            string ipString = executionparameters["IP"];
-            if (HelperClass.IpParser(ipString, out IPAddress ip))
-            {
-                if (_serialfield.TryGetValue(ip, out object serial))
-                {
-                    if (serial.ToString() != string.Empty)
-                    {
-                        if (_devtypefield.TryGetValue(ip, out object devType))
-                        {
-                            if (devType.ToString() != string.Empty)
-                            {
-                                if (devType.ToString().Contains("SC10"))
-                                {
-                                    _devfound = true;
-                                    _deviceType = devType.ToString();
-                                    return true;
-                                }
-                            }
-                        }
-                    }
-                } 
-            }
-            
-            _devfound = false;
-            return false;
+            return devType.ToString().Contains("SC10");
         }
-
-        DetectMessageType IDetectMessage.GetMessageType() { return DetectMessageType.EXECUTEABLE; }
-    
     }
 }

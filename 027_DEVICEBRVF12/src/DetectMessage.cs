@@ -163,25 +163,7 @@ namespace DEVICE_BRVF12
                         {
                             if (devType.ToString() != string.Empty)
                             {
-                                // se è BRSD10 ci deve essere anche la revision della HW
-                                if (devType.ToString().Contains("BRSD10"))
-                                {
-                                   // devo controllare anche la versione hw
-                                    if (_hwVersion.TryGetValue(ip, out object hwv))
-                                    {
-                                        if (HelperClass.ConvertToversion(hwv?.ToString()) >= new Version(2, 0, 0, 0))
-                                        {
-                                            _devfound = true;
-                                            _deviceType = devType.ToString();
-                                            return true;
-                                        }
-                                    }                                    
-                                }
-                                if (devType.ToString().Contains("BRVF12") ||
-                                        devType.ToString().Contains("BRSC14") ||
-                                        devType.ToString().Contains("BRSD11") ||
-                                        devType.ToString().Contains("BRSF10") ||
-                                        devType.ToString().Contains("BRRV10"))
+                                if (IsSupported(ip, devType))
                                 {
                                     _devfound = true;
                                     _deviceType = devType.ToString();
@@ -196,6 +178,31 @@ namespace DEVICE_BRVF12
             
             _devfound = false;
             return false;
+        }
+
+        /// <summary>
+        /// Whether the type read names a model of this plug-in. A subclass (013's BRSC10, 014's
+        /// BRSD10) gives its own models.
+        /// </summary>
+        protected virtual bool IsSupported(IPAddress ip, object devType)
+        {
+            // se è BRSD10 ci deve essere anche la revision della HW
+            if (devType.ToString().Contains("BRSD10"))
+            {
+               // devo controllare anche la versione hw
+                if (_hwVersion.TryGetValue(ip, out object hwv))
+                {
+                    if (HelperClass.ConvertToversion(hwv?.ToString()) >= new Version(2, 0, 0, 0))
+                    {
+                        return true;
+                    }
+                }                                    
+            }
+            return devType.ToString().Contains("BRVF12") ||
+                    devType.ToString().Contains("BRSC14") ||
+                    devType.ToString().Contains("BRSD11") ||
+                    devType.ToString().Contains("BRSF10") ||
+                    devType.ToString().Contains("BRRV10");
         }
 
         DetectMessageType IDetectMessage.GetMessageType() { return DetectMessageType.EXECUTEABLE; }
