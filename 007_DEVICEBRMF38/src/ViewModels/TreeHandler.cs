@@ -97,7 +97,9 @@ namespace DEVICE_BRMF38.ViewModels {
       this._master.SerialNumber = this._masterData.SerialNumber.FieldObject.MomText;
       this._master.Iden = this._masterData.Iden.FieldObject.MomText;
       // The master device itself is always treated as installed.
-      this._master.HandleSystemState(ModulesTable.ModuleInstallState.Ok);
+      // 008's DeviceContainer takes 008's ModuleInstallState, whose members have this table's
+      // values (0 to 3).
+      this._master.HandleSystemState(DEVICE_BRMF47.ModulesTable.ModuleInstallState.Ok);
       this._master.DevStatus =
         this._masterHasAnyError?.Invoke() ?? false ? DeviceContainer.DeviceStatus.Error
           : DeviceContainer.DeviceStatus.Ok;
@@ -123,7 +125,7 @@ namespace DEVICE_BRMF38.ViewModels {
         }
 
         rfContainer.Iden = $"RF Module {rfContainer.RFIndex}";
-        rfContainer.HandleSystemState(state);
+        rfContainer.HandleSystemState((DEVICE_BRMF47.ModulesTable.ModuleInstallState)state);
         foreach (var line in rfContainer.Children) {
           var state1 = this._table.GetModuleInstallState(line.RFIndex, line.Slaveindex);
           line.ItemVisible = StateToVis(state1);
@@ -162,7 +164,7 @@ namespace DEVICE_BRMF38.ViewModels {
           // Expander visibility is handled for each slave, then for its line, then for the root,
           // each time after the ItemVisible values below it are set.
           line.HandleExpnaderVisibility();
-          line.HandleSystemState(state1);
+          line.HandleSystemState((DEVICE_BRMF47.ModulesTable.ModuleInstallState)state1);
         }
 
         rfContainer.HandleExpnaderVisibility();
