@@ -20,6 +20,11 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
     public class CoreRF : ISubModule, IModuleCore
     {
         #region private fields
+        /// <summary>
+        /// The module subtree this unit's RF blocks build their OIDs on; 008's blocks that serve
+        /// here (alarms, packet counters) take it in place of their own.
+        /// </summary>
+        private const string OIDPRETAG = "1.3.6.1.4.1.38142.5.1.1.1.10.4";
         private int _rfIndex;
         private bool _factorymode;
 
@@ -68,11 +73,11 @@ namespace DEVICE_BRMF55.BRMF55.RFModule
             _factorymode = connectionparameters.ContainsKey("SNMPUSER") && connectionparameters["SNMPUSER"] == "bhe";
 
             _genprops = new RFGeneralProp(connectionparameters, rfIndex, _deviceparameters);
-            _centeralarm = new RFCenterAlarms(connectionparameters, rfIndex, _deviceparameters);
+            _centeralarm = new RFCenterAlarms(connectionparameters, rfIndex, _deviceparameters, OIDPRETAG);
             _downlink = new RFDownlink(connectionparameters, rfIndex, _deviceparameters);
             _uplink = new RFUplink(connectionparameters, rfIndex, _deviceparameters);
             _factory = new RFFactory(connectionparameters, rfIndex, _deviceparameters);
-            _communicationStats = new RFCommunicationStats(connectionparameters, rfIndex, _deviceparameters);
+            _communicationStats = new RFCommunicationStats(connectionparameters, rfIndex, _deviceparameters, OIDPRETAG);
             _commands = new RFCommands(connectionparameters, rfIndex, _deviceparameters);
 
             // Item1 is the read group; 100 is what the master reads of a lost module.

@@ -32,10 +32,12 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
         /// InitFields must run before any binding or mask method is used, because it creates every
         /// field those members dereference.
         /// </summary>
-        public RFCenterAlarms(Dictionary<string, string> parameters, int rfIndex, IParam deviceparameters = null)
+        public RFCenterAlarms(Dictionary<string, string> parameters, int rfIndex, IParam deviceparameters = null, string oidPreTag = null)
               : base(parameters, deviceparameters)
         {
             _rfIndex = rfIndex;
+            // Another device's module subtree (009) where its caller names one.
+            _oidPreTag = oidPreTag ?? _oidPreTag;
             InitFields(parameters);
             FillAlarmMask();
         }
@@ -182,7 +184,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             // CenterAlarmMom
             //--------------------------------
             controlconfigdef = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Mom").SetUnit("°C"), _deviceparameters);
-            SNMPObjdef = new SNMPField(HelperClass.GenerateOid(@".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.20.1.0", _oidPreTag, _rfIndex), 2, config, controlconfigdef.DisplayName);
+            SNMPObjdef = new SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.3.20.1.0", _oidPreTag, _rfIndex), 2, config, controlconfigdef.DisplayName);
             _centeralarmmom = new SNMPCommandField(controlconfigdef, SNMPObjdef, null, null, null, null);
             _fieldlist.Add(this.CenterAlarmMom);
 
@@ -190,7 +192,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             // CenterAlarmTrapMask
             //--------------------------------
             controlconfigdef = new CommandField(new CommandFieldConfig().SetDisplayName("Trap Mask").SetUnit(""), _deviceparameters);
-            SNMPObjdef = new SNMPField(HelperClass.GenerateOid(@".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.20.3.0", _oidPreTag, _rfIndex), 2, config, controlconfigdef.DisplayName);
+            SNMPObjdef = new SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.3.20.3.0", _oidPreTag, _rfIndex), 2, config, controlconfigdef.DisplayName);
             _centeralarmtrapmask = new SNMPCommandField(controlconfigdef, SNMPObjdef, null, null, null, null);
             _fieldlist.Add(this.CenterAlarmTrapMask);
 
@@ -198,7 +200,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             // CenterAlarmDryMask
             //--------------------------------
             controlconfigdef = new CommandField(new CommandFieldConfig().SetDisplayName("Dry Mask").SetUnit(""), _deviceparameters);
-            SNMPObjdef = new SNMPField(HelperClass.GenerateOid(@".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.20.4.0", _oidPreTag, _rfIndex), 2, config, controlconfigdef.DisplayName);
+            SNMPObjdef = new SNMPField(HelperClass.GenerateOid("." + _oidPreTag + ".1.3.20.4.0", _oidPreTag, _rfIndex), 2, config, controlconfigdef.DisplayName);
             _centeralarmdrymask = new SNMPCommandField(controlconfigdef, SNMPObjdef, null, null, null, null);
             _fieldlist.Add(this.CenterAlarmDryMask);
 

@@ -20,9 +20,11 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
         private SNMPCommandField _packetsLost;
 
         protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.15.4";
-        public RFCommunicationStats(Dictionary<string, string> parameters, int rfIndex, IParam deviceparameters = null) : base(parameters, deviceparameters)
+        public RFCommunicationStats(Dictionary<string, string> parameters, int rfIndex, IParam deviceparameters = null, string oidPreTag = null) : base(parameters, deviceparameters)
         {
             _rfIndex = rfIndex;
+            // Another device's module subtree (009) where its caller names one.
+            _oidPreTag = oidPreTag ?? _oidPreTag;
             // The index is stored before InitFields because both counter OIDs are generated from
             // it.
             InitFields(parameters);
@@ -47,7 +49,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Packets Sent"), _deviceparameters, "---");
             // These templates have no leading dot, unlike the other blocks. They still go through
             // GenerateOid with the same prefix and index.
-            oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.25.5.0", _oidPreTag, _rfIndex);
+            oid = HelperClass.GenerateOid(_oidPreTag + ".1.3.25.5.0", _oidPreTag, _rfIndex);
             // Packets Sent is created with type byte 66 and Packets Lost with 4. Each type stays
             // tied to its own OID.
             snmpf = new SNMPField(oid, (byte)66, snmpconfig, cfield.DisplayName);
@@ -55,7 +57,7 @@ namespace DEVICE_BRMF47.BRMF47.RFModule.ParameterBlocks
             _fieldlist.Add(PacketsSent);
 
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Packets Lost"), _deviceparameters, "---");
-            oid = HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.3.25.10.0", _oidPreTag, _rfIndex);
+            oid = HelperClass.GenerateOid(_oidPreTag + ".1.3.25.10.0", _oidPreTag, _rfIndex);
             snmpf = new SNMPField(oid, (byte)4, snmpconfig, cfield.DisplayName);
             _packetsLost = new SNMPCommandField(cfield, snmpf);
             _fieldlist.Add(PacketsLost);
