@@ -112,6 +112,8 @@ namespace DEVICE_BRPL25.UserControls
         private void Click_Event(object sender, RoutedEventArgs e)
         {
             CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as SmallUCLibrary.ParameterCheckerWTabControl).ClearValue(SmallUCLibrary.ParameterCheckerWTabControl.CboxCheckedProperty);
         }
     }
 }
