@@ -88,6 +88,8 @@ namespace DEVICE_BRPL38.UserControls
 			if (sender is SmallUCLibrary.ParameterCheckerWTabControl)
 			{
 				CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+				// The click set the box's own value; clearing it lets the box follow the field again.
+				(sender as ParameterCheckerWTabControl).ClearValue(ParameterCheckerWTabControl.CboxCheckedProperty);
 			}
 		}
 
@@ -392,6 +394,8 @@ namespace DEVICE_BRPL38.UserControls
 		private void Indep_Click(object sender, RoutedEventArgs e)
 		{
 			(((CheckBox)sender).DataContext as SNMPCommandField).FieldObject.SetCommandValue(((CheckBox)sender).IsChecked.GetValueOrDefault()? "1" : "0");
+			// The click set the box's own value; clearing it lets the box follow the field again.
+			((CheckBox)sender).ClearValue(CheckBox.IsCheckedProperty);
 		}
 		#region Screenshot
 		private void ScreenShot_Click(object sender, RoutedEventArgs e)

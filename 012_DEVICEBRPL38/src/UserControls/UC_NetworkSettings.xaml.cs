@@ -58,6 +58,8 @@ namespace DEVICE_BRPL38.UserControls
 			if (sender is SmallUCLibrary.ParameterChecker)
 			{
 				CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+				// The click set the box's own value; clearing it lets the box follow the field again.
+				(sender as ParameterChecker).ClearValue(ParameterChecker.CboxCheckedProperty);
 			}
 		}
 
