@@ -339,6 +339,8 @@ namespace DEVICE_BRSC10.UserControls
         private void Indep_Click(object sender, RoutedEventArgs e)
         {
             (((CheckBox)sender).DataContext as SNMPCommandField).FieldObject.SetCommandValue(((CheckBox)sender).IsChecked == true ? "1" : "0");
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            ((CheckBox)sender).ClearValue(CheckBox.IsCheckedProperty);
         }
         #endregion
 

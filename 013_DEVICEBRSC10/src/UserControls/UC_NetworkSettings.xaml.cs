@@ -48,6 +48,8 @@ namespace DEVICE_BRSC10.UserControls
             if (sender is ParameterChecker)
             {
                 CommandField.OnClickEvenet(sender, (((CheckBox)e.OriginalSource).IsChecked == true) ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as ParameterChecker).ClearValue(ParameterChecker.CboxCheckedProperty);
             }
         }
 
