@@ -328,7 +328,7 @@ namespace DEVICE_BRDF38.UserControls
           e.Column.Header = "User Name";
           break;
 
-        case "UserBHEPriv":
+        case "UserIXVEFENPriv":
           e.Column.Header = "Privilege";
           break;
 
