@@ -86,6 +86,8 @@ namespace DEVICE_BRDF38.UserControls
             if (sender is ParameterCheckerWTabControl)
             {
                 CommandField.OnClickEvenet(sender, ((e.OriginalSource as System.Windows.Controls.CheckBox).IsChecked ?? false)==true ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as ParameterCheckerWTabControl).ClearValue(ParameterCheckerWTabControl.CboxCheckedProperty);
             }
         }
     }

@@ -360,7 +360,11 @@ namespace DEVICE_BRDF38.UserControls
       // Only ParameterCheckerWTabControl senders are forwarded. A checked box sends "1"; unchecked
       // or indeterminate (null) sends "0".
       if (sender is SmallUCLibrary.ParameterCheckerWTabControl)
+      {
         CommonHelpers.CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked == true ? "1" : "0");
+        // The click set the box's own value; clearing it lets the box follow the field again.
+        (sender as SmallUCLibrary.ParameterCheckerWTabControl).ClearValue(SmallUCLibrary.ParameterCheckerWTabControl.CboxCheckedProperty);
+      }
     }
 
     #endregion

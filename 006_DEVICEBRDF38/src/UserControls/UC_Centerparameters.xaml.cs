@@ -43,7 +43,11 @@ namespace DEVICE_BRDF38.UserControls
       // Same rule as the sub screen: only ParameterCheckerWTabControl senders are forwarded, with
       // "1" for checked and "0" otherwise.
       if (sender is SmallUCLibrary.ParameterCheckerWTabControl)
+      {
         CommonHelpers.CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked == true ? "1" : "0");
+        // The click set the box's own value; clearing it lets the box follow the field again.
+        (sender as SmallUCLibrary.ParameterCheckerWTabControl).ClearValue(SmallUCLibrary.ParameterCheckerWTabControl.CboxCheckedProperty);
+      }
     }
 
     /// <summary>

@@ -62,6 +62,8 @@ namespace DEVICE_BRMF47.UserControls
                 // bound as the control's DataContext.
                 string temp = (sender as SmallUCLibrary.LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
                 (((FrameworkElement)(sender as SmallUCLibrary.LabelLampTwoCheckBox)).DataContext as CommonHelpers.CommandField).SetCommandValue(temp);
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as SmallUCLibrary.LabelLampTwoCheckBox).ClearValue(SmallUCLibrary.LabelLampTwoCheckBox.IsCBOneCheckedProperty);
             }
             catch
             {
