@@ -32,6 +32,7 @@ namespace DEVICE_DDAS
         private bool _firstcycle = true;
         private bool _refreshmodeauto;
         private bool _refreshnow;
+        private bool _masksloaded;	// have the alarm masks been loaded once?
         private bool _factorymode;
         private DDASParameters _deviceparameters;
         private List<Tuple<int, DevParamBlock>> _deviceblocks;
@@ -1112,6 +1113,8 @@ namespace DEVICE_DDAS
 
                 bool success = false;
                 bool succesremote = false;
+                var alarmfields = CenterAlarm.GetSNMPFields();
+                int alarmreads = 0;
 
                 foreach (var fieldtoread in fieldstoread )
                 {
@@ -1120,6 +1123,7 @@ namespace DEVICE_DDAS
                     if (_actconnection.Read(new List<object>() { fieldtoread}, out readvalues, ActTargetIP))
                     {
                         success |= ok;                       
+                        alarmreads += alarmfields.Contains(fieldtoread) ? 1 : 0;
                     }
                 }
 
@@ -1142,6 +1146,15 @@ namespace DEVICE_DDAS
                 {
 
                     CenterAlarm.SyncData(refreshmodeauto, refreshnow);
+                    // The edited flags take the device's masks after the first cycle that read
+                    // every alarm field and on a forced refresh, as 023 does, so Apply writes what
+                    // the device held plus the change.
+                    bool masksread = alarmreads == alarmfields.Count;
+                    if (refreshnow || masksread && !_masksloaded)
+                    {
+                        CenterAlarm.RefreshAlarmMask();
+                    }
+                    _masksloaded |= masksread;
                     SetFields(CenterAlarm.FieldList, ActTargetIP);
 
                     GenProps.SyncData(refreshmodeauto, refreshnow);
