@@ -29,6 +29,8 @@ namespace DEVICE_DDAS
                 // An indeterminate checkbox (IsChecked null) is sent as "0", the same as
                 // unchecked.
                 CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as SmallUCLibrary.ParameterCheckerWTabControl).ClearValue(SmallUCLibrary.ParameterCheckerWTabControl.CboxCheckedProperty);
             }
         }
 

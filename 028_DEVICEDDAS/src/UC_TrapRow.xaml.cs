@@ -37,6 +37,8 @@ namespace DEVICE_DDAS
         private void CBox_Click(object sender, RoutedEventArgs e)
         {
             CommonHelpers.CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault()?"1":"0");
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as CheckBox).ClearValue(CheckBox.IsCheckedProperty);
         }
 
         /// <summary>

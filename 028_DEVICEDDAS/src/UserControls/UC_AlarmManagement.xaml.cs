@@ -54,6 +54,8 @@ namespace DEVICE_DDAS.UserControls
             {
                 var Lng = ((sender) as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
                 (((sender as LabelLampTwoCheckBox).DataContext) as CommandField).SetCommandValue(Lng);
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
             }
             catch { }
         }
