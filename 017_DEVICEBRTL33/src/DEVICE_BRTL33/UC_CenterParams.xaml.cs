@@ -26,6 +26,8 @@ namespace DEVICE_BRTL33
             if (sender is SmallUCLibrary.ParameterCheckerWTabControl)
             {
                 CommandField.OnClickEvenet(sender, (e.OriginalSource as System.Windows.Controls.CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as SmallUCLibrary.ParameterCheckerWTabControl).ClearValue(SmallUCLibrary.ParameterCheckerWTabControl.CboxCheckedProperty);
             }
         }
 

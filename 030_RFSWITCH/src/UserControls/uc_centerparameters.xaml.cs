@@ -29,6 +29,8 @@ namespace RF_SWITCH.UserControls
             if (sender is ParameterCheckerWTabControl)
             {
                 CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as ParameterCheckerWTabControl).ClearValue(ParameterCheckerWTabControl.CboxCheckedProperty);
             }
         }
 

@@ -23,18 +23,23 @@ namespace RF_SWITCH.UserControls
             // PolarityClosed_Click reads checkbox two.
             string value = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
             ((sender as LabelLampTwoCheckBox).DataContext as CommandField).SetCommandValue(value);
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
         }
 
         private void PolarityOpen_Click(Object sender, EventArgs e)
         {
             string value = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
             ((sender as LabelLampTwoCheckBox).DataContext as CommandField).SetCommandValue(value);
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
         }
 
         private void PolarityClosed_Click(Object sender, EventArgs e)
         {
             string value = (sender as LabelLampTwoCheckBox).IsCBTwoChecked ? "1" : "0";
             ((sender as LabelLampTwoCheckBox).DataContext as CommandField).SetCommandValue(value);
+            (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBTwoCheckedProperty);
         }
         private void KeyPress_Event(object sender, KeyEventArgs e)
         {

@@ -35,7 +35,11 @@ namespace OPTICAL_SLAVE.UserControls
             // Only checkbox parameter controls send a value. A ticked box sends "1". An unticked
             // or indeterminate box sends "0", because a null IsChecked becomes false.
             if (sender is SmallUCLibrary.ParameterCheckerWTabControl)
+            {
                 CommonHelpers.CommandField.OnClickEvenet(sender, ((e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() == true) ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as SmallUCLibrary.ParameterCheckerWTabControl).ClearValue(SmallUCLibrary.ParameterCheckerWTabControl.CboxCheckedProperty);
+            }
         }
 
         private void SpinnerKeyPress_Event(object sender, KeyEventArgs e)
