@@ -334,6 +334,12 @@ namespace DEVICE_BRNL13
         #endregion
 
         /// <summary>
+        /// The factory user's keyword that the Core hands over as the "factory" value (CoreBRNL13's
+        /// "ixvefen"); a device that shares these parameters names its own.
+        /// </summary>
+        protected virtual string FactoryKeyword { get { return "ixvefen"; } }
+
+        /// <summary>
         /// ConfigParametersDic is static, so every instance shares it, and it is built on the first
         /// construction. The ContainsKey checks let later constructions run without Dictionary.Add
         /// throwing on duplicate keys. IsConfigField looks only at whether a key is present, so the
@@ -831,7 +837,7 @@ namespace DEVICE_BRNL13
                 // ValidateValue's list, so no entered value is clamped by it there. The setting
                 // stays on this instance until the next "factory" call.
                 case "factory":
-                    if (paramvalue == "ixvefen")
+                    if (paramvalue == FactoryKeyword)
                     {
                         if (MUTETIME_MIN != 0)
                         {
