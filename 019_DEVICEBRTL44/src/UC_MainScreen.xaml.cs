@@ -645,6 +645,36 @@ namespace DEVICE_BRTL44
         }
 
         /// <summary>
+        /// The Alarms tab's buttons act on the CenterAlarms they sit on: Apply packs the rows'
+        /// ticks into the mask fields, Refresh sets the ticks from the masks last read.
+        /// </summary>
+        private void AlarmApply_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                CenterAlarms centralData = (sender as Button).DataContext as CenterAlarms;
+                if (centralData != null)
+                {
+                    centralData.SetAlarmMask();
+                }
+            }
+            catch { }
+        }
+
+        private void AlarmRefresh_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                CenterAlarms centralData = (sender as Button).DataContext as CenterAlarms;
+                if (centralData != null)
+                {
+                    centralData.RefreshAlarmMask();
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Apply and reload use the same pattern: the command is sent first, then the radio button
         /// is unchecked so it can act as a push button again.
         /// </summary>
