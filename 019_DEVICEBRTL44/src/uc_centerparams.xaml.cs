@@ -33,6 +33,8 @@ namespace DEVICE_BRTL44
             if (sender is ParameterCheckerWTabControl)
             {
                 CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked == true ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as ParameterCheckerWTabControl).ClearValue(ParameterCheckerWTabControl.CboxCheckedProperty);
             }
 
         }

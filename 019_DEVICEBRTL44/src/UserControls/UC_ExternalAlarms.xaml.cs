@@ -53,6 +53,8 @@ namespace DEVICE_BRTL44.UserControls
             // control's DataContext.
             string checkedStatus = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
             ((sender as LabelLampTwoCheckBox).DataContext as CommandField).SetCommandValue(checkedStatus);
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
         }
 #endregion
 
@@ -63,11 +65,13 @@ namespace DEVICE_BRTL44.UserControls
             // "0".
             string checkedStatus = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
             ((sender as LabelLampTwoCheckBox).DataContext as CommandField).SetCommandValue(checkedStatus);
+            (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
         }
         private void PolarityClosed_Click(object sender, System.EventArgs e)
         {
             string checkedStatus = (sender as LabelLampTwoCheckBox).IsCBTwoChecked ? "1" : "0";
             ((sender as LabelLampTwoCheckBox).DataContext as CommandField).SetCommandValue(checkedStatus);
+            (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBTwoCheckedProperty);
         }
 #endregion
 

@@ -75,6 +75,8 @@ namespace DEVICE_BRTL44.UserControls
             if (sender is SmallUCLibrary.ParameterChecker)
             {
                 CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked.GetValueOrDefault() ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as SmallUCLibrary.ParameterChecker).ClearValue(SmallUCLibrary.ParameterChecker.CboxCheckedProperty);
             }
         }
         private void KeyPress_Event(object sender, KeyEventArgs e)
