@@ -246,8 +246,8 @@ namespace CommonDeviceModules.ParameterBlock
     }
     /// <summary>
     /// A call with no arguments binds to the parameterless overload above, not to this one, because
-    /// C# prefers the candidate that needs no omitted optional arguments; so each form hands on to
-    /// the one the block overrides.
+    /// C# prefers the candidate that needs no omitted optional arguments.
+    /// Each form hands on to the one the block overrides.
     /// </summary>
     public virtual List<object> GetSNMPFields(bool isFactory = true, bool isIni = true)
     {
