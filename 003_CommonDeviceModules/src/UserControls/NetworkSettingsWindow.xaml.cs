@@ -33,6 +33,8 @@ namespace CommonDeviceModules.UserControls
         private void Click_Event(object sender, RoutedEventArgs e)
         {
             CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked == true ? "1" : "0");
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as SmallUCLibrary.ParameterChecker).ClearValue(SmallUCLibrary.ParameterChecker.CboxCheckedProperty);
         }
 
         /// <summary>
