@@ -1,6 +1,7 @@
 using MelveTro;
-using CommonDeviceModules.ParameterBlock;
+using CommonDeviceModules;
 using CommonHelpers;
+using System.CodeDom;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,7 +9,7 @@ using System.Windows.Controls;
 
 namespace CommonDeviceModules
 {
-    public class SnmpFactoryTable : DevParamBlock
+    public class SnmpFactoryTable : CommonDeviceModules.ParameterBlock.DevParamBlock
     {
         //RF&SW
         private const string v1oid = ".1.2.1";

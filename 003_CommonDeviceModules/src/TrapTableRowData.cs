@@ -9,6 +9,7 @@ using MelveTro;
 using EllaNix;
 using CommonHelpers;
 using Xceed.Wpf.Toolkit;
+using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using System.Xml.Serialization;
