@@ -254,9 +254,9 @@ namespace DEVICE_BRMF55
         {
             var snmpObjects = new List<object>();
 
-            // The cast requires every list entry, including those from the trap rows, to be an
-            // SNMPCommandFieldLocal; any other type throws InvalidCastException.
-            foreach (SNMPCommandFieldLocal field in FieldList)
+            // The trap rows (CommonDeviceModules' TrapTableRowData) hold plain SNMPCommandFields,
+            // so the loops take that type.
+            foreach (CommonDeviceModules.SNMPCommandField field in FieldList)
             {
                 // The main SNMP object is always included. The init and factory objects are added
                 // only when present, so each field contributes one to three objects.
@@ -278,7 +278,7 @@ namespace DEVICE_BRMF55
 
         public override bool SyncData(bool autorefresh = true, bool forcerefresh = false)
         {
-            foreach (SNMPCommandFieldLocal field in FieldList)
+            foreach (CommonDeviceModules.SNMPCommandField field in FieldList)
             {
                 // Every field is synced, and the result is true whatever the individual fields do.
                 field.SyncValues(autorefresh, forcerefresh: forcerefresh);
@@ -291,7 +291,7 @@ namespace DEVICE_BRMF55
         {
             var snmpObjects = new List<object>();
 
-            foreach (SNMPCommandFieldLocal field in FieldList)
+            foreach (CommonDeviceModules.SNMPCommandField field in FieldList)
             {
                 // Fields with an empty ID are left out; a null ID is not equal to string.Empty and
                 // is still included.

@@ -22,8 +22,9 @@ namespace DEVICE_BRMF55.BRMF55.ConfigManagement
 
         /// <summary>
         /// Returns the fields of all given blocks whose live OID matches any selected field, in
-        /// block order. Every field must have a live SNMPObject, and repeated selected OIDs do not
-        /// repeat results.
+        /// block order. A field without a live SNMPObject (the SNMP settings' trap rows hold three,
+        /// Apply, Enabled and Disabled) matches none, and repeated selected OIDs do not repeat
+        /// results.
         /// </summary>
         internal static List<SNMPCommandField> FilterHelper(List<Tuple<int, DevParamBlock>> currentBlocks, List<SNMPField> selectedFields)
         {
@@ -33,7 +34,7 @@ namespace DEVICE_BRMF55.BRMF55.ConfigManagement
             {
                 allFieldsCombined.AddRange(item.Item2.FieldList);
             }
-            allFieldsCombined = allFieldsCombined.Where(x => selectedFields.Any(y => y.FieldOID == x.SNMPObject.FieldOID)).ToList();
+            allFieldsCombined = allFieldsCombined.Where(x => selectedFields.Any(y => y.FieldOID == x.SNMPObject?.FieldOID)).ToList();
             List<SNMPCommandField> Snmpsettings = allFieldsCombined;
             return Snmpsettings;
         }

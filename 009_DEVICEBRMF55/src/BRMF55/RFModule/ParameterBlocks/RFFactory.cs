@@ -83,7 +83,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
         public override List<object> GetSNMPFields()
         {
             List<object> SNMPList = new List<object>();
-            foreach (SNMPCommandFieldLocal scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 SNMPList.Add(scf.SNMPObject);
                 if (scf.SNMPObjectIni != null) { SNMPList.Add(scf.SNMPObjectIni); }
@@ -98,7 +98,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
         /// </summary>
         public override bool SyncData(bool autorefresh = true, bool forcerefresh = false)
         {
-            foreach (SNMPCommandFieldLocal scf in this.FieldList)
+            foreach (SNMPCommandField scf in this.FieldList)
             {
                 scf.SyncValues(true, false);
             }
@@ -118,7 +118,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             List<object> result = new List<object>();
             if (superuser)
             {
-                foreach (SNMPCommandFieldLocal scf in this.FieldList)
+                foreach (SNMPCommandField scf in this.FieldList)
                 {
                     if (!excnames.Any(x => x == scf.FieldObject.DisplayName))
                     {
