@@ -284,10 +284,13 @@ namespace DEVICE_BRMF55
 			_treeData = new TreeHandler(_modulesTable, _subModules, GenProps, HasAnyError);
 			_manualConfig = new ManualConfigView(_modulesTable, _subModules, _devcommands, _centerprop);
 
-			// The factory block 20 joins only for the factory user, and GetReadIDs adds ID 20
-			// under the same condition.
+			// The factory block 20, and the debug settings of the Factory tab, join only for the
+			// factory user, and GetReadIDs adds ID 20 under the same condition.
 			if (CheckFactoryMode(connectionparameters))
+			{
 				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, FactorySettings));
+				_deviceblocks.Add(new Tuple<int, DevParamBlock>(20, DebugData));
+			}
 
 			_cliSecurityTabState = false;
 
