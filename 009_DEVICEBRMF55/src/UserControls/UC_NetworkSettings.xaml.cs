@@ -38,6 +38,8 @@ namespace DEVICE_BRMF55.UserControls
             if (theValue != null)
             {
                 CommonHelpers.CommandField.OnClickEvenet(sender, (e.OriginalSource as CheckBox).IsChecked == true ? "1" : "0");
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                theValue.ClearValue(SmallUCLibrary.ParameterChecker.CboxCheckedProperty);
             }
         }
 
