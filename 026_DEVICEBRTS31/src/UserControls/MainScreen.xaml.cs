@@ -156,5 +156,19 @@ namespace DEVICE_BRTS31.UserControls
         {
             CommandField.OnKeyHitEvent(sender, (e.Source as TextBox).Text);
         }
+
+        /// <summary>
+        /// A FREQUP row's spinner: its buttons and the mouse wheel step the field within its
+        /// parameters' range; the Core writes the value in its next cycle.
+        /// </summary>
+        private void Spin_Event(object sender, Xceed.Wpf.Toolkit.SpinEventArgs e)
+        {
+            CommandField.OnSpinEvent(sender, e.Direction == Xceed.Wpf.Toolkit.SpinDirection.Increase);
+        }
+
+        private void Mouse_Spin(object sender, MouseWheelEventArgs e)
+        {
+            CommandField.OnSpinEvent(sender, e.Delta > 0);
+        }
     }
 }
