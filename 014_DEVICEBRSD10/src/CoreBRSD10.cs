@@ -3,21 +3,27 @@ using EllaNix;
 using CommonDeviceModules;
 using CommonDeviceModules.Views;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace DEVICE_BRSD10
 {
     /// <summary>
     /// The shortest core of a BRSD10 sub-device (trimmed from 013's CoreBRSC10): the eight blocks at
     /// one rf/slave index, one bulk read a cycle, then each block syncs from it. ErrorLogInfo asks
-    /// for the error history, which the next cycle fetches.
+    /// for the error history, which the next cycle fetches. A master's sub-module is cycled by the
+    /// master's ReadAndSyncData; started on its own, it cycles itself (StartWorker).
     /// </summary>
     public class CoreBRSD10
     {
         private IConnection _actconnection;
         private IPAddress _acttargetip;
         private PluginState _state = PluginState.INITIAL;
+        private BackgroundWorker _deviceworker;
+        private readonly AutoResetEvent _waitfor = new AutoResetEvent(true);
 
         public CoreBRSD10(Dictionary<string, string> connectionparameters, IConnection connection, int rfIndex = 1, int slaveIndex = 1)
         {
@@ -56,8 +62,42 @@ namespace DEVICE_BRSD10
 
         public bool Stop()
         {
+            StopWorker();
             _state = PluginState.STOPPED;
             return true;
+        }
+
+        /// <summary>
+        /// Started on its own (PluginBRSD10.StartPlugin), the Core reads the device as 010's
+        /// CoreBRNL13 does: a worker runs DeviceWork every 800 ms (the first at once) until Stop.
+        /// </summary>
+        public void StartWorker()
+        {
+            StopWorker();
+            _state = PluginState.RUNNING;
+            _deviceworker = new BackgroundWorker();
+            _deviceworker.WorkerSupportsCancellation = true;
+            _deviceworker.DoWork += DeviceCycle;
+            _deviceworker.RunWorkerCompleted += (s, e) => { if (e.Error != null) _state = PluginState.ERROR; };
+            _deviceworker.RunWorkerAsync();
+        }
+
+        private void StopWorker()
+        {
+            _deviceworker?.CancelAsync();
+            _deviceworker = null;
+        }
+
+        private void DeviceCycle(object sender, DoWorkEventArgs e)
+        {
+            var worker = sender as BackgroundWorker;
+            while (true)
+            {
+                _waitfor.WaitOne(800);
+                if (worker.CancellationPending)
+                    return;
+                DeviceWork();
+            }
         }
 
         private bool ReadTables(List<SNMPCommandField> fields)
@@ -68,8 +108,10 @@ namespace DEVICE_BRSD10
         /// <summary>
         /// One bulk read of every block, then the blocks sync in 013's order: capabilities, alarms,
         /// identity, center values, the modules that are not disabled, the amplifier; the error
-        /// history is fetched when asked for.
+        /// history is fetched when asked for. One pass at a time, where the worker and a
+        /// ReadAndSyncData both call it.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         internal bool DeviceWork(bool refreshmodeauto = true, bool refreshnow = false, IConnection connection = null)
         {
             _actconnection = connection == null ? _actconnection : connection;

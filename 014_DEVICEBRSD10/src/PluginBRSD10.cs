@@ -38,6 +38,7 @@ namespace DEVICE_BRSD10
             try
             {
                 _device = new CoreBRSD10(connection.GetConnectionParameters(), connection, _rfIndex, _slaveIndex);
+                _device.StartWorker();
                 return true;
             }
             catch (Exception)
@@ -113,7 +114,8 @@ namespace DEVICE_BRSD10
         }
         public bool ReadAndSyncData(IConnection actchannel, bool refreshmodeauto = true, bool refreshnow = false)
         {
-            // Creates the core on first sync if StartPlugin was never called.
+            // Creates the core on first sync if StartPlugin was never called (a master's
+            // sub-module): it has no worker, each call is its cycle.
             if(_device == null)
                 _device = new CoreBRSD10(actchannel.GetConnectionParameters(), actchannel, _rfIndex, _slaveIndex);
             return _device?.DeviceWork(refreshmodeauto, refreshnow, actchannel) ?? false;
@@ -194,6 +196,7 @@ namespace DEVICE_BRSD10
             try
             {
                 _device = new CoreBRSD10(connection.GetConnectionParameters(), connection, _rfIndex, _slaveIndex);
+                _device.StartWorker();
                 return true;
             }
             catch (Exception)
