@@ -334,7 +334,7 @@ namespace DEVICE_DDAS
                 case "UserName":
                     e.Column.Header = "User Name";
                     break;
-                case "UserBHEPriv":
+                case "UserIXVEFENPriv":
                     e.Column.Header = "Privilege";
                     break;
                 case "Status":
