@@ -94,8 +94,12 @@ namespace DEVICE_BRSD10
             while (true)
             {
                 _waitfor.WaitOne(800);
+                // A pass that was running when Stop came sets RUNNING again: the worker ends STOPPED.
                 if (worker.CancellationPending)
+                {
+                    _state = PluginState.STOPPED;
                     return;
+                }
                 DeviceWork();
             }
         }
