@@ -380,6 +380,8 @@ namespace DEVICE_BRMF55.UserControls
             // Checked writes "1"; unchecked and indeterminate both write "0".
             SNMPCommandFieldLocal local = (sender as CheckBox).DataContext as SNMPCommandFieldLocal;
             local.FieldObject.SetCommandValue((sender as CheckBox).IsChecked == true ? "1" : "0");
+            // The click set the box's own value; clearing it lets the box follow the field again.
+            (sender as CheckBox).ClearValue(CheckBox.IsCheckedProperty);
         }
 
         /// <summary>
