@@ -105,9 +105,10 @@ namespace DEVICE_BRMF55
         if ((tempparam != null) && (conn != null))
         {
           List<object> list = new List<object>();
-          // Only parameters with IsSetField are sent, one per Send call. An empty result is
-          // treated as a file that holds no configuration.
-          list.AddRange(tempparam.Where(item => (item.IsSetField == true)));
+          // Only parameters with IsSetField and a value are sent, one per Send call (a field never
+          // read is saved without one, and Send can't convert it), as 006's and 030's apply. An
+          // empty result is treated as a file that holds no configuration.
+          list.AddRange(tempparam.Where(item => (item.IsSetField == true) && !string.IsNullOrEmpty(item.FieldValue)));
           if (list.Count > 0)
           {
             // Progress runs from 0 up to the count. For example, 5 set fields report 1/5 through
