@@ -2080,6 +2080,11 @@ namespace DEVICE_BRMF55
                 {
                     resretvalue &= ReadByDeviceList(item, refreshmodeauto, refreshnow);
                 }
+
+                // A requested error-log fetch reads synchronously, so it runs here on the worker
+                // thread, never in the overlapped reply callback.
+                if (DevCapabilities.IsFunctionAvailable(14))
+                    ErrorLogData.FetchTable();
                 return resretvalue;
             }
             return false;
@@ -2335,6 +2340,13 @@ namespace DEVICE_BRMF55
 
             CenterAlarm.SyncData(refreshmodeauto, refreshnow);
             SetFields(CenterAlarm.FieldList, ActTargetIP);
+
+            if (DevCapabilities.IsFunctionAvailable(14))
+            {
+                bool selecterrorscr = (TabSelect.MomText == TabId.ERRORSCREEN.ToString());
+                ErrorLogData.SyncData(refreshmodeauto && (!selecterrorscr), refreshnow);
+                SetFields(ErrorLogData.FieldList, ActTargetIP);
+            }
 
             GenProps.SyncData(refreshmodeauto, refreshnow);
             SetFields(GenProps.FieldList, ActTargetIP);
