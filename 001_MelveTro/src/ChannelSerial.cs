@@ -379,7 +379,7 @@ namespace MelveTro
             {
                 if (sp.SyncGet)
                 {
-                    base.GetFieldValueV3_GetChunk(fields, targetAddr, parameters, report);
+                    return base.GetFieldValueV3_GetChunk(fields, targetAddr, parameters, report);
                 }
                 else
                 {
