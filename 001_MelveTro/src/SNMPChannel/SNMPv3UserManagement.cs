@@ -139,10 +139,13 @@ namespace MelveTro.SNMPChannel
             if (selecteduser != null)
             {
                 // The old and new passwords are localized with the target user's own auth mode and
-                // engine ID. The bool results are not checked: a password under 8 characters or a
-                // null engine ID leaves the key null, and CalcChange then throws on it.
-                CalcLocalAuthPassword(selecteduser.AuthMode, oldkey, selecteduser.EngineID, out key1);
-                CalcLocalAuthPassword(selecteduser.AuthMode, newkey, selecteduser.EngineID, out key2);
+                // engine ID. A password under 8 characters, a null engine ID or auth mode None
+                // leaves a key null, and an error message is returned instead.
+                if (CalcLocalAuthPassword(selecteduser.AuthMode, oldkey, selecteduser.EngineID, out key1) == false
+                    || CalcLocalAuthPassword(selecteduser.AuthMode, newkey, selecteduser.EngineID, out key2) == false)
+                {
+                    return "Invalid password or auth mode";
+                }
                 data = CalcChange(key1, key2, selecteduser.AuthMode);
 
                 using (UdpTarget target = new UdpTarget(targetip))
@@ -237,6 +240,10 @@ namespace MelveTro.SNMPChannel
                             target.Close();
                             return "Error:" + result.Pdu.ErrorStatus.ToString();
                         }
+                    }
+                    else
+                    {
+                        return "Discovery failed";
                     }
                 }
             }
@@ -502,6 +509,7 @@ namespace MelveTro.SNMPChannel
                             target.Close();
                             return false;
                         }
+                        return true;
                     }
                 }
 
@@ -605,6 +613,7 @@ namespace MelveTro.SNMPChannel
                             target.Close();
                             return false;
                         }
+                        return true;
                     }
                 }
             }
@@ -704,6 +713,7 @@ namespace MelveTro.SNMPChannel
                             target.Close();
                             return false;
                         }
+                        return true;
                     }
                 }
             }
@@ -802,6 +812,7 @@ namespace MelveTro.SNMPChannel
                             target.Close();
                             return false;
                         }
+                        return true;
                     }
                 }
             }
@@ -902,6 +913,7 @@ namespace MelveTro.SNMPChannel
                             target.Close();
                             return false;
                         }
+                        return true;
                     }
                 }
             }
@@ -1022,10 +1034,11 @@ namespace MelveTro.SNMPChannel
                         List<Oid> valueset = new List<Oid>();
                         foreach (Vb var in result.Pdu.VbList)
                         {
-                            // A varbind that has left the vendor table ends processing of this
-                            // reply. Varbinds after it are neither stored nor requested again.
+                            // A varbind that has left the vendor table ends the walk. Varbinds
+                            // after it are not stored.
                             if (tableroot.IsRootOf(var.Oid) == false)
                             {
+                                bdone = false;
                                 break;
                             }
 
@@ -1078,11 +1091,12 @@ namespace MelveTro.SNMPChannel
         {
             // Walks the standard user table with GetNext across all 13 columns at once, one row
             // per request, and builds an SNMPv3User per row. Unlike the vendor walk there is no
-            // table root check and no request limit. The loop ends on endOfMibView, an exception,
-            // a non-v3 reply, an error status or a Report. The last four return userlist, which is
+            // request limit. The loop ends when a reply leaves the user table, on endOfMibView, an
+            // exception, a non-v3 reply, an error status or a Report. The last four return userlist, which is
             // still empty then because rows are only converted after the loop.
             List<SNMPv3User> userlist = new List<SNMPv3User>();
             Dictionary<uint,Dictionary<int,UserParameterInfo>> valuetable = new Dictionary<uint, Dictionary<int,UserParameterInfo>>();
+            Oid tableroot = new Oid(usmUserEngineID.Substring(0, usmUserEngineID.LastIndexOf('.')));
             List<UserParameterInfo> intermediatestructure = new List<UserParameterInfo>();
 
             using (UdpTarget target = new UdpTarget(targetip))
@@ -1188,6 +1202,13 @@ namespace MelveTro.SNMPChannel
                         {
                             target.Close();
                             return userlist;
+                        }
+
+                        // A reply in which any varbind has left the user table ends the walk
+                        // without being stored.
+                        if (result.Pdu.VbList.Any(v => tableroot.IsRootOf(v.Oid) == false))
+                        {
+                            break;
                         }
 
                         List<Oid> valueset = new List<Oid>();
