@@ -248,9 +248,10 @@ namespace MelveTro
 					// A duplicate request id is ignored, and the registry is left unchanged.
 					if (!requests.ContainsKey(context.RequestID))
 					{
-						// Replies are parsed with this registry, so the last job added decides how
-						// all later replies are decoded.
-						DefaultSNMPUserRegistry = context.Registry;
+						// Replies are parsed with this registry, so the V3 user of each job added
+						// is kept in it for decoding later replies.
+						if (context.Request != null && context.Request.Version == VersionCode.V3)
+							DefaultSNMPUserRegistry.Add(context.Request.Parameters.UserName, context.Request.Privacy);
 						AddJob(new SNMPOverlappedResponseParamsContextAsJob(context));
 					}
 				}
@@ -408,7 +409,7 @@ namespace MelveTro
 					var payloadLength = payload.Length;
 					try
 					{
-						// Parsed with the registry of the most recently added context job.
+						// Parsed with the registry that holds the V3 users of the context jobs added.
 						var result = MessageFactory.ParseMessages(payload, 0, payloadLength, Instance.DefaultSNMPUserRegistry);
 						var cnt = 0;
 						foreach (var msg in result)
@@ -753,7 +754,8 @@ namespace MelveTro
 		/// </summary>
 		public static ISnmpMessage Recv(int expectedRequestMessageId, int timeout, IPEndPoint receiver, UserRegistry registry)
 		{
-			var socket = receiver.GetSocket();
+			using (var socket = receiver.GetSocket())
+			{
 			// The buffer is sized to SharpSnmpLib's largest message, so one receive holds a whole
 			// datagram.
 			var receiverBufferSize = socket.ReceiveBufferSize = Messenger.MaxMessageSize;
@@ -794,6 +796,7 @@ namespace MelveTro
 			}
 
 			throw OperationException.Create($"wrong response type: {code}", receiver.Address);
+			}
 		}
 
 		/// <summary>
