@@ -400,8 +400,7 @@ namespace CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir
                     break;
                 case "FREQUP":
                     {
-                        MessageBox.Show("FREQ");
-                        return true;
+                        return base.ValidateValue(fieldID, linkID, rangeID, paramvalue, out validvalue, options);
                     }
                 default:
                     // Any ID not handled above is validated by the base class.
