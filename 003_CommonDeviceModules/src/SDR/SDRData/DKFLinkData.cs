@@ -652,6 +652,8 @@ namespace CommonDeviceModules.SDR.SDRData
             List<object> fieldlist = new List<object>();
             foreach (SNMPCommandField item in FieldList)
             {
+                if (_channels != null && _channels.Any(c => c != null && c.FieldList.Contains(item)))
+                    continue;
                 fieldlist.Add(item.SNMPObject);
                 if (item.SNMPObjectIni != null && IsIni)
                     fieldlist.Add(item.SNMPObjectIni);
