@@ -1110,28 +1110,28 @@ namespace CommonDeviceModules.SDR.SDRData
                     value = IndepModeCh8.FieldObject.MomText;
                     break;
                 case 9:
-                    value = IndepModeCh9.FieldObject.MomText;
+                    value = IndepModeCh9?.FieldObject.MomText;
                     break;
                 case 10:
-                    value = IndepModeCh10.FieldObject.MomText;
+                    value = IndepModeCh10?.FieldObject.MomText;
                     break;
                 case 11:
-                    value = IndepModeCh11.FieldObject.MomText;
+                    value = IndepModeCh11?.FieldObject.MomText;
                     break;
                 case 12:
-                    value = IndepModeCh12.FieldObject.MomText;
+                    value = IndepModeCh12?.FieldObject.MomText;
                     break;
                 case 13:
-                    value = IndepModeCh13.FieldObject.MomText;
+                    value = IndepModeCh13?.FieldObject.MomText;
                     break;
                 case 14:
-                    value = IndepModeCh14.FieldObject.MomText;
+                    value = IndepModeCh14?.FieldObject.MomText;
                     break;
                 case 15:
-                    value = IndepModeCh15.FieldObject.MomText;
+                    value = IndepModeCh15?.FieldObject.MomText;
                     break;
                 case 16:
-                    value = IndepModeCh16.FieldObject.MomText;
+                    value = IndepModeCh16?.FieldObject.MomText;
                     break;
             }
 
@@ -1322,6 +1322,11 @@ namespace CommonDeviceModules.SDR.SDRData
 
             foreach (var item in this.FieldList)
             {
+                if (_uplink.FieldList.Contains(item) || _downlink.FieldList.Contains(item))
+                {
+                    continue;
+                }
+
                 // chanelIndex is passed only to the links; this block's own fields are always
                 // returned in full.
                 snmpfieldlist.Add(item.SNMPObject);
