@@ -639,7 +639,8 @@ namespace CommonDeviceModules.TetraDKFparameters
             stepparam = (decimal)GetStep(paramID, String.Empty, String.Empty);
             // The int cast truncates toward zero, so values between grid points round down. A
             // quotient outside the int range throws OverflowException.
-            newvalue = minparam + (int)((newvalue - minparam) / stepparam) * stepparam;
+            if (stepparam != 0)
+                newvalue = minparam + (int)((newvalue - minparam) / stepparam) * stepparam;
             return newvalue.ToString(GetFormat(paramID, String.Empty, String.Empty), CultureInfo.InvariantCulture);
         }
     }
