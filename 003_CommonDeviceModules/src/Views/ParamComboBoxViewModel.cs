@@ -176,6 +176,10 @@ namespace CommonDeviceModules.Views
 					{
 						this._minSNMPVerComboBox.Remove(customItem);
 					}
+					base.OnPropertyChanged("MinSNMPVerComboBox");
+					// The box drops its selection with the old list, so the minimum version is
+					// selected again in the new one.
+					this._minSnmpVersion_PropertyChanged(this._minSnmpVersion, new PropertyChangedEventArgs(this._momDisplayTextPropertyName));
 				}
 			}
 		}
