@@ -81,7 +81,7 @@ namespace CommonHelpers
             _sendvalueconv = cfieldconfig == null ? null : cfieldconfig.SendValueConv;
             // Milliseconds after SetCommandValue during which CmdOn reads false even though a
             // command is pending.
-            _minIdleTime = cfieldconfig.CommandDelay;
+            _minIdleTime = cfieldconfig == null ? 0 : cfieldconfig.CommandDelay;
             _initext = defaultstring;
             _factorytext = defaultstring;
             _isenabled = false;
@@ -1042,6 +1042,9 @@ namespace CommonHelpers
                     SetDisplayName(copyfrom.DisplayName).
                     SetUnit(copyfrom.Unit).
                     SetID(copyfrom.ID).
+                    SetGroupID(copyfrom.GroupID).
+                    SetNameID(copyfrom.NameID).
+                    SetCommandDelay(copyfrom.CommandDelay).
                     SetSeparator(copyfrom.Separator);                    
             }
 
