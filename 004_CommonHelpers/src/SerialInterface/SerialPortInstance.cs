@@ -262,7 +262,7 @@ namespace CommonHelpers.SerialInterface
                                 ind2 = itm["Name"].ToString().IndexOf(")");
                                 if (ind1 < 0 || ind2 < 0)
                                 {
-                                    return;
+                                    continue;
                                 }
 
                                 // The COM name is the text between the first "(" and ")", e.g.
@@ -342,6 +342,13 @@ namespace CommonHelpers.SerialInterface
         {
             if (!disposedValue)
             {
+                if (disposing && _bw != null)
+                {
+                    _bw.CancelAsync();
+                    _waitfor.Set();
+                    _waitfor.Dispose();
+                    _bw.Dispose();
+                }
                 disposedValue = true;
             }
         }
