@@ -96,9 +96,9 @@ namespace DEVICE_Amplifiers.UserControls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Alarm mask could not be applied: " + ex.Message, "Alarm Management", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
