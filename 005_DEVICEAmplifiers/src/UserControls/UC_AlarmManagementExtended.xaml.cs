@@ -95,9 +95,9 @@ namespace DEVICE_Amplifiers.UserControls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "Apply", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
