@@ -615,6 +615,10 @@ namespace DEVICE_BRDF38
                     DOWNFREQ_MAX = (paramdic["FREQDOWN1MIN"] * 1000) + (paramdic["BANDWIDTH"] * 1000);
                     UPFREQ_MAX = (paramdic["FREQUP1MIN"] * 1000) + (paramdic["BANDWIDTH"] * 1000);
                     UPFREQ_MIN = (paramdic["FREQUP1MIN"] * 1000);
+                    SetMinValue(FREQDOWN_ID, DOWNFREQ_MIN);
+                    SetMaxValue(FREQDOWN_ID, DOWNFREQ_MAX);
+                    SetMinValue(FREQUP_ID, UPFREQ_MIN);
+                    SetMaxValue(FREQUP_ID, UPFREQ_MAX);
                     break;
                 case BANDWIDTH_ID:
                     double bw = 0;
