@@ -123,13 +123,13 @@ namespace DEVICE_BRDF38.BRTS28.ConfigManagement
     public bool ApplyConfig(params object[] parameters)
     {
       // Polls 100 ms apart until FieldReadbackValue equals the value sent. It stops after 50
-      // reads, about 5 s.
+      // reads, about 5 s. A command (SAVEINI) is taken as confirmed without a read.
       bool ReadBack(IConnection connection, List<object> readbackList)
       {
         // read back
         System.Threading.Thread.Sleep(100);      // give the device some time to react
         var sendvalue = (readbackList[0] as ISNMP).GetFieldValue();
-        var repeat = true;
+        var repeat = !(readbackList[0] as SNMPConfigParameter).IsDoCommand;
         int cnt = 0;
         while (repeat)
         {
@@ -137,7 +137,7 @@ namespace DEVICE_BRDF38.BRTS28.ConfigManagement
           var readbackvalue = (readbackList[0] as SNMPConfigParameter).FieldReadbackValue;
           cnt++;
           if (cnt > 50)
-            return true;
+            return false;
           repeat = (sendvalue != readbackvalue);
           if (repeat)
             System.Threading.Thread.Sleep(100);      // give the device some time to react
