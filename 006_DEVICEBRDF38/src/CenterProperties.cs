@@ -230,6 +230,7 @@ namespace DEVICE_BRDF38
             field = new CommandField(fieldconfig, _deviceparameters, "---");
             snmponfield = null; //No Live OID
             snmponfieldini = null; //No Config OID
+            snmponfieldfac = null; //No Factory OID
             _tamper = new SNMPCommandField(field, snmponfield, snmponfieldini, snmponfieldfac);
             _fieldlist.Add(Tamper);
 
