@@ -502,7 +502,7 @@ namespace DEVICE_BRDF38
                 }
             }
 
-            return error && ISModuleDisabled();
+            return error && !ISModuleDisabled();
         }
 
         /// <summary>
