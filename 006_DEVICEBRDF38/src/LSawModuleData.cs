@@ -215,8 +215,9 @@ namespace DEVICE_BRDF38
             snmp = new SNMPChannel.SNMPField(HelperClass.GenerateOid(nd, dot, _rfIndex, _slaveIndex), 4, config,
                     devicename + cf.DisplayName);
 
+            int alcIndex = _fieldlist.IndexOf(_alcregvolt);
             _alcregvolt = new SNMPCommandField(cf, snmp);
-            _fieldlist.Add(ALCRegVolt);
+            _fieldlist[alcIndex] = ALCRegVolt;
 
             cf = new CommandField((new CommandFieldConfig().SetDisplayName("Mute State").SetFieldValueConverter(new FieldValueConverter(BRDFBaseParameters.InActiveConverter))
                 .SetFieldAlarmConverter(new FieldAlarmConverter(BRDFBaseParameters.ActiveAlarmConverter)).SetControlVisible(Visibility.Visible)), _deviceparameters);
@@ -474,7 +475,7 @@ namespace DEVICE_BRDF38
                 if (sscf.FieldObject.IsAlarm != 0) haserror = true;
             }
 
-            return haserror & ISModuleDisabled();
+            return haserror & !ISModuleDisabled();
         }
 
         /// <summary>
