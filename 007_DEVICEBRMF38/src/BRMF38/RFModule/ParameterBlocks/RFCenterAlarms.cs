@@ -21,7 +21,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
         public const int TEMPERATURE = 0;
         public const int LDALARM = 1;
         public const int PDALARM = 2;
-        public const int FWPM = 1;
+        public const int FWPM = 3;
 
         protected int _rfIndex;
         private List<AlarmItem> _alarmmask;
