@@ -179,6 +179,7 @@ namespace DEVICE_BRMF38
                 -1, 2, 1500);
 
             _faninstalled = new SNMPCommandField(cf, snf);
+            _fieldlist.Add(FanInstalled);
             
         }
 
