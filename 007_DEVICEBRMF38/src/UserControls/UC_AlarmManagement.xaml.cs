@@ -98,6 +98,7 @@ namespace DEVICE_BRMF38.UserControls
             }
             catch (Exception exc)
             {
+                System.Windows.MessageBox.Show(exc.Message, "Alarm mask", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         /// <summary>
