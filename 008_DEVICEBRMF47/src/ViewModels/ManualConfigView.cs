@@ -305,7 +305,13 @@ namespace DEVICE_BRMF47.ViewModels {
             item.PacketLoss = $"{lostMom}/{sentMom}";
             item.PacketLoss = $"{sentMom} ({CalcLoss(lostMom, sentMom)}%)";
             item.PacketCount = lostMom;
-            opLossMom = (submod as PluginBRVF12)?.Device?.CommStats.OpticalLoss.FieldObject.MomText;
+            {
+              var spoptic = (submod as PluginBRVF12)?.Device?.CommStats?.OpticalLoss?.FieldObject.MomText;
+              if (!string.IsNullOrEmpty(spoptic)) {
+                opLossMom = spoptic;
+              }
+            }
+
             item.OpticalLoss = opLossMom;
             // OpticalAlarm codes used here: 2 means alarm, 0 means none, and -1 marks a slot with
             // no module.
@@ -359,7 +365,13 @@ namespace DEVICE_BRMF47.ViewModels {
             item.PacketLoss = $"{lostMom}/{sentMom}";
             item.PacketLoss = $"{sentMom} ({CalcLoss(lostMom, sentMom)}%)";
             item.PacketCount = lostMom;
-            opLossMom = (submod as PluginBRVF12)?.Device?.CommStats.OpticalLoss.FieldObject.MomText;
+            {
+              var opticp = (submod as PluginBRVF12)?.Device?.CommStats?.OpticalLoss?.FieldObject.MomText;
+              if (!string.IsNullOrEmpty(opticp)) {
+                opLossMom = opticp;
+              }
+            }
+
             item.OpticalLoss = opLossMom;
             item.OpticalAlarm = alarm ? 2 : 0;
             continue;
