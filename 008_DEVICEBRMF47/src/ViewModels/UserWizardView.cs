@@ -162,7 +162,7 @@ namespace DEVICE_BRMF47.ViewModels {
         return this.ReadOnlyPriv;
       case 1:
         return this.ReadWritePriv;
-      case 3:
+      case 2:
         return this.AdminPriv;
       default:
         return this.ReadOnlyPriv;
