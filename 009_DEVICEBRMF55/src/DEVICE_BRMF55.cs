@@ -666,7 +666,7 @@ namespace DEVICE_BRMF55
                             foreach (var item in usertable)
                             {
                                 UserDisplay temp = new UserDisplay(item);
-                                if (dicbhetable.ContainsKey(temp.UserName))
+                                if (temp.UserName != null && dicbhetable.ContainsKey(temp.UserName))
                                 {
                                     // Set before the object is queued for Users, which is why
                                     // SetBHEPriv needs no change notification. Users with no
