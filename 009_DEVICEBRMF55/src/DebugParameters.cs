@@ -87,7 +87,7 @@ namespace DEVICE_BRMF55
 
 			portconfig = new CommandFieldConfig().SetDisplayName("Debug Port");
 			cmdfield = new CommandField(portconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.15.0", (byte)SNMPChannel.SnmpType.IPADDRESS, snmpconfig, cmdfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.15.0", (byte)SNMPChannel.SnmpType.INTEGER, snmpconfig, cmdfield.DisplayName);
 			_debugport = new SNMPCommandFieldLocal(cmdfield, snmpfield);
 			_fieldlist.Add(DebugPort);
 
@@ -98,7 +98,7 @@ namespace DEVICE_BRMF55
 			_fieldlist.Add(DebugCommand);
 
 
-			portconfig = new CommandFieldConfig().SetDisplayName("Debug Command");
+			portconfig = new CommandFieldConfig().SetDisplayName("EEPROM Version");
 			cmdfield = new CommandField(portconfig, _deviceparameters);
 			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.25.0", (byte)SNMPChannel.SnmpType.INTEGER, snmpconfig, cmdfield.DisplayName);
 			_eepromversion = new SNMPCommandFieldLocal(cmdfield, snmpfield);
