@@ -189,7 +189,7 @@ namespace DEVICE_BRMF55
             // Short-circuit evaluation means IsFeatureSupported is only called when neither the
             // bitmask nor the per-feature value reports the feature.
             return (capabilitysetindevoptions || this.FunctionInstalled(capabilityindex)
-                || _deviceparameters.IsFeatureSupported(capabilityindex));
+                || (_deviceparameters != null && _deviceparameters.IsFeatureSupported(capabilityindex)));
 
         }
 
