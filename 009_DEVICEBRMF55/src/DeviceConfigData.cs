@@ -202,6 +202,7 @@ namespace DEVICE_BRMF55
         try
         {
           Addaction(DeviceConfigData.ActionID.SAVECONFIGTOFILE, new object[] { savefiledialog.FileName , parameters[0], parameters[1] });
+          result = true;
         }
         catch (Exception except)
         {
