@@ -223,6 +223,9 @@ namespace DEVICE_BRMF55
             // unsupported.
             uint.TryParse(momalarm, out alarmval);
 
+            if (retlist == null)
+                return null;
+
             foreach (AlarmItem item in retlist)
             {
                 // Support comes from the bit at AlarmIndex: value 5 with index 2 gives true.
