@@ -182,6 +182,7 @@ namespace DEVICE_BRMF55
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
 			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", 0x02, snmpdata, commandfield.DisplayName);
 			_faninstalled = new SNMPCommandFieldLocal(commandfield, snmpfield);
+			_fieldlist.Add(FanInstalled);
 		}
 
 		/// <summary>
