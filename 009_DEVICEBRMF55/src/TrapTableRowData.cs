@@ -214,7 +214,7 @@ namespace DEVICE_BRMF55
 
 
 			cmdfield = new CommandField("Trap Community","","TCO", "", _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(GetOid(_row, RowFields.COMMUNITY), (byte)SNMPChannel.SnmpType.DOUBLE, snmpconfig, cmdfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(GetOid(_row, RowFields.COMMUNITY), (byte)SNMPChannel.SnmpType.OCTETSTRING, snmpconfig, cmdfield.DisplayName);
 			_trapcommunity = new SNMPCommandFieldLocal(cmdfield, snmpfield);
 			_fieldlist.Add(TrapCommunity);
 
