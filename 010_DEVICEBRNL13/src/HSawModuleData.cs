@@ -479,10 +479,10 @@ namespace DEVICE_BRNL13
                     blockerror = true;
             }
 
-            // ISModuleDisabled runs on every call because & does not short-circuit. So checking
+            // ISModuleDisabled runs on every call because | does not short-circuit. So checking
             // for a block error also refreshes the link state, clears fields and toggles
             // ModuleEnabled.
-            return blockerror & ISModuleDisabled();
+            return blockerror | ISModuleDisabled();
         }
 
         public override bool IsParameterMismatch()
