@@ -471,7 +471,7 @@ namespace DEVICE_BRNL13
         public override bool IsBlockError()
         {
             bool ret = false;
-            // Any field with a non-zero IsAlarm marks the block. The non-short-circuit & means
+            // Any field with a non-zero IsAlarm marks the block. The non-short-circuit | means
             // ISModuleDisabled always runs, so each call also reads the connection state and may
             // clear the fields.
             foreach (SNMPCommandField field in _fieldlist)
@@ -482,7 +482,7 @@ namespace DEVICE_BRNL13
                 }
             }
            
-            return ret & ISModuleDisabled();
+            return ret | ISModuleDisabled();
         }
 
         /// <summary>
