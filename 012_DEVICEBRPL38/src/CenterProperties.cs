@@ -217,7 +217,7 @@ namespace DEVICE_BRPL38
             _fieldlist.Add(RFState);
             
             // Built without SNMP objects. Its value and alarm come only from RefreshAlarms.
-            field = new CommandField((new CommandFieldConfig()).SetDisplayName("Tamper").SetID("ADAPGAINLEVEL"), _deviceparameters, "---");
+            field = new CommandField((new CommandFieldConfig()).SetDisplayName("Tamper"), _deviceparameters, "---");
             _tamper = new SNMPCommandField(field, null, null, null);
             _fieldlist.Add(Tamper);
 
