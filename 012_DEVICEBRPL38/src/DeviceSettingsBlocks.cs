@@ -386,9 +386,9 @@ namespace DEVICE_BRPL38
             foreach (AlarmItem i in _alarmmask)
             {
                 if (i.TrapEnable && i.TrapSupported)
-                    trapsetting += (int)Math.Pow(2, i.AlarmIndex);
+                    trapsetting |= 1 << i.AlarmIndex;
                 if (i.DryEnable && i.DrySupported)
-                    drysetting += (int)Math.Pow(2, i.AlarmIndex);
+                    drysetting |= 1 << i.AlarmIndex;
             }
             CenterAlarmTrapMask.FieldObject.SetCommandValue(trapsetting.ToString());
             CenterAlarmDryMask.FieldObject.SetCommandValue(drysetting.ToString());
