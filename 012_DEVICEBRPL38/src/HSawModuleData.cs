@@ -358,7 +358,7 @@ namespace DEVICE_BRPL38
                     iserror = true;
                 }
             }
-            return iserror & ISModuleDisabled();
+            return iserror | ISModuleDisabled();
         }
 
         /// <summary>
