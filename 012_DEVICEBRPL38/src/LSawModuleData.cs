@@ -492,10 +492,10 @@ namespace DEVICE_BRPL38
                     iserror = true;
                 }
             }
-            // The non-short-circuit & always calls ISModuleDisabled, so every error check also
+            // The non-short-circuit | always calls ISModuleDisabled, so every error check also
             // re-reads the connection state and may clear the other fields. The result is true
-            // only when at least one field is alarming and the module reads as not connected.
-            return iserror & ISModuleDisabled();
+            // when at least one field is alarming or the module reads as not connected.
+            return iserror | ISModuleDisabled();
         }
 
         /// <summary>
