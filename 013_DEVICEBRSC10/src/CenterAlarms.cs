@@ -149,9 +149,9 @@ namespace DEVICE_BRSC10
       foreach (AlarmMask.AlarmItem alarmMask in this._alarmmask)
       {
         if (alarmMask.TrapEnable && alarmMask.TrapSupported)
-          num1 += (int)Math.Pow(2.0, (double)alarmMask.AlarmIndex);
+          num1 += 1 << alarmMask.AlarmIndex;
         if (alarmMask.DryEnable && alarmMask.DrySupported)
-          num2 += (int)Math.Pow(2.0, (double)alarmMask.AlarmIndex);
+          num2 += 1 << alarmMask.AlarmIndex;
       }
       this.CenterAlarmTrapMask.FieldObject.SetCommandValue(num1.ToString());
       this.CenterAlarmDryMask.FieldObject.SetCommandValue(num2.ToString());
