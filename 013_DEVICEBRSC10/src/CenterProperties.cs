@@ -177,6 +177,7 @@ namespace DEVICE_BRSC10
 			result = new CommandField(commandFieldConfig, _deviceparameters, "---");
 			sNMPField = null;
 			snmpobjectmin = null;
+			snmpobjectmax = null;
 			_tamper = new SNMPCommandField(result, sNMPField, snmpobjectmin, snmpobjectmax);
 			_fieldlist.Add(Tamper);
 		}
