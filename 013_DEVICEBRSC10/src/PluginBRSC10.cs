@@ -235,7 +235,7 @@ namespace DEVICE_BRSC10
         {
             // The match is exact and case-sensitive, so any other text, including "enabled", shows
             // red.
-            if (value.ToString() == "ENABLED")
+            if (value?.ToString() == "ENABLED")
             {
                 return "#48ad69"; // green
             }
