@@ -99,6 +99,7 @@ namespace DEVICE_BRSC10.UserControls
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
