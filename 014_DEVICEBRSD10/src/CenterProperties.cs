@@ -226,6 +226,7 @@ namespace DEVICE_BRSD10
       cf = new CommandField(cfconfig, _deviceparameters, "---");
       sf = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.6.0", _oidPreTag, _rfIndex, _slaveIndex), 4, sc, cf.DisplayName, -1, 2, 1500);
       _supplyVoltageB = new SNMPCommandField(cf, sf);
+      _fieldlist.Add(SupplyVoltageB);
 
       cfconfig = new CommandFieldConfig().SetDisplayName("Center Connected");
       cf = new CommandField(cfconfig, _deviceparameters, "---");
@@ -237,6 +238,7 @@ namespace DEVICE_BRSD10
       cf = new CommandField(cfconfig, _deviceparameters, "---");
       sf = null;
       sf1 = null;
+      sf2 = null;
       _tamper = new SNMPCommandField(cf, sf, sf1, sf2);
       _fieldlist.Add(Tamper); 
     }
