@@ -376,7 +376,7 @@ namespace DEVICE_BRSD10
                     result = true;
                 }
             }
-            return result & ISModuleDisabled();
+            return result & !ISModuleDisabled();
         }
 
         /// <summary>
