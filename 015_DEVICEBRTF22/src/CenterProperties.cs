@@ -175,7 +175,7 @@ namespace DEVICE_BRTF22
         /// Refresh the alarms based on the given list of alarm states.
         /// </summary>
         /// <param name="alarmlist">The list of alarm states.</param>
-        public void RefreshAlarms(List<bool> alarmlist)
+        public override void RefreshAlarms(List<bool> alarmlist)
         {
             // A null list leaves every alarm level and the tamper text unchanged. A list that is
             // too short reads the missing bits as false, which resets those levels to none. The
