@@ -246,7 +246,7 @@ namespace DEVICE_BRTF22
                 }
             }
 
-            return (blockerror & (ISModuleDisabled()));
+            return (blockerror & (!ISModuleDisabled()));
         }
 
         public override bool IsParameterMismatch()
