@@ -421,6 +421,9 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
 
             _fieldlist.Add(OperationalMode);
 
+            snmpIni = null;
+            snmpFac = null;
+
             cfConfig = new CommandFieldConfig()
                        .SetDisplayName("DKF Indep. Mode CH1")
                        .SetNameID("IndepModeCh1")
@@ -1274,10 +1277,12 @@ namespace DEVICE_BRTL33.BRTL33.ParameterBlocks
                     devicemodecommand = IndepModeCh8.FieldObject.MomText;
                     break;
                 case 9:
-                    devicemodecommand = IndepModeCh9.FieldObject.MomText;
+                    if (IndepModeCh9 != null)
+                        devicemodecommand = IndepModeCh9.FieldObject.MomText;
                     break;
                 case 10:
-                    devicemodecommand = IndepModeCh10.FieldObject.MomText;
+                    if (IndepModeCh10 != null)
+                        devicemodecommand = IndepModeCh10.FieldObject.MomText;
                     break;
             }
 
