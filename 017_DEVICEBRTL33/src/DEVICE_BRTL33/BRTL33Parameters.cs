@@ -1040,7 +1040,7 @@ namespace DEVICE_BRTL33
                         return false;
                     }
                 case BRTL33Parameters.FREQUP_ID:
-                    MessageBox.Show("FREQ");
+                    validvalue = paramvalue;
                     return true;
                 // Fields without a case here are accepted as typed, with no range or type check.
                 default:
