@@ -390,7 +390,8 @@ namespace DEVICE_BRTL33
             // when they exist, in that order.
             foreach (SNMPCommandField scf in FieldList)
             {
-                snmpfl.Add(scf.SNMPObject);
+                if (scf.SNMPObject != null)
+                    snmpfl.Add(scf.SNMPObject);
                 if (scf.SNMPObjectIni != null)
                     snmpfl.Add(scf.SNMPObjectIni);
                 if (scf.SNMPObjectFac != null)
