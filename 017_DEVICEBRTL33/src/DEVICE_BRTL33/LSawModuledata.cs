@@ -526,11 +526,11 @@ public class LSawModuleData : DevParamBlock
                 blockerror = true;
             }
         }
-        // The single & evaluates both sides, so ISModuleDisabled always runs here: it re-reads the
+        // The single | evaluates both sides, so ISModuleDisabled always runs here: it re-reads the
         // connection and, when the module is gone, blanks the readings and raises the module alarm
-        // even if no field was in alarm. The block counts as in error only when some field alarms
-        // and the module is also disconnected.
-        return (blockerror & this.ISModuleDisabled());
+        // even if no field was in alarm. The block counts as in error when some field alarms
+        // or the module is disconnected.
+        return (blockerror | this.ISModuleDisabled());
     }
     
     /// <summary>
