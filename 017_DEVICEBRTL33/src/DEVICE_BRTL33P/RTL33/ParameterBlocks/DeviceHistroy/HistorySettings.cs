@@ -262,7 +262,7 @@ namespace DEVICE_BRTL33P.RTL33.ParameterBlocks.DeviceHistroy
                     var currCHOid = string.Format(chOid, i + 1);
                     var currCodeOid = string.Format(codeOid, i + 1);
                     var currNvOid = string.Format(newValOid, i + 1);
-                    result.Add(new HistoryEntry(i + 1, currCHOid, currCodeOid, currUidOid, currNvOid, _connectionParameters));
+                    result.Add(new HistoryEntry(i + 1, currUidOid, currCodeOid, currCHOid, currNvOid, _connectionParameters));
                 }
             }
             return result;
