@@ -826,7 +826,8 @@ namespace DEVICE_BRTL38
             try
             {
                 BackgroundWorker bw = sender as BackgroundWorker;
-                System.Threading.Thread.CurrentThread.Name = this.GetType().ToString() + " DeviceCycle";
+                if (System.Threading.Thread.CurrentThread.Name == null)
+                    System.Threading.Thread.CurrentThread.Name = this.GetType().ToString() + " DeviceCycle";
                 while (!bw.CancellationPending)
                 {
                     int maxWait = 450;
