@@ -448,10 +448,9 @@ namespace DEVICE_BRTL38
             _uplinkmutetable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.80", UpMuteVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true);
             _uplinkmutetable.ChangeTableName("Uplink Mute Table ");
 
-            cmd = new CommandField("Up Mute Volt", "V", "FACMUTE", "", _deviceparameters);
+            cmd = new CommandField("Down Refl Volt", "V", "FACMUTE", "", _deviceparameters);
             snmp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.36.0", 4, config, cmd.DisplayName);
-            // This field and the uplink mute field are built from identical CommandField arguments
-            // and differ only in their OID.
+            // This field reads the downlink reflected power voltage used by the table below.
             _downReflectedVolt = new SNMPCommandField(cmd, snmp);
             _fieldlist.Add(DownReflectedVolt);
 
@@ -499,7 +498,7 @@ namespace DEVICE_BRTL38
             foreach (FactoryOptItem o in _featoptions)
             {
                 if (o.IsInstalled)
-                    iFeat += (int)Math.Pow(2, o.OptionIndex);
+                    iFeat |= 1 << o.OptionIndex;
             }
 
             _feat.FieldObject.SetCommandValue(iFeat.ToString());
