@@ -285,10 +285,10 @@ namespace DEVICE_BRTL38
                 if (field.FieldObject.IsAlarm != 0)
                     retval = true;
             }
-            // Because & is the non-short-circuit operator on bools, ISModuleDisabled runs on every
-            // call, even when no field is in alarm. So each call re-reads the connection state and
+            // Because | is the non-short-circuit operator on bools, ISModuleDisabled runs on every
+            // call, even when a field is already in alarm. So each call re-reads the connection state and
             // may clear the fields.
-            return retval & ISModuleDisabled();
+            return retval | ISModuleDisabled();
         }
 
         /// <summary>
