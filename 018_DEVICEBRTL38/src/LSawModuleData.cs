@@ -370,10 +370,10 @@ namespace DEVICE_BRTL38
                     isResultInError = true;
                 }
             }
-            // The non-short-circuit & means ISModuleDisabled always runs here, which re-reads the
-            // connection state and may clear every field. The result is true only when some field
-            // is in alarm and the module also reports not connected.
-            return isResultInError & ISModuleDisabled();
+            // The non-short-circuit | means ISModuleDisabled always runs here, which re-reads the
+            // connection state and may clear every field. The result is true when some field
+            // is in alarm or the module reports not connected.
+            return isResultInError | ISModuleDisabled();
         }
 
         /// <summary>
