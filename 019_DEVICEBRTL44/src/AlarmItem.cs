@@ -43,7 +43,7 @@ namespace DEVICE_BRTL44
 
         public AlarmItem(string name, int index, bool isSupported) : this (name, index)
         {
-            IsSupported = false;
+            IsSupported = isSupported;
         }
         public int AlarmIndex
         {
