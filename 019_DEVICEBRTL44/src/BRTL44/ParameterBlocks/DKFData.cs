@@ -565,28 +565,28 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                     modestr = IndepModeCh8.FieldObject.MomText;
                     break;
                 case 9:
-                    modestr = IndepModeCh9.FieldObject.MomText;
+                    modestr = IndepModeCh9?.FieldObject.MomText;
                     break;
                 case 10:
-                    modestr = IndepModeCh10.FieldObject.MomText;
+                    modestr = IndepModeCh10?.FieldObject.MomText;
                     break;
                 case 11:
-                    modestr = IndepModeCh11.FieldObject.MomText;
+                    modestr = IndepModeCh11?.FieldObject.MomText;
                     break;
                 case 12:
-                    modestr = IndepModeCh12.FieldObject.MomText;
+                    modestr = IndepModeCh12?.FieldObject.MomText;
                     break;
                 case 13:
-                    modestr = IndepModeCh13.FieldObject.MomText;
+                    modestr = IndepModeCh13?.FieldObject.MomText;
                     break;
                 case 14:
-                    modestr = IndepModeCh14.FieldObject.MomText;
+                    modestr = IndepModeCh14?.FieldObject.MomText;
                     break;
                 case 15:
-                    modestr = IndepModeCh15.FieldObject.MomText;
+                    modestr = IndepModeCh15?.FieldObject.MomText;
                     break;
                 case 16:
-                    modestr = IndepModeCh16.FieldObject.MomText;
+                    modestr = IndepModeCh16?.FieldObject.MomText;
                     break;
             }
 
