@@ -303,7 +303,15 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                    _ch5.IsParameterMismatch() ||
                    _ch6.IsParameterMismatch() ||
                    _ch7.IsParameterMismatch() ||
-                   _ch8.IsParameterMismatch();
+                   _ch8.IsParameterMismatch() ||
+                   _ch9?.IsParameterMismatch() == true ||
+                   _ch10?.IsParameterMismatch() == true ||
+                   _ch11?.IsParameterMismatch() == true ||
+                   _ch12?.IsParameterMismatch() == true ||
+                   _ch13?.IsParameterMismatch() == true ||
+                   _ch14?.IsParameterMismatch() == true ||
+                   _ch15?.IsParameterMismatch() == true ||
+                   _ch16?.IsParameterMismatch() == true;
         }
 
         /// <summary>
