@@ -237,8 +237,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                 if ((chset?.Count ?? 0) > 0)
                 {
                     ChannelSetting setting = chset[0];
+                    bool read = setting.ReadData();
                     string modal = setting.ChannelMode.MomText;
-                    if (setting.ReadData() && int.TryParse(modal, out int index))
+                    if (read && int.TryParse(modal, out int index))
                     {
                         return (DevMode)index;
                     }
@@ -356,8 +357,10 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                 item.RestoreDefaultDevMode(defmode);
             });
             
-            // Int32.Parse needs both fields to hold integer text here.
-            ChangeChannelNumberVisibility((DKFMode)Int32.Parse(DkfOperationalMode.MomText), Int32.Parse(MaxChDKF.FieldObject.MomText));
+            // Unparsable mode or channel-count text is treated as 0 here.
+            int.TryParse(DkfOperationalMode.MomText, out int opermode);
+            int.TryParse(MaxChDKF.FieldObject.MomText, out int maxch);
+            ChangeChannelNumberVisibility((DKFMode)opermode, maxch);
         }
 
         /// <summary>
@@ -554,7 +557,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             });
 
             
-            ChangeChannelNumberVisibility((DKFMode)Int32.Parse(DkfOperationalMode.MomText), Int32.Parse(MaxChDKF.FieldObject.MomText));
+            int.TryParse(DkfOperationalMode.MomText, out int opermode);
+            int.TryParse(MaxChDKF.FieldObject.MomText, out int maxch);
+            ChangeChannelNumberVisibility((DKFMode)opermode, maxch);
         }
 
         private void CreateChannelCommands(List<CommandField> custcommandfields, IParam deviceparameters, FrequencyLinkType lid, CommandField tabselect)
