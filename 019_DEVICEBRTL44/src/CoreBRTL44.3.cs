@@ -410,6 +410,7 @@ namespace DEVICE_BRTL44
             bool modemTabActive = _tabselect.MomText == MODEMSCREEN.ToString();
             ModemInfo.SyncData(refreshmodeauto & !modemTabActive, refreshnow);
             ModemInfo.RefreshAlarms(CenterAlarm.GetAlarmStateList(LinkID.CENTER));
+            SetFields(ModemInfo.FieldList, ActTargetIP);
 
             bool gprsTabActive = _tabselect.MomText == GPRSMODEMSCREEN.ToString();
             GPRSModemInfo.SyncData(refreshmodeauto & !gprsTabActive, refreshnow);
