@@ -154,7 +154,7 @@ namespace DEVICE_BRTL44
           // CHxAM
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
-            window1.Close();
+            window1?.Close();
             window1 = null;
             window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=A\"M", "DKF");
           }));
@@ -225,7 +225,7 @@ namespace DEVICE_BRTL44
           Thread.Sleep(1100);
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
-            window1.Close();
+            window1?.Close();
             window1 = null;
           }));
         }
@@ -236,7 +236,7 @@ namespace DEVICE_BRTL44
           Thread.Sleep(1100);
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
-            window1.Close();
+            window1?.Close();
             window1 = null;
           }));
         }
@@ -247,7 +247,7 @@ namespace DEVICE_BRTL44
           Thread.Sleep(1100);
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
-            window1.Close();
+            window1?.Close();
             window1 = null; window1 = Helpers.WindowUtilities.ShowScreenView("ERROS MASK", "DKF");
           }));
         }
@@ -260,7 +260,7 @@ namespace DEVICE_BRTL44
         Thread.Sleep(500);
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-          window1.Close();
+          window1?.Close();
           window1 = null;
           window1 = Helpers.WindowUtilities.ShowScreenView("ALL ALARMS", "DKF");
         }));
@@ -298,7 +298,7 @@ namespace DEVICE_BRTL44
         Thread.Sleep(400);
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-          window1.Close();
+          window1?.Close();
           window1 = null;
         }));
 
@@ -306,7 +306,7 @@ namespace DEVICE_BRTL44
         Thread.Sleep(400);
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-          window1.Close();
+          window1?.Close();
           window1 = null;
         }));
 
@@ -314,7 +314,7 @@ namespace DEVICE_BRTL44
         Thread.Sleep(400);
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-          window1.Close();
+          window1?.Close();
           window1 = null;
         }));
 
@@ -333,7 +333,7 @@ namespace DEVICE_BRTL44
           Thread.Sleep(500);
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
-            window1.Close();
+            window1?.Close();
             window1 = null;
             window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#1", "FACTORY1");
           }));
@@ -496,7 +496,7 @@ namespace DEVICE_BRTL44
         // переключаем в нормальный режим
         Application.Current.Dispatcher.Invoke(new Action(() =>
         {
-          window1.Close();
+          window1?.Close();
           window1 = null;
 
           window1 = Helpers.WindowUtilities.ShowScreenView("Плата ЦВК ДКФ", "Информация");
