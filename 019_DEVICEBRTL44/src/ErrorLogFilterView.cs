@@ -267,8 +267,9 @@ namespace DEVICE_BRTL44
             }
             else
             {
-                // With no alarm conditions, the result is the date-filtered list.
-                filteredItems = filteredByDate;
+                // With no alarm conditions, the result is the date-filtered list, or the full
+                // collection when the date filter is off.
+                filteredItems = DateFilterEnabled ? filteredByDate : originalCollection.ToList();
             }
             return filteredItems;
         }
