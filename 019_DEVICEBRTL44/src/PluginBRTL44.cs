@@ -68,9 +68,11 @@ namespace DEVICE_BRTL44
             try
             {
                 Dictionary<String, String> tmpdict = connection.GetConnectionParameters();   //collect the channel parameters
-                // This overload passes a fixed 9 where the other passes the detected uplink band
-                // index, and it adds no FREQCODE entry.
-                _device = new CoreBRTL44(tmpdict, connection, _detectedChNumber, _deviceParameters, _refreshOnRequest, 9); //Create a new Device Core, based on the parameters
+                //include the Frequency Code to the Dictionary
+                tmpdict["FREQCODE"] = _freqCode;
+
+                // This overload passes the detected uplink band index like the other overload.
+                _device = new CoreBRTL44(tmpdict, connection, _detectedChNumber, _deviceParameters, _refreshOnRequest, _uplinkBandIndex); //Create a new Device Core, based on the parameters
 
                 return true;
             }
