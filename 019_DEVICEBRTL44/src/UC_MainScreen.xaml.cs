@@ -270,6 +270,7 @@ namespace DEVICE_BRTL44
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -303,6 +304,7 @@ namespace DEVICE_BRTL44
                 }
                 catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -616,8 +618,9 @@ namespace DEVICE_BRTL44
                         plugin.Device.FactorySettings.FillAndSaveFreq();
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
