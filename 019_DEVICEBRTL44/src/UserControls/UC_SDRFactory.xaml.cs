@@ -71,7 +71,7 @@ namespace DEVICE_BRTL44.UserControls
         {
             ComboBox cbox = sender as ComboBox;
             CoreBRTL44 core = this.DataContext as CoreBRTL44;
-            if(cbox != null && core != null)
+            if(cbox != null && core != null && cbox.SelectedValue != null)
             {
                 core.ValdiateSelectDKFLimit(cbox.SelectedValue.ToString(), cbox.Tag.ToString());
             }
