@@ -73,7 +73,7 @@ namespace DEVICE_BRTL44.UserControls
         {
             ComboBox cbox = sender as ComboBox;
             CoreBRTL44 core = this.DataContext as CoreBRTL44;
-            if (cbox != null && core != null)
+            if (cbox != null && core != null && cbox.SelectedValue != null)
             {
                 string limitValue = cbox.SelectedValue.ToString();
                 CommandField field = null;
