@@ -126,6 +126,7 @@ namespace DEVICE_BRTM19V1
             comfield = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Installed"), _deviceparameters, "---");
             snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpType.Integer32, snmpconfig, comfield.DisplayName, -1, 2, 1500);
             _faninstalled = new SNMPCommandField(comfield, snmpfield, null, null, null, null, null);
+            _fieldlist.Add(FanInstalled);
 
         }
 
