@@ -45,8 +45,8 @@ namespace DEVICE_BRTM39.InputDialog
         {
             get
             {
-                // This throws when nothing is selected, because SelectedItem is then null.
-                return txtAnswer.SelectedItem.ToString();
+                // This returns null when nothing is selected, because SelectedItem is then null.
+                return txtAnswer.SelectedItem != null ? txtAnswer.SelectedItem.ToString() : null;
             }
         }
 
