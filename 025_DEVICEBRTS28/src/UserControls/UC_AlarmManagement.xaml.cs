@@ -51,8 +51,9 @@ namespace DEVICE_BRTS28.UserControls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("The alarm mask could not be applied: " + ex.Message, "Alarm Management", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         /// <summary>
