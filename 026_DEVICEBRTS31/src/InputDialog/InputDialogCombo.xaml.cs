@@ -39,9 +39,8 @@ namespace DEVICE_BRTS31.InputDialog
 
         public String Answer
         {
-            // Reads SelectedItem, so an item must be selected before this is read. For string
-            // items, ToString returns the shown text.
-            get { return txtAnswer.SelectedItem.ToString(); }
+            // Empty when no item is selected. For string items, ToString returns the shown text.
+            get { return txtAnswer.SelectedItem == null ? string.Empty : txtAnswer.SelectedItem.ToString(); }
         }
 
         public IconTypes DC
