@@ -132,9 +132,9 @@ namespace DEVICE_BRVF12
             foreach (AlarmMask.AlarmItem a in _alarmmask)
             {
                 if (a.TrapEnable == true && a.TrapSupported == true)
-                    trapmask = trapmask + (int)Math.Pow(2, a.AlarmIndex);
+                    trapmask = trapmask | (1 << a.AlarmIndex);
                 if (a.DryEnable == true && a.DrySupported == true)
-                    drymask = drymask + (int)Math.Pow(2, a.AlarmIndex);
+                    drymask = drymask | (1 << a.AlarmIndex);
             }
             CenterAlarmTrapMask.FieldObject.SetCommandValue(trapmask.ToString());
             CenterAlarmDryMask.FieldObject.SetCommandValue(drymask.ToString());
