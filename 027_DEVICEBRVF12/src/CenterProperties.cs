@@ -267,6 +267,7 @@ namespace DEVICE_BRVF12
             // as "OPEN" or "CLOSED" from flag 11.
             snmp_ValueMeas_Field = null;
             snmp_ValueSet_Field = null;
+            snmp_ValueRel_Field = null;
 
             _tamper = new SNMPCommandField(valueField, snmp_ValueMeas_Field, snmp_ValueSet_Field, snmp_ValueRel_Field);
             _fieldlist.Add(_tamper);
@@ -308,7 +309,7 @@ namespace DEVICE_BRVF12
                 LDAlarm.SetAlarmLevel(alarmlist[17] ? 2 : 0);
                 // Only the B-side fields go through CalculateAlarmLevel. A short list leaves them
                 // at 0 instead of failing.
-                LDAlarmB.SetAlarmLevel(CalculateAlarmLevel(17, alarmlist));
+                LDAlarmB.SetAlarmLevel(CalculateAlarmLevel(22, alarmlist));
 
                 // Monitoring LD A
                 LDMonitor.FieldObject.SetAlarmLevel(alarmlist[16] ? 2 : 0);
