@@ -317,7 +317,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // The last OID component is the channel index, 1 to 8, with 9 used for the band field.
             // ChangeDeviceMode and GetDeviceMode follow the same numbering.
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.1", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh1 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh1 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh1);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -325,7 +325,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.2", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh2 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh2 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh2);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -333,7 +333,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.3", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh3 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh3 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh3);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -341,7 +341,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.4", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh4 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh4 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh4);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -349,7 +349,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.5", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh5 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh5 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh5);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -357,7 +357,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.6", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh6 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh6 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh6);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -365,7 +365,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.7", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh7 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh7 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh7);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -373,7 +373,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.8", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeCh8 = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeCh8 = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeCh8);
             param1 = new CommandField(
                             new CommandFieldConfig().
@@ -381,7 +381,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                             SetID("SDRINDEPMODE"),
                             _deviceparameters, "---");
             fieldobj1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.10.15.1.2.9", 2, snmp, param1.DisplayName, -1, 2, 1500);
-            _indepmodeBand = new SNMPCommandField(param1, fieldobj1, fieldobj2, fieldobj3, null, null, null);
+            _indepmodeBand = new SNMPCommandField(param1, fieldobj1, null, null, null, null, null);
             _fieldlist.Add(IndepModeBand);
 
             // Filter-data fields get no ID, so GetFieldConfig skips them. They pass only the main
