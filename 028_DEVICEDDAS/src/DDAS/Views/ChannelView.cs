@@ -360,6 +360,9 @@ namespace DEVICE_DDAS.DDAS.Views
                             case 1:
                                 _actDKFmode.INITEXT = "3";
                                 break;
+                            case 2:
+                                _actDKFmode.FactoryText = "3";
+                                break;
                         }
                         break;
                     case 3:
