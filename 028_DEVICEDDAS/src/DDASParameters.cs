@@ -897,7 +897,7 @@ namespace DEVICE_DDAS
                         return false;
                     }
                 case FREQUP_ID:
-                    MessageBox.Show("FREQ");
+                    validvalue = paramvalue;
                     return true;
                 default:
                     // Fields without a case here are passed through unchanged and reported valid,
