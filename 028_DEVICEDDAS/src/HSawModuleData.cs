@@ -450,11 +450,11 @@ namespace DEVICE_DDAS
                     error = true;
                 }
             }
-            // The non-short-circuit & means ISModuleDisabled runs on every call, even when no
+            // The non-short-circuit | means ISModuleDisabled runs on every call, even when a
             // field is in alarm. Its side effects always happen: clearing fields and setting
-            // ModuleEnabled. The result is true only when some field is in alarm and the module
-            // also reads as disconnected.
-            return error & ISModuleDisabled();
+            // ModuleEnabled. The result is true when some field is in alarm or the module
+            // reads as disconnected.
+            return error | ISModuleDisabled();
         }
 
         /// <summary>
