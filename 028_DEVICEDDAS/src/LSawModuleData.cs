@@ -609,10 +609,10 @@ namespace DEVICE_DDAS
                 }
             }
 
-            // The & operator does not short-circuit, so ISModuleDisabled runs on every call. It
+            // The | operator does not short-circuit, so ISModuleDisabled runs on every call. It
             // re-reads the connection and, when the module is not connected, clears the other
             // fields, whether or not an alarm was found.
-            return (retval & this.ISModuleDisabled());
+            return (retval | this.ISModuleDisabled());
         }
 
         /// <summary>
