@@ -9,8 +9,8 @@ namespace DEVICE_DDAS {
 		/// Each name string has to match its CLR property name so XAML can bind to it by name. Each
 		/// pair is one filter row, with L and R being its left and right label.
 		/// </summary>
-		public static readonly DependencyProperty FirstLabelLContentProperty = DependencyProperty.Register("FirstLabelLContent", typeof(string), typeof(UC_AvailableFilters), new PropertyMetadata("MMM"));
-		public static readonly DependencyProperty FirstLabelRContentProperty = DependencyProperty.Register("FirstLabelRContent", typeof(string), typeof(UC_AvailableFilters), new PropertyMetadata("MMM"));
+		public static readonly DependencyProperty FirstLabelLContentProperty = DependencyProperty.Register("FirstLabelLContent", typeof(object), typeof(UC_AvailableFilters), new PropertyMetadata("MMM"));
+		public static readonly DependencyProperty FirstLabelRContentProperty = DependencyProperty.Register("FirstLabelRContent", typeof(object), typeof(UC_AvailableFilters), new PropertyMetadata("MMM"));
 
 		/// <summary>
 		/// The second through eighth pairs are registered as object, so any value passes type
@@ -53,12 +53,12 @@ namespace DEVICE_DDAS {
 		}
 
 		public object FirstLabelLContent {
-			get { return (string)GetValue(FirstLabelLContentProperty); }
+			get { return GetValue(FirstLabelLContentProperty); }
 			set { SetValue(FirstLabelLContentProperty, value); }
 		}
 
 		public object FirstLabelRContent {
-			get { return (string)GetValue(FirstLabelRContentProperty); }
+			get { return GetValue(FirstLabelRContentProperty); }
 			set { SetValue(FirstLabelRContentProperty, value); }
 		}
 
