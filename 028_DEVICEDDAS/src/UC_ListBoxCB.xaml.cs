@@ -14,7 +14,7 @@ namespace DEVICE_DDAS
         /// Collection of list items; it defaults to null until a caller assigns one.
         /// </summary>
         public static readonly DependencyProperty ItemSourceProperty = DependencyProperty.Register("ItemSource", typeof(IEnumerable), typeof(UC_ListBoxCB), new PropertyMetadata(null));
-        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool), typeof(UC_ListBoxCB), new PropertyMetadata(null));
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool), typeof(UC_ListBoxCB), new PropertyMetadata(false));
         public static readonly DependencyProperty LabelContentProperty = DependencyProperty.Register("LabelContent", typeof(object), typeof(UC_ListBoxCB), new PropertyMetadata(null));
         /// <summary>
         /// The header shows the literal "Header" until a caller sets its own content.
