@@ -215,7 +215,7 @@ namespace DEVICE_DDAS.UserControls
                 {
                     // The filler values -10 and -20 count toward the maximum and minimum like real
                     // samples.
-                    DummyChart.ChartAreas[0].AxisY.Maximum = Math.Max(uplistvaluemax.YValues[0], downlistvaluemax.YValues[0]) * 1.05;
+                    DummyChart.ChartAreas[0].AxisY.Maximum = Math.Max(uplistvaluemax.YValues[0], downlistvaluemax.YValues[0]) + Math.Abs(Math.Max(uplistvaluemax.YValues[0], downlistvaluemax.YValues[0])) * 0.05;
                 }
             }
 
@@ -224,7 +224,7 @@ namespace DEVICE_DDAS.UserControls
                 if (DummyChart.ChartAreas[0].AxisY.Minimum > Math.Min(uplistvaluemin.YValues[0], downlistvaluemin.YValues[0]))
                 {
                     // Example: limit 25, lowest point 20, new limit 19.
-                    DummyChart.ChartAreas[0].AxisY.Minimum = Math.Min(uplistvaluemin.YValues[0], downlistvaluemin.YValues[0]) * 0.95;
+                    DummyChart.ChartAreas[0].AxisY.Minimum = Math.Min(uplistvaluemin.YValues[0], downlistvaluemin.YValues[0]) - Math.Abs(Math.Min(uplistvaluemin.YValues[0], downlistvaluemin.YValues[0])) * 0.05;
                 }
             }
 
