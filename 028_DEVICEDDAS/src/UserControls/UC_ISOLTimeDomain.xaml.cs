@@ -186,7 +186,7 @@ namespace DEVICE_DDAS.UserControls
 				series.Points.Clear();
 				for (int i = 0; i < count; i++)
 				{
-					series.Points.AddXY(i + 1, dummyvalue);
+					series.Points.AddXY(i, dummyvalue);
 					series.Points[i].Tag = DataMode.DataValueInvalid;
 				}
 			}
@@ -365,13 +365,13 @@ namespace DEVICE_DDAS.UserControls
 					switch (Uplinkadcmode)
 					{
 						case DataMode.DataValueUnderflow:
-							SignalDisplay.ActdBLbl.Content = "< " + System.Math.Round(UplinkPoints.ElementAt(0).YValues[0], 0).ToString();
+							SignalDisplay.ActdBLbl.Content = "< " + System.Math.Round(UplinkPoints.ElementAt(0).YValues[0] - 0.15, 0).ToString();
 							break;
 						case DataMode.DataValueOverflow:
-							SignalDisplay.ActdBLbl.Content = "> " + System.Math.Round(UplinkPoints.ElementAt(0).YValues[0], 0).ToString();
+							SignalDisplay.ActdBLbl.Content = "> " + System.Math.Round(UplinkPoints.ElementAt(0).YValues[0] - 0.15, 0).ToString();
 							break;
 						default:
-							SignalDisplay.ActdBLbl.Content = System.Math.Round(UplinkPoints.ElementAt(0).YValues[0], 0);
+							SignalDisplay.ActdBLbl.Content = System.Math.Round(UplinkPoints.ElementAt(0).YValues[0] - 0.15, 0);
 							break;
 					}
 					SignalDisplay.L1.Content = (UplinkPoints.ElementAt(0).XValue / 1).ToString("0");
@@ -393,13 +393,13 @@ namespace DEVICE_DDAS.UserControls
 					switch (Downlinkadcmode)
 					{
 						case DataMode.DataValueUnderflow:
-							SignalDisplay.HolddBLbl.Content = "< " + System.Math.Round(DownlinkPoints.ElementAt(0).YValues[0], 0).ToString();
+							SignalDisplay.HolddBLbl.Content = "< " + System.Math.Round(DownlinkPoints.ElementAt(0).YValues[0] + 0.15, 0).ToString();
 							break;
 						case DataMode.DataValueOverflow:
-							SignalDisplay.HolddBLbl.Content = "> " + System.Math.Round(DownlinkPoints.ElementAt(0).YValues[0], 0).ToString();
+							SignalDisplay.HolddBLbl.Content = "> " + System.Math.Round(DownlinkPoints.ElementAt(0).YValues[0] + 0.15, 0).ToString();
 							break;
 						default:
-							SignalDisplay.HolddBLbl.Content = System.Math.Round(DownlinkPoints.ElementAt(0).YValues[0], 0);
+							SignalDisplay.HolddBLbl.Content = System.Math.Round(DownlinkPoints.ElementAt(0).YValues[0] + 0.15, 0);
 							break;
 					}
 					SignalDisplay.L2.Content = (DownlinkPoints.ElementAt(0).XValue / 1).ToString("0");
