@@ -104,7 +104,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks.ErrorHistory
                     // entries are missing from the result.
                     if (SetSequenceStart(blockstart, _writeRetryCount))
                     {
-                        List<ErrorEntry> tableBlock = GenerateTableBlock(_blockSize);
+                        List<ErrorEntry> tableBlock = GenerateTableBlock(Math.Min(_blockSize, definedEntries - blockstart + 1));
                         // Read-Liste aufbereiten für alle Elemente, die der Block liefern soll.
                         List<SNMPCommandField> readfields = new List<SNMPCommandField>();
                         foreach (ErrorEntry entry in tableBlock)
