@@ -194,12 +194,12 @@ namespace OPTICAL_SLAVE
 			{
 				if (a.TrapEnable && a.TrapSupported && a.IsSupported)
 				{
-					trapalarmmask += (int) Math.Pow(2,a.AlarmIndex);
+					trapalarmmask |= 1 << a.AlarmIndex;
 				}
 
 				if (a.DryEnable && a.DrySupported && a.IsSupported)
 				{
-					dryalarmmask += (int)Math.Pow(2, a.AlarmIndex);
+					dryalarmmask |= 1 << a.AlarmIndex;
 				}
 			}
 			CenterAlarmTrapMask.FieldObject.SetCommandValue(trapalarmmask.ToString());
