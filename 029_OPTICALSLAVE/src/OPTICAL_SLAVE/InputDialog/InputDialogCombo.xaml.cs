@@ -36,11 +36,11 @@ namespace OPTICAL_SLAVE.InputDialog
             txtAnswer.Focus();
         }
         /// <summary>
-        /// Read only after a choice. With nothing selected, SelectedItem is null and this throws.
+        /// The chosen item's text. With nothing selected, this returns an empty string.
         /// </summary>
         public string Answer
         {
-            get { return txtAnswer.SelectedItem.ToString(); }
+            get { return txtAnswer.SelectedItem == null ? string.Empty : txtAnswer.SelectedItem.ToString(); }
         }
 
         public IconTypes DC
