@@ -161,7 +161,7 @@ namespace OPTICAL_SLAVE
       CommandField commandField11 = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetID("OVERP").SetGroupID("SETPARAM").SetFieldValueConverter(SlaveBaseParameters.InEnabledDisabledConverter).SetSendValueConverter(SlaveBaseParameters.InEnabledDisabledConverter), this._deviceparameters, "---");
       SNMPChannel.SNMPField readGetObject10 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
       SNMPChannel.SNMPField setObject4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
-      SNMPChannel.SNMPField snmpField4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
+      SNMPChannel.SNMPField snmpField4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
       this._overdriveprot = new SNMPCommandField(commandField11, readGetObject10, setObject4, snmpField4, null, null, null);
       this._fieldlist.Add(this.OverdriveProt);
       CommandField commandField12 = new CommandField(new CommandFieldConfig().SetDisplayName("Mute").SetID("MUTE").SetGroupID("SETPARAM").SetFieldValueConverter(SlaveBaseParameters.InEnabledDisabledConverter).SetSendValueConverter(SlaveBaseParameters.InEnabledDisabledConverter), this._deviceparameters, "---");
@@ -264,7 +264,7 @@ namespace OPTICAL_SLAVE
         if (field.FieldObject.IsAlarm != 0)
           flag = true;
       }
-      return flag & this.ISModuleDisabled();
+      return flag & !this.ISModuleDisabled();
     }
 
     /// <summary>
