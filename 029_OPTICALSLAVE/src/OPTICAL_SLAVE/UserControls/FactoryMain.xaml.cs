@@ -123,11 +123,11 @@ namespace OPTICAL_SLAVE.UserControls
             /// <param name="e">Event data.</param>
         private void ComboBoxSelection_ChangedEvent(object sender, SelectionChangedEventArgs e)
         {
-            // This does nothing until the DataContext is a PluginOpticalSlave and the sender is a
-            // ComboBox.
+            // This does nothing until the DataContext is a PluginOpticalSlave, the sender is a
+            // ComboBox and it has a selected value.
             ComboBox comboBox = sender as ComboBox;
             PluginOpticalSlave plugin = this.DataContext as PluginOpticalSlave;
-            if (comboBox != null && plugin != null)
+            if (comboBox != null && plugin != null && comboBox.SelectedValue != null)
             {
                 string comboBoxSelectedValueText = comboBox.SelectedValue.ToString();
                 // SetCommandValue is called only when the selected text differs from the current
