@@ -184,7 +184,9 @@ namespace RF_SWITCH
             SendInfo();
             // Appended after the validity and OID conversion step, so SAVEINI keeps its own OID
             // and is sent last.
-            writelist.Add(sourcelist.Find(item => { return item.GetFieldDescription().Equals("SAVEINI"); }));
+            SNMPChannel.SNMPConfigParameter saveini = sourcelist.Find(item => { return item.GetFieldDescription().Equals("SAVEINI"); });
+            if (saveini != null)
+                writelist.Add(saveini);
             if (writelist.Count() > 0)
             {
                 // Progress counts one step per item sent. For example, 5 parameters plus SAVEINI
@@ -207,7 +209,7 @@ namespace RF_SWITCH
                 }
                 // After the item-by-item pass, the whole list is sent once more in a single call.
                 result = (commconn.Send(writelist)) || result;
-                this._appliedfilename = this._selectedfilename;
+                this._appliedfilename = result ? this._selectedfilename : "Upload Error";
                 this._progress = this.ProgressMax;
                 SendInfo();
                 // Holds the full progress bar for 2 s, then restores the idle state of 0 of 1.
@@ -215,7 +217,7 @@ namespace RF_SWITCH
                 this._progress = 0;
                 this._progressmax = 1;
                 SendInfo();
-                return true;
+                return result;
             }
             this._appliedfilename="Not a Config File";
             return false;
