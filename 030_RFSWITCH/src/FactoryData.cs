@@ -24,8 +24,8 @@ namespace RF_SWITCH
         protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.1.10.4";
 
         /// <summary>
-        /// rfIndex and slaveIndex are stored before InitFields runs, because InitFields passes them
-        /// to GenerateOid for the temperature offset OID.
+        /// rfIndex and slaveIndex are stored before InitFields runs. The temperature offset OID is
+        /// the switch's own scalar and takes no index.
         /// </summary>
         public FactoryData(Dictionary<string, string> parameters, IParam deviceparameters = null, int rfIndex = 1, int slaveIndex = 1) : base(parameters, deviceparameters)
         {
@@ -116,7 +116,6 @@ namespace RF_SWITCH
 
             cf = new CommandField("Temperature Offset", "°C", "TEMP_OFFSET", "", _deviceparameters);
             string oid_Command = ".1.3.6.1.4.1.38142.5.1.50.20.3.100.10.0";
-            HelperClass.GenerateOid(oid_Command, _oidPreTag, _rfIndex, _slaveIndex);
             oid = new SNMPChannel.SNMPField(oid_Command, 4, config, cf.DisplayName);
             _tempOffset = new SNMPCommandField(cf, oid);
             _fieldlist.Add(TempOffset);
