@@ -472,6 +472,7 @@ namespace RF_SWITCH.Mib
                     Pam.Initialize();
                     GeneralProperties.Initialize();
                     CenterProperties.Initialize();
+                    Commands.Initialize();
                     // Passes the whole shared list once more. Any block that only appended to the
                     // list without calling AddEntries is registered by this call at the latest.
                     // Names already present are skipped.
@@ -485,6 +486,20 @@ namespace RF_SWITCH.Mib
                     public static readonly MibEntry ixvefenBUSW18RecallIni = new MibEntry(Names.ixvefenBUSW18RecallIni, Oids.ixvefenBUSW18RecallIni, 4);
                     public static readonly MibEntry ixvefenBUSW18RecallFactory = new MibEntry(Names.ixvefenBUSW18RecallFactory, Oids.ixvefenBUSW18RecallFactory, 4);
                     public static readonly MibEntry ixvefenBUSW18SaveFactory = new MibEntry(Names.ixvefenBUSW18SaveFactory, Oids.ixvefenBUSW18SaveFactory, 4);
+
+                    internal static void Initialize()
+                    {
+                        MibBlock._initDone = true;
+                    }
+
+                    static Commands()
+                    {
+                        MibBlock._entries.Add(ixvefenBUSW18SaveIni);
+                        MibBlock._entries.Add(ixvefenBUSW18RecallIni);
+                        MibBlock._entries.Add(ixvefenBUSW18RecallFactory);
+                        MibBlock._entries.Add(ixvefenBUSW18SaveFactory);
+                        Mib.AddEntries(MibBlock._entries);
+                    }
 
                     internal class Names
                     {
@@ -949,7 +964,7 @@ namespace RF_SWITCH.Mib
                             public static readonly MibEntry ixvefenBPBS84PAM1EndFETCurrentTable = new MibEntry("ixvefenBPBS84PAM1EndFETCurrentTable", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200", 4);
                             public static readonly MibEntry ixvefenBPBS84PAM1EndFETCurrentEntry = new MibEntry("ixvefenBPBS84PAM1EndFETCurrentEntry", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1", 4);
                             public static readonly MibEntry ixvefenBPBS84PAM1EndFETCurrentIndex = new MibEntry("ixvefenBPBS84PAM1EndFETCurrentIndex", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.1", 4);
-                            public static readonly MibEntry ixvefenBPBS84PAM1EndFETCurrent = new MibEntry("ixvefenBPBS84PAM1EndFETCurrent", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.2.0", 4);
+                            public static readonly MibEntry ixvefenBPBS84PAM1EndFETCurrent = new MibEntry("ixvefenBPBS84PAM1EndFETCurrent", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.2", 4);
                             public static readonly MibEntry ixvefenBPBS84PAM1EndFETVoltageTable = new MibEntry("ixvefenBPBS84PAM1EndFETVoltageTable", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.205", 4);
                             public static readonly MibEntry ixvefenBPBS84PAM1EndFETVoltageEntry = new MibEntry("ixvefenBPBS84PAM1EndFETVoltageEntry", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.205.1", 4);
                             public static readonly MibEntry ixvefenBPBS84PAM1EndFETVoltageIndex = new MibEntry("ixvefenBPBS84PAM1EndFETVoltageIndex", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.205.1.1", 4);
@@ -1063,7 +1078,7 @@ namespace RF_SWITCH.Mib
                                 public const string ixvefenBPBS84PAM1EndFETCurrentTable = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200";
                                 public const string ixvefenBPBS84PAM1EndFETCurrentEntry = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1";
                                 public const string ixvefenBPBS84PAM1EndFETCurrentIndex = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.1";
-                                public const string ixvefenBPBS84PAM1EndFETCurrent = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.2.0";
+                                public const string ixvefenBPBS84PAM1EndFETCurrent = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.2";
                                 public const string ixvefenBPBS84PAM1EndFETVoltageTable = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.205";
                                 public const string ixvefenBPBS84PAM1EndFETVoltageEntry = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.205.1";
                                 public const string ixvefenBPBS84PAM1EndFETVoltageIndex = ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.205.1.1";
