@@ -92,7 +92,7 @@ namespace SmallUCLibrary {
         }
 
         public bool IsCBOneChecked {
-            get => (bool)this.GetValue(IsCBOneCheckedProperty);
+            get => ((bool?)this.GetValue(IsCBOneCheckedProperty)).GetValueOrDefault();
             set => this.SetValue(IsCBOneCheckedProperty, value);
         }
 
@@ -122,7 +122,7 @@ namespace SmallUCLibrary {
         }
 
         public bool IsCBTwoChecked {
-            get => (bool)this.GetValue(IsCBTwoCheckedProperty);
+            get => ((bool?)this.GetValue(IsCBTwoCheckedProperty)).GetValueOrDefault();
             set => this.SetValue(IsCBTwoCheckedProperty, value);
         }
 
@@ -152,7 +152,7 @@ namespace SmallUCLibrary {
         }
 
         public bool IsCBThreeChecked {
-            get => (bool)this.GetValue(IsCBThreeCheckedProperty);
+            get => ((bool?)this.GetValue(IsCBThreeCheckedProperty)).GetValueOrDefault();
             set => this.SetValue(IsCBThreeCheckedProperty, value);
         }
 
