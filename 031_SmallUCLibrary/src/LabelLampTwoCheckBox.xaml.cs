@@ -86,7 +86,7 @@ namespace SmallUCLibrary
 
         public bool IsCBOneChecked
         {
-            get { return (bool)GetValue(IsCBOneCheckedProperty); }
+            get { return (bool?)GetValue(IsCBOneCheckedProperty) ?? false; }
             set { SetValue(IsCBOneCheckedProperty, value); }
         }
 
@@ -138,7 +138,7 @@ namespace SmallUCLibrary
 
         public bool IsCBTwoChecked
         {
-            get { return (bool)GetValue(IsCBTwoCheckedProperty); }
+            get { return (bool?)GetValue(IsCBTwoCheckedProperty) ?? false; }
             set { SetValue(IsCBTwoCheckedProperty, value); }
         }
 
