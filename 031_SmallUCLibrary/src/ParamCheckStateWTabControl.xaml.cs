@@ -304,7 +304,7 @@ namespace SmallUCLibrary
 
         public static readonly DependencyProperty MomWidthProperty =
             DependencyProperty.Register(
-                "MomWidth",
+                nameof(MomIniWidth),
                 typeof(GridLength),
                 typeof(ParamCheckStateWTabControl),
                 new PropertyMetadata(new GridLength(10.0, GridUnitType.Star)));
