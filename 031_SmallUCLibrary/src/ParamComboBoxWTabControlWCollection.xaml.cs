@@ -62,7 +62,7 @@ namespace SmallUCLibrary
                 // A value that is not an integer parses to 0 and is then looked up as 0. For
                 // example, with item SelectValues 2, 5 and 7, "5" gives index 1, and "abc" finds
                 // nothing and gives index 0.
-                int.TryParse(e.NewValue.ToString(), out int newSelectIndex);
+                int.TryParse(e.NewValue?.ToString(), out int newSelectIndex);
                 var ci = c.ContentCollection;
                 // The search runs on the list last passed in through CBItemSource. If that list
                 // was never set, the result is 0.
@@ -282,7 +282,7 @@ namespace SmallUCLibrary
                 // The value is matched against SelectValue and its DisplayValue is shown. For
                 // example, MomContent "3" with an item {SelectValue = 3, DisplayValue = "High"}
                 // makes the label "High".
-                int.TryParse(e.NewValue.ToString(), out int newSelectIndex);
+                int.TryParse(e.NewValue?.ToString(), out int newSelectIndex);
                 // The label is worked out only when this value changes. CBItemSource must
                 // therefore be set first, because a later item list does not refresh a label
                 // already shown.
@@ -319,7 +319,7 @@ namespace SmallUCLibrary
             {
                 // Same lookup as for MomContent. Text that is not a number is looked up as 0, and
                 // the result is written to IniContentLabel.
-                int.TryParse(e.NewValue.ToString(), out int newSelectIndex);
+                int.TryParse(e.NewValue?.ToString(), out int newSelectIndex);
                 var ci = c.ContentCollection;
                 var selectstr = ci?.Where(y => y.SelectValue.Equals(newSelectIndex)).Select(x => x.DisplayValue).FirstOrDefault();
                 if (selectstr == null) { selectstr = string.Empty; }
@@ -353,7 +353,7 @@ namespace SmallUCLibrary
             {
                 // Same lookup as for MomContent, written to FacContentLabel. It also depends on
                 // CBItemSource having been set before this value.
-                int.TryParse(e.NewValue.ToString(), out int newSelectIndex);
+                int.TryParse(e.NewValue?.ToString(), out int newSelectIndex);
                 var ci = c.ContentCollection;
                 var selectstr = ci?.Where(y => y.SelectValue.Equals(newSelectIndex)).Select(x => x.DisplayValue).FirstOrDefault();
                 if (selectstr == null) { selectstr = string.Empty; }
