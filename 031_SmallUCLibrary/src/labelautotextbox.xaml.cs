@@ -45,7 +45,7 @@ namespace SmallUCLibrary
 
         public static readonly DependencyProperty LabelContentAlignmentProperty =
             DependencyProperty.Register("LabelContentAlignment", typeof(HorizontalAlignment), typeof(LabelAutoTextBox),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(HorizontalAlignment.Left));
 
         /// <summary>
         /// Binds two-way by default, so a page binding to TextBoxText gets typed text back without
@@ -60,7 +60,7 @@ namespace SmallUCLibrary
 
         public static readonly DependencyProperty TextBoxContentAlignmentProperty =
             DependencyProperty.Register("TextBoxContentAlignment", typeof(HorizontalAlignment), typeof(LabelAutoTextBox),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(HorizontalAlignment.Left));
 
         public LabelAutoTextBox()
         {
