@@ -36,7 +36,7 @@ namespace SmallUCLibrary
 
         public static readonly DependencyProperty LabelContentAlignmentProperty =
             DependencyProperty.Register("LabelContentAlignment", typeof(HorizontalAlignment), typeof(LabelComboBox),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(default(HorizontalAlignment)));
 
         public static readonly DependencyProperty ItemSourceProperty =
             DependencyProperty.Register("ItemSource", typeof(IEnumerable), typeof(LabelComboBox),
