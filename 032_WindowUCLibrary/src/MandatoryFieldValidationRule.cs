@@ -9,7 +9,7 @@ namespace WindowUCLibrary
         /// </summary>
         public override ValidationResult Validate(object value, System.Globalization.CultureInfo cultureInfo)
         {
-            int passLength = (value as string).Length;
+            int passLength = (value as string)?.Length ?? 0;
             
             if (passLength >= 1)
             {
