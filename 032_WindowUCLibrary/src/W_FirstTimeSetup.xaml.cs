@@ -133,9 +133,9 @@ namespace WindowUCLibrary
 
         private void NextToCommunityOrTrap_Click(object sender, RoutedEventArgs e)
         {
-            // Tab indices: 0 protocol, 1 community, 2 trap, 3 user setup. Only v2c shows the
-            // community tab. v1 and v3 skip to trap.
-            if (SNMPV2RBProt.IsChecked == true)
+            // Tab indices: 0 protocol, 1 community, 2 trap, 3 user setup. v1 and v2c show the
+            // community tab. v3 skips to trap.
+            if (SNMPV1RBProt.IsChecked == true || SNMPV2RBProt.IsChecked == true)
             {
                 TControl.SelectedIndex = 1;
             }
@@ -156,8 +156,8 @@ namespace WindowUCLibrary
 
         private void BackToCommunityOrProtocol_Click(object sender, RoutedEventArgs e)
         {
-            // Back follows the same rule, so v1 and v3 return to the protocol tab.
-            if (SNMPV2RBProt.IsChecked == true)
+            // Back follows the same rule, so v3 returns to the protocol tab.
+            if (SNMPV1RBProt.IsChecked == true || SNMPV2RBProt.IsChecked == true)
             {
                 TControl.SelectedIndex = 1;
             }
