@@ -576,7 +576,7 @@ namespace MelveTro.TCPChannel
             {
                 if (p.SyncGet)
                 {
-                    base.GetFieldValueV3_GetChunk(fields, targetAddr, parameters, report); // sync
+                    return base.GetFieldValueV3_GetChunk(fields, targetAddr, parameters, report); // sync
                 }
                 else
                 {
