@@ -366,6 +366,10 @@ namespace MelveTro.SNMPChannel
                                 return "Error:" + result.Pdu.ErrorStatus.ToString();
                             }
                         }
+                        else
+                        {
+                            return "Discovery failed";
+                        }
                     }
                 }
             }
