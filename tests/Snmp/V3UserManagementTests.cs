@@ -136,6 +136,33 @@ namespace RepeaterPlugins.Tests.Snmp
             Assert.True(CanRead("operator", "MD5", "maplesyrup", "DES", "maplesyrup"));
         }
 
+        [Port161Fact]
+        public void UserActions_ReturnTrue_WhenTheAgentAccepts()
+        {
+            Assert.True(SNMPv3UserManagement.CloneUser(IPAddress.Loopback, _admin, User("operator"), "guest"));
+            Assert.True(SNMPv3UserManagement.DisableUser(IPAddress.Loopback, _admin, User("guest")));
+            Assert.True(SNMPv3UserManagement.EnableUser(IPAddress.Loopback, _admin, User("guest")));
+            var table = SNMPv3UserManagement.GetIXVEFENTable(IPAddress.Loopback, _admin);
+            Assert.True(SNMPv3UserManagement.ChangeIXVEFENPriv(IPAddress.Loopback, _admin, User("operator"), "3", table[2][15].Oid));
+            Assert.True(SNMPv3UserManagement.DeleteUser(IPAddress.Loopback, _admin, User("guest")));
+        }
+
+        [Port161Fact]
+        public void ChangeAuthPassword_OldPasswordUnder8Characters_ReturnsAnErrorMessage()
+        {
+            Assert.Equal("Invalid password or auth mode", SNMPv3UserManagement.ChangeAuthPassword(IPAddress.Loopback, _admin, User("operator"), "syrup", "newsyrup"));
+        }
+
+        /// <summary>Nothing answers on 127.0.0.2: the agent is bound to 127.0.0.1.</summary>
+        [Port161Fact]
+        public void ChangePasswords_WithoutAnAgent_ReportDiscoveryFailed()
+        {
+            var operatorUser = User("operator");
+
+            Assert.Equal("Discovery failed", SNMPv3UserManagement.ChangeAuthPassword(IPAddress.Parse("127.0.0.2"), _admin, operatorUser, "maplesyrup", "newsyrup"));
+            Assert.Equal("Discovery failed", SNMPv3UserManagement.ChangePrivPassword(IPAddress.Parse("127.0.0.2"), _admin, operatorUser, "maplesyrup", "newsyrup"));
+        }
+
         /// <summary>RFC 3414 A.2 password to key, checked against the A.3 vectors in the tests below.</summary>
         private static byte[] LocalizedKey(HashAlgorithm hash, string password)
         {
