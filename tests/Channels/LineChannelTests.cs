@@ -165,6 +165,21 @@ namespace RepeaterPlugins.Tests.Channels
             Assert.Null(late.FieldValue);
         }
 
+        [Theory]
+        [InlineData("serial")]
+        [InlineData("tcp")]
+        public void V3SyncRead_UnknownOid_Fails(string line)
+        {
+            _agent.LoadUsers(Path.Combine(AppContext.BaseDirectory, "V3Users.txt"));
+            Assert.True(Connect(line, new Dictionary<string, string>
+            {
+                { "SNMPVERSION", "5" }, { "SNMPUSER", "operator" }, { "SNMPSECURITY", "AP" },
+                { "SNMPAUTHPROT", "MD5" }, { "SNMPAUTH", "maplesyrup" }, { "SNMPPRIVPROT", "DES" }, { "SNMPPRIV", "maplesyrup" },
+            }));
+
+            Assert.False(_channel.Read(new List<object> { Field("1.3.6.1.4.1.38142.99.0") }, out _, new ChannelSNMPBase.SNMP_Params { SyncGet = true, ReqTimeout = 5000 }));
+        }
+
         [Fact]
         public void SerialRead_AnswerWithABadHash_IsDropped()
         {
