@@ -724,8 +724,8 @@ namespace CommonDeviceModules.ParameterDecriptors
         }
 
         /// <summary>
-        /// Only the listed IDs are clamped and snapped. Every other ID except FREQUP is returned
-        /// unchanged with true.
+        /// Only the listed IDs are clamped and snapped. Every other ID is returned unchanged with
+        /// true.
         /// </summary>
         public virtual bool ValidateValue(string fieldID, string linkID, string rangeID, string paramvalue, out string validvalue, params object[] options)
         {
@@ -755,7 +755,7 @@ namespace CommonDeviceModules.ParameterDecriptors
                         return false;
                     }
                 case ParameterIDs.FREQUP_ID:
-                    MessageBox.Show("FREQ");
+                    validvalue = paramvalue;
                     return true;
                 default:
                     validvalue = paramvalue;
