@@ -586,8 +586,9 @@ namespace CommonDeviceModules.TetraDKFparameters
                     else
                         return false;
 
-                // Accepted without any check, and validvalue stays an empty string.
+                // Accepted without any check and passed through unchanged.
                 case FREQUP_ID:
+                    validvalue = paramvalue;
                     return true;
 
                 default:
