@@ -192,7 +192,7 @@ namespace SmallUCLibrary
         }
 
         public static readonly DependencyProperty MomWidthProperty = DependencyProperty.Register(
-            "MomWidth",
+            "MomIniWidth",
             typeof(GridLength),
             typeof(ParameterCheckerWTabControl),
             new PropertyMetadata(
