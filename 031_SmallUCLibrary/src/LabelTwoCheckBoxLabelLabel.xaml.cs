@@ -167,7 +167,7 @@ namespace SmallUCLibrary {
 			set { SetValue (IsCBOneEnabledProperty, value); }
 			}
 		public bool IsCBOneChecked {
-			get { return (bool) GetValue (IsCBOneCheckedProperty); }
+			get { return (bool?) GetValue (IsCBOneCheckedProperty) ?? false; }
 			set { SetValue (IsCBOneCheckedProperty, value); }
 			}
 		public Visibility CBOneVisibility {
@@ -196,7 +196,7 @@ namespace SmallUCLibrary {
 			set { SetValue (IsCBTwoEnabledProperty, value); }
 			}
 		public bool IsCBTwoChecked {
-			get { return (bool) GetValue (IsCBTwoCheckedProperty); }
+			get { return (bool?) GetValue (IsCBTwoCheckedProperty) ?? false; }
 			set { SetValue (IsCBTwoCheckedProperty, value); }
 			}
 		public Visibility CBTwoVisibility {
