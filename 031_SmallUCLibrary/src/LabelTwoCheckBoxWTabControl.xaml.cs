@@ -176,7 +176,7 @@ namespace SmallUCLibrary
         /// </summary>
         public bool IsCBOneChecked
         {
-            get { return (bool)GetValue(IsCBOneCheckedProperty); }
+            get { return (bool?)GetValue(IsCBOneCheckedProperty) ?? false; }
             set { SetValue(IsCBOneCheckedProperty, value); }
         }
         public static readonly DependencyProperty IsCBOneCheckedProperty =
@@ -235,7 +235,7 @@ namespace SmallUCLibrary
 
         public bool IsCBTwoChecked
         {
-            get { return (bool)GetValue(IsCBTwoCheckedProperty); }
+            get { return (bool?)GetValue(IsCBTwoCheckedProperty) ?? false; }
             set { SetValue(IsCBTwoCheckedProperty, value); }
         }
         public static readonly DependencyProperty IsCBTwoCheckedProperty =
