@@ -61,7 +61,7 @@ namespace SmallUCLibrary
             set { SetValue(LabelContentAlignmentProperty, value); }
         }
         public static readonly DependencyProperty LabelContentAlignmentProperty =
-        DependencyProperty.Register("LabelContentAlignment", typeof(HorizontalAlignment), typeof(LabelTwoTextGrid), new PropertyMetadata(null));
+        DependencyProperty.Register("LabelContentAlignment", typeof(HorizontalAlignment), typeof(LabelTwoTextGrid), new PropertyMetadata(HorizontalAlignment.Left));
 
         /// <summary>
         /// Typed as object. The binding converts the value to the text the block shows.
