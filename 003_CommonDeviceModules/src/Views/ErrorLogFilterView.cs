@@ -191,8 +191,9 @@ namespace CommonDeviceModules.Views
             }
             else
             {
-                // With no alarm conditions, the result is the date-filtered list.
-                filteredItems = filteredByDate;
+                // With no alarm conditions, the result is the date-filtered list, or the full
+                // collection when the date filter is off.
+                filteredItems = DateFilterEnabled ? filteredByDate : originalCollection.ToList();
             }
             return filteredItems;
         }
