@@ -79,7 +79,7 @@ namespace CommonDeviceModules
             _debugip = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugIP);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Port"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.15.0", 64, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.15.0", 2, snmpconfig, fieldconfig.DisplayName);
             _debugport = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugPort);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Command"), _deviceparameters);
