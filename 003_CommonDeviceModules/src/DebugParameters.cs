@@ -86,7 +86,7 @@ namespace CommonDeviceModules
             snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.30.0", 2, snmpconfig, fieldconfig.DisplayName);
             _debugcommand = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugCommand);
-            fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Command"), _deviceparameters);
+            fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("EEPROM Version"), _deviceparameters);
             snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.25.0", 2, snmpconfig, fieldconfig.DisplayName);
             _eepromversion = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(EEPROMVersion);
