@@ -398,7 +398,7 @@ namespace CommonDeviceModules.UserManagement
 							// userDisplay is declared inside the loop, so each queued Add captures
 							// its own row.
 							UserDisplay userDisplay = new UserDisplay(sNMPv3User);
-							if (strs1.ContainsKey(userDisplay.UserName))
+							if (userDisplay.UserName != null && strs1.ContainsKey(userDisplay.UserName))
 							{
 								userDisplay.SetIXVEFENPriv(strs1[userDisplay.UserName][0], strs1[userDisplay.UserName][1]);
 							}
