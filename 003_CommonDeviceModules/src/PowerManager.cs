@@ -213,7 +213,7 @@ namespace CommonDeviceModules
         /// ArgumentOutOfRangeException. Entry 29 drives the main supply pair and entry 28 the
         /// battery pair.
         /// </summary>
-        public void RefreshAlarms(List<bool> alarmlist)
+        public override void RefreshAlarms(List<bool> alarmlist)
         {
             // Level 2 marks the alarm and level 0 clears it. Both branches set both fields, so a
             // cleared alarm never leaves a stale mark.
