@@ -23,5 +23,18 @@ namespace RepeaterPlugins.Tests.CommonDeviceModules
             Assert.True(new TetraDKFParameters().ValidateValue(TetraDKFParameters.REMARK_ID, "", "", "site 7", out string validvalue));
             Assert.Equal("site 7", validvalue);
         }
+
+        [Fact]
+        public void ValidateValue_PowerManagerFieldWithoutARangeIsAccepted()
+        {
+            Assert.True(new TetraDKFParameters().ValidateValue(TetraDKFParameters.PMMAINTOBATTERY_ID, "", "", "12", out string validvalue));
+        }
+
+        [Fact]
+        public void ValidateValue_UplinkFrequencyKeepsTheTypedValue()
+        {
+            Assert.True(new TetraDKFParameters().ValidateValue(TetraDKFParameters.FREQUP_ID, "", "", "415000000", out string validvalue));
+            Assert.Equal("415000000", validvalue);
+        }
     }
 }
