@@ -78,6 +78,12 @@ namespace RepeaterPlugins.Tests.CommonDeviceModules
         }
 
         [Fact]
+        public void FilterErrorHistory_NoFilterAtAllKeepsTheWholeHistory()
+        {
+            Assert.Equal(new[] { "1", "2", "3" }, new DeviceFilter().FilterErrorHistory(History).Select(x => x.ID));
+        }
+
+        [Fact]
         public void ValidateFilters_MarksTheTypesTheUnitLacks()
         {
             var view = new DeviceFilter(name => name != "Fan Error");
