@@ -146,8 +146,9 @@ namespace DEVICE_BRMF47.UserControls
 
             }
 
-            catch (Exception)
+            catch (Exception exc)
             {
+                MessageBox.Show(exc.Message, "Alarm mask", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
