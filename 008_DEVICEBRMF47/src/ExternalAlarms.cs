@@ -151,10 +151,9 @@ namespace DEVICE_BRMF47
                 new CommandFieldConfig()
                     .SetDisplayName("Fan Installed"),
                     _deviceparameters, "---");
-            // The fan field is created but never added to the field list. Sync, GetSNMPFields and
-            // GetFieldConfig skip it; it can be reached only through FanInstalled.
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", (byte)SnmpType.Integer32, config, field.DisplayName);
             _faninstalled = new SNMPCommandField(field, snmpfield);
+            _fieldlist.Add(FanInstalled);
 
             #endregion
         }
