@@ -445,8 +445,7 @@ namespace DEVICE_BRDF38
 		void InitFeat()
 		{
 			// An entry's OptionIndex is the bit it owns in the FEAT value. Indices run from 0 to
-			// 31 with no repeats, and SetFeat relies on that because a repeated index would be
-			// added twice.
+			// 31 with no repeats.
 			_featoptions = new List<FactoryOptItem>();
 			_featoptions.Add(new FactoryOptItem("Dry Contact", 0));
 			_featoptions.Add(new FactoryOptItem("Reserved(always 0)", 1));
@@ -856,7 +855,7 @@ namespace DEVICE_BRDF38
 			foreach (FactoryOptItem item in _featoptions)
 			{
 				if(item.IsInstalled)
-					featActVal += (int)Math.Pow(2, item.OptionIndex);
+					featActVal |= 1 << item.OptionIndex;
 			}
 
 			// This only stages FEAT's command value; the options list is left as it is.
