@@ -250,9 +250,9 @@ namespace DEVICE_BRMF47
             }
         }
         /// <summary>
-        /// Inverse of RefreshFEAT: sums 2^OptionIndex over the installed options and stores the
-        /// decimal text as FEAT's command value. A duplicated index would add its power twice and
-        /// set the next bit instead. Example: Dry Contact (0) and Tamper (6) give 1 + 64 = 65.
+        /// Inverse of RefreshFEAT: sets bit OptionIndex for each installed option and stores the
+        /// decimal text as FEAT's command value. Example: Dry Contact (0) and Tamper (6) give
+        /// 1 + 64 = 65.
         /// </summary>
         public void SetFeat()
         {
@@ -261,7 +261,7 @@ namespace DEVICE_BRMF47
             {
                 if (item.IsInstalled)
                 {
-                    featnr += (int)Math.Pow(2, item.OptionIndex);
+                    featnr |= 1 << item.OptionIndex;
                 }
             }
             this.FEAT.FieldObject.SetCommandValue(featnr.ToString());
