@@ -333,7 +333,7 @@ namespace DEVICE_BRMF55
                     // Each index adds its own power of two, so the sum equals a bitwise OR only
                     // while option indices stay unique. Example: Fan (2) and Mute (10) installed
                     // gives 4 + 1024 = 1028.
-                    v += (int)Math.Pow(2, opt.OptionIndex);
+                    v += 1 << opt.OptionIndex;
                 }
             }
             this.FEAT.FieldObject.SetCommandValue(v.ToString());
