@@ -691,7 +691,7 @@ namespace DEVICE_BRPL38
             {
                 if (item.IsInstalled)
                 {
-                    sendVal += (int) Math.Pow(2d, item.OptionIndex);
+                    sendVal += 1 << item.OptionIndex;
                 }
             }
 
