@@ -287,7 +287,7 @@ namespace DEVICE_BRTF22
         public override bool IsBlockError()
         {
             // A field counts toward an error when its alarm level is anything but NO_ALARM; the
-            // result also requires ISModuleDisabled to return true.
+            // result also requires ISModuleDisabled to return false.
             bool blockerror = false;
 			foreach (var fielditem in _fieldlist)
 			{
@@ -296,7 +296,7 @@ namespace DEVICE_BRTF22
                     blockerror = true;
 				}
             }
-            return blockerror && this.ISModuleDisabled();
+            return blockerror && !this.ISModuleDisabled();
         }
         /// <summary>
         /// Determines whether module have parameter mismatch.
