@@ -208,10 +208,6 @@ namespace DEVICE_BRSD10
             snmpField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.4.0", _oidPreTag, _rfIndex, _slaveIndex), 4, snmpConfig, prefix + commandField.DisplayName);
             _rfState = new SNMPCommandField(commandField, snmpField);
             _fieldlist.Add(RFState);
-            commandField = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V").SetFieldValueConverter(BRSD10Parameters.LimitDecPlacesConverter), _deviceparameters);
-            snmpField = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.5.0", _oidPreTag, _rfIndex, _slaveIndex), 4, snmpConfig, prefix + commandField.DisplayName);
-            _alcregvolt = new SNMPCommandField(commandField, snmpField);
-            _fieldlist.Add(ALCRegVolt);
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive State")
                 .SetFieldValueConverter(BRSD10Parameters.InOverdriveConverter)
                 .SetFieldAlarmConverter(BRSD10Parameters.OverdriveAlarmConverter), _deviceparameters);
