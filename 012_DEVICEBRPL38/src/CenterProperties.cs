@@ -329,9 +329,9 @@ namespace DEVICE_BRPL38
             {
                 foreach (SNMPCommandField field in _fieldlist)
                 {
-                    // A field counts as an error only when it is alarmed and its control is not
-                    // visible. Alarmed fields whose control is visible do not set the result.
-                    if (field.FieldObject.IsAlarm != Alarmlevel.Normal && field.FieldObject.ControlVisible != System.Windows.Visibility.Visible)
+                    // A field counts as an error only when it is alarmed and its control is
+                    // visible. Alarmed fields whose control is hidden do not set the result.
+                    if (field.FieldObject.IsAlarm != Alarmlevel.Normal && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
                     {
                         ret = true;
                     }
