@@ -277,10 +277,10 @@ namespace DEVICE_BRTL33
                 if (sc.FieldObject.IsAlarm != 0)
                     retval = true;
             }
-            // The non-short-circuit & always runs ISModuleDisabled, so every call also re-syncs
-            // the connection field and may clear the others. The result is true only when some
-            // field is alarmed and the module is also reported disconnected.
-            return retval & ISModuleDisabled();
+            // The non-short-circuit | always runs ISModuleDisabled, so every call also re-syncs
+            // the connection field and may clear the others. The result is true when some
+            // field is alarmed or the module is reported disconnected.
+            return retval | ISModuleDisabled();
         }
 
         public override bool IsParameterMismatch()
