@@ -302,11 +302,10 @@ namespace DEVICE_BRTM19V1
             int featint = 0;
             foreach (FactoryOptItem featcurrent in _featoptions)
             {
-                // Each index occurs only once in the list, so summing powers of two gives the same
-                // result as a bitwise OR. Example: with Fan (bit 2) and Mute (bit 10) checked, the
-                // mask is 4 + 1024 = 1028.
+                // Each checked option sets its bit. Example: with Fan (bit 2) and Mute (bit 10)
+                // checked, the mask is 4 + 1024 = 1028.
                 if (featcurrent.IsInstalled)
-                    featint += (int)Math.Pow(2, featcurrent.OptionIndex);
+                    featint |= 1 << featcurrent.OptionIndex;
             }
             FEAT.FieldObject.SetCommandValue(featint.ToString());
         }
