@@ -125,7 +125,7 @@ namespace DEVICE_BRVF12.BRVF12.ParameterBlocks
         }
 
         /// <summary>
-        /// Builds each mask as a sum of powers of two over the alarms that are both enabled and
+        /// Builds each mask by setting bit AlarmIndex for the alarms that are both enabled and
         /// supported. For example, Supply Voltage (bit 9) and LD Level (bit 16) give 512 + 65536 =
         /// 66048. With nothing selected, each mask is written as "0".
         /// </summary>
@@ -141,17 +141,17 @@ namespace DEVICE_BRVF12.BRVF12.ParameterBlocks
 
                 if (t_local.TrapEnable && t_local.TrapSupported)
                 {
-                    trapmask += (int)Math.Pow(2, t_local.AlarmIndex);
+                    trapmask |= 1 << t_local.AlarmIndex;
                 }
 
                 if (t_local.DryEnable && t_local.DrySupported)
                 {
-                    drymask += (int)Math.Pow(2, t_local.AlarmIndex);
+                    drymask |= 1 << t_local.AlarmIndex;
                 }
 
                 if (t_local.SecondDryEnable && t_local.SecondDrySupported)
                 {
-                    drymask2 += (int)Math.Pow(2, t_local.AlarmIndex);
+                    drymask2 |= 1 << t_local.AlarmIndex;
                 }
             }
 
