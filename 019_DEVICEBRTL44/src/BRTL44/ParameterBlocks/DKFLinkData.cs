@@ -802,7 +802,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
         /// <summary>
         /// Every field in _fieldlist is checked, including the channel filter fields added in the
-        /// constructor. Then the band and channels 1 to 8 are asked in turn, stopping at the first
+        /// constructor. Then the band and each created channel are asked in turn, stopping at the first
         /// that reports an error.
         /// </summary>
         public override bool IsBlockError()
@@ -825,7 +825,15 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                    this._ch5.IsBlockError() ||
                    this._ch6.IsBlockError() ||
                    this._ch7.IsBlockError() ||
-                   this._ch8.IsBlockError();
+                   this._ch8.IsBlockError() ||
+                   this._ch9?.IsBlockError() == true ||
+                   this._ch10?.IsBlockError() == true ||
+                   this._ch11?.IsBlockError() == true ||
+                   this._ch12?.IsBlockError() == true ||
+                   this._ch13?.IsBlockError() == true ||
+                   this._ch14?.IsBlockError() == true ||
+                   this._ch15?.IsBlockError() == true ||
+                   this._ch16?.IsBlockError() == true;
         }
 
         /// <summary>
