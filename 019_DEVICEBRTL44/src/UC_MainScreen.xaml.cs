@@ -661,7 +661,10 @@ namespace DEVICE_BRTL44
                     centralData.SetAlarmMask();
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private void AlarmRefresh_Click(object sender, RoutedEventArgs e)
