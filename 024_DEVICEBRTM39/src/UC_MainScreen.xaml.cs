@@ -60,6 +60,7 @@ namespace DEVICE_BRTM39
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
