@@ -50,6 +50,14 @@ namespace RepeaterPlugins.Tests.Devices.BRTL44
         }
 
         [Fact]
+        public void FilterErrorHistory_NoFilterKeepsEveryEntry()
+        {
+            var view = new ErrorLogFilterView();
+
+            Assert.Equal(new[] { "1", "2", "3" }, view.FilterErrorHistory(History).Select(x => x.ID));
+        }
+
+        [Fact]
         public void ValidateAlarmsList_ChannelsAboveTheCountAreUnsupported()
         {
             var item = new ErrorItem("1", "New", "2026-01-10 10:00:00");
