@@ -453,7 +453,7 @@ namespace OPTICAL_SLAVE
                 if (field.FieldObject.IsAlarm != 0)
                     haserror = true;
             }
-            return haserror & ISModuleDisabled();
+            return haserror & !ISModuleDisabled();
         }
 
         /// <summary>
