@@ -290,13 +290,13 @@ namespace DEVICE_DDAS.UserControls
 			// to 42.
 			if ((uf != null) && (df != null) && (DummyChart.ChartAreas[0].AxisY.Maximum < System.Math.Max(uf.YValues[0], df.YValues[0])))
 			{
-				DummyChart.ChartAreas[0].AxisY.Maximum = System.Math.Max(uf.YValues[0], df.YValues[0]) * 1.05;
+				DummyChart.ChartAreas[0].AxisY.Maximum = System.Math.Max(uf.YValues[0], df.YValues[0]) + System.Math.Abs(System.Math.Max(uf.YValues[0], df.YValues[0])) * 0.05;
 			}
 
 			// Lower bound gets 5% room below: a bottom reading of 20 sets the minimum to 19.
 			if ((ul != null) && (dl != null) && (DummyChart.ChartAreas[0].AxisY.Minimum > System.Math.Min(ul.YValues[0], dl.YValues[0])))
 			{
-				DummyChart.ChartAreas[0].AxisY.Minimum = System.Math.Min(ul.YValues[0], dl.YValues[0]) * .95;
+				DummyChart.ChartAreas[0].AxisY.Minimum = System.Math.Min(ul.YValues[0], dl.YValues[0]) - System.Math.Abs(System.Math.Min(ul.YValues[0], dl.YValues[0])) * 0.05;
 			}
 
 
