@@ -138,7 +138,7 @@ namespace DEVICE_DDAS.UserControls
                             {
                                 // The stored uplink value is the reported value plus 0.1, and the
                                 // downlink value is the reported value minus 0.1. The info labels
-                                // round these shifted numbers.
+                                // take the shift off before rounding.
                                 UplinkISOLSeries.Points[key].YValues[0] = str.Value + 0.1;
                                 UplinkISOLSeries.Points[key].Tag = str.DataModifier;
 
@@ -286,10 +286,10 @@ namespace DEVICE_DDAS.UserControls
                     DataMode temptag = (DataMode)uplist.ElementAt(0).Tag;
                     switch (temptag)
                     {
-                        case DataMode.DataValueValid: {SignalDisplay.ActdBLbl.Content = Math.Round(uplist.ElementAt(0).YValues[0], 0);} break;
-                        case DataMode.DataValueOverflow: { SignalDisplay.ActdBLbl.Content = "> " + Math.Round(uplist.ElementAt(0).YValues[0], 0); } break;
-                        case DataMode.DataValueUnderflow: {SignalDisplay.ActdBLbl.Content = "< "+Math.Round(uplist.ElementAt(0).YValues[0], 0);}break;
-                        default: { SignalDisplay.ActdBLbl.Content = Math.Round(uplist.ElementAt(0).YValues[0], 0); } break;
+                        case DataMode.DataValueValid: {SignalDisplay.ActdBLbl.Content = Math.Round(uplist.ElementAt(0).YValues[0] - 0.1, 0);} break;
+                        case DataMode.DataValueOverflow: { SignalDisplay.ActdBLbl.Content = "> " + Math.Round(uplist.ElementAt(0).YValues[0] - 0.1, 0); } break;
+                        case DataMode.DataValueUnderflow: {SignalDisplay.ActdBLbl.Content = "< "+Math.Round(uplist.ElementAt(0).YValues[0] - 0.1, 0);}break;
+                        default: { SignalDisplay.ActdBLbl.Content = Math.Round(uplist.ElementAt(0).YValues[0] - 0.1, 0); } break;
                     }
 
                     // Each X step is 100 kHz, as the axis label says, so StartUpFreq is in kHz and
@@ -319,10 +319,10 @@ namespace DEVICE_DDAS.UserControls
                     DataMode temptag = (DataMode)downlist.ElementAt(0).Tag;
                     switch (temptag)
                     {
-                        case DataMode.DataValueValid: { SignalDisplay.HolddBLbl.Content = Math.Round(downlist.ElementAt(0).YValues[0], 0); } break;
-                        case DataMode.DataValueOverflow: { SignalDisplay.HolddBLbl.Content = "> " + Math.Round(downlist.ElementAt(0).YValues[0], 0); } break;
-                        case DataMode.DataValueUnderflow: { SignalDisplay.HolddBLbl.Content ="< "+ Math.Round(downlist.ElementAt(0).YValues[0], 0); } break;
-                        default: { SignalDisplay.HolddBLbl.Content = Math.Round(downlist.ElementAt(0).YValues[0], 0); } break;
+                        case DataMode.DataValueValid: { SignalDisplay.HolddBLbl.Content = Math.Round(downlist.ElementAt(0).YValues[0] + 0.1, 0); } break;
+                        case DataMode.DataValueOverflow: { SignalDisplay.HolddBLbl.Content = "> " + Math.Round(downlist.ElementAt(0).YValues[0] + 0.1, 0); } break;
+                        case DataMode.DataValueUnderflow: { SignalDisplay.HolddBLbl.Content ="< "+ Math.Round(downlist.ElementAt(0).YValues[0] + 0.1, 0); } break;
+                        default: { SignalDisplay.HolddBLbl.Content = Math.Round(downlist.ElementAt(0).YValues[0] + 0.1, 0); } break;
                     }
 
                     SignalDisplay.HoldFreq.Content = (StartDownFreq / 1000.0 + downlist.ElementAt(0).XValue * 0.1).ToString("0.000");
