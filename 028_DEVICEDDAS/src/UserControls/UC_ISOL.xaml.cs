@@ -150,8 +150,8 @@ namespace DEVICE_DDAS.UserControls
         {
         }
         /// <summary>
-        /// Replaces every point with count points at X = 1..count, all at dummyvalue. A null series
-        /// is ignored, and a count of zero or less leaves the series empty.
+        /// Replaces every point with count points at X = 0..count-1, all at dummyvalue. A null
+        /// series is ignored, and a count of zero or less leaves the series empty.
         /// </summary>
         private void InitSeries(Series series, int count, double dummyvalue)
         {
@@ -160,7 +160,7 @@ namespace DEVICE_DDAS.UserControls
                 series.Points.Clear();
                 for (int i = 0; i < count; i++)
                 {
-                    series.Points.AddXY(i + 1, dummyvalue);
+                    series.Points.AddXY(i, dummyvalue);
                 }
             }
         }
@@ -199,8 +199,8 @@ namespace DEVICE_DDAS.UserControls
                     double value = isoldataup[i];
                     try
                     {
-                        // Points are indexed by position, while InitSeries gives point n the X
-                        // value n+1, so key 0 updates the point plotted at X=1. A key past the end
+                        // Points are indexed by position, and InitSeries gives point n the X
+                        // value n, so key 0 updates the point plotted at X=0. A key past the end
                         // throws, and the catch appends a point whose X equals the key. With 65
                         // points, key 70 is added at X=70.
                         UplinkISOLSeries.Points[i].YValues[0] = value + 0.1;
