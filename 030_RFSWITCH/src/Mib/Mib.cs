@@ -589,6 +589,7 @@ namespace RF_SWITCH.Mib
                 {
                     internal static void Initialize()
                     {
+                        MonitoredValues.Initialize();
                         Alarms.Initialize();
                         MonitoresParameters.Initialize();
                         Settings.Initialize();
@@ -597,14 +598,22 @@ namespace RF_SWITCH.Mib
 
                     internal class MonitoredValues : MibBlock
                     {
-                        static MonitoredValues()
+                        internal static void Initialize()
                         {
-
+                            MibBlock._initDone = true;
                         }
 
-                        public static readonly MibEntry ixvefenBUSW18CenterVoltage;
-                        public static readonly MibEntry ixvefenBUSW18Temperature;
-                        public static readonly MibEntry ixvefenBUSW18Tamper;
+                        static MonitoredValues()
+                        {
+                            MibBlock._entries.Add(ixvefenBUSW18CenterVoltage);
+                            MibBlock._entries.Add(ixvefenBUSW18Temperature);
+                            MibBlock._entries.Add(ixvefenBUSW18Tamper);
+                            Mib.AddEntries(MibBlock._entries);
+                        }
+
+                        public static readonly MibEntry ixvefenBUSW18CenterVoltage = new MibEntry(Names.ixvefenBUSW18CenterVoltage, Oids.ixvefenBUSW18CenterVoltage, 4);
+                        public static readonly MibEntry ixvefenBUSW18Temperature = new MibEntry(Names.ixvefenBUSW18Temperature, Oids.ixvefenBUSW18Temperature, 4);
+                        public static readonly MibEntry ixvefenBUSW18Tamper = new MibEntry(Names.ixvefenBUSW18Tamper, Oids.ixvefenBUSW18Tamper, 4);
 
                         internal class Names
                         {
