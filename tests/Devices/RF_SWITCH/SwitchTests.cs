@@ -105,6 +105,16 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
             Assert.Null(global::RF_SWITCH.Mib.Mib.GetEntry("no such entry"));
         }
 
+        [Theory]
+        [InlineData("ixvefenBUSW18SaveIni", ".1.3.6.1.4.1.38142.5.1.50.20.1.2.0")]
+        [InlineData("ixvefenBUSW18RecallFactory", ".1.3.6.1.4.1.38142.5.1.50.20.1.4.0")]
+        [InlineData("ixvefenBUSW18Tamper", ".1.3.6.1.4.1.38142.5.1.50.20.3.1.5.0")]
+        [InlineData("ixvefenBPBS84PAM1EndFETCurrent", ".1.3.6.1.4.1.38142.5.1.30.20.10.20.1.10.10.200.1.2")]
+        public void MibGetEntry_FindsTheSwitchCommands_AndTableColumns(string name, string oid)
+        {
+            Assert.Equal(oid, global::RF_SWITCH.Mib.Mib.GetEntry(name)?.Oid);
+        }
+
         /// <summary>
         /// PluginSwitch hands this message out on SNMPV2 and scores 100 when it found the device;
         /// the plug-in itself loads WPF, so the message runs here on its own.
