@@ -167,5 +167,17 @@ namespace RepeaterPlugins.Tests.Devices.RF_SWITCH
             Assert.Equal(new[] { "SITE-7", "1.0", "BUSW18", "1" },
                 readback.ConvertAll(x => ((SNMPConfigParameter)x).FieldReadbackValue));
         }
+
+        [Fact]
+        public void ApplyConfig_WithNothingToWrite_SaysNotAConfigFile()
+        {
+            var channel = new ChannelSNMPBase();
+            Assert.True(channel.Connect(Settings(_agent.Port)));
+            var config = new DeviceConfigData();
+            var file = new List<SNMPConfigParameter> { new SNMPConfigParameter(TypeOid, "OTHER", 4, "Device Type", false) };
+
+            Assert.False(config.ApplyConfig(file, channel));
+            Assert.Equal("Not a Config File", config.AppliedFileName);
+        }
     }
 }
