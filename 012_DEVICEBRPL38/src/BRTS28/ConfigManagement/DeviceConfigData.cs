@@ -203,6 +203,7 @@ namespace DEVICE_BRPL38.BRTS28.ConfigManagement
                 try
                 {
                     Addaction(ActionID.SAVECONFIGTOFILE, dlg.FileName,parameters[0],parameters[1]);
+                    result = true;
                 }
                 catch (Exception ex)
                 {
