@@ -32,8 +32,8 @@ namespace DEVICE_BRMF55.ViewModels.ErrorLog
                 dateFilterList.AddRange(originalCollection.Where(x => DateTime.Parse(x.Timestamp) > StartDate && DateTime.Parse(x.Timestamp) < StopDate).ToList());
             }
 
-						// With no alarm type checked, the result is empty even if the date filter
-						// is on.
+						// With no alarm type checked, the result is the date-filtered list, or the
+						// whole history when the date filter is off.
 						if (conditions.Count() > 0)
 						{
 								List<ErrorItem> temporyCollection = DateFilterEnabled ? dateFilterList :  originalCollection;
@@ -44,6 +44,8 @@ namespace DEVICE_BRMF55.ViewModels.ErrorLog
 								else
 										alarms = InternalFilterAll(temporyCollection, conditions);
 						}
+						else
+								alarms = DateFilterEnabled ? dateFilterList : originalCollection;
             return alarms;
         }
 
