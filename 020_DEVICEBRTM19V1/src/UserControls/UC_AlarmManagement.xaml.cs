@@ -101,7 +101,7 @@ namespace DEVICE_BRTM19V1.UserControls
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show("Alarm mask could not be applied: " + ex.Message, "Alarm Management", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
