@@ -60,7 +60,6 @@ namespace DEVICE_BRMF55.UserControls
 
         private void Apply_Click(object sender, RoutedEventArgs e)
 		{
-			// Exceptions while writing the mask are swallowed, so no error reaches the operator.
 			try
 			{
 				if (sender is Button btn)
@@ -75,7 +74,10 @@ namespace DEVICE_BRMF55.UserControls
 					}
 				}
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				MessageBox.Show("Alarm mask could not be applied: " + ex.Message, "Alarm Management", MessageBoxButton.OK, MessageBoxImage.Error);
+			}
 		}
 
         private void CheckAllTrap_Click(object sender, RoutedEventArgs e)
