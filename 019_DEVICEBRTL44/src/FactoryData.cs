@@ -1125,7 +1125,7 @@ namespace DEVICE_BRTL44
             {
                 if (item.IsInstalled)
                 {
-                    temp += (int)Math.Pow(2, item.OptionIndex);
+                    temp += 1 << item.OptionIndex;
                 }
             }
             FEAT.FieldObject.SetCommandValue(temp.ToString());
@@ -1150,7 +1150,7 @@ namespace DEVICE_BRTL44
                     temp += (int)Math.Pow(2, item.OptionIndex);
                     temp += (int)Math.Pow(2, item.OptionIndex+1);
                     temp += (int)Math.Pow(2, item.OptionIndex+2);
-                    temp += (int)Math.Pow(2, item.OptionIndex+3);
+                    temp += 1 << (item.OptionIndex+3);
                 }
             }
             SDRFEATUplink.FieldObject.SetCommandValue(temp.ToString());
@@ -1164,7 +1164,7 @@ namespace DEVICE_BRTL44
                     temp += (int)Math.Pow(2, item.OptionIndex);
                     temp += (int)Math.Pow(2, item.OptionIndex+1);
                     temp += (int)Math.Pow(2, item.OptionIndex + 2);
-                    temp += (int)Math.Pow(2, item.OptionIndex + 3);
+                    temp += 1 << (item.OptionIndex + 3);
                 }
             }
             SDRFEATDownlink.FieldObject.SetCommandValue(temp.ToString());
