@@ -592,7 +592,7 @@ namespace DEVICE_BRTM39
             foreach (FactoryOptItem featopt in _featoptions)
             {
                 if (featopt.IsInstalled)
-                    val += (int)Math.Pow(2, featopt.OptionIndex);
+                    val += 1 << featopt.OptionIndex;
             }
 
             FEAT.FieldObject.SetCommandValue(val.ToString());
@@ -612,7 +612,7 @@ namespace DEVICE_BRTM39
                     val += (int)Math.Pow(2, featopt.OptionIndex);
                     val += (int)Math.Pow(2, featopt.OptionIndex + 1);
                     val += (int)Math.Pow(2, featopt.OptionIndex + 2);
-                    val += (int)Math.Pow(2, featopt.OptionIndex + 3);
+                    val += 1 << (featopt.OptionIndex + 3);
                 }
             }
             SDRFEATUplink.FieldObject.SetCommandValue(val.ToString());
@@ -626,7 +626,7 @@ namespace DEVICE_BRTM39
                     val += (int)Math.Pow(2, featopt.OptionIndex);
                     val += (int)Math.Pow(2, featopt.OptionIndex + 1);
                     val += (int)Math.Pow(2, featopt.OptionIndex + 2);
-                    val += (int)Math.Pow(2, featopt.OptionIndex + 3);
+                    val += 1 << (featopt.OptionIndex + 3);
                 }
             }
             SDRFEATDownlink.FieldObject.SetCommandValue(val.ToString());
