@@ -493,7 +493,7 @@ _sdrfeatoptionsdownlink.Add(new FactoryOptItem("Reserved", 28));
             {
                 if (item.IsInstalled)
                 {
-                    sumFeat += (int)(Math.Pow(2, item.OptionIndex));
+                    sumFeat += (1 << item.OptionIndex);
                 }
             }
             FEAT.FieldObject.SetCommandValue(sumFeat.ToString());
@@ -514,7 +514,7 @@ _sdrfeatoptionsdownlink.Add(new FactoryOptItem("Reserved", 28));
                     sum += (int)(Math.Pow(2, item.OptionIndex));
                     sum += (int)(Math.Pow(2, item.OptionIndex + 1));
                     sum += (int)(Math.Pow(2, item.OptionIndex + 2));
-                    sum += (int)(Math.Pow(2, item.OptionIndex + 3));
+                    sum += (1 << (item.OptionIndex + 3));
                 }
             }
             SDRFEATUplink.FieldObject.SetCommandValue(sum.ToString());
@@ -526,7 +526,7 @@ _sdrfeatoptionsdownlink.Add(new FactoryOptItem("Reserved", 28));
                     sum += (int)(Math.Pow(2, item.OptionIndex));
                     sum += (int)(Math.Pow(2, item.OptionIndex + 1));
                     sum += (int)(Math.Pow(2, item.OptionIndex + 2));
-                    sum += (int)(Math.Pow(2, item.OptionIndex + 3));
+                    sum += (1 << (item.OptionIndex + 3));
                 }
             }
             SDRFEATDownlink.FieldObject.SetCommandValue(sum.ToString());
