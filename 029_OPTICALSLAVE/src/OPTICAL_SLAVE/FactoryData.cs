@@ -424,7 +424,7 @@ namespace OPTICAL_SLAVE
                 // Summing powers of two matches a bitwise OR only while each OptionIndex appears
                 // once. A duplicate index would be added twice and carry into the next bit. For
                 // example, Dry Contact (0) plus Fan (2) gives 1 + 4 = 5.
-                if (item.IsInstalled) result += (int)Math.Pow(2, item.OptionIndex);
+                if (item.IsInstalled) result += 1 << item.OptionIndex;
             }
 
             // The mask goes to FEAT as a decimal string, the same form that RefreshFEAT parses
