@@ -39,5 +39,26 @@ namespace RepeaterPlugins.Tests.Devices.BRMF55
 
             Assert.Equal(expected, string.Join(",", result.Select(x => x.ID)));
         }
+
+        /// <summary>
+        /// With no alarm type ticked the filter keeps the whole history, or with the date filter on
+        /// the entries inside the range.
+        /// </summary>
+        [Theory]
+        [InlineData(false, "1,2")]
+        [InlineData(true, "2")]
+        public void FilterErrorHistory_NoTypeTicked_KeepsHistoryOrDateRange(bool dateFilter, string expected)
+        {
+            var first = new ErrorItem("1", "New", "2026-01-10 10:00:00", null);
+            var second = new ErrorItem("2", "New", "2026-01-11 10:00:00", null);
+            var filter = new MasterErrorLogFilterViewModel(action => action());
+            filter.StartDate = new System.DateTime(2026, 1, 11);
+            filter.StopDate = new System.DateTime(2026, 1, 12);
+            filter.DateFilterEnabled = dateFilter;
+
+            var result = filter.FilterErrorHistory(new List<IErrorItem> { first, second });
+
+            Assert.Equal(expected, string.Join(",", result.Select(x => x.ID)));
+        }
     }
 }
