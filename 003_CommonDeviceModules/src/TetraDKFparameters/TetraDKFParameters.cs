@@ -586,8 +586,9 @@ namespace CommonDeviceModules.TetraDKFparameters
                     else
                         return false;
 
-                // Accepted without any check, and validvalue stays an empty string.
+                // Accepted without any check and passed through unchanged.
                 case FREQUP_ID:
+                    validvalue = paramvalue;
                     return true;
 
                 default:
@@ -639,7 +640,8 @@ namespace CommonDeviceModules.TetraDKFparameters
             stepparam = (decimal)GetStep(paramID, String.Empty, String.Empty);
             // The int cast truncates toward zero, so values between grid points round down. A
             // quotient outside the int range throws OverflowException.
-            newvalue = minparam + (int)((newvalue - minparam) / stepparam) * stepparam;
+            if (stepparam != 0)
+                newvalue = minparam + (int)((newvalue - minparam) / stepparam) * stepparam;
             return newvalue.ToString(GetFormat(paramID, String.Empty, String.Empty), CultureInfo.InvariantCulture);
         }
     }
