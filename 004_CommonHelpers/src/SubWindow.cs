@@ -42,7 +42,7 @@ namespace CommonHelpers
         /// Restores the bounds saved at the last close. Returns false while no size is saved (width
         /// or height zero, as after construction), so the caller falls back to the given point.
         /// </summary>
-        private bool InicLocation()
+        private bool RestoreLocation()
         {
             if ((_boundRect.Width <= 0.0) || (_boundRect.Height <= 0.0))
             {
@@ -136,7 +136,7 @@ namespace CommonHelpers
                 {
                     _actWindow.Owner = parent;
                 }
-                if (!InicLocation())
+                if (!RestoreLocation())
                 {
                     // Inicialization fot Left Top Position of Sub Window
                     SetLocation(pnt);
