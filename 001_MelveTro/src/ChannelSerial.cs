@@ -722,8 +722,7 @@ namespace MelveTro
         /// </summary>
         public static uint ArrayToUInt(byte[] data)
         {
-            uint bret = ((UInt32)(data[3])) << 24 | ((UInt32)(data[2])) << 16 | ((UInt32)(data[1])) << 8 | (data[0]);
-            return bret;
+            return ((UInt32)(data[3])) << 24 | ((UInt32)(data[2])) << 16 | ((UInt32)(data[1])) << 8 | (data[0]);
         }
         /// <summary>
         /// UDP Port reciever of data towards local base machine of SNMPAgents and unblock (if SYNC request was made)
