@@ -397,7 +397,7 @@ namespace MelveTro.SNMPChannel
                 int length1 = engineid.Length;
                 // newusername must not be null. Encoding.ASCII turns characters outside ASCII into
                 // '?' (63), so such names end up in the index as question marks.
-                byte[] username = Encoding.ASCII.GetBytes(newusername).ToArray();
+                byte[] username = Encoding.ASCII.GetBytes(newusername);
                 int length2 = username.Length;
                 List<int> indexval = new List<int>();
                 indexval.Add(length1);
