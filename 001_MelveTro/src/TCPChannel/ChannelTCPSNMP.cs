@@ -862,7 +862,7 @@ namespace MelveTro.TCPChannel
 
                                         UInt32 receivedChecksum = 0;
                                         UInt64 calulatedChecksum = 1;
-                                        UInt64 calulatedInvertedChecksum = 0;
+                                        UInt64 receivedReversedChecksum = 0;
                                         byte[] snmpAndUDPData = null;
                                         try
                                         {
@@ -885,7 +885,7 @@ namespace MelveTro.TCPChannel
                                             receivedChecksum = ArrayToUInt(recivedCheckSum);
 
                                             var recivedCheckSumFlipped = recivedCheckSum.Reverse().ToArray();
-                                            calulatedInvertedChecksum = ArrayToUInt(recivedCheckSumFlipped);
+                                            receivedReversedChecksum = ArrayToUInt(recivedCheckSumFlipped);
 
                                             agregatorBinReader.ReadBytes(SerialFramedSNMP.MsgEndLength);
 
@@ -899,7 +899,7 @@ namespace MelveTro.TCPChannel
                                             // one with a negative payload length) is rejected and
                                             // then discarded.
                                             calulatedChecksum = 0;
-                                            calulatedInvertedChecksum = 1;
+                                            receivedReversedChecksum = 1;
                                             receivedChecksum = 1;
                                         }
 
@@ -911,7 +911,7 @@ namespace MelveTro.TCPChannel
                                         // reversed copy. For hash 0x11223344 the wire bytes are 11
                                         // 22 33 44: receivedChecksum is 0x44332211 and the
                                         // reversed value is 0x11223344.
-                                        if (calulatedChecksum == receivedChecksum || calulatedChecksum == calulatedInvertedChecksum)
+                                        if (calulatedChecksum == receivedChecksum || calulatedChecksum == receivedReversedChecksum)
                                         {
                                             if ((snmpAndUDPData != null) && (snmpAndUDPData.Length > 0))
                                             {
