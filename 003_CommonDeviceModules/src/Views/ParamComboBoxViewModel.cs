@@ -127,8 +127,7 @@ namespace CommonDeviceModules.Views
 				{
 					str = string.Empty;
 				}
-				string str1 = str;
-				this.DisplayValue = str1;
+				this.DisplayValue = str;
 			}
 			else if (e.PropertyName.Equals(this._momDisplayTextPropertyName))
 			{
@@ -146,12 +145,11 @@ namespace CommonDeviceModules.Views
 				{
 					num2 = observableCollections1.ToList<ICustomItem>().FindIndex((ICustomItem x) => x.SelectValue.Equals(num1));
 				}
-				int num3 = num2;
-				if (num3 <= 0)
+				if (num2 <= 0)
 				{
-					num3 = 0;
+					num2 = 0;
 				}
-				this.SelectedIndex = num3;
+				this.SelectedIndex = num2;
 			}
 		}
 
@@ -209,12 +207,10 @@ namespace CommonDeviceModules.Views
 			ObservableCollection<ICustomItem> observableCollections = this._minSNMPVerComboBox;
 			int value;
 			int? nullable;
-			int? nullable1;
 
 			if (observableCollections == null)
 			{
 				nullable = null;
-				nullable1 = nullable;
 			}
 			else
 			{
@@ -222,7 +218,6 @@ namespace CommonDeviceModules.Views
 				if (customItems == null)
 				{
 					nullable = null;
-					nullable1 = nullable;
 				}
 				else
 				{
@@ -232,16 +227,14 @@ namespace CommonDeviceModules.Views
 					if (nums == null)
 					{
 						nullable = null;
-						nullable1 = nullable;
 					}
 					else
 					{
 						nullable = new int?(nums.ElementAt<int>(this.SelectedIndex));
-						nullable1 = nullable;
 					}
 				}
 			}
-			value = nullable1.GetValueOrDefault();
+			value = nullable.GetValueOrDefault();
 			// Sends only when the value differs from the current MomText, so an unchanged
 			// selection issues no command.
 			if (this._minSnmpVersion.MomText != value.ToString())
