@@ -240,14 +240,14 @@ namespace CommonDeviceModules.UserManagement
 		{
 			if (parameters != null && parameters.Length >= 5)
 			{
-				IPAddress pAddress = parameters[0] as IPAddress;
-				Dictionary<string, string> strs = parameters[1] as Dictionary<string, string>;
+				IPAddress targetIp = parameters[0] as IPAddress;
+				Dictionary<string, string> connectionParameters = parameters[1] as Dictionary<string, string>;
 				UserDisplay userDisplay = parameters[2] as UserDisplay;
-				string str = parameters[3] as string;
-				string str1 = parameters[4] as string;
-				if (pAddress != null & strs != null && userDisplay != null && str != null && str1 != null)
+				string oldPass = parameters[3] as string;
+				string newPass = parameters[4] as string;
+				if (targetIp != null & connectionParameters != null && userDisplay != null && oldPass != null && newPass != null)
 				{
-					SNMPv3UserManagement.ChangePrivPassword(pAddress, strs, userDisplay.SourceUser, str, str1);
+					SNMPv3UserManagement.ChangePrivPassword(targetIp, connectionParameters, userDisplay.SourceUser, oldPass, newPass);
 				}
 			}
 			return false;
@@ -350,12 +350,12 @@ namespace CommonDeviceModules.UserManagement
 		{
 			if (parameters != null && parameters.Length >= 2)
 			{
-				IPAddress pAddress = parameters[0] as IPAddress;
-				Dictionary<string, string> strs = parameters[1] as Dictionary<string, string>;
-				if (pAddress != null & strs != null)
+				IPAddress targetIp = parameters[0] as IPAddress;
+				Dictionary<string, string> connectionParameters = parameters[1] as Dictionary<string, string>;
+				if (targetIp != null & connectionParameters != null)
 				{
-					this._targetIp = pAddress;
-					this._connectionParameters = strs;
+					this._targetIp = targetIp;
+					this._connectionParameters = connectionParameters;
 					// Users is cleared before the device is queried. If the user table comes back
 					// null, the list stays empty and false is returned.
 					Action action = () => this.Users.Clear();
@@ -367,20 +367,20 @@ namespace CommonDeviceModules.UserManagement
 					{
 						action();
 					}
-					List<SNMPv3User> sNMPv3Users = SNMPv3UserManagement.GetUserTable(pAddress, strs);
-					Dictionary<int, Dictionary<int, UserParameterInfo>> nums = SNMPv3UserManagement.GetIXVEFENTable(pAddress, strs);
-					Dictionary<string, string[]> strs1 = new Dictionary<string, string[]>();
-					if (nums != null)
+					List<SNMPv3User> userTable = SNMPv3UserManagement.GetUserTable(targetIp, connectionParameters);
+					Dictionary<int, Dictionary<int, UserParameterInfo>> privilegeTable = SNMPv3UserManagement.GetIXVEFENTable(targetIp, connectionParameters);
+					Dictionary<string, string[]> privileges = new Dictionary<string, string[]>();
+					if (privilegeTable != null)
 					{
 						// Entries missing key 14 or 15 throw inside the try and are skipped. For a
 						// repeated name, the first entry wins.
-						foreach (int list in nums.Keys.ToList<int>())
+						foreach (int row in privilegeTable.Keys.ToList<int>())
 						{
 							try
 							{
-								if (!strs1.ContainsKey(nums[list][14].PValue))
+								if (!privileges.ContainsKey(privilegeTable[row][14].PValue))
 								{
-									strs1.Add(nums[list][14].PValue, new string[] { nums[list][15].Oid, nums[list][15].PValue });
+									privileges.Add(privilegeTable[row][14].PValue, new string[] { privilegeTable[row][15].Oid, privilegeTable[row][15].PValue });
 								}
 							}
 							catch
@@ -391,16 +391,16 @@ namespace CommonDeviceModules.UserManagement
 					// This list is changed on the calling thread. Users, by contrast, may be
 					// changed through the dispatcher, so the two can briefly differ.
 					this._v3usernames.Clear();
-					if (sNMPv3Users != null)
+					if (userTable != null)
 					{
-						foreach (SNMPv3User sNMPv3User in sNMPv3Users)
+						foreach (SNMPv3User user in userTable)
 						{
 							// userDisplay is declared inside the loop, so each queued Add captures
 							// its own row.
-							UserDisplay userDisplay = new UserDisplay(sNMPv3User);
-							if (userDisplay.UserName != null && strs1.ContainsKey(userDisplay.UserName))
+							UserDisplay userDisplay = new UserDisplay(user);
+							if (userDisplay.UserName != null && privileges.ContainsKey(userDisplay.UserName))
 							{
-								userDisplay.SetIXVEFENPriv(strs1[userDisplay.UserName][0], strs1[userDisplay.UserName][1]);
+								userDisplay.SetIXVEFENPriv(privileges[userDisplay.UserName][0], privileges[userDisplay.UserName][1]);
 							}
 							Action action1 = () => this.Users.Add(userDisplay);
 							if (this._asyncDispatcher != null)
