@@ -4,6 +4,7 @@ using EllaNix;
 using MelveTro;
 using CommonHelpers;
 using MelveTro.SNMPChannel;
+using Lextm.SharpSnmpLib;
 using CommonDeviceModules.ParameterBlock;
 
 namespace CommonDeviceModules
@@ -67,27 +68,27 @@ namespace CommonDeviceModules
             SNMPField snmpparam = null;
             snmpconfig = SNMPConfig.GetConfig(actparameters);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Parameter"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", 4, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", (byte)SnmpType.OctetString, snmpconfig, fieldconfig.DisplayName);
             _debugparam = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugParam);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Mode"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.5.0", 2, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.5.0", (byte)SnmpType.Integer32, snmpconfig, fieldconfig.DisplayName);
             _debugmode = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugMode);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug IP"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.10.0", 64, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.10.0", (byte)SnmpType.IPAddress, snmpconfig, fieldconfig.DisplayName);
             _debugip = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugIP);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Port"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.15.0", 2, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.15.0", (byte)SnmpType.Integer32, snmpconfig, fieldconfig.DisplayName);
             _debugport = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugPort);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Debug Command"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.30.0", 2, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.30.0", (byte)SnmpType.Integer32, snmpconfig, fieldconfig.DisplayName);
             _debugcommand = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(DebugCommand);
             fieldconfig = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("EEPROM Version"), _deviceparameters);
-            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.25.0", 2, snmpconfig, fieldconfig.DisplayName);
+            snmpparam = new SNMPField(".1.3.6.1.4.1.38142.2.20.25.0", (byte)SnmpType.Integer32, snmpconfig, fieldconfig.DisplayName);
             _eepromversion = new SNMPCommandField(fieldconfig, snmpparam);
             _fieldlist.Add(EEPROMVersion);
         }
