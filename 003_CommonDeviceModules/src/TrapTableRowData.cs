@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using EllaNix;
 using CommonHelpers;
 using Xceed.Wpf.Toolkit;
@@ -170,17 +171,17 @@ namespace CommonDeviceModules
             actcommand = new CommandField(new CommandFieldConfig().SetDisplayName("Trap Enable").SetID("TEN").SetNameID("TrapEnable").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter)), _deviceparameters);
             // Type codes: 2 for enable, matching the ASN.1 INTEGER tag, and 64 for the target,
             // matching the SNMP IpAddress tag.
-            actsnmpfield = new SNMPChannel.SNMPField(GetOid(_row,RowFields.ENABLE), (byte)2, actconfig, actcommand.DisplayName);
+            actsnmpfield = new SNMPChannel.SNMPField(GetOid(_row,RowFields.ENABLE), (byte)SnmpType.Integer32, actconfig, actcommand.DisplayName);
             _trapenable = new SNMPCommandField(actcommand, actsnmpfield, null, null, null, null, null);
             _fieldlist.Add(TrapEnable);
 
             actcommand = new CommandField(new CommandFieldConfig().SetNameID("TrapCommunity").SetDisplayName("Trap Community").SetID("TCO"), _deviceparameters);
-            actsnmpfield = new SNMPChannel.SNMPField(GetOid(_row, RowFields.COMMUNITY), (byte)4, actconfig, actcommand.DisplayName);
+            actsnmpfield = new SNMPChannel.SNMPField(GetOid(_row, RowFields.COMMUNITY), (byte)SnmpType.OctetString, actconfig, actcommand.DisplayName);
             _trapcommunity = new SNMPCommandField(actcommand, actsnmpfield, null, null, null, null, null);
             _fieldlist.Add(TrapCommunity);
 
             actcommand = new CommandField(new CommandFieldConfig().SetNameID("TrapTarget").SetDisplayName("Trap Target").SetID("TTA"), _deviceparameters);
-            actsnmpfield = new SNMPChannel.SNMPField(GetOid(_row, RowFields.TARGET), (byte)64, actconfig, actcommand.DisplayName);
+            actsnmpfield = new SNMPChannel.SNMPField(GetOid(_row, RowFields.TARGET), (byte)SnmpType.IPAddress, actconfig, actcommand.DisplayName);
             _traptarget = new SNMPCommandField(actcommand, actsnmpfield, null, null, null, null, null);
             _fieldlist.Add(TrapTarget);
 
