@@ -1,4 +1,5 @@
 using MelveTro;
+using Lextm.SharpSnmpLib;
 using CommonDeviceModules;
 using CommonHelpers;
 using System.CodeDom;
@@ -113,43 +114,43 @@ namespace CommonDeviceModules
             MelveTro.SNMPChannel.SNMPField sf;
 
             cf = new CommandField("DBM1", "", "SAVE", "", _deviceparameters);
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d1oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d1oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _dbm1 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(DBM1);
 
             cf = new CommandField("DBM2", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d2oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d2oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _dbm2 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(DBM2);
 
             cf = new CommandField("DBM3", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d3oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d3oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _dbm3 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(DBM3);
 
             cf = new CommandField("DBM4", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d4oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + d4oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _dbm4 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(DBM4);
 
          
             cf = new CommandField("P1", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v1oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v1oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _p1 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(P1);
 
             cf = new CommandField("P2", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v2oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v2oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _p2 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(P2);
 
             cf = new CommandField("P3", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v3oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v3oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _p3 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(P3);
 
             cf = new CommandField("P4", "", "SAVE", "", _deviceparameters );
-            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v4oid, (byte)4, cfg, cf.DisplayName, -1, 2, 1500);
+            sf = new MelveTro.SNMPChannel.SNMPField(tableoid + v4oid, (byte)SnmpType.OctetString, cfg, cf.DisplayName, -1, 2, 1500);
             _p4 = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(P4);
 
