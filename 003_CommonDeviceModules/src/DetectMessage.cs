@@ -1,5 +1,6 @@
 using MelveTro;
 using MelveTro.SNMPChannel;
+using Lextm.SharpSnmpLib;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
@@ -86,16 +87,16 @@ namespace CommonDeviceModules
                                             parameters["SNMPAUTH"], priv, auth);
                 // Both fields are read with the same SNMPConfig. The serial OID is queried first
                 // during detection.
-                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig);
-                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig);
+                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig);
+                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig);
             }
             else
             {
                 snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"],
                                             Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"],
                                             parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "");
-                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig);
-                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig);
+                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig);
+                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig);
             }
 
             _devfound = false;
