@@ -100,56 +100,56 @@ namespace CommonDeviceModules.Views
 			// Unparsable text is treated as 0, and a value with no item gives an empty string.
 			if (e.PropertyName.Equals(this._momPropertyName))
 			{
-				int num;
-				int.TryParse(this._minSnmpVersion.MomText, out num);
-				ObservableCollection<ICustomItem> observableCollections = this._minSNMPVerComboBox;
-				string str;
-				if (observableCollections == null)
+				int version;
+				int.TryParse(this._minSnmpVersion.MomText, out version);
+				ObservableCollection<ICustomItem> items = this._minSNMPVerComboBox;
+				string label;
+				if (items == null)
 				{
-					str = null;
+					label = null;
 				}
 				else
 				{
 					IEnumerable<string> customItems = 
-						from y in observableCollections
-						where y.SelectValue.Equals(num)
+						from y in items
+						where y.SelectValue.Equals(version)
 						select y.DisplayValue;
 					if (customItems == null)
 					{
-						str = null;
+						label = null;
 					}
 					else
 					{
-						str = customItems.FirstOrDefault<string>();
+						label = customItems.FirstOrDefault<string>();
 					}
 				}
-				if (str == null)
+				if (label == null)
 				{
-					str = string.Empty;
+					label = string.Empty;
 				}
-				this.DisplayValue = str;
+				this.DisplayValue = label;
 			}
 			else if (e.PropertyName.Equals(this._momDisplayTextPropertyName))
 			{
 				// A MomDisplayText change selects the item with that value. No match (-1) or
 				// unparsable text falls back to index 0.
-				int num1;
-				int.TryParse(this._minSnmpVersion.MomDisplayText, out num1);
-				ObservableCollection<ICustomItem> observableCollections1 = this._minSNMPVerComboBox;
-				int num2;
-				if (observableCollections1 == null)
+				int version;
+				int.TryParse(this._minSnmpVersion.MomDisplayText, out version);
+				ObservableCollection<ICustomItem> items = this._minSNMPVerComboBox;
+				int index;
+				if (items == null)
 				{
-					num2 = 0;
+					index = 0;
 				}
 				else
 				{
-					num2 = observableCollections1.ToList<ICustomItem>().FindIndex((ICustomItem x) => x.SelectValue.Equals(num1));
+					index = items.ToList<ICustomItem>().FindIndex((ICustomItem x) => x.SelectValue.Equals(version));
 				}
-				if (num2 <= 0)
+				if (index <= 0)
 				{
-					num2 = 0;
+					index = 0;
 				}
-				this.SelectedIndex = num2;
+				this.SelectedIndex = index;
 			}
 		}
 
