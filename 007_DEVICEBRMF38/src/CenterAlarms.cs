@@ -116,11 +116,11 @@ namespace DEVICE_BRMF38
             {
                 if (item.TrapEnable)
                 {
-                    essmask += (int)Math.Pow((double)2, (double)item.AlarmIndex);
+                    essmask += (int)Math.Pow(2, item.AlarmIndex);
                 }
                 if (item.DryEnable)
                 {
-                    drymask += (int)Math.Pow((double)2, (double)item.AlarmIndex);
+                    drymask += (int)Math.Pow(2, item.AlarmIndex);
                 }
             }
             CenterAlarmTrapMask.FieldObject.SetCommandValue(essmask.ToString());
@@ -283,7 +283,7 @@ namespace DEVICE_BRMF38
             {
                 if (field.FieldObject.ID != string.Empty)
                 {
-                    cffields.Add((object)field.SNMPObject);
+                    cffields.Add(field.SNMPObject);
                 }
             }
             return (cffields);

@@ -192,14 +192,14 @@ namespace DEVICE_BRMF38
             List<object> retval = new List<object>();
             foreach(SNMPCommandField cf in FieldList)
             {
-                retval.Add((object)cf.SNMPObject);
+                retval.Add(cf.SNMPObject);
                 if (cf.SNMPObjectIni != null)
                 {
-                    retval.Add((object)cf.SNMPObjectIni);
+                    retval.Add(cf.SNMPObjectIni);
                 }
                 if (cf.SNMPObjectFac != null)
                 {
-                    retval.Add((object)cf.SNMPObjectFac);
+                    retval.Add(cf.SNMPObjectFac);
                 }
             }
             return (retval);
@@ -255,7 +255,7 @@ namespace DEVICE_BRMF38
             {
                 if (field.FieldObject.ID != string.Empty)
                 {
-                    cffields.Add((object)field.SNMPObject);
+                    cffields.Add(field.SNMPObject);
                 }
             }
             return (cffields);
