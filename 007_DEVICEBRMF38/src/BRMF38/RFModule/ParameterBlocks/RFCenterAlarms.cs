@@ -53,7 +53,7 @@ namespace DEVICE_BRMF38.BRMF38.RFModule.ParameterBlocks
             this._alarmmask.Add(new AlarmItem("Temperature", TEMPERATURE));
             this._alarmmask.Add(new AlarmItem("LD Alarm", LDALARM));
             this._alarmmask.Add(new AlarmItem("PD Alarm", PDALARM));
-            this._alarmmask.Add(new AlarmItem("Forward Power", 3));
+            this._alarmmask.Add(new AlarmItem("Forward Power", FWPM));
         }
 
         /// <summary>
