@@ -337,16 +337,16 @@ namespace DEVICE_BRMF47
         /// </summary>
         public override List<object> GetSNMPFields()
         {
-            var test = new List<object>();
+            var snmpobjects = new List<object>();
             foreach (var item in  FieldList)
             {
-                test.Add(item.SNMPObject);
+                snmpobjects.Add(item.SNMPObject);
                 if (item.SNMPObjectIni != null)
-                    test.Add(item.SNMPObjectIni);
+                    snmpobjects.Add(item.SNMPObjectIni);
                 if (item.SNMPObjectFac != null)
-                    test.Add(item.SNMPObjectFac);
+                    snmpobjects.Add(item.SNMPObjectFac);
             }
-            return test;
+            return snmpobjects;
         }
 
         /// <summary>
@@ -355,17 +355,17 @@ namespace DEVICE_BRMF47
         /// </summary>
         public List<object> GetSNMPFields(bool isFactory = true, bool isIni = true)
         {
-            var test = new List<object>();
+            var snmpobjects = new List<object>();
             foreach (var field in FieldList)
             {
                 if(field.SNMPObject != null)
-                    test.Add(field.SNMPObject);
+                    snmpobjects.Add(field.SNMPObject);
                 if(field.SNMPObjectIni != null && isIni)
-                    test.Add(field.SNMPObjectIni);
+                    snmpobjects.Add(field.SNMPObjectIni);
                 if(field.SNMPObjectFac != null && isFactory)
-                    test.Add(field.SNMPObjectFac);
+                    snmpobjects.Add(field.SNMPObjectFac);
             }
-            return test;
+            return snmpobjects;
         }
 
         public override bool SyncData(bool autorefresh = true, bool forcerefresh = false)

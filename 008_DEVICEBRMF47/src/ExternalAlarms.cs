@@ -163,16 +163,16 @@ namespace DEVICE_BRMF47
         /// </summary>
         public override List<object> GetSNMPFields()
         {
-            var test = new List<object>();
+            var snmpobjects = new List<object>();
             foreach (var item in  FieldList)
             {
-                test.Add(item.SNMPObject);
+                snmpobjects.Add(item.SNMPObject);
                 if (item.SNMPObjectIni != null)
-                    test.Add(item.SNMPObjectIni);
+                    snmpobjects.Add(item.SNMPObjectIni);
                 if (item.SNMPObjectFac != null)
-                    test.Add(item.SNMPObjectFac);
+                    snmpobjects.Add(item.SNMPObjectFac);
             }
-            return test;
+            return snmpobjects;
         }
 
         /// <summary>
