@@ -54,20 +54,20 @@ namespace DEVICE_BRMF38
             // walks.
             _fieldlist = new List<SNMPCommandField>();
             CommonHelpers.CommandField fd = null;
-            MelveTro.SNMPChannel.SNMPField gg = null;
+            MelveTro.SNMPChannel.SNMPField snmpfield = null;
 
             // One config built from the same parameters serves every command, so all commands
             // share its connection settings and user name.
             MelveTro.SNMPConfig servercfg = MelveTro.SNMPConfig.GetConfig(actparameters);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEINI"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.2.0", (byte)2, servercfg, fd.DisplayName);
-            _saveini = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.2.0", (byte)2, servercfg, fd.DisplayName);
+            _saveini = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(SaveINI);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("CNVM"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", (byte)2, servercfg, fd.DisplayName);
-            _cnvm = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", (byte)2, servercfg, fd.DisplayName);
+            _cnvm = new SNMPCommandField(fd, snmpfield, null, null);
             // CNVM is always built, so the property is never null after init. It is listed only
             // when the configured user name is exactly the factory user (ordinal, case-sensitive
             // compare). Other users never get it from GetFields or SyncData.
@@ -77,18 +77,18 @@ namespace DEVICE_BRMF38
             }
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLINI"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.3.0", (byte)2, servercfg, fd.DisplayName);
-            _recallini = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.3.0", (byte)2, servercfg, fd.DisplayName);
+            _recallini = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(RecallINI);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLFACTORY"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.4.0", (byte)2, servercfg, fd.DisplayName);
-            _recallfactory = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.4.0", (byte)2, servercfg, fd.DisplayName);
+            _recallfactory = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(RecallFactory);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEFACTORY"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", (byte)2, servercfg, fd.DisplayName);
-            _savefactory = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", (byte)2, servercfg, fd.DisplayName);
+            _savefactory = new SNMPCommandField(fd, snmpfield, null, null);
             // Same factory-user gate as CNVM.
             if (servercfg.GetUserName() == _factoryUser)
             {
@@ -96,8 +96,8 @@ namespace DEVICE_BRMF38
             }
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETDEBUG"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", (byte)4, servercfg, fd.DisplayName);
-            _setdebug = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", (byte)4, servercfg, fd.DisplayName);
+            _setdebug = new SNMPCommandField(fd, snmpfield, null, null);
             // Same factory-user gate as CNVM.
             if (servercfg.GetUserName() == _factoryUser)
             {
@@ -107,32 +107,32 @@ namespace DEVICE_BRMF38
             // INDEPFREQ is never added to the field list, so GetFields and SyncData skip it. It is
             // reachable only through IndepFreq.
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("INDEPFREQ"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.22.0", (byte)2, servercfg, fd.DisplayName);
-            _indepfreq = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.22.0", (byte)2, servercfg, fd.DisplayName);
+            _indepfreq = new SNMPCommandField(fd, snmpfield, null, null);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RESTART"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.2.0", (byte)2, servercfg, fd.DisplayName);
-            _restartDevice = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.2.0", (byte)2, servercfg, fd.DisplayName);
+            _restartDevice = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(RestartDevice);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RESTARTREMOTE"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.3.0", (byte)2, servercfg, fd.DisplayName);
-            _restartRemoteDevice = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.3.0", (byte)2, servercfg, fd.DisplayName);
+            _restartRemoteDevice = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(RestartRemoteDevice);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SETBOOTMODE"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.1.0", (byte)2, servercfg, fd.DisplayName);
-            _setbootmode = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.1.0", (byte)2, servercfg, fd.DisplayName);
+            _setbootmode = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(SetBootMode);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RESETCOMMSTATS"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.55.0", (byte)2, servercfg, fd.DisplayName);
-            _resetCommunicationStats = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.103.2.55.0", (byte)2, servercfg, fd.DisplayName);
+            _resetCommunicationStats = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(ResetCommunicationStats);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("REFRESHNOW"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.10.31.0", (byte)4, servercfg, fd.DisplayName);
-            _refreshNow = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.10.31.0", (byte)4, servercfg, fd.DisplayName);
+            _refreshNow = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(RefreshNow);
         }
         /// <summary>
