@@ -35,42 +35,42 @@ namespace DEVICE_BRMF38
             _fieldlist = new List<SNMPCommandField>();
             MelveTro.SNMPConfig servercfg = null;
             CommonHelpers.CommandField fd = null;
-            MelveTro.SNMPChannel.SNMPField gg = null;
+            MelveTro.SNMPChannel.SNMPField snmpfield = null;
 
             // One config from the same parameters serves all six fields.
             servercfg = MelveTro.SNMPConfig.GetConfig(actparameters);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Default IP").SetID("DEFIP"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", (byte)64, servercfg, fd.DisplayName);
-            _defaultip = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", (byte)64, servercfg, fd.DisplayName);
+            _defaultip = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(DefaultIP);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("IP Mask").SetID("DEFIPMASK"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", (byte)64, servercfg, fd.DisplayName);
-            _ipmask = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", (byte)64, servercfg, fd.DisplayName);
+            _ipmask = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(IPMask);
 
             // The same converter is set for reading and sending, so shown and written values go
             // through one mapping.
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DHCP").SetID("DHCPEN").SetFieldValueConverter(BRMF38Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRMF38Parameters.InEnabledDisabledConverter), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", (byte)2, servercfg, fd.DisplayName);
-            _dhcp = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", (byte)2, servercfg, fd.DisplayName);
+            _dhcp = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(DHCP);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Gateway").SetID("DEFGATE"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", (byte)64, servercfg, fd.DisplayName);
-            _gateway = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", (byte)64, servercfg, fd.DisplayName);
+            _gateway = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(Gateway);
 
             // Same converter in both directions, as for DHCP.
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Discovery Enabled").SetID("DISCOVERYEN").SetFieldValueConverter(BRMF38Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRMF38Parameters.InEnabledDisabledConverter), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0", (byte)2, servercfg, fd.DisplayName);
-            _discoveryen = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0", (byte)2, servercfg, fd.DisplayName);
+            _discoveryen = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(DiscoveryEn);
 
             fd = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("MAC Address"), _deviceparameters);
-            gg = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", (byte)4, servercfg, fd.DisplayName);
-            _deviceMAC = new SNMPCommandField(fd, gg, null, null);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", (byte)4, servercfg, fd.DisplayName);
+            _deviceMAC = new SNMPCommandField(fd, snmpfield, null, null);
             _fieldlist.Add(DeviceMAC);
         }
         /// <summary>
