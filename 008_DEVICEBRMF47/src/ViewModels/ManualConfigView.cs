@@ -225,17 +225,17 @@ namespace DEVICE_BRMF47.ViewModels {
         master.DeviceType = $"RF Module {lineIndex}";
         var state = this._table.GetModuleInstallState(lineIndex, 0);
         this._subModule.TryGetValue(lineIndex * 10, out var sub);
-        var sentMom =
+        var lostMom =
           ((sub as CoreRF)?.CommunicationStats.PacketsLost.FieldObject.MomText) ??
           string.Empty;
-        var lostMom =
+        var sentMom =
           ((sub as CoreRF)?.CommunicationStats.PacketsSent.FieldObject.MomText) ??
           string.Empty;
         var opLossMom = string.Empty;
         bool alarm = false;
-        master.PacketCount = lostMom;
-        master.PacketLoss = $"{lostMom}/{CalcLoss(lostMom, sentMom)}";
-        master.PacketLoss = $"{sentMom} ({CalcLoss(lostMom, sentMom)}%)";
+        master.PacketCount = sentMom;
+        master.PacketLoss = $"{sentMom}/{CalcLoss(sentMom, lostMom)}";
+        master.PacketLoss = $"{lostMom} ({CalcLoss(sentMom, lostMom)}%)";
         FillStates(state, master);
 
         // Positions 1 to 4 are the slaves. Counters are reset on each pass so no value carries
@@ -245,8 +245,8 @@ namespace DEVICE_BRMF47.ViewModels {
           state = this._table.GetModuleInstallState(lineIndex, rfInstallIndex);
           FillStates(state, item);
           this._subModule.TryGetValue((lineIndex * 10) + rfInstallIndex, out var submod);
-          sentMom = string.Empty;
           lostMom = string.Empty;
+          sentMom = string.Empty;
           opLossMom = string.Empty;
           alarm = false;
           switch (state) {
@@ -271,12 +271,12 @@ namespace DEVICE_BRMF47.ViewModels {
             }
 
             if (stat.IsSupported) {
-              if (stat.TryGetPacketsLost(out var spsent)) {
-                sentMom = spsent.ToString();
+              if (stat.TryGetPacketsLost(out var splost)) {
+                lostMom = splost.ToString();
               }
 
-              if (stat.TryGetPacketsSent(out var splost)) {
-                lostMom = splost.ToString();
+              if (stat.TryGetPacketsSent(out var spsent)) {
+                sentMom = spsent.ToString();
               }
 
               if (stat.TryGetOpticalLoss(out var spopr)) {
@@ -291,20 +291,20 @@ namespace DEVICE_BRMF47.ViewModels {
             {
               // When the PluginBRVF12 text values are non-empty, they replace the ones read
               // through IStatistics.
-              var spsent = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsLost?.FieldObject.MomText;
-              if (!string.IsNullOrEmpty(spsent)) {
-                sentMom = spsent;
-              }
-
-              var splost = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsSent?.FieldObject.MomText;
+              var splost = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsLost?.FieldObject.MomText;
               if (!string.IsNullOrEmpty(splost)) {
                 lostMom = splost;
               }
+
+              var spsent = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsSent?.FieldObject.MomText;
+              if (!string.IsNullOrEmpty(spsent)) {
+                sentMom = spsent;
+              }
             }
 
-            item.PacketLoss = $"{lostMom}/{sentMom}";
-            item.PacketLoss = $"{sentMom} ({CalcLoss(lostMom, sentMom)}%)";
-            item.PacketCount = lostMom;
+            item.PacketLoss = $"{sentMom}/{lostMom}";
+            item.PacketLoss = $"{lostMom} ({CalcLoss(sentMom, lostMom)}%)";
+            item.PacketCount = sentMom;
             {
               var spoptic = (submod as PluginBRVF12)?.Device?.CommStats?.OpticalLoss?.FieldObject.MomText;
               if (!string.IsNullOrEmpty(spoptic)) {
@@ -333,12 +333,12 @@ namespace DEVICE_BRMF47.ViewModels {
             }
 
             if (stats.IsSupported) {
-              if (stats.TryGetPacketsLost(out var sentp)) {
-                sentMom = sentp.ToString();
+              if (stats.TryGetPacketsLost(out var lostp)) {
+                lostMom = lostp.ToString();
               }
 
-              if (stats.TryGetPacketsSent(out var lostp)) {
-                lostMom = lostp.ToString();
+              if (stats.TryGetPacketsSent(out var sentp)) {
+                sentMom = sentp.ToString();
               }
 
               if (stats.TryGetOpticalLoss(out var opslp)) {
@@ -351,20 +351,20 @@ namespace DEVICE_BRMF47.ViewModels {
             }
 
             {
-              var sentp = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsLost?.FieldObject.MomText;
-              if (!string.IsNullOrEmpty(sentp)) {
-                sentMom = sentp;
-              }
-
-              var lostp = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsSent?.FieldObject.MomText;
+              var lostp = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsLost?.FieldObject.MomText;
               if (!string.IsNullOrEmpty(lostp)) {
                 lostMom = lostp;
               }
+
+              var sentp = (submod as PluginBRVF12)?.Device?.CommStats?.PacketsSent?.FieldObject.MomText;
+              if (!string.IsNullOrEmpty(sentp)) {
+                sentMom = sentp;
+              }
             }
 
-            item.PacketLoss = $"{lostMom}/{sentMom}";
-            item.PacketLoss = $"{sentMom} ({CalcLoss(lostMom, sentMom)}%)";
-            item.PacketCount = lostMom;
+            item.PacketLoss = $"{sentMom}/{lostMom}";
+            item.PacketLoss = $"{lostMom} ({CalcLoss(sentMom, lostMom)}%)";
+            item.PacketCount = sentMom;
             {
               var opticp = (submod as PluginBRVF12)?.Device?.CommStats?.OpticalLoss?.FieldObject.MomText;
               if (!string.IsNullOrEmpty(opticp)) {
