@@ -5,6 +5,7 @@ using MelveTro;
 using CommonHelpers;
 using static CommonDeviceModules.AlarmMask;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -219,31 +220,31 @@ namespace DEVICE_BRMF55
 			// SyncData still reads it.
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("CenterAlarms");
 			commandfield = new CommonHelpers.CommandField(fieldconfig);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.1.0", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.1.0", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_centeralarmmom = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(CenterAlarmMom);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK");
 			commandfield = new CommonHelpers.CommandField(fieldconfig);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.3.0", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.3.0", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_centeralarmtrapmask = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(CenterAlarmTrapMask);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("CenterAlarms Dry Mask").SetID("TRAPMASK");
 			commandfield = new CommonHelpers.CommandField(fieldconfig);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.4.0", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.4.0", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_centeralarmdrymask = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(CenterAlarmDryMask);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("Dry Contact Polarity").SetID("TRAPMASK");
 			commandfield = new CommonHelpers.CommandField(fieldconfig);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.5.0", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.5.0", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_centeralarmdrypolarity = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(CenterAlarmDryPolarity);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("Dry Contact Operation Mode").SetID("DRYCONTACTOPERARATIONMODE");
 			commandfield = new CommonHelpers.CommandField(fieldconfig);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.15.0", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.15.0", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_dryContactOperationMode = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(DryContactOperationMode);
 		}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MelveTro;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -130,25 +131,25 @@ namespace DEVICE_BRMF55
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
 			// Only the last OID arc differs between the four inputs, and it has to match the input
 			// number in the display name.
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.1", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.1", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_ext1polarity = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext1Polarity);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity").SetID("EXTALARMPOALARITY");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.2", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.2", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_ext2polarity = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext2Polarity);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("External Alarm 3 Polarity").SetID("EXTALARMPOALARITY");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.3", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.3", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_ext3polarity = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext3Polarity);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("External Alarm 4 Polarity").SetID("EXTALARMPOALARITY");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.4", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.2.4", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_ext4polarity = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext4Polarity);
 
@@ -156,31 +157,31 @@ namespace DEVICE_BRMF55
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
 			// The name fields use a sibling OID column and a different value type code from the
 			// polarity fields, with the same trailing input number.
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.1", 0x04, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.1", SnmpType.OctetString, snmpdata, commandfield.DisplayName);
 			_ext1name = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext1Name);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("External Alarm 2 Name").SetID("EXTALARMNAME");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.2", 0x04, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.2", SnmpType.OctetString, snmpdata, commandfield.DisplayName);
 			_ext2name = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext2Name);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("External Alarm 3 Name").SetID("EXTALARMNAME");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.3", 0x04, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.3", SnmpType.OctetString, snmpdata, commandfield.DisplayName);
 			_ext3name = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext3Name);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("External Alarm 4 Name").SetID("EXTALARMNAME");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.4", 0x04, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.9.6.1.3.4", SnmpType.OctetString, snmpdata, commandfield.DisplayName);
 			_ext4name = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(Ext4Name);
 
 			fieldconfig = new CommonHelpers.CommandFieldConfig().SetDisplayName("Fan Installed");
 			commandfield = new CommonHelpers.CommandField(fieldconfig, _deviceparameters);
-			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", 0x02, snmpdata, commandfield.DisplayName);
+			snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", SnmpType.Integer32, snmpdata, commandfield.DisplayName);
 			_faninstalled = new SNMPCommandFieldLocal(commandfield, snmpfield);
 			_fieldlist.Add(FanInstalled);
 		}

@@ -7,6 +7,7 @@ using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -169,61 +170,61 @@ namespace DEVICE_BRMF55
 
             //Create fields
             comfield = new CommandField("FEAT", "", "", "", _deviceparameters);
-            SNMPChannel.SNMPField feat = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.100.1.0", 2, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField feat = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.100.1.0", SnmpType.Integer32, SNMPConf, comfield.DisplayName, -1);
             this._feat = new SNMPCommandFieldLocal(comfield, feat);
             _fieldlist.Add(this.FEAT);
 
             comfield = new CommandField("Bandwidth", "", "SETBANDWIDTH", "", _deviceparameters);
-            SNMPChannel.SNMPField factoryband = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField factoryband = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             // Bandwidth is not added to _fieldlist, so SyncData and GetSNMPFields skip it; it is
             // reached only through FactoryBandwidth.
             this._factorybandwidth = new SNMPCommandFieldLocal(comfield, factoryband);
 
             comfield = new CommandField("Serial Number", "", "", "", _deviceparameters);
-            SNMPChannel.SNMPField factoryserial = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", 2, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField factoryserial = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", SnmpType.Integer32, SNMPConf, comfield.DisplayName, -1);
             this._factoryserial = new SNMPCommandFieldLocal(comfield, factoryserial);
             _fieldlist.Add(FactorySerial);
 
             comfield = new CommandField("Man. Date", "", "", "", _deviceparameters);
-            SNMPChannel.SNMPField factorymandate = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField factorymandate = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._factorymandate = new SNMPCommandFieldLocal(comfield, factorymandate);
             _fieldlist.Add(FactoryManDate);
 
             comfield = new CommandField("Freq. Code", "", "", "", _deviceparameters);
-            SNMPChannel.SNMPField factoryfreq = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField factoryfreq = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._factoryfreq = new SNMPCommandFieldLocal(comfield, factoryfreq);
             _fieldlist.Add(FactoryFreq);
 
             comfield = new CommandField("Duplex Dist.", "kHz", "DUPLEXDISTANCE", "", _deviceparameters);
-            SNMPChannel.SNMPField factoryduplexd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", 2, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField factoryduplexd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", SnmpType.Integer32, SNMPConf, comfield.DisplayName, -1);
             // Duplex distance is likewise kept out of _fieldlist and is not synced or listed with
             // the other fields.
             this._factoryduplexdistance = new SNMPCommandFieldLocal(comfield, factoryduplexd);
 
             comfield = new CommandField("Sensor Zero Current Offset", "V", "SENSOROFFSET", "", _deviceparameters);
-            SNMPChannel.SNMPField sensorzerooff = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.100.18.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensorzerooff = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.100.18.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._sensorZeroCurrentOffset = new SNMPCommandFieldLocal(comfield, sensorzerooff);
             _fieldlist.Add(this.SensorZeroCurrentOffset);
 
 
             comfield = new CommandField("Sensor Sensitivity", "V/A", "SENSORSENS", "", _deviceparameters);
-            SNMPChannel.SNMPField sensorsense = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.100.19.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensorsense = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.2.100.19.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._sensorSensitivity = new SNMPCommandFieldLocal(comfield, sensorsense);
             _fieldlist.Add(this.SensorSensitivity);
 
 
             comfield = new CommandField("Nominal Supply Voltage", "", "", "", _deviceparameters);
-            SNMPChannel.SNMPField sensornomsup = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.100.15.0", 2, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensornomsup = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.100.15.0", SnmpType.Integer32, SNMPConf, comfield.DisplayName, -1);
             this._nominalSupplyVoltage = new SNMPCommandFieldLocal(comfield, sensornomsup);
             _fieldlist.Add(this.NominalSupplyVoltage);
 
             comfield = new CommandField("Voltage Correction A", "", "VOLTAGECORRECTION", "", _deviceparameters);
-            SNMPChannel.SNMPField sensorcorra = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.100.16.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensorcorra = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.100.16.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._voltageCorrectionA = new SNMPCommandFieldLocal(comfield, sensorcorra);
             _fieldlist.Add(this.VoltageCorrectionA);
 
             comfield = new CommandField("Voltage Correction B", "", "VOLTAGECORRECTION", "", _deviceparameters);
-            SNMPChannel.SNMPField sensorcorrb = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.100.17.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensorcorrb = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.100.17.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._voltageCorrectionB = new SNMPCommandFieldLocal(comfield, sensorcorrb);
             _fieldlist.Add(this.VoltageCorrectionB);
 
@@ -232,14 +233,14 @@ namespace DEVICE_BRMF55
             // unit.
             CommandFieldConfig conf = new CommandFieldConfig().SetDisplayName("Supply Voltage A").SetUnit("V");
             comfield = new CommandField(conf, _deviceparameters);
-            SNMPChannel.SNMPField sensorsupa = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.1.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensorsupa = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.1.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._supplyVoltageA = new SNMPCommandFieldLocal(comfield, sensorsupa);
             _fieldlist.Add(this.SupplyVoltageA);
 
 
             conf = new CommandFieldConfig().SetDisplayName("Supply Voltage B").SetUnit("V");
             comfield = new CommandField(conf, _deviceparameters);
-            SNMPChannel.SNMPField sensorsupb = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.20.0", 4, SNMPConf, comfield.DisplayName, -1);
+            SNMPChannel.SNMPField sensorsupb = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.2.20.0", SnmpType.OctetString, SNMPConf, comfield.DisplayName, -1);
             this._supplyVoltageB = new SNMPCommandFieldLocal(comfield, sensorsupb);
             _fieldlist.Add(this.SupplyVoltageB);
         }

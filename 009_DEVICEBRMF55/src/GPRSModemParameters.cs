@@ -5,6 +5,7 @@ using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 using System.Collections.Generic;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -111,7 +112,7 @@ namespace DEVICE_BRMF55
                 SetFieldValueConverter(new FieldValueConverter(BRMF55Parameters.InEnabledDisabledConverter)).
                 SetSendValueConverter(new SendValueConverter(BRMF55Parameters.InEnabledDisabledConverter));
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.10.0", 2, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.10.0", SnmpType.Integer32, conf, cmdfield.DisplayName, -1, 2, 1500);
             _modemCallingMode = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModemCallingMode);
 
@@ -120,7 +121,7 @@ namespace DEVICE_BRMF55
             cmdfieldconfig.SetDisplayName("Server IP").
                 SetUnit(string.Empty);
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", 64, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", SnmpType.IPAddress, conf, cmdfield.DisplayName, -1, 2, 1500);
             _gprsIpAddress = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(GprsIpAddress);
 
@@ -128,7 +129,7 @@ namespace DEVICE_BRMF55
             cmdfieldconfig.SetDisplayName("Server Port").
                 SetUnit(string.Empty);
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", 2, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", SnmpType.Integer32, conf, cmdfield.DisplayName, -1, 2, 1500);
             _gprsPort = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(GprsPort);
 
@@ -137,7 +138,7 @@ namespace DEVICE_BRMF55
             cmdfieldconfig.SetDisplayName("APN").
                 SetUnit(string.Empty);
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", 4, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1, 2, 1500);
             _gprsAPN = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(GprsAPN);
         }

@@ -6,6 +6,7 @@ using CommonHelpers;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 using System;
 using System.Collections.Generic;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55
 {
@@ -222,14 +223,14 @@ namespace DEVICE_BRMF55
             cmdfieldconfig = new CommandFieldConfig();
             cmdfieldconfig.SetDisplayName("Device Type");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.1.2.0", 4, conf, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.1.2.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1,2, 1500);
             _deviceType = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(DeviceType);
 
             cmdfieldconfig = new CommandFieldConfig();
             cmdfieldconfig.SetDisplayName("Serial Number");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.3.0", 4, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.3.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1, 2, 1500);
             _serialnumber = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SerialNumber);
 
@@ -238,14 +239,14 @@ namespace DEVICE_BRMF55
             // parameters, so changing the ID changes that key.
             cmdfieldconfig.SetDisplayName("Version").SetID("FIRMWARE VERSION");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.4.0", 4, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.4.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1, 2, 1500);
             _version = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Version);
 
             cmdfieldconfig = new CommandFieldConfig();
             cmdfieldconfig.SetDisplayName("Manufact. Date");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.5.0", 4, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.5.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1, 2, 1500);
             _mandate = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ManDate);
 
@@ -253,7 +254,7 @@ namespace DEVICE_BRMF55
             // SyncData parses this field's MomText to derive the uplink and downlink ranges.
             cmdfieldconfig.SetDisplayName("Frequency Code").SetID("FREQCODE");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.6.0", 4, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.6.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1, 2, 1500);
             _freqcode = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(FreqCode);
 
@@ -262,21 +263,21 @@ namespace DEVICE_BRMF55
             // when GetFieldConfig is asked for config fields only.
             cmdfieldconfig.SetDisplayName("Remark").SetID("REMARK");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.9.0", 4, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.10.1.9.0", SnmpType.OctetString, conf, cmdfield.DisplayName, -1, 2, 1500);
             _iden = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Iden);
 
             cmdfieldconfig = new CommandFieldConfig();
             cmdfieldconfig.SetDisplayName("ActUserPriv");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", 2, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", SnmpType.Integer32, conf, cmdfield.DisplayName, -1, 2, 1500);
             _actuserprivilege = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ActUserPrivilege);
 
             cmdfieldconfig = new CommandFieldConfig();
             cmdfieldconfig.SetDisplayName("FirstTimeSetup");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", 2, conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", SnmpType.Integer32, conf, cmdfield.DisplayName, -1, 2, 1500);
             _firsttimesetup = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(FirstTimeSetup);
 
@@ -284,7 +285,7 @@ namespace DEVICE_BRMF55
             // SyncData uses this ID as the key for the hardware version in the device parameters.
             cmdfieldconfig.SetDisplayName("Hardware version").SetID("HARDWARE VERSION");
             cmdfield = new CommandField(cmdfieldconfig, this._deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.1.25.0", 4,conf, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.10.1.25.0", SnmpType.OctetString,conf, cmdfield.DisplayName, -1, 2, 1500);
             _hardwareVersion = new SNMPCommandFieldLocal(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(HardwareVersion);
         }

@@ -5,6 +5,7 @@ using MelveTro;
 using EllaNix;
 
 using SNMPField = MelveTro.SNMPChannel.SNMPField;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
 {
@@ -44,17 +45,17 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             // 2 is save INI, 3 is recall INI and 4 is recall factory.
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVE INI").SetUnit(""), _deviceparameters, "---");
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.1.2.0", _oidPreTag, _rfIndex);
-            _saveini = new SNMPCommandField(cfield, new SNMPField(oid, 2, snmpconfig, cfield.DisplayName));
+            _saveini = new SNMPCommandField(cfield, new SNMPField(oid, SnmpType.Integer32, snmpconfig, cfield.DisplayName));
             _fieldlist.Add(this.SaveINI);
 
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALL INI").SetUnit(""), _deviceparameters, "---");
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.1.3.0", _oidPreTag, _rfIndex);
-            _recallini = new SNMPCommandField(cfield, new SNMPField(oid, 2, snmpconfig, cfield.DisplayName));
+            _recallini = new SNMPCommandField(cfield, new SNMPField(oid, SnmpType.Integer32, snmpconfig, cfield.DisplayName));
             _fieldlist.Add(this.RecallINI);
 
             cfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALL FACTORY").SetUnit(""), _deviceparameters, "---");
             oid = HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.1.4.0", _oidPreTag, _rfIndex);
-            _recallfactory = new SNMPCommandField(cfield, new SNMPField(oid, 2, snmpconfig, cfield.DisplayName));
+            _recallfactory = new SNMPCommandField(cfield, new SNMPField(oid, SnmpType.Integer32, snmpconfig, cfield.DisplayName));
             _fieldlist.Add(this.RecallFactory);
         }
 

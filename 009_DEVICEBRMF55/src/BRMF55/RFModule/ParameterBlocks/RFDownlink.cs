@@ -4,6 +4,7 @@ using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 using System.Collections.Generic;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
 {
@@ -80,13 +81,13 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.5.1.2.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.5.1.3.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            facSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            facSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.5.1.4.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            iniSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            iniSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _gain = new SNMPCommandFieldLocal(cf, actSnmp, facSnmp, iniSnmp, null, null, null);
             _fieldlist.Add(Gain);
 
@@ -95,13 +96,13 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.6.1.2.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.6.1.3.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            facSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            facSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.6.1.4.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            iniSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            iniSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _agcEnable = new SNMPCommandFieldLocal(cf, actSnmp, facSnmp, iniSnmp, null, null, null);
             _fieldlist.Add(AGCEnable);
 
@@ -110,13 +111,13 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.6.1.5.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.6.1.6.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            facSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            facSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.6.1.7.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            iniSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            iniSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _agcLevel = new SNMPCommandFieldLocal(cf, actSnmp, facSnmp, iniSnmp, null, null, null);
             _fieldlist.Add(AGCLevel);
 
@@ -125,7 +126,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.9.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _forwardPower = new SNMPCommandFieldLocal(cf, actSnmp, null, null, null, null, null);
             _fieldlist.Add(ForwardPower);
 

@@ -6,6 +6,7 @@ using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 using CommonHelpers;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
 {
@@ -60,7 +61,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.10.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _downforwardvolt = new SNMPCommandFieldLocal(cf, actSnmp, null, null, null, null, null);
             _fieldlist.Add(DownForwardVolt);
 
@@ -68,7 +69,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField("Save Factory", "", "", "", _deviceparameters, "---", Visibility.Visible);
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.1.5.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, 2, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            actSnmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.Integer32, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _saveFactory = new SNMPCommandFieldLocal(cf, actSnmp, null, null, null, null, null);
             _fieldlist.Add(SaveFactory);
 

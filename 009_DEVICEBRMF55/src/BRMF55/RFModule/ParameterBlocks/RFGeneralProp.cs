@@ -5,6 +5,7 @@ using CommonHelpers;
 using DEVICE_BRMF55.BRMF55.ParameterBlocks;
 using System;
 using System.Collections.Generic;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
 {
@@ -78,7 +79,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.2.2.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            snmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _deviceType = new SNMPCommandFieldLocal(cf, snmp, null, null, null, null, null);
             _fieldlist.Add(DeviceType);
 
@@ -87,7 +88,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.2.3.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            snmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _serialnumber = new SNMPCommandFieldLocal(cf, snmp, null, null, null, null, null);
             _fieldlist.Add(SerialNumber);
 
@@ -96,7 +97,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.2.4.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            snmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _version = new SNMPCommandFieldLocal(cf, snmp, null, null, null, null, null);
             _fieldlist.Add(Version);
 
@@ -105,7 +106,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.2.5.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            snmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _mandate = new SNMPCommandFieldLocal(cf, snmp, null, null, null, null, null);
             _fieldlist.Add(ManDate);
 
@@ -114,7 +115,7 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cf = new CommandField(cfc, _deviceparameters, "---");
             oids = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.2.6.0";
             oid = HelperClass.GenerateOid(oids, _oidPreTag, _rfIndex);
-            snmp = new MelveTro.SNMPChannel.SNMPField(oid, 4, snmpconfig, cf.DisplayName, -1, 2, 1500);
+            snmp = new MelveTro.SNMPChannel.SNMPField(oid, SnmpType.OctetString, snmpconfig, cf.DisplayName, -1, 2, 1500);
             _freqcode = new SNMPCommandFieldLocal(cf, snmp, null, null, null, null, null);
             _fieldlist.Add(FreqCode);
         }
