@@ -3,6 +3,7 @@ using System.Net;
 using MelveTro;
 using MelveTro.SNMPChannel;
 using CommonHelpers;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRNL13
 {
@@ -20,8 +21,8 @@ namespace DEVICE_BRNL13
         public DetectMessage(CommunicationChannels actchannel, Dictionary<string, string> parameters)
         {
             snmpconfig = SNMPConfig.GetConfig(parameters);
-            _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", 4, snmpconfig, "", -1, 2, 1500);
-            _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", 4, snmpconfig, "", -1, 2, 1500);
+            _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", SnmpType.OctetString, snmpconfig, "", -1, 2, 1500);
+            _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", SnmpType.OctetString, snmpconfig, "", -1, 2, 1500);
             _devfound = false;
         }
 

@@ -8,6 +8,7 @@ namespace DEVICE_BRNL13
     using MelveTro.SNMPChannel;
     using EllaNix;
     using CommonHelpers;
+    using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
     /// <summary>
     /// Maintenance commands for the device. Every command field is always built, so its property is
@@ -114,12 +115,12 @@ namespace DEVICE_BRNL13
             // These command fields get no ID. The display name is also passed to SNMPField as its
             // name.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("SAVEINI"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.2.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.2.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._saveini = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.SaveINI);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("CNVM"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._cnvm = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             // CNVM is only listed when the configured user name is exactly the factory-mode user
             // (case-sensitive). For other users the property still returns the field, but
@@ -130,17 +131,17 @@ namespace DEVICE_BRNL13
             }
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("RECALLINI"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.3.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.3.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._recallini = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.RecallINI);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("RECALLFACTORY"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.4.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.4.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._recallfactory = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.RecallFactory);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("SAVEFACTORY"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._savefactory = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             // The same user-name gate as CNVM applies here.
             if (config.GetUserName() == this._factoryuser)
@@ -149,7 +150,7 @@ namespace DEVICE_BRNL13
             }
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("SETDEBUG"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", 4, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.20.3.0", SnmpType.OctetString, config, commandFields.DisplayName, -1, 2, 1500);
             this._setdebug = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             // SETDEBUG has the same user-name gate. Its SNMPField type argument differs from the
             // other commands here.
@@ -159,14 +160,14 @@ namespace DEVICE_BRNL13
             }
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("INDEPFREQ"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.22.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.22.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._indepfreq = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.IndepFreq);
            
             // SETBOOTMODE comes last, so it is also the last entry in every list built from
             // FieldList.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("SETBOOTMODE"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.3.1.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.3.1.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._setbootmode = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.SetBootMode);
         }

@@ -8,6 +8,7 @@ namespace DEVICE_BRNL13
     using MelveTro.SNMPChannel;
     using EllaNix;
     using CommonHelpers;
+    using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
     /// <summary>
     /// Network addressing settings of the device. Every field is listed for all users. The ID set
@@ -89,37 +90,37 @@ namespace DEVICE_BRNL13
             // The SetID value marks a field as configuration. With onlyconfig, GetFieldConfig
             // keeps only fields whose ID is not string.Empty.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Default IP").SetID("DEFIP"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", 64, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", SnmpType.IPAddress, config, commandFields.DisplayName, -1, 2, 1500);
             this._defaultip = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.DefaultIP);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("IP Mask").SetID("DEFIPMASK"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", 64, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", SnmpType.IPAddress, config, commandFields.DisplayName, -1, 2, 1500);
             this._ipmask = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.IPMask);
 
             // DHCP uses the same enabled/disabled converter for the shown value and the sent
             // value, so both directions go through one mapping.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("DHCP").SetID("DHCPEN").SetFieldValueConverter(BRNL13Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._dhcp = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.DHCP);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Gateway").SetID("DEFGATE"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", 64, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", SnmpType.IPAddress, config, commandFields.DisplayName, -1, 2, 1500);
             this._gateway = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.Gateway);
 
             // Discovery uses the same converter pair as DHCP.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Discovery Enabled").SetID("DISCOVERYEN").SetFieldValueConverter(BRNL13Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter), this._deviceparameters, "---");
-            field = new SNMPField("1.3.6.1.4.1.38142.2.1.10.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField("1.3.6.1.4.1.38142.2.1.10.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._discoveryen = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.DiscoveryEn);
 
             // MAC Address is the only field in this block built without SetID. It is read and
             // synced like the others.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("MAC Address"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", 4, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", SnmpType.OctetString, config, commandFields.DisplayName, -1, 2, 1500);
             this._deviceMAC = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.DeviceMAC);
         }

@@ -8,6 +8,7 @@ namespace DEVICE_BRNL13
     using MelveTro.SNMPChannel;
     using EllaNix;
     using CommonHelpers;
+    using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
     /// <summary>
     /// SNMP and trap settings: scalar options plus five trap receiver rows. Row fields are
@@ -138,28 +139,28 @@ namespace DEVICE_BRNL13
 
             // Each scalar here gets an ID, so each one qualifies for GetFieldConfig.
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Min. SNMP Version").SetID("MINSNMP"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._minsnmpversion = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.MinSNMPVersion);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Global Trap Enable").SetID("GLOBALTRAPEN").SetFieldValueConverter(BRNL13Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._globaltrapen = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.GlobalTrapEn);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Trap Enable").SetID("HBEN").SetFieldValueConverter(BRNL13Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._hbenable = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.HBEnable);
 
             // Both interval fields show the unit "s".
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Trap Interval").SetID("TFI").SetUnit("s"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._trapintervalfailed = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.TrapintervalFailed);
 
             commandFields = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Interval").SetID("THBI").SetUnit("s"), this._deviceparameters, "---");
-            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", 2, config, commandFields.DisplayName, -1, 2, 1500);
+            field = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", SnmpType.Integer32, config, commandFields.DisplayName, -1, 2, 1500);
             this._trapintervalhb = new SNMPCommandField(commandFields, field, null, null, null, null, null);
             this._fieldlist.Add(this.TrapintervalHB);
 

@@ -6,6 +6,7 @@ using DEVICE_BRNL13.BRTS28;
 using DEVICE_BRNL13.BRTS28.ParameterBlocks;
 using System;
 using System.Collections.Generic;
+using SnmpType = Lextm.SharpSnmpLib.SnmpType;
 
 namespace DEVICE_BRNL13
 {
@@ -357,73 +358,73 @@ namespace DEVICE_BRNL13
             SNMPConfig config = SNMPConfig.GetConfig(actparameters);
             // Factory Data
             CommandField field = new CommandField("Man. Fan", "", "", "", _deviceparameters, "---");
-            SNMPField snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.5.0", 2, config, field.DisplayName);
+            SNMPField snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.5.0", SnmpType.Integer32, config, field.DisplayName);
             _fanonoff = new SNMPCommandField(field, snmpfield);
             // The order of the Add calls sets the order of fields in GetFields, GetSNMPFields and
             // GetFieldConfig.
             _fieldlist.Add(FanOnOff);
 
             field = new CommandField("FEAT", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.1.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.1.0", SnmpType.Integer32, config, field.DisplayName);
             _feat = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FEAT);
 
             field = new CommandField("Bandwidth", "", "SETBANDWIDTH", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", SnmpType.OctetString, config, field.DisplayName);
             _factorybandwidth = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FactoryBandwidth);
 
             field = new CommandField("Serial Number", "", "", "", _deviceparameters, "---");
             // Serial number, manufacturing date and frequency code sit under a different OID
             // branch (.2.2) than the other factory settings (.5.1.1.1.100.2.100).
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", SnmpType.Integer32, config, field.DisplayName);
             _factoryserial = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FactorySerial);
 
             field = new CommandField("Man. Date", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", SnmpType.OctetString, config, field.DisplayName);
             _factorymandate = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FactoryManDate);
 
             field = new CommandField("Freq. Code", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", SnmpType.OctetString, config, field.DisplayName);
             _factoryfreq = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FactoryFreq);
             
             // Duplex distance is the only setting here with a kHz unit. Bandwidth and the
             // corrections carry no unit.
             field = new CommandField("Duplex Dist.", "kHz", "DUPLEXDISTANCE", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", SnmpType.Integer32, config, field.DisplayName);
             _factoryduplexdistance = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FactoryDuplexDistance);
 
             field = new CommandField("Up Freq1 Corr.", "", "FREQC1UP", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.10.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.10.0", SnmpType.Integer32, config, field.DisplayName);
             _upfreq1correction= new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpFreq1Correction);
 
             field = new CommandField("Up Freq2 Corr.", "", "FREQC2UP", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.11.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.11.0", SnmpType.Integer32, config, field.DisplayName);
             _upfreq2correction = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpFreq2Correction);
 
             field = new CommandField("Down Freq1 Corr.", "", "FREQC1DOWN", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.30.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.30.0", SnmpType.Integer32, config, field.DisplayName);
             _downfreq1correction = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownFreq1Correction);
 
             field = new CommandField("Down Freq2 Corr.", "", "FREQC2DOWN", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.31.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.31.0", SnmpType.Integer32, config, field.DisplayName);
             _downfreq2correction = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownFreq2Correction);
 
             field = new CommandField("Up FWPM Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", SnmpType.OctetString, config, field.DisplayName);
             _upforwardvolt= new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpForwardVolt);
 
             field = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", SnmpType.OctetString, config, field.DisplayName);
             _downforwardvolt= new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownForwardVolt);
 
@@ -434,12 +435,12 @@ namespace DEVICE_BRNL13
             _downlinkforwardtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.55", DownForwardVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
 
             field = new CommandField("Up ALC Volt", "V", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", SnmpType.OctetString, config, field.DisplayName);
             _upalcvolt = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpALCVolt);
 
             field = new CommandField("Down ALC Volt", "V", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", SnmpType.OctetString, config, field.DisplayName);
             _downalcvolt = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownALCVolt);
 
@@ -449,12 +450,12 @@ namespace DEVICE_BRNL13
             _downlinkalctable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.65", DownALCVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", true);
 
             field = new CommandField("Up Overd Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", SnmpType.OctetString, config, field.DisplayName);
             _upoverdvolt = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpOverdVolt);
 
             field = new CommandField("Down Overd Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", SnmpType.OctetString, config, field.DisplayName);
             _downoverdvolt = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownOverdVolt);
 
@@ -462,7 +463,7 @@ namespace DEVICE_BRNL13
             _downlinkoverdtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.75", DownOverdVolt, "DUMMYVOLT", "V", "DUMMYDB", "dBm", false);
 
             field = new CommandField("Up Comp. Volt", "V", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.28.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.28.0", SnmpType.OctetString, config, field.DisplayName);
             _upcompvolt = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpCompVolt);
 
@@ -470,29 +471,29 @@ namespace DEVICE_BRNL13
             // voltage fields are in V. Both share the FACALC command key with the ALC voltage
             // fields.
             field = new CommandField("Up Comp. Auto Mode", "", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.29.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.29.0", SnmpType.Integer32, config, field.DisplayName);
             _upcompmode = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpCompMode);
             
             // Both temperature fields share the display name "Temperature". Only the OID tells
             // them apart: .4.1.6 is used with the uplink table and .4.2.6 with the downlink table.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"), _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", SnmpType.OctetString, config, field.DisplayName);
             _uptemp = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UpTemp);
 
             field = new CommandField("Down Comp. Volt", "V", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.46.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.46.0", SnmpType.OctetString, config, field.DisplayName);
             _downcompvolt = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownCompVolt);
 
             field = new CommandField("Down Comp. Auto Mode", "", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.48.0", 2, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.48.0", SnmpType.Integer32, config, field.DisplayName);
             _downcompmode = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownCompMode);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"), _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", 4, config, field.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", SnmpType.OctetString, config, field.DisplayName);
             _downtemp = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(DownTemp);
             // The gain compensation tables take both the compensation voltage and the temperature
