@@ -291,7 +291,7 @@ namespace DEVICE_BRMF55
             cmdconf = new CommandFieldConfig().SetDisplayName("DeviceCapabilities");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.15.127.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             // This field holds the bitmask that IsFunctionAvailable reads before it looks at any
             // single option value.
             _deviceOptions = new SNMPCommandFieldLocal(field, snmpfield);
@@ -300,119 +300,119 @@ namespace DEVICE_BRMF55
             cmdconf = new CommandFieldConfig().SetDisplayName("DryContactOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.15.1.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _dryContactOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.DryContactOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("FanOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.10.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _fanOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.FanOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("ExtAlarmOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.20.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _extAlarmOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.ExtAlarmOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("ModemOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.30.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _modemOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.ModemOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("DigitKFOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.35.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _digitKFOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.DigitKFOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("TamperOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.40.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _tamperOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.TamperOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("TurboOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.50.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _turboOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.TurboOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("AdapGainOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.60.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _adapGainOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.AdapGainOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("MuteOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.70.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _muteOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.MuteOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("ErrorLogOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.72.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _errorLogOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.ErrorLogOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("RTCOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.74.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _rtcOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.RTCOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("ALCInDBmOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.75.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _alcInDbmOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.AlcInDbmOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("MultiGainOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.76.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _multiGainOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.MultiGainOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("AutoTurboOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.78.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _autoTurboOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.AutoTurboOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("AdapGainSpeedOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.80.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _adapGainSpeedOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.AdapGainSpeedOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("PowerManagerOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.82.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _powerManagerOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.PowerManagerOption);
 
             cmdconf = new CommandFieldConfig().SetDisplayName("RedundantSupplyOption");
             field = new CommandField(cmdconf, null, "---");
             snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.95.0",
-                (byte)SnmpType.Integer32, conf, field.DisplayName, -1);
+                SnmpType.Integer32, conf, field.DisplayName, -1);
             _redundantSupplyOption = new SNMPCommandFieldLocal(field, snmpfield);
             _fieldlist.Add(this.RedundantSupplyOption);
 

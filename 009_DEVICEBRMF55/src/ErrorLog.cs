@@ -82,14 +82,14 @@ namespace DEVICE_BRMF55
             comconf = new CommandFieldConfig()
             .SetDisplayName("History DateTime");
             commandfield = new CommandField(comconf, _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.1.0", (byte)SnmpType.OctetString, config, commandfield!.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.1.0", SnmpType.OctetString, config, commandfield!.DisplayName);
             _historyDateTime = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(_historyDateTime);
 
             comconf = new CommandFieldConfig()
             .SetDisplayName("Clear History");
             commandfield = new CommandField(comconf, _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.40.0", (byte)SnmpType.Integer32, config, commandfield!.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.15.40.0", SnmpType.Integer32, config, commandfield!.DisplayName);
             _clearHistory = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(_clearHistory);
 

@@ -175,14 +175,14 @@ namespace DEVICE_BRMF55
             //Modem Status
             cfcf = new CommandFieldConfig().SetDisplayName("Modem State").SetUnit(String.Empty).SetFieldValueConverter(InModemStateConverter);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.10.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.10.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _modemState = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(ModemState);
 
             //Modem CellID
             cfcf = new CommandFieldConfig().SetDisplayName("Cell ID").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.20.0", (byte)SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.20.0", SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _modemCellID = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(ModemCellID);
 
@@ -191,21 +191,21 @@ namespace DEVICE_BRMF55
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
             // Read as an octet string, so the level reaches the field as text even though the unit
             // is dBm.
-            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.30.0", (byte)SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.30.0", SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _modemRSSI = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(ModemRSSI);
 
             //Modem Timing Advance
             cfcf = new CommandFieldConfig().SetDisplayName("Timing Advance").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.40.0", (byte)SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.40.0", SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _modemTimingAdvance = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(ModemTimingAdvance);
 
             //Modem Last Error
             cfcf = new CommandFieldConfig().SetDisplayName("Last Error Code").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.100.0", (byte)SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.100.0", SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _modemLastError = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(ModemLastError);
 
@@ -215,49 +215,49 @@ namespace DEVICE_BRMF55
             // SMS Enabled
             cfcf = new CommandFieldConfig().SetDisplayName("SMS Sending").SetUnit(String.Empty).SetFieldValueConverter(BRMF55Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRMF55Parameters.InEnabledDisabledConverter);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.10.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.10.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsEnabled = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsEnabled);
 
             // Phone number
             cfcf = new CommandFieldConfig().SetDisplayName("SMS Phone Number").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.20.0", (byte)SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.20.0", SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsPhoneNumber = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsPhoneNumber);
 
             // SMS Minimum Interval
             cfcf = new CommandFieldConfig().SetDisplayName("SMS Min. Interval").SetUnit("(s)").SetID("SMSMININTERVAL");
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.25.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.25.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsMinInterval = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsMinInterval);
 
             // SMS Alarm Interval
             cfcf = new CommandFieldConfig().SetDisplayName("SMS Alarm Interval").SetUnit("(s)").SetID("SMSALARMINTERVAL");
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.30.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.30.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsAlarmInterval = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsAlarmInterval);
 
             // SMS Heartbeat Enabled
             cfcf = new CommandFieldConfig().SetDisplayName("Heartbeat Sending").SetUnit(String.Empty).SetFieldValueConverter(BRMF55Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRMF55Parameters.InEnabledDisabledConverter);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.40.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.40.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsHeartbeatEnabled = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsHeartbeatEnabled);
 
             // SMS Heartbeat Interval
             cfcf = new CommandFieldConfig().SetDisplayName("SMS Heartbeat Interval").SetUnit("(s)").SetID("SMSALARMINTERVAL");
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.50.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.50.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsHeartbeatInterval = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsHeartbeatInterval);
 
             // SMS Send Now
             cfcf = new CommandFieldConfig().SetDisplayName("SMS Send Now").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.60.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.60.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _smsSendNow = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(SmsSendNow);
 
@@ -267,19 +267,19 @@ namespace DEVICE_BRMF55
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
             // Uses the SNMP IPAddress type rather than a string, so the value is exchanged in that
             // typed form.
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", (byte)SnmpLib.SnmpType.IPAddress, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", SnmpLib.SnmpType.IPAddress, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _gprsIpAddress = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(GprsIpAddress);
 
             cfcf = new CommandFieldConfig().SetDisplayName("Server Port").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", (byte)SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", SnmpLib.SnmpType.Integer32, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _gprsPort = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(GprsPort);
 
             cfcf = new CommandFieldConfig().SetDisplayName("APN").SetUnit(String.Empty);
             temp_field = new CommandField(cfcf, _deviceparameters, "---");
-            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", (byte)SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
+            temp = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", SnmpLib.SnmpType.OctetString, snmpcfg, temp_field.DisplayName, timeout: 1500);
             _gprsAPN = new SNMPCommandFieldLocal(temp_field, temp, null, null, null, null, null);
             _fieldlist.Add(GprsAPN);
         }

@@ -48,7 +48,7 @@ namespace DEVICE_BRMF55.BRMF55.ParameterBlocks
             cmfield = new CommonHelpers.CommandField(config, _deviceparameters);
             // These are scalar OIDs ending in .0, so no index is inserted into them, unlike the RF
             // blocks.
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.1.0", (byte)SnmpType.IPAddress, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.1.0", SnmpType.IPAddress, snmpconfig, cmfield.DisplayName);
             // With only a live object, SyncValues skips the initial and factory branches for these
             // fields.
             NTPServerIP = new SNMPCommandFieldLocal(cmfield, snmpfield);
@@ -61,7 +61,7 @@ namespace DEVICE_BRMF55.BRMF55.ParameterBlocks
             // The same converter is used for reading and for sending, so the displayed value and
             // the value written back go through one mapping.
             cmfield = new CommonHelpers.CommandField(config, _deviceparameters);
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.2.0", (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.2.0", SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
             NTPEnabled = new SNMPCommandFieldLocal(cmfield, snmpfield);
             _fieldlist.Add(NTPEnabled);
 
@@ -69,7 +69,7 @@ namespace DEVICE_BRMF55.BRMF55.ParameterBlocks
             config = new CommonHelpers.CommandFieldConfig().SetDisplayName("NTP Sync Interval").SetUnit("s").SetID("NTPSYNCINTERVAL");
             cmfield = new CommonHelpers.CommandField(config, _deviceparameters);
             // Unsigned 32-bit value in seconds, so a negative interval cannot be carried.
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.3.0", (byte)SnmpType.Gauge32, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.3.0", SnmpType.Gauge32, snmpconfig, cmfield.DisplayName);
             NTPSyncInterval = new SNMPCommandFieldLocal(cmfield, snmpfield);
             _fieldlist.Add(NTPSyncInterval);
 
@@ -77,7 +77,7 @@ namespace DEVICE_BRMF55.BRMF55.ParameterBlocks
             config = new CommonHelpers.CommandFieldConfig().SetDisplayName("NTP Time Offset").SetUnit("h").SetID("NTPTIMEOFFSET");
             cmfield = new CommonHelpers.CommandField(config, _deviceparameters);
             // SNMP INTEGER is signed, so offsets in hours below zero can be represented.
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.4.0", (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.4.0", SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
             NTPTimeOffset = new SNMPCommandFieldLocal(cmfield, snmpfield);
             _fieldlist.Add(NTPTimeOffset);
 
@@ -86,7 +86,7 @@ namespace DEVICE_BRMF55.BRMF55.ParameterBlocks
                 .SetFieldValueConverter(new CommonHelpers.FieldValueConverter(BRMF55Parameters.InEnabledDisabledConverter))
                 .SetSendValueConverter(new CommonHelpers.SendValueConverter(BRMF55Parameters.InEnabledDisabledConverter));
             cmfield = new CommonHelpers.CommandField(config, _deviceparameters);
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.5.0", (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.25.5.0", SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
             NTPSyncSlaveEnabled = new SNMPCommandFieldLocal(cmfield, snmpfield);
             _fieldlist.Add(NTPSyncSlaveEnabled);
         }

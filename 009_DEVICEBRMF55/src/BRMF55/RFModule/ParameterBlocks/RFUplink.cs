@@ -99,15 +99,15 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             // value, .3 initial value, .4 factory value.
             oid = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.4.1.2.0";
             correctoid = CommonHelpers.HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex);
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
 
             oid = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.4.1.3.0";
             correctoid = CommonHelpers.HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex);
-            inisnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            inisnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
 
             oid = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.4.1.4.0";
             correctoid = CommonHelpers.HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex);
-            factorysnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            factorysnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
 
             // Argument order is live, initial, factory; SyncValues writes them to the Mom, Ini and
             // Fac values in that order.
@@ -118,15 +118,15 @@ namespace DEVICE_BRMF55.BRMF55.RFModule.ParameterBlocks
             cmfield = new CommonHelpers.CommandField(config, _deviceparameters);
             oid = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.8.1.2.0";
             correctoid = CommonHelpers.HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex);
-            snmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            snmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
 
             oid = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.8.1.3.0";
             correctoid = CommonHelpers.HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex);
-            inisnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            inisnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
 
             oid = ".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.3.8.1.4.0";
             correctoid = CommonHelpers.HelperClass.GenerateOid(oid, _oidPreTag, _rfIndex);
-            factorysnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, (byte)SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
+            factorysnmpfield = new MelveTro.SNMPChannel.SNMPField(correctoid, SnmpType.Integer32, snmpconfig, cmfield.DisplayName);
 
             _opticalModem = new SNMPCommandFieldLocal(cmfield, snmpfield, inisnmpfield, factorysnmpfield);
             _fieldlist.Add(OpticalModem);
