@@ -188,7 +188,7 @@ namespace DEVICE_BRNL13
                         .SetFieldAlarmConverter(BRNL13Parameters.OnOffAlarmConverter),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.1.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.1.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _moduleconnected = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             // The order in which fields are added here sets the order used for syncing, SNMP lists
             // and mismatch clearing.
@@ -197,7 +197,7 @@ namespace DEVICE_BRNL13
 
             field =new CommandField(new CommandFieldConfig().SetDisplayName("Version"),_deviceparameters, "---");
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _moduleversion = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(ModuleVersion);
             //------------------------------------------
@@ -209,7 +209,7 @@ namespace DEVICE_BRNL13
                         .SetFieldValueConverter(BRNL13Parameters.InLockUnlockConverter),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _synt = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(Synt);
             //------------------------------------------
@@ -217,7 +217,7 @@ namespace DEVICE_BRNL13
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _temperature = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(Temperature);
             //------------------------------------------
@@ -229,14 +229,14 @@ namespace DEVICE_BRNL13
                         .SetFieldValueConverter(BRNL13Parameters.InOverdriveConverter)
                         .SetFieldAlarmConverter(BRNL13Parameters.OverdriveAlarmConverter),_deviceparameters, "---");
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.8.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.8.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _overdrivestate = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(OverdriveState);
             //------------------------------------------
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB"),_deviceparameters, "---");
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.9.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.9.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _overdrivelevel = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(OverdriveLevel);
             //------------------------------------------
@@ -244,13 +244,13 @@ namespace DEVICE_BRNL13
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm"),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _forwardpower = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(ForwardPower);
             //------------------------------------------
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A"),_deviceparameters, "---");
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.13.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.13.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _current = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(Current);
             //------------------------------------------
@@ -258,7 +258,7 @@ namespace DEVICE_BRNL13
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage").SetUnit("V"),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.14.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.14.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _supplyvoltage = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(SupplyVoltage);
             //------------------------------------------
@@ -271,7 +271,7 @@ namespace DEVICE_BRNL13
                         .SetFieldAlarmConverter(BRNL13Parameters.PamAlarmConverter),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.15.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.15.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _pamstate = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(PAMState);
             //------------------------------------------
@@ -279,7 +279,7 @@ namespace DEVICE_BRNL13
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V"),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _alcregvolt = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(ALCRegVolt);
             //------------------------------------------
@@ -287,7 +287,7 @@ namespace DEVICE_BRNL13
             field = new CommandField(new CommandFieldConfig().SetDisplayName("PAM Current").SetUnit("A"),_deviceparameters, "---");
 
 
-            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
+            rsnmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.25.0", Lextm.SharpSnmpLib.SnmpType.Integer32, parameters, tag + field.DisplayName, -1, 2, 1500);
             _pamcurrent = new SNMPCommandField(field, rsnmpfield, null, null, null, null, null);
             _fieldlist.Add(PAMCurrent);
             //------------------------------------------
@@ -304,15 +304,15 @@ namespace DEVICE_BRNL13
                     new CommandFieldConfig().SetDisplayName("Gain").SetUnit("dB").SetID("GAIN"),_deviceparameters, "---");
 
             rsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfieldini =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             // Each writable setting uses three objects from one table row. Their OIDs differ only
@@ -330,15 +330,15 @@ namespace DEVICE_BRNL13
             // ALC Level is coded as INTEGER, while the other writable settings use INTEGER2. Its
             // three objects must keep the same coding.
             rsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfieldini =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             _alc = new SNMPCommandField(field, rsnmpfield, wsnmpfield, wsnmpfieldini, null, null, null);
@@ -352,15 +352,15 @@ namespace DEVICE_BRNL13
                         .SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter),_deviceparameters, "---");
 
             rsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfieldini =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             _overdriveprot = new SNMPCommandField(field, rsnmpfield, wsnmpfield, wsnmpfieldini, null, null, null);
@@ -374,15 +374,15 @@ namespace DEVICE_BRNL13
                         .SetUnit("MHz"),_deviceparameters, "---");
 
             rsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfieldini =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             _freq = new SNMPCommandField(field, rsnmpfield, wsnmpfield, wsnmpfieldini, null, null, null);
@@ -396,15 +396,15 @@ namespace DEVICE_BRNL13
                         .SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter),_deviceparameters, "---");
 
             rsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfieldini =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             _lowpoweralarm = new SNMPCommandField(field, rsnmpfield, wsnmpfield, wsnmpfieldini, null, null, null);
@@ -416,15 +416,15 @@ namespace DEVICE_BRNL13
                     new CommandFieldConfig().SetDisplayName("Pwr Alarm Lvl ").SetID("LPOWL").SetUnit("dBm"),_deviceparameters, "---");
 
             rsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfield =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             wsnmpfieldini =
-                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32,
+                new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32,
                     parameters, tag + field.DisplayName, -1, 2, 1500);
 
             _lowpoweralarmlevel = new SNMPCommandField(field, rsnmpfield, wsnmpfield, wsnmpfieldini, null, null, null);

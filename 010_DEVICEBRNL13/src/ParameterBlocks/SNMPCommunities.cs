@@ -62,7 +62,7 @@ namespace DEVICE_BRNL13.ParameterBlocks
                 SetDisplayName("Read Community 1"), _deviceparameters, "---");
             // The read and write OIDs differ only in the ".6.1" and ".6.2" branch, and the final
             // index picks slot 1 or 2.
-            var snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString,
+            var snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString,
                 snmpConfig, cfg.DisplayName);
             this._readCommunity1 = new SNMPCommandField(cfg, snmp);
             // The property returns the field assigned on the line above.
@@ -70,21 +70,21 @@ namespace DEVICE_BRNL13.ParameterBlocks
 
             cfg = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Read Community 2"), _deviceparameters, "---");
-            snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString,
+            snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString,
                 snmpConfig, cfg.DisplayName);
             this._readCommunity2 = new SNMPCommandField(cfg, snmp);
             _fieldlist.Add(ReadCommunity2);
   
             cfg = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Write Community 1"), _deviceparameters, "---");
-            snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString,
+            snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString,
                 snmpConfig, cfg.DisplayName);
             this._writeCommunity1 = new SNMPCommandField(cfg, snmp);
             _fieldlist.Add(WriteCommunity1);
 
             cfg = new CommandField(new CommandFieldConfig().
                 SetDisplayName("Write Community 2"), _deviceparameters, "---");
-            snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString,
+            snmp = new SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString,
                 snmpConfig, cfg.DisplayName);
             this._writeCommunity2 = new SNMPCommandField(cfg, snmp);
             _fieldlist.Add(WriteCommunity2);                                           
