@@ -34,35 +34,31 @@ namespace DEVICE_BRMF55.BRMF55.ConfigManagement
             {
                 allFieldsCombined.AddRange(item.Item2.FieldList);
             }
-            allFieldsCombined = allFieldsCombined.Where(x => selectedFields.Any(y => y.FieldOID == x.SNMPObject?.FieldOID)).ToList();
-            List<SNMPCommandField> Snmpsettings = allFieldsCombined;
-            return Snmpsettings;
+            return allFieldsCombined.Where(x => selectedFields.Any(y => y.FieldOID == x.SNMPObject?.FieldOID)).ToList();
         }
 
         internal static ConfigFilter CreateFilter(List<Tuple<int, DevParamBlock>> currentBlocks)
         {
 
-            Dictionary<int, List<string>> relatedOIDS = new Dictionary<int, List<string>>();
-            Dictionary<ConnectionPrivilegeLevel, List<string>> restrictedOIDS = new Dictionary<ConnectionPrivilegeLevel, List<string>>();
+            Dictionary<int, List<string>> functionRelatedFieldIds = new Dictionary<int, List<string>>();
+            Dictionary<ConnectionPrivilegeLevel, List<string>> restrictedFieldIds = new Dictionary<ConnectionPrivilegeLevel, List<string>>();
             // Blocks keyed 12 and then 13 supply the IDs stored under key 4.
             List<Tuple<int, DevParamBlock>> blocksToTransform = currentBlocks.Where(x => x.Item1 == 12).ToList();
 
             blocksToTransform.AddRange(currentBlocks.Where(x => x.Item1 == 13).ToList());
  
-            relatedOIDS.Add(4, FieldsTransformer(blocksToTransform));
+            functionRelatedFieldIds.Add(4, FieldsTransformer(blocksToTransform));
 
             List<string> minsnmposblock = new List<string>();
 
             minsnmposblock.Add("MINSNMP");
             // Supervisor and Admin share this same list instance, so a change to one applies to
             // both.
-            restrictedOIDS.Add(ConnectionPrivilegeLevel.Supervisor, minsnmposblock);
-            restrictedOIDS.Add(ConnectionPrivilegeLevel.Admin, minsnmposblock);
+            restrictedFieldIds.Add(ConnectionPrivilegeLevel.Supervisor, minsnmposblock);
+            restrictedFieldIds.Add(ConnectionPrivilegeLevel.Admin, minsnmposblock);
  
          
-            ConfigFilter newFilter = new ConfigFilter(relatedOIDS, restrictedOIDS);
-  
-            return newFilter;
+            return new ConfigFilter(functionRelatedFieldIds, restrictedFieldIds);
         }
 
         public override ConnectionPrivilegeLevel CalcultePrivilegeLevel(IConnection connection)
@@ -77,13 +73,11 @@ namespace DEVICE_BRMF55.BRMF55.ConfigManagement
             List<SNMPCommandField> allFieldsCombined = new List<SNMPCommandField>();
             foreach (Tuple<int, DevParamBlock> item in blocksToTransform)
             {
-                List<SNMPCommandField> generalfieldlist = item.Item2.FieldList;
-                allFieldsCombined.AddRange(generalfieldlist);
+                allFieldsCombined.AddRange(item.Item2.FieldList);
             }
 
             // Null or empty IDs are dropped; duplicate IDs are kept.
-            List<string> generalListOfIDs = allFieldsCombined.Select(x => x.FieldObject.ID).Where(y => !string.IsNullOrEmpty(y)).ToList();
-            return generalListOfIDs;
+            return allFieldsCombined.Select(x => x.FieldObject.ID).Where(y => !string.IsNullOrEmpty(y)).ToList();
         }
 
     }
