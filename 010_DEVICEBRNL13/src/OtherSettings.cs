@@ -55,8 +55,8 @@ namespace DEVICE_BRNL13
             CommandField curr = new CommandField(new CommandFieldConfig().SetDisplayName("Fan Installed"), _deviceparameters);
             // Unlike the LSaw block, the description has no "Uplink " prefix and is the display
             // name alone.
-            SNMPChannel.SNMPField voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, curr.DisplayName);
-            _faninstalled = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            SNMPChannel.SNMPField snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, curr.DisplayName);
+            _faninstalled = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(FanInstalled);
 
         }
