@@ -242,8 +242,8 @@ namespace DEVICE_BRMF55
         }
       }
       // Both entries are always added. They hold empty strings if the dialog was cancelled.
-      paramDictionary.Add(EllaNix.CommandParameterID.Directory, (object)directoryName);
-      paramDictionary.Add(EllaNix.CommandParameterID.FileLabel, (object)filenamewithoutextension);
+      paramDictionary.Add(EllaNix.CommandParameterID.Directory, directoryName);
+      paramDictionary.Add(EllaNix.CommandParameterID.FileLabel, filenamewithoutextension);
       return result;
     }
     public bool OpenFile(params object[] parameters)
