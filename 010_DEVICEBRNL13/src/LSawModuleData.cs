@@ -191,7 +191,7 @@ namespace DEVICE_BRNL13
 
             SNMPConfig _config = null;
             CommandField curr = null;
-            SNMPChannel.SNMPField voidstep = null;
+            SNMPChannel.SNMPField snmpfield = null;
             SNMPChannel.SNMPField ini = null;
             SNMPChannel.SNMPField fac = null;
 
@@ -207,74 +207,74 @@ namespace DEVICE_BRNL13
                 .SetFieldAlarmConverter(BRNL13Parameters.OnOffAlarmConverter), _deviceparameters);
             // Read-only fields pass null for the ini and factory objects, so GetSNMPFields adds
             // only the live object for them.
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _moduleconnected = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _moduleconnected = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModuleConnected);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _moduleversion = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _moduleversion = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModuleVersion);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Synthesizer")
                 .SetFieldValueConverter(BRNL13Parameters.InLockUnlockConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _synt = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _synt = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Synt);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _temperature = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _temperature = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Temperature);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive State").SetFieldValueConverter(BRNL13Parameters.InOverdriveConverter)
                 .SetFieldAlarmConverter(BRNL13Parameters.OverdriveAlarmConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _overdrivestate = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _overdrivestate = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(OverdriveState);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _overdrivelevel = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _overdrivelevel = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(OverdriveLevel);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _forwardpower = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _forwardpower = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ForwardPower);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _current = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _current = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(Current);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage").SetUnit("V"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _supplyvoltage = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _supplyvoltage = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SupplyVoltage);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("PAM State").SetFieldValueConverter(BRNL13Parameters.InPamConverter)
                 .SetFieldAlarmConverter(BRNL13Parameters.PamAlarmConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _pamstate = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _pamstate = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(PAMState);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _alcregvolt = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _alcregvolt = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ALCRegVolt);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("PAM Current").SetUnit("A"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _pamcurrent = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            _pamcurrent = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(PAMCurrent);
 
             // The only status field that sets its control visible. It is read as a string, not an
             // integer.
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Mute State").SetFieldValueConverter(BRNL13Parameters.InActiveConverter).SetFieldAlarmConverter(BRNL13Parameters.ActiveAlarmConverter).
                 SetControlVisible(Visibility.Visible), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
-            _mutestate = new SNMPCommandField(curr, voidstep, null, null, null, null, null);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
+            _mutestate = new SNMPCommandField(curr, snmpfield, null, null, null, null, null);
             _fieldlist.Add(MuteState);
 
             // Writable fields carry three OIDs that differ only in the second-to-last arc: 2 for
@@ -282,59 +282,59 @@ namespace DEVICE_BRNL13
             // holds for ALC, overdrive protection and frequency. The mute fields use arcs 2-4, 5-7
             // and 8-10 instead.
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Gain").SetUnit("dB").SetID("GAIN"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
-            _gain = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _gain = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(Gain);
 
             // TruncConverter is applied on read only. No send converter is set, so written values
             // go out unconverted.
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALCUP").SetFieldValueConverter(BRNL13Parameters.TruncConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _alc = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _alc = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(ALC);
 
             // The same converter is set for reading and sending, so the displayed enabled/disabled
             // text maps back to the device value on write.
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetID("OVERP")
                 .SetFieldValueConverter(BRNL13Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
-            _overdriveprot = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _overdriveprot = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(OverdriveProt);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency ").SetID("FREQUP").SetUnit("MHz"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
-            _freq = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _freq = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(Freq);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Mute").SetID("MUTE")
                 .SetFieldValueConverter(BRNL13Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRNL13Parameters.InEnabledDisabledConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
-            _muteen = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _muteen = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(MuteEn);
 
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Level").SetID("MUTEL").SetUnit("dBm").SetFieldValueConverter(BRNL13Parameters.TruncConverter), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", Lextm.SharpSnmpLib.SnmpType.Integer32, _config, snmpdescstart + curr.DisplayName);
-            _mutelevel = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _mutelevel = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(MuteLevel);
 
             // Backs the MuteSpeed property. It is shown as "Mute Time" with the unit "(s)".
             curr = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Time").SetID("MUTES").SetUnit("(s)"), _deviceparameters);
-            voidstep = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             ini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
             fac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", Lextm.SharpSnmpLib.SnmpType.OctetString, _config, snmpdescstart + curr.DisplayName);
-            _mutespeed = new SNMPCommandField(curr, voidstep, ini, fac, null, null, null);
+            _mutespeed = new SNMPCommandField(curr, snmpfield, ini, fac, null, null, null);
             _fieldlist.Add(MuteSpeed);
         }
 
