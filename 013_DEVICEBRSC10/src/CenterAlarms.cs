@@ -34,11 +34,11 @@ namespace DEVICE_BRSC10
 
     private int _rfIndex;
     private int _slaveIndex;
-    private List<AlarmMask.AlarmItem> _alarmmask = (List<AlarmMask.AlarmItem>)null;
-    private SNMPCommandField _centeralarmmom = (SNMPCommandField)null;
-    private SNMPCommandField _centeralarmtrapmask = (SNMPCommandField)null;
-    private SNMPCommandField _centeralarmdrymask = (SNMPCommandField)null;
-    private SNMPCommandField _centeralarmdrypolarity = (SNMPCommandField)null;
+    private List<AlarmMask.AlarmItem> _alarmmask = null;
+    private SNMPCommandField _centeralarmmom = null;
+    private SNMPCommandField _centeralarmtrapmask = null;
+    private SNMPCommandField _centeralarmdrymask = null;
+    private SNMPCommandField _centeralarmdrypolarity = null;
     protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.15.4.0";
 
     /// <summary>
@@ -120,10 +120,10 @@ namespace DEVICE_BRSC10
     /// </summary>
     public void CheckAllAlarms(bool checktrap = true, bool checkdry = false)
     {
-      this._alarmmask.Where<AlarmMask.AlarmItem>((Func<AlarmMask.AlarmItem, bool>) (x => x.TrapSupported)).ToList<AlarmMask.AlarmItem>().ForEach((Action<AlarmMask.AlarmItem>) (y => y.TrapEnable = checktrap || y.TrapEnable));
-      this._alarmmask.Where<AlarmMask.AlarmItem>((Func<AlarmMask.AlarmItem, bool>) (x => !x.TrapSupported)).ToList<AlarmMask.AlarmItem>().ForEach((Action<AlarmMask.AlarmItem>) (y => y.TrapEnable = false));
-      this._alarmmask.Where<AlarmMask.AlarmItem>((Func<AlarmMask.AlarmItem, bool>) (x => x.DrySupported)).ToList<AlarmMask.AlarmItem>().ForEach((Action<AlarmMask.AlarmItem>) (y => y.DryEnable = checkdry || y.DryEnable));
-      this._alarmmask.Where<AlarmMask.AlarmItem>((Func<AlarmMask.AlarmItem, bool>) (x => !x.DrySupported)).ToList<AlarmMask.AlarmItem>().ForEach((Action<AlarmMask.AlarmItem>) (y => y.DryEnable = false));
+      this._alarmmask.Where<AlarmMask.AlarmItem>(x => x.TrapSupported).ToList<AlarmMask.AlarmItem>().ForEach(y => y.TrapEnable = checktrap || y.TrapEnable);
+      this._alarmmask.Where<AlarmMask.AlarmItem>(x => !x.TrapSupported).ToList<AlarmMask.AlarmItem>().ForEach(y => y.TrapEnable = false);
+      this._alarmmask.Where<AlarmMask.AlarmItem>(x => x.DrySupported).ToList<AlarmMask.AlarmItem>().ForEach(y => y.DryEnable = checkdry || y.DryEnable);
+      this._alarmmask.Where<AlarmMask.AlarmItem>(x => !x.DrySupported).ToList<AlarmMask.AlarmItem>().ForEach(y => y.DryEnable = false);
     }
 
     /// <summary>
@@ -190,30 +190,30 @@ namespace DEVICE_BRSC10
     {
       _fieldlist = new List<SNMPCommandField>();
 
-      SNMPConfig config = (SNMPConfig)null;
-      CommandField commandField1 = (CommandField)null;
-      SNMPChannel.SNMPField snmpField1 = (SNMPChannel.SNMPField)null;
+      SNMPConfig config = null;
+      CommandField commandField1 = null;
+      SNMPChannel.SNMPField snmpField1 = null;
       string oid1 = string.Empty;
       string oid2 = string.Empty;
       config = SNMPConfig.GetConfig(actparameters);
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)2, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._centeralarmmom = new SNMPCommandField(commandField1, snmpField1, (SNMPChannel.SNMPField)null, (SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
+      this._centeralarmmom = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmMom);
 
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)2, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._centeralarmtrapmask = new SNMPCommandField(commandField1, snmpField1, (SNMPChannel.SNMPField)null, (SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
+      this._centeralarmtrapmask = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmTrapMask);
 
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Mask").SetID("TRAPMASK"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)2, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._centeralarmdrymask = new SNMPCommandField(commandField1, snmpField1, (SNMPChannel.SNMPField)null, (SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
+      this._centeralarmdrymask = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmDryMask);
 
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Polarity").SetID("TRAPMASK"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)2, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._centeralarmdrypolarity = new SNMPCommandField(commandField1, snmpField1, (SNMPChannel.SNMPField)null, (SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
+      this._centeralarmdrypolarity = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmDryPolarity);
     }
 
@@ -232,7 +232,7 @@ namespace DEVICE_BRSC10
       for (int index = 0; index < 32; ++index)
         boolList.Add(HelperClass.BitFromInt32(result, index));
       foreach (AlarmMask.AlarmItem alarmMask in this._alarmmask)
-        alarmMask.AlarmState = HelperClass.BitFromInt32(result, alarmMask.AlarmIndex) ? (byte)2 : (byte)0;
+        alarmMask.AlarmState = HelperClass.BitFromInt32(result, alarmMask.AlarmIndex) ? 2 : 0;
       return boolList;
     }
 
@@ -250,11 +250,11 @@ namespace DEVICE_BRSC10
       List<object> objectList = new List<object>();
       foreach (SNMPCommandField field in (List<SNMPCommandField>)this.FieldList)
       {
-        objectList.Add((object)field.SNMPObject);
+        objectList.Add(field.SNMPObject);
         if (field.SNMPObjectIni != null)
-          objectList.Add((object)field.SNMPObjectIni);
+          objectList.Add(field.SNMPObjectIni);
         if (field.SNMPObjectFac != null)
-          objectList.Add((object)field.SNMPObjectFac);
+          objectList.Add(field.SNMPObjectFac);
       }
       return objectList;
     }
@@ -278,7 +278,7 @@ namespace DEVICE_BRSC10
       foreach (SNMPCommandField field in this.FieldList)
       {
         if (field.FieldObject.ID != string.Empty)
-          objectList.Add((object)field.SNMPObject);
+          objectList.Add(field.SNMPObject);
       }
       return objectList;
     }
