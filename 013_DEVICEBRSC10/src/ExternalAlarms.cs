@@ -15,15 +15,15 @@ namespace DEVICE_BRSC10
   {
     private int _rfIndex;
     private int _slaveIndex;
-    private SNMPCommandField _ext1polarity = (SNMPCommandField) null;
-    private SNMPCommandField _ext2polarity = (SNMPCommandField) null;
-    private SNMPCommandField _ext3polarity = (SNMPCommandField) null;
-    private SNMPCommandField _ext4polarity = (SNMPCommandField) null;
-    private SNMPCommandField _ext1name = (SNMPCommandField) null;
-    private SNMPCommandField _ext2name = (SNMPCommandField) null;
-    private SNMPCommandField _ext3name = (SNMPCommandField) null;
-    private SNMPCommandField _ext4name = (SNMPCommandField) null;
-    private SNMPCommandField _faninstalled = (SNMPCommandField) null;
+    private SNMPCommandField _ext1polarity = null;
+    private SNMPCommandField _ext2polarity = null;
+    private SNMPCommandField _ext3polarity = null;
+    private SNMPCommandField _ext4polarity = null;
+    private SNMPCommandField _ext1name = null;
+    private SNMPCommandField _ext2name = null;
+    private SNMPCommandField _ext3name = null;
+    private SNMPCommandField _ext4name = null;
+    private SNMPCommandField _faninstalled = null;
     protected string _oidPreTag = "1.3.6.1.4.1.38142.5.1.1.2.15.4";
 
     /// <summary>
@@ -122,7 +122,7 @@ namespace DEVICE_BRSC10
       {
         foreach (SNMPCommandField field in this._fieldlist)
         {
-          if (field.FieldObject.IsAlarm != (byte) 0 && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
+          if (field.FieldObject.IsAlarm != 0 && field.FieldObject.ControlVisible == System.Windows.Visibility.Visible)
             flag = true;
         }
       }
@@ -155,32 +155,32 @@ namespace DEVICE_BRSC10
     {
       _fieldlist = new List<SNMPCommandField>();
 
-      MelveTro.SNMPConfig config = (MelveTro.SNMPConfig)null;
-      CommandField commandField1 = (CommandField)null;
-      MelveTro.SNMPChannel.SNMPField snmpField1 = (MelveTro.SNMPChannel.SNMPField)null;
+      MelveTro.SNMPConfig config = null;
+      CommandField commandField1 = null;
+      MelveTro.SNMPChannel.SNMPField snmpField1 = null;
       string oid1 = string.Empty;
       string oid2 = string.Empty;
       // A single config read from actparameters is shared by every field in this block.
       config = MelveTro.SNMPConfig.GetConfig(actparameters);
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.1"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (MelveTro.IConfigSNMP) config, commandField1.DisplayName);
-      this._ext1polarity = new SNMPCommandField(commandField1, snmpField1, (MelveTro.SNMPChannel.SNMPField) null, (MelveTro.SNMPChannel.SNMPField) null, (FieldValueConverter) null, (FieldAlarmConverter) null, (SendValueConverter) null);
+      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
+      this._ext1polarity = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(Ext1Polarity);
 
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.2"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)2, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._ext2polarity = new SNMPCommandField(commandField1, snmpField1, (MelveTro.SNMPChannel.SNMPField)null, (MelveTro.SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.2", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
+      this._ext2polarity = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(Ext2Polarity);
 
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Name"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.1"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)4, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._ext1name = new SNMPCommandField(commandField1, snmpField1, (MelveTro.SNMPChannel.SNMPField)null, (MelveTro.SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, commandField1.DisplayName);
+      this._ext1name = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(Ext1Name);
 
 
       commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Name"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(string.Format("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.2"), this._oidPreTag, this._rfIndex, this._slaveIndex), (byte)4, (MelveTro.IConfigSNMP)config, commandField1.DisplayName);
-      this._ext2name = new SNMPCommandField(commandField1, snmpField1, (MelveTro.SNMPChannel.SNMPField)null, (MelveTro.SNMPChannel.SNMPField)null, (FieldValueConverter)null, (FieldAlarmConverter)null, (SendValueConverter)null);
+      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.2", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, commandField1.DisplayName);
+      this._ext2name = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
       this._fieldlist.Add(Ext2Name);
 
     }
@@ -194,11 +194,11 @@ namespace DEVICE_BRSC10
       List<object> objectList = new List<object>();
       foreach (SNMPCommandField field in (List<SNMPCommandField>)this.FieldList)
       {
-        objectList.Add((object)field.SNMPObject);
+        objectList.Add(field.SNMPObject);
         if (field.SNMPObjectIni != null)
-          objectList.Add((object)field.SNMPObjectIni);
+          objectList.Add(field.SNMPObjectIni);
         if (field.SNMPObjectFac != null)
-          objectList.Add((object)field.SNMPObjectFac);
+          objectList.Add(field.SNMPObjectFac);
       }
       return objectList;
     }
@@ -224,8 +224,8 @@ namespace DEVICE_BRSC10
       if (alarmlist == null)
         return;
 
-      Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[12] ? (byte)BRSC10Parameters.ERROR : (byte)BRSC10Parameters.NOALARM);
-      Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[13] ? (byte)BRSC10Parameters.ERROR : (byte)BRSC10Parameters.NOALARM);
+      Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[12] ? BRSC10Parameters.ERROR : BRSC10Parameters.NOALARM);
+      Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[13] ? BRSC10Parameters.ERROR : BRSC10Parameters.NOALARM);
     }
 
     /// <summary>
@@ -238,7 +238,7 @@ namespace DEVICE_BRSC10
       foreach (SNMPCommandField field in this.FieldList)
       {
         if (field.FieldObject.ID != string.Empty)
-          objectList.Add((object)field.SNMPObject);
+          objectList.Add(field.SNMPObject);
       }
       return objectList;
     }
