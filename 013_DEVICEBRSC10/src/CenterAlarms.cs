@@ -97,13 +97,12 @@ namespace DEVICE_BRSC10
     /// <summary>
     /// List order is display order. Only these ten bits take part in masking. TAMPER, EXT3 and EXT4
     /// are not listed, so SetAlarmMask never sets their bits and RefreshAlarmMask never reads them.
-    /// The literal 31 equals V12V_B.
     /// </summary>
     private void FillAlarmMask()
     {
       this._alarmmask = new List<AlarmMask.AlarmItem>();
       this._alarmmask.Add(new AlarmMask.AlarmItem("Supply Voltage A", V12V));
-      this._alarmmask.Add(new AlarmMask.AlarmItem("Supply Voltage B", 31));
+      this._alarmmask.Add(new AlarmMask.AlarmItem("Supply Voltage B", V12V_B));
       this._alarmmask.Add(new AlarmMask.AlarmItem("LD Level", LDLEVELA));
       this._alarmmask.Add(new AlarmMask.AlarmItem("LD Alarm", LDALARMA));
       this._alarmmask.Add(new AlarmMask.AlarmItem("PD Level", PDLEVELA));
