@@ -60,14 +60,14 @@ namespace DEVICE_BRSC10.UserControls
         {
             // Requires the control's DataContext to be the PluginBRSC10 plugin.
             PluginBRSC10 BRSC10 = this.DataContext as PluginBRSC10;
-            BRSC10.Device.ParseCommand((CommandCode)15, "", "");
+            BRSC10.Device.ParseCommand(CommandCode.MAKEDOCUMENT, "", "");
         }
         private void FactoryFirstTime_Click(object sender, RoutedEventArgs e)
         {
             if (System.Windows.MessageBox.Show("Are you sure?", "Factory First Time", MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
             {
                 PluginBRSC10 BRSC10 = this.DataContext as PluginBRSC10;
-                BRSC10.Device.ParseCommand((CommandCode)16, "", "");
+                BRSC10.Device.ParseCommand(CommandCode.FACTORYFIRST, "", "");
             }
         }
         #endregion
