@@ -192,19 +192,19 @@ namespace DEVICE_BRSC10
 		{
 			if (alarmlist != null && alarmlist.Count > 0)
 			{
-				SupplyVoltageA.FieldObject.SetAlarmLevel(alarmlist[9] ? 2 : 0);
-				SupplyVoltageB.FieldObject.SetAlarmLevel(alarmlist[31] ? 2 : 0);
-				PDMonitor.FieldObject.SetAlarmLevel(alarmlist[18] ? 2 : 0);
-				PAMState.SetAlarmLevel(alarmlist[30] ? 2 : 0);
-				PAMState2.SetAlarmLevel(alarmlist[29] ? 2 : 0);
+				SupplyVoltageA.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.V12V] ? 2 : 0);
+				SupplyVoltageB.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.V12V_B] ? 2 : 0);
+				PDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.PDLEVELA] ? 2 : 0);
+				PAMState.SetAlarmLevel(alarmlist[CenterAlarms.PAMSTATE] ? 2 : 0);
+				PAMState2.SetAlarmLevel(alarmlist[CenterAlarms.PAMSTATE2] ? 2 : 0);
 				// The tamper state shown comes from alarm bit 11, not from an SNMP reading: set
 				// shows "OPEN", clear shows "CLOSED".
-				Tamper.FieldObject.SetAlarmLevel(alarmlist[11] ? 2 : 0);
-				Tamper.FieldObject.SetMomValue(alarmlist[11] ? "OPEN" : "CLOSED", false, false, true);
-				LDAlarm.SetAlarmLevel(alarmlist[17] ? 2 : 0);
-				LDMonitor.FieldObject.SetAlarmLevel(alarmlist[16] ? 2 : 0);
-				PDAlarm.SetAlarmLevel(alarmlist[19] ? 2 : 0);
-				PDMonitor.FieldObject.SetAlarmLevel(alarmlist[18] ? 2 : 0);
+				Tamper.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.TAMPER] ? 2 : 0);
+				Tamper.FieldObject.SetMomValue(alarmlist[CenterAlarms.TAMPER] ? "OPEN" : "CLOSED", false, false, true);
+				LDAlarm.SetAlarmLevel(alarmlist[CenterAlarms.LDALARMA] ? 2 : 0);
+				LDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LDLEVELA] ? 2 : 0);
+				PDAlarm.SetAlarmLevel(alarmlist[CenterAlarms.PDALARMA] ? 2 : 0);
+				PDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.PDLEVELA] ? 2 : 0);
 			}
 		}
 
