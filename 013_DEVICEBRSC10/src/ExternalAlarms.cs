@@ -224,8 +224,8 @@ namespace DEVICE_BRSC10
       if (alarmlist == null)
         return;
 
-      Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[12] ? BRSC10Parameters.ERROR : BRSC10Parameters.NOALARM);
-      Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[13] ? BRSC10Parameters.ERROR : BRSC10Parameters.NOALARM);
+      Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.EXT1] ? BRSC10Parameters.ERROR : BRSC10Parameters.NOALARM);
+      Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.EXT2] ? BRSC10Parameters.ERROR : BRSC10Parameters.NOALARM);
     }
 
     /// <summary>
