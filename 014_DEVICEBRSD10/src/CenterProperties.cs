@@ -255,25 +255,25 @@ namespace DEVICE_BRSD10
       {
         // Each flag maps to level 2 when set and level 0 when clear; this method never sets any
         // other level.
-        SupplyVoltageA.FieldObject.SetAlarmLevel(alarmlist[9] ? 2 : 0);
+        SupplyVoltageA.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.V12V] ? 2 : 0);
 
-        PDMonitor.FieldObject.SetAlarmLevel(alarmlist[18] ? 2 : 0);
-        PAMState2.SetAlarmLevel(alarmlist[29] ? 2 : 0);
+        PDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.PDLEVELA] ? 2 : 0);
+        PAMState2.SetAlarmLevel(alarmlist[CenterAlarms.PAMSTATE2] ? 2 : 0);
 
         // Tamper's value comes only from flag 11 here: set shows OPEN at level 2, clear shows
         // CLOSED at level 0.
-        Tamper.FieldObject.SetAlarmLevel(alarmlist[11] ? 2 : 0);
-        Tamper.FieldObject.SetMomValue(alarmlist[11] ? "OPEN" : "CLOSED", false, false, true);
+        Tamper.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.TAMPER] ? 2 : 0);
+        Tamper.FieldObject.SetMomValue(alarmlist[CenterAlarms.TAMPER] ? "OPEN" : "CLOSED", false, false, true);
 
-        LDAlarm.SetAlarmLevel(alarmlist[17] ? 2 : 0);
-        LDMonitor.FieldObject.SetAlarmLevel(alarmlist[16] ? 2 : 0);
-        PDAlarm.SetAlarmLevel(alarmlist[19] ? 2 : 0);
-        PDMonitor.FieldObject.SetAlarmLevel(alarmlist[18] ? 2 : 0);
+        LDAlarm.SetAlarmLevel(alarmlist[CenterAlarms.LDALARMA] ? 2 : 0);
+        LDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LDLEVELA] ? 2 : 0);
+        PDAlarm.SetAlarmLevel(alarmlist[CenterAlarms.PDALARMA] ? 2 : 0);
+        PDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.PDLEVELA] ? 2 : 0);
 
         // Flag 21 drives both the text and the level, so NOT CONNECTED always shows at level 2 and
         // CONNECTED at level 0.
-        AmplifierState.SetMomValue(alarmlist[21] ? "NOT CONNECTED" : "CONNECTED", false, false, true);
-        AmplifierState.SetAlarmLevel(alarmlist[21] ? 2 : 0);
+        AmplifierState.SetMomValue(alarmlist[CenterAlarms.AMPCONN] ? "NOT CONNECTED" : "CONNECTED", false, false, true);
+        AmplifierState.SetAlarmLevel(alarmlist[CenterAlarms.AMPCONN] ? 2 : 0);
       }
     }
 
