@@ -283,23 +283,23 @@ namespace DEVICE_BRPL38
             {
                 // Center voltage has no flag in the list, so it is always reset to Normal here.
                 CenterVoltage.FieldObject.SetAlarmLevel(Alarmlevel.Normal);
-                SupplyVoltageA.FieldObject.SetAlarmLevel((alarmlist[5] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
-                SupplyVoltageB.FieldObject.SetAlarmLevel((alarmlist[31] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
-                CenterCurrent.FieldObject.SetAlarmLevel((alarmlist[6] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
-                LModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[10] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
-                HModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[11] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
-                FanState.FieldObject.SetAlarmLevel((alarmlist[7] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                SupplyVoltageA.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.SUPPLYVOLTAGE] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                SupplyVoltageB.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.SUPPLYVOLTAGE_B] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                CenterCurrent.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.SUPPLYCURRENT] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                LModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LSUPPLYVOLTAGE] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                HModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HSUPPLYVOLTAGE] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                FanState.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.FANERROR] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
                 // RF state is judged by its text, not by a flag. The check is case-insensitive, so
                 // both "Off" and "OFF" give Critical.
                 RFState.FieldObject.SetAlarmLevel((RFState.FieldObject.MomText.ToUpper().Contains("OFF") == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
-                Tamper.FieldObject.SetAlarmLevel((alarmlist[4] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                Tamper.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.TAMPER] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
                 // Tamper has no SNMP object of its own, so this is the only place its value is
                 // written. Flag 4 sets both its alarm level and its text: true shows "OPEN" at
                 // Critical, false shows "CLOSED" at Normal.
-                Tamper.FieldObject.SetMomValue((alarmlist[4] == true) ? "OPEN" : "CLOSED", false, false, true);
+                Tamper.FieldObject.SetMomValue((alarmlist[CenterAlarms.TAMPER] == true) ? "OPEN" : "CLOSED", false, false, true);
                 //power manager alarm
                 if (PowerManagerState.FieldObject.MomText.ToUpper() == "CONNECTED")
-                    PowerManagerState.FieldObject.SetAlarmLevel((alarmlist[28] == true) || (alarmlist[29] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
+                    PowerManagerState.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LOWBATTERY] == true) || (alarmlist[CenterAlarms.LOWMAINSUPPLY] == true) ? Alarmlevel.Critical : Alarmlevel.Normal);
                 else
                     PowerManagerState.FieldObject.SetAlarmLevel(Alarmlevel.Critical);
             }
