@@ -254,7 +254,7 @@ namespace DEVICE_BRPL38
             _fieldlist.Add(PAMCurrent);
 
             // This field is given a null SNMP object, so nothing is polled for it. Its value and
-            // alarm come only from RefreshAlarms, through alarmlist[9].
+            // alarm come only from RefreshAlarms, through alarmlist[CenterAlarms.HLOWPOWER].
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Pwr Alarm"),_deviceparameters,"---");
             SNMPObj = null;
             _lowpoweralarmstate = new SNMPCommandField(field, SNMPObj);
@@ -333,18 +333,18 @@ namespace DEVICE_BRPL38
         /// </summary>
         public void RefreshAlarms(List<bool> alarmlist)
         { 
-            Synt.FieldObject.SetAlarmLevel(alarmlist[25] ? 2 : 0);
-            Temperature.FieldObject.SetAlarmLevel(alarmlist[23] ? 2 : 0);
-            OverdriveLevel.FieldObject.SetAlarmLevel(alarmlist[27] ? 2 : 0);
-            ForwardPower.FieldObject.SetAlarmLevel(alarmlist[19] ? 2 : 0);
-            Current.FieldObject.SetAlarmLevel(alarmlist[13] ? 2 : 0);
-            SupplyVoltage.FieldObject.SetAlarmLevel(alarmlist[11] ? 2 : 0);
-            PAMCurrent.FieldObject.SetAlarmLevel(alarmlist[15] ? 2 : 0);
-            LowPowerAlarmState.FieldObject.SetAlarmLevel(alarmlist[9] ? 2 : 0);
+            Synt.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HSYNT] ? 2 : 0);
+            Temperature.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HTEMP] ? 2 : 0);
+            OverdriveLevel.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HOVERDRIVE] ? 2 : 0);
+            ForwardPower.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HOVERPOWER] ? 2 : 0);
+            Current.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HSAWCURRENT] ? 2 : 0);
+            SupplyVoltage.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HSUPPLYVOLTAGE] ? 2 : 0);
+            PAMCurrent.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HPAMCURRENT] ? 2 : 0);
+            LowPowerAlarmState.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HLOWPOWER] ? 2 : 0);
             // Only this call gives the polled-free power alarm field a value. It shows "LOW POWER"
-            // while alarmlist[9] is set and "OK" otherwise.
-            LowPowerAlarmState.FieldObject.SetMomValue(alarmlist[9] ? "LOW POWER" : "OK", false, false, true);
-            Synt.FieldObject.SetAlarmLevel(alarmlist[25] ? 2 : 0);
+            // while alarmlist[CenterAlarms.HLOWPOWER] is set and "OK" otherwise.
+            LowPowerAlarmState.FieldObject.SetMomValue(alarmlist[CenterAlarms.HLOWPOWER] ? "LOW POWER" : "OK", false, false, true);
+            Synt.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HSYNT] ? 2 : 0);
         }
 
         public override bool IsBlockError()
