@@ -380,14 +380,14 @@ namespace DEVICE_BRPL38
         /// </summary>
         public void RefreshAlarms(List<bool> alarmlist)
         {
-            Synt.FieldObject.SetAlarmLevel(alarmlist[24] ? 2 : 0);
-            Temperature.FieldObject.SetAlarmLevel(alarmlist[22] ? 2 : 0);
-            OverdriveLevel.FieldObject.SetAlarmLevel(alarmlist[26] ? 2 : 0);
+            Synt.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LSYNT] ? 2 : 0);
+            Temperature.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LTEMP] ? 2 : 0);
+            OverdriveLevel.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LOVERDRIVE] ? 2 : 0);
             ForwardPower.FieldObject.SetAlarmLevel(0);
-            Current.FieldObject.SetAlarmLevel(alarmlist[12] ? 2 : 0);
-            SupplyVoltage.FieldObject.SetAlarmLevel(alarmlist[10] ? 2 : 0);
-            PAMCurrent.FieldObject.SetAlarmLevel(alarmlist[14] ? 2 : 0);
-            Synt.FieldObject.SetAlarmLevel(alarmlist[24] ? 2 : 0);
+            Current.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LSAWCURRENT] ? 2 : 0);
+            SupplyVoltage.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LSUPPLYVOLTAGE] ? 2 : 0);
+            PAMCurrent.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LPAMCURRENT] ? 2 : 0);
+            Synt.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LSYNT] ? 2 : 0);
         }
 
         /// <summary>
