@@ -143,17 +143,17 @@ namespace DEVICE_BRSC10
     /// </summary>
     public void SetAlarmMask()
     {
-      int num1 = 0;
-      int num2 = 0;
+      int trapsetting = 0;
+      int drysetting = 0;
       foreach (AlarmMask.AlarmItem alarmMask in this._alarmmask)
       {
         if (alarmMask.TrapEnable && alarmMask.TrapSupported)
-          num1 += 1 << alarmMask.AlarmIndex;
+          trapsetting += 1 << alarmMask.AlarmIndex;
         if (alarmMask.DryEnable && alarmMask.DrySupported)
-          num2 += 1 << alarmMask.AlarmIndex;
+          drysetting += 1 << alarmMask.AlarmIndex;
       }
-      this.CenterAlarmTrapMask.FieldObject.SetCommandValue(num1.ToString());
-      this.CenterAlarmDryMask.FieldObject.SetCommandValue(num2.ToString());
+      this.CenterAlarmTrapMask.FieldObject.SetCommandValue(trapsetting.ToString());
+      this.CenterAlarmDryMask.FieldObject.SetCommandValue(drysetting.ToString());
     }
 
     /// <summary>
@@ -190,29 +190,29 @@ namespace DEVICE_BRSC10
       _fieldlist = new List<SNMPCommandField>();
 
       SNMPConfig config = null;
-      CommandField commandField1 = null;
-      SNMPChannel.SNMPField snmpField1 = null;
+      CommandField commandField = null;
+      SNMPChannel.SNMPField snmpField = null;
       string oid1 = string.Empty;
       string oid2 = string.Empty;
       config = SNMPConfig.GetConfig(actparameters);
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
-      this._centeralarmmom = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
+      snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);
+      this._centeralarmmom = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmMom);
 
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
-      this._centeralarmtrapmask = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"));
+      snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);
+      this._centeralarmtrapmask = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmTrapMask);
 
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Mask").SetID("TRAPMASK"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
-      this._centeralarmdrymask = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Mask").SetID("TRAPMASK"));
+      snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);
+      this._centeralarmdrymask = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmDryMask);
 
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Polarity").SetID("TRAPMASK"));
-      snmpField1 = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
-      this._centeralarmdrypolarity = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Polarity").SetID("TRAPMASK"));
+      snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);
+      this._centeralarmdrypolarity = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(CenterAlarmDryPolarity);
     }
 

@@ -156,31 +156,31 @@ namespace DEVICE_BRSC10
       _fieldlist = new List<SNMPCommandField>();
 
       MelveTro.SNMPConfig config = null;
-      CommandField commandField1 = null;
-      MelveTro.SNMPChannel.SNMPField snmpField1 = null;
+      CommandField commandField = null;
+      MelveTro.SNMPChannel.SNMPField snmpField = null;
       string oid1 = string.Empty;
       string oid2 = string.Empty;
       // A single config read from actparameters is shared by every field in this block.
       config = MelveTro.SNMPConfig.GetConfig(actparameters);
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
-      this._ext1polarity = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
+      snmpField = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);
+      this._ext1polarity = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(Ext1Polarity);
 
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.2", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField1.DisplayName);
-      this._ext2polarity = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Polarity"), _deviceparameters);
+      snmpField = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.2.2", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);
+      this._ext2polarity = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(Ext2Polarity);
 
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Name"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, commandField1.DisplayName);
-      this._ext1name = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Name"), _deviceparameters);
+      snmpField = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, commandField.DisplayName);
+      this._ext1name = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(Ext1Name);
 
 
-      commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Name"), _deviceparameters);
-      snmpField1 = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.2", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, commandField1.DisplayName);
-      this._ext2name = new SNMPCommandField(commandField1, snmpField1, null, null, null, null, null);
+      commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 2 Name"), _deviceparameters);
+      snmpField = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.6.1.3.2", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, commandField.DisplayName);
+      this._ext2name = new SNMPCommandField(commandField, snmpField, null, null, null, null, null);
       this._fieldlist.Add(Ext2Name);
 
     }
