@@ -192,8 +192,6 @@ namespace DEVICE_BRSC10
       SNMPConfig config = null;
       CommandField commandField = null;
       SNMPChannel.SNMPField snmpField = null;
-      string oid1 = string.Empty;
-      string oid2 = string.Empty;
       config = SNMPConfig.GetConfig(actparameters);
       commandField = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
       snmpField = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, commandField.DisplayName);

@@ -158,8 +158,6 @@ namespace DEVICE_BRSC10
       MelveTro.SNMPConfig config = null;
       CommandField commandField = null;
       MelveTro.SNMPChannel.SNMPField snmpField = null;
-      string oid1 = string.Empty;
-      string oid2 = string.Empty;
       // A single config read from actparameters is shared by every field in this block.
       config = MelveTro.SNMPConfig.GetConfig(actparameters);
       commandField = new CommandField(new CommandFieldConfig().SetDisplayName("External Alarm 1 Polarity"), _deviceparameters);
