@@ -225,13 +225,13 @@ namespace DEVICE_BRTF22
         {
             // ElementAtOrDefault yields false for an index past the end, so a short or empty list
             // clears these alarms instead of throwing. A null list still throws.
-            ALCRegVolt.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault((int)CenterAlarms.DOWNALCREG) ? 2 : 0));
-            Current.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault((int)CenterAlarms.PAMCURRENT) ? 2 : 0));
-            ForwardPower.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault((int)CenterAlarms.DOWNLOWPOWER) ? 2 : 0));
-            LowPowerAlarmState.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault((int)CenterAlarms.DOWNLOWPOWER) ? 2 : 0));
+            ALCRegVolt.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault(CenterAlarms.DOWNALCREG) ? 2 : 0));
+            Current.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault(CenterAlarms.PAMCURRENT) ? 2 : 0));
+            ForwardPower.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault(CenterAlarms.DOWNLOWPOWER) ? 2 : 0));
+            LowPowerAlarmState.FieldObject.SetAlarmLevel((alarmlist.ElementAtOrDefault(CenterAlarms.DOWNLOWPOWER) ? 2 : 0));
             // This field's text comes only from the forward power alarm flag, so ForwardPower and
             // LowPowerAlarmState always alarm together.
-            LowPowerAlarmState.FieldObject.SetMomValue(alarmlist.ElementAtOrDefault((int)CenterAlarms.DOWNLOWPOWER) ? "LOW POWER" : "OK");
+            LowPowerAlarmState.FieldObject.SetMomValue(alarmlist.ElementAtOrDefault(CenterAlarms.DOWNLOWPOWER) ? "LOW POWER" : "OK");
         }
 
         public override bool IsBlockError()
