@@ -194,62 +194,62 @@ namespace DEVICE_BRPL38
             // ISModuleDisabled looks for the ID "MCONN" to keep this field when it clears the
             // others. It must stay unique within the block.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Connected").SetID("MCONN").SetFieldValueConverter(BRPL38Parameters.InConnectedConverter).SetFieldAlarmConverter(BRPL38Parameters.OnOffAlarmConverter), _deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.1.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.1.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _moduleconnected = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(ModuleConnected);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _moduleversion = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(ModuleVersion);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Synthesizer").SetFieldValueConverter(BRPL38Parameters.InLockUnlockConverter),_deviceparameters, "---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.5.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _synt = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(Synt);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _temperature = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(Temperature);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive State").SetFieldValueConverter(BRPL38Parameters.InOverdriveConverter).SetFieldAlarmConverter(BRPL38Parameters.OverdriveAlarmConverter),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.8.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.8.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _overdrivestate = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(OverdriveState);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.9.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.9.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _overdrivelevel = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(OverdriveLevel);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.10.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _forwardpower = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(ForwardPower);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.13.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.13.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _current = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(Current);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage").SetUnit("V"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.14.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.14.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _supplyvoltage = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(SupplyVoltage);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("PAM State").SetFieldValueConverter(BRPL38Parameters.InPamConverter).SetFieldAlarmConverter(BRPL38Parameters.PamAlarmConverter),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.15.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.15.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _pamstate = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(PAMState);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _alcregvolt = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(ALCRegVolt);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("PAM Current").SetUnit("A"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.25.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _pamcurrent = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(PAMCurrent);
 
@@ -263,65 +263,65 @@ namespace DEVICE_BRPL38
             // Settable fields take three OIDs that differ only in the next-to-last arc. The arc is
             // .2 for SNMPObj, .3 for SNMPObjIni and .4 for SNMPObjFac.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Gain").SetUnit("dB").SetID("GAIN"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _gain = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(Gain);
 
             // Unlike the other settable fields, ALC Level is read and written as an octet string.
             // Its value also goes through TruncConverter.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALCDOWN").SetFieldValueConverter(BRPL38Parameters.TruncConverter),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, config, module + field.DisplayName);
             _alc = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(ALC);
 
             // The same converter is used for display and for sending, so the on/off text the user
             // picks maps back to the integer the device expects.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetID("OVERP").SetFieldValueConverter(BRPL38Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRPL38Parameters.InEnabledDisabledConverter),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _overdriveprot = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(OverdriveProt);
 
             // The trailing space is part of the display name, and so of the SNMP name "Downlink
             // Frequency ".
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency ").SetID("FREQDOWN").SetUnit("MHz"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _freq = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(Freq);
 
             // The trailing space makes this setting's name, "Downlink Pwr Alarm ", differ from the
             // read-only status field "Pwr Alarm" created above.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Pwr Alarm ").SetID("LPOW").SetFieldValueConverter(BRPL38Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRPL38Parameters.InEnabledDisabledConverter),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _lowpoweralarm = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(LowPowerAlarm);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Pwr Alarm Lvl ").SetID("LPOWL").SetUnit("dBm"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _lowpoweralarmlevel = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(LowPowerAlarmLevel);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Return Loss Limit ").SetID("RLOSS").SetUnit("dB"),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
-            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjIni = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObjFac = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.40.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _returnLoss = new SNMPCommandField(field, SNMPObj, SNMPObjIni, SNMPObjFac);
             _fieldlist.Add(ReturnLoss);
 
             // Read-only monitor value with a single OID. It has no Ini or Fac objects.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Return Loss Level").SetUnit("dB").SetControlVisible(Visibility.Visible),_deviceparameters,"---");
-            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.41.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
+            SNMPObj = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.41.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, module + field.DisplayName);
             _returnLossMonitor = new SNMPCommandField(field, SNMPObj);
             _fieldlist.Add(ReturnLossMonitor);
         }

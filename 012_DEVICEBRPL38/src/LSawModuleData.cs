@@ -203,7 +203,7 @@ namespace DEVICE_BRPL38
                                                         .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.InConnectedConverter))
                                                         .SetFieldAlarmConverter(new FieldAlarmConverter(BRPL38Parameters.OnOffAlarmConverter)), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _moduleconnected = new SNMPCommandField(cf, f);
             // The order of the Add calls sets the order used for syncing, polling lists and the
             // alarm scan.
@@ -211,21 +211,21 @@ namespace DEVICE_BRPL38
             //Module Version
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _moduleversion = new SNMPCommandField(cf, f);
             _fieldlist.Add(ModuleVersion);
             //Synt
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Synthesizer")
                                                         .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.InLockUnlockConverter)), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _synt = new SNMPCommandField(cf, f);
             _fieldlist.Add(Synt);
             // Temperature
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature")
                                                         .SetUnit("°C"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _temperature = new SNMPCommandField(cf, f);
             _fieldlist.Add(Temperature);
             // Overdrive State
@@ -233,35 +233,35 @@ namespace DEVICE_BRPL38
                                                         .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.InOverdriveConverter))
                                                         .SetFieldAlarmConverter(new FieldAlarmConverter(BRPL38Parameters.OverdriveAlarmConverter)), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _overdrivestate = new SNMPCommandField(cf, f);
             _fieldlist.Add(OverdriveState);
             // Overdrive Level
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level")
                                                         .SetUnit("dB"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _overdrivelevel = new SNMPCommandField(cf, f);
             _fieldlist.Add(OverdriveLevel);
             // Forward Power
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power")
                                                         .SetUnit("dBm"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _forwardpower = new SNMPCommandField(cf, f);
             _fieldlist.Add(ForwardPower);
             // Module Current
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current")
                                                         .SetUnit("A"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _current = new SNMPCommandField(cf, f);
             _fieldlist.Add(Current);
             //Supply Voltage
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage")
                                                         .SetUnit("V"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _supplyvoltage = new SNMPCommandField(cf, f);
             _fieldlist.Add(SupplyVoltage);
             // PAM State
@@ -269,21 +269,21 @@ namespace DEVICE_BRPL38
                                                         .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.InPamConverter))
                                                         .SetFieldAlarmConverter(new FieldAlarmConverter(BRPL38Parameters.PamAlarmConverter)), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _pamstate = new SNMPCommandField(cf, f);
             _fieldlist.Add(PAMState);
             // ALC Reg Voltage
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage")
                                                         .SetUnit("V"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _alcregvolt = new SNMPCommandField(cf, f);
             _fieldlist.Add(ALCRegVolt);
             // PAM Current
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("PAM Current")
                                                         .SetUnit("A"), _deviceparameters, "---");
 
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _pamcurrent = new SNMPCommandField(cf, f);
             _fieldlist.Add(PAMCurrent);
             // Mute State
@@ -294,7 +294,7 @@ namespace DEVICE_BRPL38
 
             // Mute State and the mute settings below read from the .100.2 branch, not the .100.4.1
             // branch that the other module readings use.
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _mutestate = new SNMPCommandField(cf, f);
             _fieldlist.Add(MuteState);
             //Gain 
@@ -305,9 +305,9 @@ namespace DEVICE_BRPL38
             // Each settable value is bound to three OIDs that differ only in the column before the
             // final index (2, 3 and 4). All three go to the command field, and GetSNMPFields lists
             // them.
-            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            var f1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            var f2 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            var f1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            var f2 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _gain = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(Gain);
             // ALC 
@@ -316,9 +316,9 @@ namespace DEVICE_BRPL38
                 .SetID("ALCUP")
                 .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.TruncConverter)), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _alc = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(ALC);
             // Overdrive Prot 
@@ -327,9 +327,9 @@ namespace DEVICE_BRPL38
                 .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.InEnabledDisabledConverter))
                 .SetSendValueConverter(new SendValueConverter(BRPL38Parameters.InEnabledDisabledConverter)), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _overdriveprot = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(OverdriveProt);
             // Freq 
@@ -337,9 +337,9 @@ namespace DEVICE_BRPL38
                 .SetID("FREQUP")
                 .SetUnit("MHz"), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _freq = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(Freq);
             // Mute
@@ -347,9 +347,9 @@ namespace DEVICE_BRPL38
                 .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.InEnabledDisabledConverter))
                 .SetSendValueConverter(new SendValueConverter(BRPL38Parameters.InEnabledDisabledConverter)), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f2 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f1 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f2 = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _muteen = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(MuteEn);
             // Mute Level
@@ -357,18 +357,18 @@ namespace DEVICE_BRPL38
                 .SetUnit("dBm")
                 .SetFieldValueConverter(new FieldValueConverter(BRPL38Parameters.TruncConverter)), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _mutelevel = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(MuteLevel);
             // Mute Speed
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Time").SetID("MUTES")
                 .SetUnit("(s)"), _deviceparameters, "---");
 
-            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
-            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
+            f2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", Lextm.SharpSnmpLib.SnmpType.OctetString, conf, fieldsprefix + cf.DisplayName);
             _mutespeed = new SNMPCommandField(cf, f, f1, f2);
             _fieldlist.Add(MuteSpeed);
         }
