@@ -297,59 +297,59 @@ namespace DEVICE_BRSC10
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null);
             // DeviceOptions holds the mask that IsFunctionAvailable tests bit by bit.
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _deviceOptions = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DeviceOptions);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DryContactOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _dryContactOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DryContactOption);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("FanOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _fanOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(FanOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _extAlarmOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(ExtAlarmOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ModemOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _modemOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(ModemOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("TamperOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _tamperOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(TamperOption);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("ErrorLogOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.72.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _errorLogOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(ErrorLogOption);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RTCOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _rtcOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(RTCOption);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("MultiGainOption"), null);
-            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new MelveTro.SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _multiGainOption = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(MultiGainOption);
 

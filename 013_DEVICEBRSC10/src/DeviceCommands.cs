@@ -95,25 +95,25 @@ namespace DEVICE_BRSC10
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEINI"), _deviceparameters);
-            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.2.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.2.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _saveini = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(SaveINI);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLINI"), _deviceparameters);
-            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.3.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _recallini = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(RecallINI);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RECALLFACTORY"), _deviceparameters);
-            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.4.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _recallfactory = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(RecallFactory);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SAVEFACTORY"), _deviceparameters);
-            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(CommonHelpers.HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.1.5.0", _oidPreTag, _rfIndex, _slaveIndex), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _savefactory = new SNMPCommandField(medcommandfield, snmpobjectfield);
 
         }

@@ -101,14 +101,14 @@ namespace DEVICE_BRSC10
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Default IP").SetID("DEFIP"), _deviceparameters);
             // Address, mask and gateway use the IP address type, DHCP and discovery use integers,
             // and the MAC address is an octet string.
-            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.3.0", Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, medcommandfield.DisplayName);
             _defaultip = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DefaultIP);
 
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("IP Mask").SetID("DEFIPMASK"), _deviceparameters);
-            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.4.0", Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, medcommandfield.DisplayName);
             _ipmask = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(IPMask);
 
@@ -117,20 +117,20 @@ namespace DEVICE_BRSC10
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("DHCP").SetID("DHCPEN").SetFieldValueConverter(new FieldValueConverter(BRSC10Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRSC10Parameters.InEnabledDisabledConverter)), _deviceparameters);
             // The same converter is set for both reading and sending, so the shown value and the
             // sent value go through one mapping in both directions.
-            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _dhcp = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DHCP);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Gateway").SetID("DEFGATE"), _deviceparameters);
-            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.7.0", Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, medcommandfield.DisplayName);
             _gateway = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(Gateway);
 
             //**Field
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Discovery Enabled").SetID("DISCOVERYEN").SetFieldValueConverter(new FieldValueConverter(BRSC10Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRSC10Parameters.InEnabledDisabledConverter)), _deviceparameters);
             // Uses the same converter pair as DHCP.
-            snmpobjectfield = new SNMPField("1.3.6.1.4.1.38142.2.1.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField("1.3.6.1.4.1.38142.2.1.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, medcommandfield.DisplayName);
             _discoveryen = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DiscoveryEn);
 
@@ -138,7 +138,7 @@ namespace DEVICE_BRSC10
             medcommandfield = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("MAC Address"), _deviceparameters);
             // Built without SetID, unlike the other network fields; GetFieldConfig filters on ID
             // when onlyconfig is set.
-            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, medcommandfield.DisplayName);
+            snmpobjectfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, medcommandfield.DisplayName);
             _deviceMAC = new SNMPCommandField(medcommandfield, snmpobjectfield);
             _fieldlist.Add(DeviceMAC);
 
