@@ -103,7 +103,7 @@ namespace DEVICE_BRSD10
             // public SNMPCommandField DeviceType
             fieldcfg = new CommandFieldConfig().SetDisplayName("Device Type");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.11.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.11.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _deviceType = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             // The order of the Add calls sets the order of fields in GetFields, GetSNMPFields and
             // SyncData.
@@ -112,28 +112,28 @@ namespace DEVICE_BRSD10
             // public SNMPCommandField SerialNumber
             fieldcfg = new CommandFieldConfig().SetDisplayName("Serial Number");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.12.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.12.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _serialnumber = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.SerialNumber);
 
             // public SNMPCommandField Version
             fieldcfg = new CommandFieldConfig().SetDisplayName("Version");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.14.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.14.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _version = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.Version);
 
             // public SNMPCommandField ManDate
             fieldcfg = new CommandFieldConfig().SetDisplayName("Manufact. Date");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.15.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.15.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _mandate = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.ManDate);
 
             // public SNMPCommandField Iden
             fieldcfg = new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK").SetControlVisible(Visibility.Collapsed);
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.19.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.19.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _iden = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.Iden);
 
@@ -141,28 +141,28 @@ namespace DEVICE_BRSD10
             // public SNMPCommandField UserMute
             fieldcfg = new CommandFieldConfig().SetDisplayName("User Mute").SetFieldValueConverter(BRSD10Parameters.InActiveConverter);
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.20.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _userMute = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.UserMute);
 
             // public SNMPCommandField RackID
             fieldcfg = new CommandFieldConfig().SetDisplayName("Rack ID");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.40.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _rackID = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.RackID);
 
             // public SNMPCommandField RackName
             fieldcfg = new CommandFieldConfig().SetDisplayName("Rack Name");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.50.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.50.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _rackName = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.RackName);
 
             // public SNMPCommandField IPAddress
             fieldcfg = new CommandFieldConfig().SetDisplayName("IP Address");
             tmpcommand = new CommandField(fieldcfg, _deviceparameters, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.75.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(_oidPreTag + ".1.4.6.75.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.OctetString, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _ipAddress = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(this.IPAddress);
 

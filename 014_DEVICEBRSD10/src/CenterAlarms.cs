@@ -280,25 +280,25 @@ namespace DEVICE_BRSD10
                 cmdfieldconfig = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
                 // The centre OIDs go through GenerateOid with the RF and slave index. Each
                 // instance therefore addresses its own node.
-                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32,
+                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.1.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32,
                     snmpconfig, cmdfieldconfig.DisplayName, -1);
                 _centeralarmmom = new SNMPCommandField(cmdfieldconfig, snmpconfigfield);
                 _fieldlist.Add(CenterAlarmMom);
                 //add dry and trap mask
                 cmdfieldconfig = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"));
-                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32,
+                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.3.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32,
                     snmpconfig, cmdfieldconfig.DisplayName, -1);
                 _centeralarmtrapmask = new SNMPCommandField(cmdfieldconfig, snmpconfigfield);
                 _fieldlist.Add(CenterAlarmTrapMask);
                 // Only the mask and polarity fields are given an ID. GetFieldConfig keeps just the
                 // fields whose ID is not empty.
                 cmdfieldconfig = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Mask").SetID("TRAPMASK"));
-                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32,
+                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.4.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32,
                     snmpconfig, cmdfieldconfig.DisplayName, -1);
                 _centeralarmdrymask = new SNMPCommandField(cmdfieldconfig, snmpconfigfield);
                 _fieldlist.Add(CenterAlarmDryMask);
                 cmdfieldconfig = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Dry Polarity").SetID("TRAPMASK"));
-                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32,
+                snmpconfigfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.11.5.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32,
                     snmpconfig, cmdfieldconfig.DisplayName, -1);
                 _centeralarmdrypolarity = new SNMPCommandField(cmdfieldconfig, snmpconfigfield);
                 _fieldlist.Add(CenterAlarmDryPolarity);
@@ -307,7 +307,7 @@ namespace DEVICE_BRSD10
                 cmdfieldconfig = new CommandField(new CommandFieldConfig().SetDisplayName("Amplifier Alarms"));
                 // This OID is fixed and is not passed through GenerateOid. Every rfIndex and
                 // slaveIndex reads the same amplifier alarm value.
-                snmpconfigfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.6.65.0", (byte)SnmpType.Integer32,
+                snmpconfigfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.6.65.0", SnmpType.Integer32,
                     snmpconfig, cmdfieldconfig.DisplayName, -1);
                 _amplifieralarmmom = new SNMPCommandField(cmdfieldconfig, snmpconfigfield);
                 _fieldlist.Add(AmplifierAlarmMom);

@@ -223,47 +223,47 @@ namespace DEVICE_BRSD10
             // The OIDs here are full literals with a leading dot rather than suffixes appended to
             // _oidPreTag. Changing _oidPreTag does not edit them. DeviceOptions is read as an
             // integer because IsFunctionAvailable parses its text as an Int32.
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.80.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.80.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _deviceOptions = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(DeviceOptions);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("DryContactOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.1.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _dryContactOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(DryContactOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("FanOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.10.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _fanOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(FanOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.20.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _extAlarmOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(ExtAlarmOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("ModemOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.30.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _modemOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(ModemOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("TamperOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.40.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _tamperOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(TamperOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("ErrorLogOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.72.0",  _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.72.0",  _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _errorLogOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(ErrorLogOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("RTCOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.74.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _rtcOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(RTCOption);
 
             tmpcommand = new CommandField(new CommandFieldConfig().SetDisplayName("MultiGainOption"), null, "---");
-            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
+            tmpsnmpfield = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.2.15.4.1.4.3.15.76.0", _oidPreTag, _rfIndex, _slaveIndex), SnmpType.Integer32, snmpconfig, tmpcommand.DisplayName, -1, 2, 1500);
             _multiGainOption = new SNMPCommandField(tmpcommand, tmpsnmpfield, null, null);
             _fieldlist.Add(MultiGainOption);
         }
