@@ -181,47 +181,47 @@ namespace DEVICE_BRTF22
             config = SNMPConfig.GetConfig(actparameters);
 
             cmdfield = new CommandField("Serial Number", "", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", (byte)SnmpType.Integer32, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", SnmpType.Integer32, config, cmdfield.DisplayName);
             _factoryserial = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FactorySerial);
 
             cmdfield = new CommandField("FEAT", "", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.1.0", (byte)SnmpType.Integer32, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.1.0", SnmpType.Integer32, config, cmdfield.DisplayName);
             _feat = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FEAT);
 
             cmdfield = new CommandField("Man. Date", "", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _factorymandate = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FactoryManDate);
 
             cmdfield = new CommandField("Freq. Code", "", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _factoryfreq = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FactoryFreq);
 
             cmdfield = new CommandField("Up Service ATT", "dB", "SERATT", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.7.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.7.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _upServiceAtten = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(UpServiceAtten);
 
             cmdfield = new CommandField("Down Service ATT", "dB", "SERATT", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.8.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.8.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _downServiceAtten = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(DownServiceAtten);
 
             cmdfield = new CommandField("Restart Device", "", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.3.20.0", (byte)SnmpType.Integer32, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.3.20.0", SnmpType.Integer32, config, cmdfield.DisplayName);
             _restartdev = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(RestartDev);
 
             cmdfield = new CommandField("Up FWPM Volt", "V", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.15.11.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.15.11.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _upforwardvolt = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(UpForwardVolt);
 
             cmdfield = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.15.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.15.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _downforwardvolt = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(DownForwardVolt);
 
@@ -231,12 +231,12 @@ namespace DEVICE_BRTF22
             _downlinkforwardtable = new SnmpFactoryTable(actparameters, ".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.20", DownForwardVolt, "DUMMYVOLTALT", "V", "DUMMYDB", "dBm", false);
 
             cmdfield = new CommandField("Up ALC Volt", "V", "FACALC", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.5.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.5.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _upalcvolt = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(UpALCVolt);
 
             cmdfield = new CommandField("Down ALC Volt", "V", "FACALC", "", _deviceparameters);
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.6.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.10.100.6.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _downalcvolt = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(DownALCVolt);
 

@@ -82,34 +82,34 @@ namespace DEVICE_BRTF22
             _downlinkfreq = new CommandField("Downlink:", "", "", "", _deviceparameters);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.2.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.2.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _deviceType = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(DeviceType);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Serial Number"), _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.3.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.3.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _serialnumber = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(SerialNumber);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.4.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.4.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _version = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(Version);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Manufact. Date"), _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.5.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.5.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _mandate = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(ManDate);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency Code").SetID("FREQCODE"), _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.6.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);            
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.6.0", SnmpType.OctetString, config, cmdfield.DisplayName);            
             _freqcode = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(FreqCode);      
                
             // The remark entry is stored in _iden/Iden. It is the only field returned when
             // onlyconfig is set and the only one IsParameterMismatch checks.
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK"), _deviceparameters);
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.9.0", (byte)SnmpType.OctetString, config, cmdfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.5.9.0", SnmpType.OctetString, config, cmdfield.DisplayName);
             _iden = new SNMPCommandField(cmdfield, snmpfield);
             _fieldlist.Add(Iden);
 

@@ -95,42 +95,42 @@ namespace DEVICE_BRTF22
                        _deviceparameters);
             // Read-only state shown through converters; its alarm level is set by the alarm
             // converter, not by RefreshAlarms.
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.5.1", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.5.1", SnmpType.OctetString, config, prefix + cf.DisplayName);
             _pamstate = new SNMPCommandField(cf, sf);
             _fieldlist.Add(PAMState);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("RF Module State").SetID("MCONN").SetFieldValueConverter(new FieldValueConverter(BRTF22Parameters.InOnOffErrorConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(BRTF22Parameters.OnOffAlarmConverter)),
                        _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.7.0", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.7.0", SnmpType.Integer32, config, prefix + cf.DisplayName);
             _rfModuleState = new SNMPCommandField(cf, sf);
             _fieldlist.Add(RFModuleState);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("ALC Reg. Voltage").SetUnit("V"),
                        _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.8.0", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.8.0", SnmpType.OctetString, config, prefix + cf.DisplayName);
             _alcregvolt = new SNMPCommandField(cf, sf);
             _fieldlist.Add(ALCRegVolt);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("Overdrive State").SetFieldValueConverter(new FieldValueConverter(BRTF22Parameters.InOverdriveConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(BRTF22Parameters.OverdriveAlarmConverter)),
                        _deviceparameters);
-            sf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.9.0", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.9.0", SnmpType.OctetString, config, prefix + cf.DisplayName);
             _overdrivestate = new SNMPCommandField(cf, sf);
             _fieldlist.Add(OverdriveState);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("Forward Power").SetUnit("dBm"),
                        _deviceparameters);
-            sf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.10.0", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.10.0", SnmpType.OctetString, config, prefix + cf.DisplayName);
             _forwardpower = new SNMPCommandField(cf, sf);
             _fieldlist.Add(ForwardPower);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("PAM Current").SetUnit("A"),
                        _deviceparameters);
-            sf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.11.0", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.15.10.20.11.0", SnmpType.OctetString, config, prefix + cf.DisplayName);
             _current = new SNMPCommandField(cf, sf);
             _fieldlist.Add(Current);
 
@@ -148,34 +148,34 @@ namespace DEVICE_BRTF22
                        _deviceparameters);
             // Mute State reads column 5 of the same row whose columns 2 to 4 hold the Mute setting
             // below.
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.5.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.5.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
             _mutestate = new SNMPCommandField(cf, sf);
             _fieldlist.Add(MuteState);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("Gain").SetUnit("dB").SetID("GAIN"),
                        _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.2.1.2.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.2.1.3.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.2.1.4.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.2.1.2.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.2.1.3.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.2.1.4.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
             _gain = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(Gain);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALCDOWN").SetFieldValueConverter(new FieldValueConverter(BRTF22Parameters.TruncConverter)),
                        _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.1.1.2.1", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.1.1.3.1", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.1.1.4.1", (byte)SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.1.1.2.1", SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.1.1.3.1", SnmpType.OctetString, config, prefix + cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.1.1.4.1", SnmpType.OctetString, config, prefix + cf.DisplayName);
             _alc = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(ALC);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("Overdrive Prot.").SetID("OVERP").SetFieldValueConverter(new FieldValueConverter(BRTF22Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRTF22Parameters.InEnabledDisabledConverter)),
                        _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.3.1.2.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.3.1.3.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.3.1.4.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.3.1.2.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.3.1.3.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.3.1.4.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
             _overdriveprot = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(OverdriveProt);
 
@@ -185,27 +185,27 @@ namespace DEVICE_BRTF22
             cf = new CommandField(new CommandFieldConfig()
                       .SetDisplayName("Pwr Alarm ").SetID("LPOW").SetFieldValueConverter(new FieldValueConverter(BRTF22Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRTF22Parameters.InEnabledDisabledConverter)),
                       _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.2.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.3.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.4.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.2.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.3.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.4.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
             _lowpoweralarm = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(LowPowerAlarm);
 
             cf = new CommandField(new CommandFieldConfig()
                       .SetDisplayName("Pwr Alarm Lvl ").SetID("LPOWL").SetUnit("dBm"),
                       _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.5.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.6.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.7.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.5.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.6.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.25.1.7.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
             _lowpoweralarmlevel = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(LowPowerAlarmLevel);
 
             cf = new CommandField(new CommandFieldConfig()
                        .SetDisplayName("Mute").SetID("MUTE").SetFieldValueConverter(new FieldValueConverter(BRTF22Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRTF22Parameters.InEnabledDisabledConverter)),
                        _deviceparameters);
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.2.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.3.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.4.1", (byte)SnmpType.Integer32, config, prefix + cf.DisplayName); 
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.2.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.3.1", SnmpType.Integer32, config, prefix + cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.20.1.4.1", SnmpType.Integer32, config, prefix + cf.DisplayName); 
             _muteen = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(MuteEn);
 
@@ -214,9 +214,9 @@ namespace DEVICE_BRTF22
                        _deviceparameters);
             // Unlike the other fields, these SNMP names have no "Downlink " prefix, so the name is
             // just "PAM".
-            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.2.1", (byte)SnmpType.Integer32, config, cf.DisplayName);
-            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.3.1", (byte)SnmpType.Integer32, config, cf.DisplayName);
-            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.4.1", (byte)SnmpType.Integer32, config, cf.DisplayName);
+            sf = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.2.1", SnmpType.Integer32, config, cf.DisplayName);
+            sf1 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.3.1", SnmpType.Integer32, config, cf.DisplayName);
+            sf2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.20.4.1.4.1", SnmpType.Integer32, config, cf.DisplayName);
             _rfonoff = new SNMPCommandField(cf, sf, sf1, sf2);
             _fieldlist.Add(RFOnOff);
         }

@@ -116,13 +116,13 @@ namespace DEVICE_BRTF22
                 .SetFieldValueConverter(BRTF22Parameters.InOnOffErrorConverter)
                 .SetFieldAlarmConverter(BRTF22Parameters.OnOffAlarmConverter)
                 , _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.4.0", (byte)SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.4.0", SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _rfModuleState = new SNMPCommandField(FieldObj, objsnmp, null, null, null, null, null);
             _fieldlist.Add(this.RFModuleState);
 
             FieldObj = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V")
                 , _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.5.0", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.5.0", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _alcregvolt = new SNMPCommandField(FieldObj, objsnmp, null, null, null, null, null);
             _fieldlist.Add(this.ALCRegVolt);
 
@@ -130,19 +130,19 @@ namespace DEVICE_BRTF22
                 .SetDisplayName("Overdrive State")
                 .SetFieldValueConverter(BRTF22Parameters.InOverdriveConverter)
                 .SetFieldAlarmConverter(BRTF22Parameters.OverdriveAlarmConverter), _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.6.0", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.6.0", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _overdrivestate = new SNMPCommandField(FieldObj, objsnmp, null, null, null, null, null);
             _fieldlist.Add(this.OverdriveState);
 
             FieldObj = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm")
                 , _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.7.0", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.7.0", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _forwardpower = new SNMPCommandField(FieldObj, objsnmp, null, null, null, null, null);
             _fieldlist.Add(this.ForwardPower);
 
             FieldObj = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A")
                 , _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.8.0", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.8.0", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _current = new SNMPCommandField(FieldObj, objsnmp, null, null, null, null, null);
             _fieldlist.Add(this.Current);
 
@@ -151,9 +151,9 @@ namespace DEVICE_BRTF22
             // Settable values use three OIDs from the same table row: column 2 becomes SNMPObject,
             // and columns 3 and 4 become SNMPObjectIni and SNMPObjectFac. ALC Level and Overdrive
             // Prot. follow the same layout.
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.2.1.2.1", (byte)SnmpType.Integer32, snmpconfig, comprefix+ FieldObj.DisplayName, -1, 2, 1500);
-            objinisnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.2.1.3.1", (byte)SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
-            objfacsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.2.1.4.1", (byte)SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.2.1.2.1", SnmpType.Integer32, snmpconfig, comprefix+ FieldObj.DisplayName, -1, 2, 1500);
+            objinisnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.2.1.3.1", SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objfacsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.2.1.4.1", SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _gain = new SNMPCommandField(FieldObj, objsnmp, objinisnmp, objfacsnmp, null, null, null);
             _fieldlist.Add(this.Gain);
             
@@ -161,9 +161,9 @@ namespace DEVICE_BRTF22
             FieldObj = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALCUP")
                 .SetFieldValueConverter(BRTF22Parameters.TruncConverter)
                 , _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.1.1.2.1", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
-            objinisnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.1.1.3.1", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
-            objfacsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.1.1.4.1", (byte)SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.1.1.2.1", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objinisnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.1.1.3.1", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objfacsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.1.1.4.1", SnmpType.OctetString, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _alc = new SNMPCommandField(FieldObj, objsnmp, objinisnmp, objfacsnmp, null, null, null);
             _fieldlist.Add(this.ALC);
 
@@ -173,9 +173,9 @@ namespace DEVICE_BRTF22
                 .SetFieldValueConverter(BRTF22Parameters.InEnabledDisabledConverter)
                 .SetSendValueConverter(BRTF22Parameters.InEnabledDisabledConverter)
                 , _deviceparameters);
-            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.3.1.2.1", (byte)SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
-            objinisnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.3.1.3.1", (byte)SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
-            objfacsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.3.1.4.1", (byte)SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.3.1.2.1", SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objinisnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.3.1.3.1", SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
+            objfacsnmp = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.15.10.15.3.1.4.1", SnmpType.Integer32, snmpconfig, comprefix + FieldObj.DisplayName, -1, 2, 1500);
             _overdriveprot = new SNMPCommandField(FieldObj, objsnmp, objinisnmp, objfacsnmp, null, null, null);
             _fieldlist.Add(this.OverdriveProt);
 
