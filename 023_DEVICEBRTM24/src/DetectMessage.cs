@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CommonHelpers;
 using System.Net;
+using Lextm.SharpSnmpLib;
 
 namespace DEVICE_BRTM24
 {
@@ -83,14 +84,14 @@ namespace DEVICE_BRTM24
                 }
                 // Convert.ToInt32 throws on a non-numeric PORT. v3 passes empty community strings.
                 snmpconfig = new SNMPConfig(SNMPVersions.SNMPv3, parameters["IP"], Convert.ToInt32(parameters["PORT"]), "", "", snmpsecmode, parameters["SNMPUSER"], parameters["SNMPPRIV"], parameters["SNMPAUTH"], snmpsecpriv, snmpsecauth);
-                _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 5000);
-                _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 5000);
+                _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 5000);
+                _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 5000);
             }
             else
             {
                 snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"]);
-                _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 3000);
-                _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)BAE.bae_type_text, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 3000);
+                _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 3000);
+                _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, string.Empty, -1, 2, timeout > 0 ? timeout : 3000);
             }
             _devfound = false;
         }
