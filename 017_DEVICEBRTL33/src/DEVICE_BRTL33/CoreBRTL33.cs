@@ -1091,7 +1091,7 @@ namespace DEVICE_BRTL33
                         // read jobs. Its callback does the post-work and ends the wait loop early;
                         // its timeout callback does the post-work with success false, which skips
                         // the field writes.
-                        var fsToken = new SNMPOverlappedResponseManager.SNMPSendTimeTokenJob(cycleTime, BRTL44_SNMPCycleToken, sendTimeout: lasttimeout * 100, onSendTimeoutFunc: BRTL44_SNMPCycleTokenTimeout);
+                        var fsToken = new SNMPOverlappedResponseManager.SNMPSendTimeTokenJob(cycleTime, BRTL33_SNMPCycleToken, sendTimeout: lasttimeout * 100, onSendTimeoutFunc: BRTL33_SNMPCycleTokenTimeout);
                         SNMPOverlappedResponseManager.Instance.AddJob(fsToken);
                         MakeAnotherCycle = false;
                     }
@@ -1624,7 +1624,7 @@ namespace DEVICE_BRTL33
                             SyncGet = false,
                             ReqTimeout = responseTimeout,
                             FallbackToSingleReRequest = false,
-                            ResponseFunc = BRTL44_SNMPGetOverlappedResponseCallback,
+                            ResponseFunc = BRTL33_SNMPGetOverlappedResponseCallback,
                             GetResponseCallbackOptionalParam = refreshSettings ?? new RefreshSettings()
                             {
                                 Refreshmodeauto = refreshmodeauto,
@@ -1632,7 +1632,7 @@ namespace DEVICE_BRTL33
                                 CycleID = _lastCycleID + 1
                             },
 
-                            ResponseTimeoutFunc = BRTL44_SNMPGetOverlappedResponseTimeoutCallback
+                            ResponseTimeoutFunc = BRTL33_SNMPGetOverlappedResponseTimeoutCallback
                         }))
                     {
                         return true;
@@ -2048,7 +2048,7 @@ namespace DEVICE_BRTL33
         /// The stopwatch stops when the token is reached. The post-work runs on the thread that
         /// invokes this callback. MakeAnotherCycle ends the worker's wait loop early.
         /// </summary>
-        public void BRTL44_SNMPCycleToken(SNMPOverlappedResponseManager.SNMPJobAbstract sender, Stopwatch context)
+        public void BRTL33_SNMPCycleToken(SNMPOverlappedResponseManager.SNMPJobAbstract sender, Stopwatch context)
         {
             context.Stop();
 
@@ -2064,12 +2064,12 @@ namespace DEVICE_BRTL33
         /// On timeout, no field writes are done, but block states, capabilities and one-shot tasks
         /// still run.
         /// </summary>
-        public void BRTL44_SNMPCycleTokenTimeout(SNMPOverlappedResponseManager.SNMPJobAbstract sender, Stopwatch context)
+        public void BRTL33_SNMPCycleTokenTimeout(SNMPOverlappedResponseManager.SNMPJobAbstract sender, Stopwatch context)
         {
             DeviceWork_PostWork(false);
             MakeAnotherCycle = true;
         }
-        public void BRTL44_SNMPGetOverlappedResponseCallback(SNMPOverlappedResponseManager.SNMPJobAbstract sender,
+        public void BRTL33_SNMPGetOverlappedResponseCallback(SNMPOverlappedResponseManager.SNMPJobAbstract sender,
             SNMPOverlappedResponseParamsContext context,
             IList<Variable> response)
         {
@@ -2103,7 +2103,7 @@ namespace DEVICE_BRTL33
             }
             _failedcycles = 0;
         }
-        public void BRTL44_SNMPGetOverlappedResponseTimeoutCallback(SNMPOverlappedResponseManager.SNMPJobAbstract sender,
+        public void BRTL33_SNMPGetOverlappedResponseTimeoutCallback(SNMPOverlappedResponseManager.SNMPJobAbstract sender,
            SNMPOverlappedResponseParamsContext context)
         {
             // Every timed-out request counts one failed cycle, so more than three in a row put the
