@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using MelveTro;
 using EllaNix;
 using CommonHelpers;
+using Lextm.SharpSnmpLib;
 
 namespace DEVICE_BRTL33
 {
@@ -276,124 +277,124 @@ public class LSawModuleData : DevParamBlock
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Connected").SetNameID("ModuleConnected").SetID("MCONN").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InConnectedConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(BRTL33Parameters.OnOffAlarmConverter)), this._deviceparameters);
         // Every SNMP name is prefixed with "Uplink " so entries from this block can be told apart
         // from same-named fields in other blocks.
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.1.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         // Status readings get only a get OID. The ini and fac slots stay null, so the null checks
         // in GetSNMPFields leave them out.
         this._moduleconnected = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.ModuleConnected);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Version").SetNameID("ModuleVersion"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.2.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._moduleversion = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.ModuleVersion);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Synthesizer").SetNameID("Synt").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InLockUnlockConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.5.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._synt = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.Synt);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetNameID("Temperature").SetUnit("°C"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.6.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._temperature = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.Temperature);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive State").SetNameID("OverdriveState").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InOverdriveConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(BRTL33Parameters.OverdriveAlarmConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.8.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._overdrivestate = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.OverdriveState);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetNameID("OverdriveLevel").SetUnit("dB"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.9.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._overdrivelevel = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.OverdriveLevel);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetNameID("ForwardPower").SetUnit("dBm"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.10.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._forwardpower = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.ForwardPower);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetNameID("Current").SetUnit("A"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.13.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._current = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.Current);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage").SetNameID("SupplyVoltage").SetUnit("V"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.14.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._supplyvoltage = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.SupplyVoltage);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Module State").SetNameID("PAMState").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InPamConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(BRTL33Parameters.PamAlarmConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.15.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._pamstate = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.PAMState);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetNameID("ALCRegVolt").SetUnit("V"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.20.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._alcregvolt = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.ALCRegVolt);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("PAM Current").SetNameID("PAMCurrent").SetUnit("A"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.25.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._pamcurrent = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.PAMCurrent);
 
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Mute State").SetNameID("MuteState").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InActiveConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(BRTL33Parameters.ActiveAlarmConverter)).SetControlVisible(System.Windows.Visibility.Visible), this._deviceparameters);
         // Mute state is read from the 100.2 branch, next to the mute settings, and not from the
         // 100.4.1 module table used by the readings above.
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.18.0", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._mutestate = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.MuteState);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Gain Min").SetUnit("dB").SetNameID("GainMin"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.11.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.11.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._gainmin = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.GainMin);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Gain Max").SetUnit("dB").SetNameID("GainMax"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.12.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.12.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._gainmax = new SNMPCommandField(fieldobject, snmpget, null, null, null, null, null);
         this._fieldlist.Add(this.GainMax);
         // Writable fields get three OIDs: the current value (get), then the ini and fac values.
         // They are stored as SNMPObject, SNMPObjectIni and SNMPObjectFac, in that order.
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Base Gain").SetNameID("Gain").SetUnit("dB").SetID("GAIN").SetGroupID("UP"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.2.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.3.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.4.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.2.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.3.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.4.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._gain = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.Gain);
         // DisplayGain uses the same display name, NameID, ID and group as Gain, but reads and
         // writes the 8, 9 and 10 columns of the same table.
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Base Gain").SetNameID("Gain").SetUnit("dB").SetID("GAIN").SetGroupID("UP"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.8.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.9.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.10.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.8.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.9.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.10.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._displaygain = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.DisplayGain);
         // TruncConverter is applied to the dBm level fields, ALC here and MuteLevel below, before
         // the value is shown.
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Level").SetNameID("ALC").SetUnit("dBm").SetID("ALC").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.TruncConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.2.1", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.3.1", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.3.1.4.1", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._alc = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.ALC);
         // The same converter is set for reading and for sending, so the text shown and the value
         // written use one mapping.
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetNameID("OverdriveProt").SetID("OVERP").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRTL33Parameters.InEnabledDisabledConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.2.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.3.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.7.1.4.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._overdriveprot = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.OverdriveProt);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency ").SetNameID("Frequency").SetID("FREQUP").SetUnit("MHz"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.2.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.3.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.30.1.4.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._freq = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.Freq);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Mute").SetNameID("MuteEn").SetID("MUTE").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(BRTL33Parameters.InEnabledDisabledConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.2.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.3.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.4.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._muteen = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.MuteEn);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Level").SetNameID("MuteLevel").SetID("MUTEL").SetUnit("dBm").SetFieldValueConverter(new FieldValueConverter(BRTL33Parameters.TruncConverter)), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", ((byte)(4)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.5.1", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.6.1", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.7.1", (byte)SnmpType.OctetString, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._mutelevel = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.MuteLevel);
         fieldobject = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Time").SetNameID("MuteSpeed").SetID("MUTES").SetUnit("(s)"), this._deviceparameters);
-        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
-        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", ((byte)(2)), snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpget = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.8.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetini = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.9.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
+        snmpsetfac = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.17.1.10.1", (byte)SnmpType.Integer32, snmpconfig, (name + fieldobject.DisplayName), -1, 2, 1500);
         this._mutespeed = new SNMPCommandField(fieldobject, snmpget, snmpsetini, snmpsetfac, null, null, null);
         this._fieldlist.Add(this.MuteSpeed);
     }
