@@ -1201,8 +1201,8 @@ namespace DEVICE_BRTL33
             #region DeviceMain
             // DeviceMainState combines the L and H modules, center properties, general properties
             // and the DKF block: any one of them in error raises it.
-            activityerror = LModule.IsBlockError() || HModule.IsBlockError() || CenterProp.IsBlockError() || GenProps.IsBlockError() || (DigitKF as DKFData).IsBlockError();
-            alarmMismatch = LModule.IsParameterMismatch() || HModule.IsParameterMismatch() || CenterProp.IsParameterMismatch() || GenProps.IsParameterMismatch() || (DigitKF as DKFData).IsParameterMismatch();
+            activityerror = LModule.IsBlockError() || HModule.IsBlockError() || CenterProp.IsBlockError() || GenProps.IsBlockError() || DigitKF.IsBlockError();
+            alarmMismatch = LModule.IsParameterMismatch() || HModule.IsParameterMismatch() || CenterProp.IsParameterMismatch() || GenProps.IsParameterMismatch() || DigitKF.IsParameterMismatch();
 
             DeviceMainState.IsAlarm = activityerror ? 1 : 0;
             DeviceMainState.IsLatchAlarm = alarmMismatch ? 1 : 0;
