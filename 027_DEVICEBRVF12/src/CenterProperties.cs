@@ -296,32 +296,32 @@ namespace DEVICE_BRVF12
             {
                 // Level is set before value for Tamper. Both come from the same flag, so they
                 // always agree.
-                SupplyVoltageA.FieldObject.SetAlarmLevel(alarmlist[9] ? 2 : 0);
-                SupplyVoltageB.FieldObject.SetAlarmLevel(alarmlist[31] ? 2 : 0);
-                PDMonitor.FieldObject.SetAlarmLevel(alarmlist[18] ? 2 : 0);
-                PAMState.SetAlarmLevel(alarmlist[30] ? 2 : 0);
-                Tamper.FieldObject.SetAlarmLevel(alarmlist[11] ? 2 : 0);
+                SupplyVoltageA.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.V12V] ? 2 : 0);
+                SupplyVoltageB.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.V12V_B] ? 2 : 0);
+                PDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.PDLEVELA] ? 2 : 0);
+                PAMState.SetAlarmLevel(alarmlist[CenterAlarms.PAMSTATE] ? 2 : 0);
+                Tamper.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.TAMPER] ? 2 : 0);
                 // The last three arguments are passed as they stand. They control how the text is
                 // stored, and their order must match SetMomValue.
-                Tamper.FieldObject.SetMomValue(alarmlist[11]? "OPEN" : "CLOSED", false, false, true);
+                Tamper.FieldObject.SetMomValue(alarmlist[CenterAlarms.TAMPER]? "OPEN" : "CLOSED", false, false, true);
 
                 // Alarm LD A
-                LDAlarm.SetAlarmLevel(alarmlist[17] ? 2 : 0);
+                LDAlarm.SetAlarmLevel(alarmlist[CenterAlarms.LDALARMA] ? 2 : 0);
                 // Only the B-side fields go through CalculateAlarmLevel. A short list leaves them
                 // at 0 instead of failing.
-                LDAlarmB.SetAlarmLevel(CalculateAlarmLevel(22, alarmlist));
+                LDAlarmB.SetAlarmLevel(CalculateAlarmLevel(CenterAlarms.LDALARMB, alarmlist));
 
                 // Monitoring LD A
-                LDMonitor.FieldObject.SetAlarmLevel(alarmlist[16] ? 2 : 0);
-                LDMonitorB.FieldObject.SetAlarmLevel(CalculateAlarmLevel(21, alarmlist));
+                LDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LDLEVELA] ? 2 : 0);
+                LDMonitorB.FieldObject.SetAlarmLevel(CalculateAlarmLevel(CenterAlarms.LDLEVELB, alarmlist));
 
                 // Alarm PD A
-                PDAlarm.SetAlarmLevel(alarmlist[19] ? 2 : 0);
-                PDAlarmB.SetAlarmLevel(CalculateAlarmLevel(24, alarmlist));
+                PDAlarm.SetAlarmLevel(alarmlist[CenterAlarms.PDALARMA] ? 2 : 0);
+                PDAlarmB.SetAlarmLevel(CalculateAlarmLevel(CenterAlarms.PDALARMB, alarmlist));
 
                 // Monitoring PD A
-                PDMonitor.FieldObject.SetAlarmLevel(alarmlist[18] ? 2 : 0);
-                PDMonitorB.FieldObject.SetAlarmLevel(CalculateAlarmLevel(23, alarmlist));                
+                PDMonitor.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.PDLEVELA] ? 2 : 0);
+                PDMonitorB.FieldObject.SetAlarmLevel(CalculateAlarmLevel(CenterAlarms.PDLEVELB, alarmlist));                
             }
         }
         #endregion
