@@ -37,21 +37,21 @@ namespace DEVICE_BRVF12.BRVF12.ParameterBlocks
         protected override void FillAlarmMask()
         {
             _alarmmask = new List<AlarmItem>();
-            _alarmmask.Add(new AlarmItemExtended("Supply Voltage", 9));
-            _alarmmask.Add(new AlarmItemExtended("LD Level", 16));
-            _alarmmask.Add(new AlarmItemExtended("LD Alarm", 17));
-            _alarmmask.Add(new AlarmItemExtended("PD Level", 18));
-            _alarmmask.Add(new AlarmItemExtended("PD Alarm", 19));
-            _alarmmask.Add(new AlarmItemExtended("External Alarm 1", 12));
-            _alarmmask.Add(new AlarmItemExtended("External Alarm 2", 13));
-            _alarmmask.Add(new AlarmItemExtended("External Alarm 3", 14));
-            _alarmmask.Add(new AlarmItemExtended("External Alarm 4", 15));
-            _alarmmask.Add(new AlarmItemExtended("LD Level B", 21) { IsSupported = false });
-            _alarmmask.Add(new AlarmItemExtended("LD Alarm B", 22) { IsSupported = false });
-            _alarmmask.Add(new AlarmItemExtended("PD Level B", 23) { IsSupported = false });
-            _alarmmask.Add(new AlarmItemExtended("PD Alarm B", 24) { IsSupported = false });
-            _alarmmask.Add(new AlarmItemExtended("AMP Connected", 30));
-            _alarmmask.Add(new AlarmItemExtended("Supply Voltage B", 31));
+            _alarmmask.Add(new AlarmItemExtended("Supply Voltage", V12V));
+            _alarmmask.Add(new AlarmItemExtended("LD Level", LDLEVELA));
+            _alarmmask.Add(new AlarmItemExtended("LD Alarm", LDALARMA));
+            _alarmmask.Add(new AlarmItemExtended("PD Level", PDLEVELA));
+            _alarmmask.Add(new AlarmItemExtended("PD Alarm", PDALARMA));
+            _alarmmask.Add(new AlarmItemExtended("External Alarm 1", EXT1));
+            _alarmmask.Add(new AlarmItemExtended("External Alarm 2", EXT2));
+            _alarmmask.Add(new AlarmItemExtended("External Alarm 3", EXT3));
+            _alarmmask.Add(new AlarmItemExtended("External Alarm 4", EXT4));
+            _alarmmask.Add(new AlarmItemExtended("LD Level B", LDLEVELB) { IsSupported = false });
+            _alarmmask.Add(new AlarmItemExtended("LD Alarm B", LDALARMB) { IsSupported = false });
+            _alarmmask.Add(new AlarmItemExtended("PD Level B", PDLEVELB) { IsSupported = false });
+            _alarmmask.Add(new AlarmItemExtended("PD Alarm B", PDALARMB) { IsSupported = false });
+            _alarmmask.Add(new AlarmItemExtended("AMP Connected", PAMSTATE));
+            _alarmmask.Add(new AlarmItemExtended("Supply Voltage B", V12V_B));
         }
 
         protected override void InitFields(Dictionary<string, string> actparameters)
