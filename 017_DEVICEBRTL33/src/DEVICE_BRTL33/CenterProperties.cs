@@ -328,23 +328,23 @@ namespace DEVICE_BRTL33
                     // mapping is not in field order: Tamper 4, Center voltage 5, Center current 6,
                     // Fan state 7, L 10, H 11. FanCurrent and the adaptive gain fields get no
                     // alarm level here.
-                    CenterVoltage.FieldObject.SetAlarmLevel(alarmlist[5] == true?  2 : 0);
-                    CenterCurrent.FieldObject.SetAlarmLevel(alarmlist[6] == true ? 2 : 0);
-                    LModuleVoltage.FieldObject.SetAlarmLevel(alarmlist[10] == true ? 2 : 0);
-                    HModuleVoltage.FieldObject.SetAlarmLevel(alarmlist[11] == true ? 2 : 0);
-                    FanState.FieldObject.SetAlarmLevel(alarmlist[7] == true ? 2 : 0);
+                    CenterVoltage.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.SUPPLYVOLTAGE] == true?  2 : 0);
+                    CenterCurrent.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.SUPPLYCURRENT] == true ? 2 : 0);
+                    LModuleVoltage.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.LSUPPLYVOLTAGE] == true ? 2 : 0);
+                    HModuleVoltage.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.HSUPPLYVOLTAGE] == true ? 2 : 0);
+                    FanState.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.FANERROR] == true ? 2 : 0);
                     // RF State takes no flag from the alarm list. Its level follows the converted
                     // text: level 2 whenever that text contains "OFF" in any case, 0 otherwise. A
                     // converter text without "OFF" never raises it.
                     RFState.FieldObject.SetAlarmLevel(RFState.FieldObject.MomText.ToUpper().Contains("OFF") ? 2 : 0);
-                    Tamper.FieldObject.SetAlarmLevel(alarmlist[4] == true ? 2 : 0);
+                    Tamper.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.TAMPER] == true ? 2 : 0);
                     // Tamper has no SNMP object, so this is the only place its text is set. It is
                     // set from the same flag as its alarm level. Every language other than
                     // Hungarian gets the English text.
                     if (CoreBRTL33.CurrentLanguage == Language.Hungarian)
-                        Tamper.FieldObject.SetMomValue(alarmlist[4] == true ? "NYITVA" : "ZÁRVA", false, false, true);
+                        Tamper.FieldObject.SetMomValue(alarmlist[CenterAlarms.TAMPER] == true ? "NYITVA" : "ZÁRVA", false, false, true);
                     else
-                        Tamper.FieldObject.SetMomValue(alarmlist[4] == true ? "OPEN" : "CLOSED", false, false, true);
+                        Tamper.FieldObject.SetMomValue(alarmlist[CenterAlarms.TAMPER] == true ? "OPEN" : "CLOSED", false, false, true);
                 }
             }
             catch

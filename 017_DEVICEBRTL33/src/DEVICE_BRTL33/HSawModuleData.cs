@@ -253,18 +253,18 @@ namespace DEVICE_BRTL33
         {
             // Each alarm bit maps to level 2 when set and 0 when clear. The list must hold at
             // least 28 entries, because index 27 is read, or indexing throws.
-            Synt.FieldObject.SetAlarmLevel((alarmlist[25]) ? 2 : 0);
-            Temperature.FieldObject.SetAlarmLevel((alarmlist[23]) ? 2 : 0);
-            OverdriveLevel.FieldObject.SetAlarmLevel((alarmlist[27]) ? 2 : 0);
-            ForwardPower.FieldObject.SetAlarmLevel((alarmlist[19]) ? 2 : 0);
-            Current.FieldObject.SetAlarmLevel((alarmlist[13]) ? 2 : 0);
-            SupplyVoltage.FieldObject.SetAlarmLevel((alarmlist[11]) ? 2 : 0);
-            PAMCurrent.FieldObject.SetAlarmLevel((alarmlist[15]) ? 2 : 0);
+            Synt.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HSYNT]) ? 2 : 0);
+            Temperature.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HTEMP]) ? 2 : 0);
+            OverdriveLevel.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HOVERDRIVE]) ? 2 : 0);
+            ForwardPower.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HOVERPOWER]) ? 2 : 0);
+            Current.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HSAWCURRENT]) ? 2 : 0);
+            SupplyVoltage.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HSUPPLYVOLTAGE]) ? 2 : 0);
+            PAMCurrent.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HPAMCURRENT]) ? 2 : 0);
             // Low-power alarm state has no SNMP object, so bit 9 alone sets both its alarm level
             // and its text.
-            LowPowerAlarmState.FieldObject.SetAlarmLevel((alarmlist[9]) ? 2 : 0);
-            LowPowerAlarmState.FieldObject.SetMomValue((alarmlist[9]) ? "LOW POWER" : "OK", false, false, true);
-            Synt.FieldObject.SetAlarmLevel((alarmlist[25]) ? 2 : 0);
+            LowPowerAlarmState.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HLOWPOWER]) ? 2 : 0);
+            LowPowerAlarmState.FieldObject.SetMomValue((alarmlist[CenterAlarms.HLOWPOWER]) ? "LOW POWER" : "OK", false, false, true);
+            Synt.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.HSYNT]) ? 2 : 0);
         }
 
         public override bool IsBlockError()

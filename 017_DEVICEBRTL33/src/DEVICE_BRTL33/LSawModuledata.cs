@@ -407,15 +407,15 @@ public class LSawModuleData : DevParamBlock
     /// </summary>
     public override void RefreshAlarms(List<bool> alarmlist)
     {
-        this.Synt.FieldObject.SetAlarmLevel((alarmlist[24] ? 2 : 0));
-        this.Temperature.FieldObject.SetAlarmLevel((alarmlist[22] ? 2 : 0));
-        this.OverdriveLevel.FieldObject.SetAlarmLevel((alarmlist[26] ? 2 : 0));
+        this.Synt.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LSYNT] ? 2 : 0));
+        this.Temperature.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LTEMP] ? 2 : 0));
+        this.OverdriveLevel.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LOVERDRIVE] ? 2 : 0));
         // Forward power never raises an alarm from the alarm list; every refresh resets it to 0.
         this.ForwardPower.FieldObject.SetAlarmLevel(0);
-        this.Current.FieldObject.SetAlarmLevel((alarmlist[12] ? 2 : 0));
-        this.SupplyVoltage.FieldObject.SetAlarmLevel((alarmlist[10] ? 2 : 0));
-        this.PAMCurrent.FieldObject.SetAlarmLevel((alarmlist[14] ? 2 : 0));
-        this.Synt.FieldObject.SetAlarmLevel((alarmlist[24] ? 2 : 0));
+        this.Current.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LSAWCURRENT] ? 2 : 0));
+        this.SupplyVoltage.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LSUPPLYVOLTAGE] ? 2 : 0));
+        this.PAMCurrent.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LPAMCURRENT] ? 2 : 0));
+        this.Synt.FieldObject.SetAlarmLevel((alarmlist[CenterAlarms.LSYNT] ? 2 : 0));
     }
     
     public bool ISModuleDisabled()
