@@ -169,10 +169,10 @@ namespace DEVICE_BRTM19V1
         {
             if (alarmlist != null)
             {
-                Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[0] ? 2 : 0);
-                Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[1] ? 2 : 0);
-                Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist[2] ? 2 : 0);
-                Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist[3] ? 2 : 0);
+                Ext1Polarity.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.EXT1] ? 2 : 0);
+                Ext2Polarity.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.EXT2] ? 2 : 0);
+                Ext3Polarity.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.EXT3] ? 2 : 0);
+                Ext4Polarity.FieldObject.SetAlarmLevel(alarmlist[CenterAlarms.EXT4] ? 2 : 0);
             }
         }
 
