@@ -1276,9 +1276,7 @@ namespace DEVICE_BRTL33
         /// </summary>
         private List<List<object>> GetFieldDoubleList(List<Tuple<int, DevParamBlock>> devfields, List<int> actids, int batchSize = 15, bool isFactory = true, bool IsIni = true)
         {
-            List<List<object>> ret = new List<List<object>>();
-            ret = HelperClass.SplitIntoChunks<object>(GetFieldList(devfields, actids, IsIni, isFactory), batchSize);
-            return ret;
+            return HelperClass.SplitIntoChunks<object>(GetFieldList(devfields, actids, IsIni, isFactory), batchSize);
         }
 
         /// <summary>
