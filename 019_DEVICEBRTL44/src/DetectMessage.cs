@@ -114,13 +114,13 @@ namespace DEVICE_BRTL44
                                             parameters["SNMPPRIV"],
                                             parameters["SNMPAUTH"],
                                             priv, auth);
-                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout);
-                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout);
-                _maxUplinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
-                _maxDownlinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
-                _uplinkBandindex = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.37.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
-                _hwversionfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _freqcodefield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout);
+                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout);
+                _maxUplinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
+                _maxDownlinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0", SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
+                _uplinkBandindex = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.37.0", SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
+                _hwversionfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _freqcodefield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
             }
             else
             {
@@ -132,13 +132,13 @@ namespace DEVICE_BRTL44
                                             Convert.ToInt32(parameters["PORT"]),
                                             parameters["READCOMMUNITY"],
                                             parameters["WRITECOMMUNITY"]);
-                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _maxUplinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _maxDownlinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _uplinkBandindex = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.37.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _hwversionfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
-                _freqcodefield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _devtypefield = new SNMPField("1.3.6.1.4.1.38142.3.2.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _serialfield = new SNMPField("1.3.6.1.4.1.38142.3.3.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _maxUplinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _maxDownlinkCH = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0", SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _uplinkBandindex = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.37.0", SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _hwversionfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
+                _freqcodefield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout > 0 ? snmptimeout : 5000);
             }
 
             _devfound = false;

@@ -266,7 +266,7 @@ namespace DEVICE_BRTL44
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("History DateTime"), _deviceparameters, "---");
             snmpfield = new SNMPField(
                   "1.3.6.1.4.1.38142.2.15.1.0",
-                             (byte)SnmpType.OctetString, snmp, commandfield.DisplayName, -1, 2, 1500);
+                             SnmpType.OctetString, snmp, commandfield.DisplayName, -1, 2, 1500);
             _historyDateTime = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(HistoryDateTime);
             
@@ -274,33 +274,33 @@ namespace DEVICE_BRTL44
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Clear History"), _deviceparameters, "---");
             snmpfield = new SNMPField(
                                         "1.3.6.1.4.1.38142.2.15.40.0",
-                                        (byte)SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
+                                        SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
             _clearHistory = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(ClearHistory);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Number of Entries"), _deviceparameters, "---");
             snmpfield = new SNMPField(
                 ".1.3.6.1.4.1.38142.2.15.5.0",
-            (byte)SnmpType.Gauge32, snmp, commandfield.DisplayName, -1, 2, 1500);
+            SnmpType.Gauge32, snmp, commandfield.DisplayName, -1, 2, 1500);
             _numberOfVars = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(NumberOfVars);
 
             // The same converter is used for the shown value and the value sent to the device.
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Enable").SetID("HBEN").SetFieldValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter).SetSendValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter), _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.30.0",
-                                             (byte)SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
+                                             SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
             _heartbeatEnable = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(HeartbeatEnable);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Repetition Time").SetID("ERRINT").SetUnit("min"), _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.10.0",
-                                             (byte)SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
+                                             SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
             _alarmInterval = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(AlarmInterval);
 
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Repetition Time").SetID("ERRINTHB").SetUnit("min"), _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.20.0", (byte)SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.15.20.0", SnmpType.Integer32, snmp, commandfield.DisplayName, -1, 2, 1500);
             _heartbeatInterval = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(HeartbeatInterval);
 

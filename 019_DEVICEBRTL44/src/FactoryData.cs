@@ -710,42 +710,42 @@ namespace DEVICE_BRTL44
             cfg = SNMPConfig.GetConfig(actparameters);
 
             commandfield = new CommandField("Man. Fan", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.5.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.5.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _fanonoff = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FanOnOff);
 
             commandfield = new CommandField("FEAT", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.1.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.1.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _feat = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FEAT);
 
             commandfield = new CommandField("SDRFEAT UPLINK", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.15.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.15.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _sdrfeatuplink = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRFEATUplink);
 
             commandfield = new CommandField("SDRFEAT DOWNLINK", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.15.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.15.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _sdrfeatdownlink = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRFEATDownlink);
 
             commandfield = new CommandField("Bandwidth", "", "SETBANDWIDTH", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _factorybandwidth = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FactoryBandwidth);
 
             commandfield = new CommandField("Serial Number", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _factoryserial = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FactorySerial);
 
             commandfield = new CommandField("Man. Date", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _factorymandate = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FactoryManDate);
 
             commandfield = new CommandField("Freq. Code", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _factoryfreq = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FactoryFreq);
 
@@ -782,47 +782,47 @@ namespace DEVICE_BRTL44
             _fieldlist.Add(DownlinkALCLevelVoltReference);
 
             commandfield = new CommandField("Duplex Dist.", "kHz", "DUPLEXDIST", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _factoryduplexdistance = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(FactoryDuplexDistance);
 
             commandfield = new CommandField("Up Freq1 Corr.", "kHz", "FREQC1UP", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.10.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.10.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _upfreq1correction = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpFreq1Correction);
 
             commandfield = new CommandField("Up Freq2 Corr.", "kHz", "FREQC2UP", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.11.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.11.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _upfreq2correction = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpFreq2Correction);
 
             commandfield = new CommandField("Down Freq1 Corr.", "kHz", "FREQC1DOWN", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.30.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.30.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _downfreq1correction = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownFreq1Correction);
 
             commandfield = new CommandField("Down Freq2 Corr.", "kHz", "FREQC2DOWN", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.31.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.31.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _downfreq2correction = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownFreq2Correction);
 
             commandfield = new CommandField("Up ISOL Corr.", "", "ISOLCUP", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.85.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.85.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _upisoloffset = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpISOLOffset);
 
             commandfield = new CommandField("Down ISOL Corr.", "", "ISOLCDOWN", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.90.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.90.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _downisoloffset = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownISOLOffset);
 
             commandfield = new CommandField("Up FWPM Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _upforwardvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpForwardVolt);
 
             commandfield = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _downforwardvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownForwardVolt);
 
@@ -836,12 +836,12 @@ namespace DEVICE_BRTL44
 
 
             commandfield = new CommandField("Up ALC Volt", "V", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _upalcvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpALCVolt);
 
             commandfield = new CommandField("Down ALC Volt", "V", "FACALC", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _downalcvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownALCVolt);
 
@@ -854,12 +854,12 @@ namespace DEVICE_BRTL44
 
 
             commandfield = new CommandField("Up Overd Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _upoverdvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpOverdVolt);
 
             commandfield = new CommandField("Down Overd Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _downoverdvolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownOverdVolt);
 
@@ -871,7 +871,7 @@ namespace DEVICE_BRTL44
 
 
             commandfield = new CommandField("Up Mute Volt", "V", "FACMUTE", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.27.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.27.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _upmutevolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UpMuteVolt);
 
@@ -880,7 +880,7 @@ namespace DEVICE_BRTL44
 
 
             commandfield = new CommandField("Down Refl. Volt", "V", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.36.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.36.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _downReflectedVolt = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownReflectedVolt);
 
@@ -891,7 +891,7 @@ namespace DEVICE_BRTL44
             commandfield = new CommandField("Uplink Turbo", "dB", "FACTURBO", "", _deviceparameters, "---");
             snmpfield = new SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.5.0",
-                (byte)SnmpType.Integer32, 
+                SnmpType.Integer32, 
                 cfg, 
                 commandfield.DisplayName);
             _uplinkTurbo = new SNMPCommandField(commandfield, snmpfield);
@@ -900,7 +900,7 @@ namespace DEVICE_BRTL44
             commandfield = new CommandField("Downlink Turbo", "dB", "FACTURBO", "", _deviceparameters, "---");
             snmpfield = new SNMPField(
                 "1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.5.0", 
-                (byte)SnmpType.Integer32, 
+                SnmpType.Integer32, 
                 cfg, 
                 commandfield.DisplayName);
             _downlinkTurbo = new SNMPCommandField(commandfield, snmpfield);
@@ -908,7 +908,7 @@ namespace DEVICE_BRTL44
 
 
             commandfield = new CommandField("CNVM", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _cnvm = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(CNVM);
 
@@ -916,102 +916,102 @@ namespace DEVICE_BRTL44
             // apart only by the .15.1 segment versus the .15.5 segment, the same split used by
             // SDRFEAT UPLINK and SDRFEAT DOWNLINK.
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Power Offset").SetID("DKFOFFSETPOWER"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.5.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.5.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _uplinkpoweroffset = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UplinkPowerOffset);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Input Offset").SetID("DKFOFFSETINPUT"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.10.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.10.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _uplinkinputdkfoffset = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(UplinkInputDKFOffset);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Power Offset").SetID("DKFOFFSETPOWER"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.5.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.5.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _downlinkpoweroffset = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownlinkPowerOffset);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Input Offset").SetID("DKFOFFSETINPUT"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.10.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.10.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _downlinkinputdkfoffset = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DownlinkInputDKFOffset);
 
 
             //channels
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Limited Channels").SetID("SDRUPLIMITEDCHANNELS"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.20.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.20.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdruplimitedchannels = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRUpLimitedChannels);
 
             // The Original MAX channel and band fields have no ID set, unlike their Limited
             // counterparts.
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Up Original MAX Channels"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.21.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.21.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdruporiginalchannels = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRUpOriginalChannels);
 
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Limited Channels").SetID("SDRDOWNLIMITEDCHANNELS"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.20.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.20.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdrdownlimitedchannels = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRDownLimitedChannels);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Original MAX Channels"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.21.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.21.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdrdownoriginalchannels = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRDownOriginalChannels);
 
 
             //bands
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Limited Bands").SetID("SDRUPLIMITEDBANDS"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.25.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.25.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdruplimitedbands = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRUpLimitedBands);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Up Original MAX Band"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.26.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.26.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdruporiginalbands = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRUpOriginalBands);
 
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Limited Bands").SetID("SDRDOWNLIMITEDBANDS"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.25.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.25.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdrdownlimitedbands = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRDownLimitedBands);
 
             commandfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Original MAX Band"), _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.26.0", (byte)SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.26.0", SnmpType.Integer32, cfg, gendispkhzinfo + commandfield.DisplayName);
             _sdrdownoriginalbands = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(SDRDownOriginalBands);
 
             // These three SDR identity fields, serial number, manufacturing date and cross path,
             // are excluded from GetFieldConfig.
             commandfield = new CommandField("SDR Serial Number", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.1.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.1.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _dkfULSerialNumber = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DKFULSerialNumber);
 
             commandfield = new CommandField("SDR Man. Date", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.5.0", (byte)SnmpType.OctetString, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.5.0", SnmpType.OctetString, cfg, commandfield.DisplayName);
             _dkfULManDate = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DKFULManDate);
 
             commandfield = new CommandField("SDR Cross Path", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.10.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.10.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             _dkfULCrossPath = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DKFULCrossPath);
 
             commandfield = new CommandField("ALC Mode", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.15.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.15.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             DKFULFactorySettingsAlcModeSet = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DKFULFactorySettingsAlcModeSet);
 
             commandfield = new CommandField("ALC Averaging Factor", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.17.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.17.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             DKFULFactorySettingsAlcAveragingFactorSet = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DKFULFactorySettingsAlcAveragingFactorSet);
 
             commandfield = new CommandField("ALC Update Rate", "", "", "", _deviceparameters, "---");
-            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.19.0", (byte)SnmpType.Integer32, cfg, commandfield.DisplayName);
+            snmpfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.19.0", SnmpType.Integer32, cfg, commandfield.DisplayName);
             DKFULFactorySettingsAlcUpdateRateSet = new SNMPCommandField(commandfield, snmpfield);
             _fieldlist.Add(DKFULFactorySettingsAlcUpdateRateSet);
         }

@@ -76,24 +76,24 @@ namespace DEVICE_BRTL44
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Calling Mode").SetUnit(string.Empty)
                 .SetFieldValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter)
                 .SetSendValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
             _modemCallingMode = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(ModemCallingMode);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Server IP").SetUnit(string.Empty), _deviceparameters, "---");
             // The server address is typed IpAddress and the port Integer, so only the APN is sent
             // as an OctetString.
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", Lextm.SharpSnmpLib.SnmpType.IPAddress, cfg, cf.DisplayName);
             _gprsIpAddress = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(GprsIpAddress);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Server Port").SetUnit(string.Empty), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
             _gprsPort = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(GprsPort);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("APN").SetUnit(string.Empty), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _gprsAPN = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(GprsAPN);
 

@@ -70,60 +70,60 @@ namespace DEVICE_BRTL44
             // The identity fields are OctetString scalars under the same table, and the trailing
             // .0 is the SNMP scalar instance.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _deviceType = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.DeviceType);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Serial Number"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.3.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.3.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _serialnumber = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.SerialNumber);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _version = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.Version);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Manufact. Date"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.5.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _mandate = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.ManDate);
 
             // FREQCODE is the key that SyncData writes the frequency code under in the device
             // parameters, so changing the ID changes where that value is stored.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency Code").SetID("FREQCODE"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _freqcode = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.FreqCode);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Bandwidth(MHz)"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.7.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.7.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _bandwidth = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.BandWidth);
 
             // The Remark field is kept in _iden and exposed as Iden. It is the only field
             // GetFieldConfig returns in config-only mode.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _iden = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.Iden);
 
             // It is added after Remark, so it follows it in FieldList even though GetFieldConfig
             // never lists it. HW_VERSION is the device-parameter key used in SyncData.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("HW. Version").SetID("HW_VERSION"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, cf.DisplayName);
             _hardwareVersion = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.HardwareVersion);
 
             // These two are Integer values from a different subtree. They are synced and exported
             // with the rest but are not shown by GetFieldConfig.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("ActUserPriv"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
             _actuserprivilege = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.ActUserPrivilege);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("FirstTimeSetup"), _deviceparameters, "---");
-            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
+            sf = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", Lextm.SharpSnmpLib.SnmpType.Integer32, cfg, cf.DisplayName);
             _firsttimesetup = new SNMPCommandField(cf, sf, null, null, null, null, null);
             _fieldlist.Add(this.FirstTimeSetup);
 

@@ -385,7 +385,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             command = new CommandField(commandCfg, _deviceparameters, "---");            
             // OIDs are the module base plus a suffix. For example, with link value 0 this reads
             // 1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.2.0.
-            obj = new SNMPField(MODULE_BRTL44 + ".5.2.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.2.0", SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _typeDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -394,7 +394,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Serial");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.5.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.5.0", SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _serialDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -403,7 +403,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Man. Date");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.10.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.10.0", SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _mandateDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -412,7 +412,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR HW. Ver.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.15.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.15.0", SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _hwverDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -421,7 +421,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR CPU Ver.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.20.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.20.0", SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _cpuDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -430,7 +430,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR FPGA Ver.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.25.0", (byte)SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.25.0", SnmpType.OctetString, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _fpgaDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -439,7 +439,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR MAX Ch.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.30.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.30.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _maxchDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -448,7 +448,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR MAX Band");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.35.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.35.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _maxbandDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -457,7 +457,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Connected");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.40.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.40.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _connectedDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -466,7 +466,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ICE");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.1.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.1.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _ice = new SNMPCommandField(command,
                 obj,
                 null,
@@ -475,7 +475,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR UNIBAND");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.5.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.5.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _uniband = new SNMPCommandField(command,
                 obj,
                 null,
@@ -485,7 +485,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ISOL");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.10.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.10.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _isol = new SNMPCommandField(command,
                 obj,
                 null,
@@ -494,7 +494,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR 7MHz");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.15.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.15.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _mhz7 = new SNMPCommandField(command,
                 obj,
                 null,
@@ -503,7 +503,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Timed Mute");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.20.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.20.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _timedmute = new SNMPCommandField(command,
                 obj,
                 null,
@@ -512,7 +512,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Spec. Anal.");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".5.70.25.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".5.70.25.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _spectanal = new SNMPCommandField(command,
                 obj,
                 null,
@@ -521,7 +521,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Supply Current").SetUnit("A");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.1.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.1.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _supplycurrenttDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -530,7 +530,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Temperature").SetUnit("°C");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.5.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.5.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _tempDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -539,7 +539,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Status");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.10.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.10.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _statusDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -548,7 +548,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Overdrive State").SetFieldValueConverter(TetraDigitOffAirParameterBase.InOverdriveConverter).SetFieldAlarmConverter(TetraDigitOffAirParameterBase.OverdriveAlarmConverter);
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.15.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.15.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _overdrivestateDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -557,7 +557,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Overdrive Level").SetUnit("dB");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".10.16.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".10.16.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _overdrivelevelDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -566,9 +566,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Attenuator");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.1.1.2.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objFactory = new SNMPField(MODULE_BRTL44 + ".15.1.1.3.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objIni = new SNMPField(MODULE_BRTL44 + ".15.1.1.4.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.1.1.2.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objFactory = new SNMPField(MODULE_BRTL44 + ".15.1.1.3.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objIni = new SNMPField(MODULE_BRTL44 + ".15.1.1.4.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _attenDKF = new SNMPCommandField(command,
                 obj,
                 null,
@@ -580,9 +580,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             // A non-empty ID is what GetFieldConfig filters on.
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ALC En.").SetID("MUTE");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.2.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.3.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.4.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.2.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.3.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.4.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _alcDKFen = new SNMPCommandField(command,
                 obj,
                 null,
@@ -591,9 +591,9 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR ALC Level").SetID("ALC");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.5.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.6.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
-            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.7.1", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.3.1.5.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objFactory = new SNMPField(MODULE_BRTL44 + ".15.3.1.6.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            objIni = new SNMPField(MODULE_BRTL44 + ".15.3.1.7.1", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
 
             // ALC Level is the only field built with both factory and ini objects. The
             // GetSNMPFields overloads and GetCurrentFieldList return three objects for it: main,
@@ -609,7 +609,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             // Dodatkowe offsety
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Power Offset").SetID("DKFOFFSETPOWER");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.100.5.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.100.5.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             // Power offset, input offset and the feature mask are never added to _fieldlist.
             // SyncData, GetFields, GetSNMPFields and IsBlockError do not reach them; they are
             // reached only through their properties.
@@ -620,7 +620,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR Input Offset").SetID("DKFOFFSETINPUT");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.100.10.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.100.10.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _inputdkfoffset = new SNMPCommandField(command,
                                                             obj,
                                                             null,
@@ -628,7 +628,7 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
 
             commandCfg = new CommandFieldConfig().SetDisplayName("SDR FEAT");
             command = new CommandField(commandCfg, _deviceparameters, "---");            
-            obj = new SNMPField(MODULE_BRTL44 + ".15.100.15.0", (byte)SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
+            obj = new SNMPField(MODULE_BRTL44 + ".15.100.15.0", SnmpType.Integer32, snmpconfig, fielddescr + command.DisplayName, -1, 2, 1500);
             _featmask = new SNMPCommandField(command,
                                                             obj,
                                                             null,
