@@ -129,42 +129,42 @@ namespace DEVICE_BRTM39
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("Center Voltage").SetUnit("V");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.1.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.1.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _centervoltage = new SNMPCommandField(field, readfield);
             _fieldlist.Add(CenterVoltage);
 
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("Center Current").SetUnit("A");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _centercurrent = new SNMPCommandField(field, readfield);
             _fieldlist.Add(CenterCurrent);
 
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("L Module Voltage").SetUnit("V");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.3.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.3.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _lmodulevoltage = new SNMPCommandField(field, readfield);
             _fieldlist.Add(LModuleVoltage);
 
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("H Module Voltage").SetUnit("V");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.4.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.4.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _hmodulevoltage = new SNMPCommandField(field, readfield);
             _fieldlist.Add(HModuleVoltage);
 
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("Fan Current").SetUnit("A");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _fancurrent = new SNMPCommandField(field, readfield);
             _fieldlist.Add(FanCurrent);
 
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("Fan State");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             // The converter turns the raw value into display text. RefreshAlarms relies on RF
             // State's converted text containing "OFF".
             _fanstate = new SNMPCommandField(field, readfield, null, null, TetraDigitOffAirParameterBase.InOnOffErrorConverter);
@@ -173,7 +173,7 @@ namespace DEVICE_BRTM39
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("RF State");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.9.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.9.0", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _rfstate = new SNMPCommandField(field, readfield, null, null, TetraDigitOffAirParameterBase.InOnOffErrorConverter);
             _fieldlist.Add(RFState);
 
@@ -192,7 +192,7 @@ namespace DEVICE_BRTM39
             // RefreshAlarms compares this converter's output with "CONNECTED", ignoring case.
             fieldConfig.SetDisplayName("Power Manager").SetFieldValueConverter(TetraDigitOffAirParameterBase.InConnectedConverter);
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             _powermanagerstate = new SNMPCommandField(field, readfield);
             // Always added here. HandleOptionalFields later removes it or re-adds it depending on
             // feature support.
@@ -207,9 +207,9 @@ namespace DEVICE_BRTM39
             field = new CommandField(fieldConfig, _deviceparameters);
             // Configurable fields use three objects: this read object plus the two passed after
             // it. GetSNMPFields polls all three.
-            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.8.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             _rfonoff = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(RFOnOff);
 
@@ -219,9 +219,9 @@ namespace DEVICE_BRTM39
             .SetSendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter)
             .SetID("ADAPGAINEN");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.3.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.4.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             _adapen = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(AdapEn);
 
@@ -232,9 +232,9 @@ namespace DEVICE_BRTM39
             field = new CommandField(fieldConfig, _deviceparameters);
             // Unlike the other adaptive gain settings, the level is read and written as an
             // OctetString.
-            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.5.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.6.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.7.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.5.1", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.6.1", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.7.1", Lextm.SharpSnmpLib.SnmpType.OctetString, readConfig, field.DisplayName);
             _adaplevel = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(AdapLevel);
 
@@ -243,9 +243,9 @@ namespace DEVICE_BRTM39
             .SetID("ADAPGAINSPEED")
             .SetUnit("dB/s");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.8.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.9.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.10.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.8.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.9.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.10.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             _adapspeed = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(AdapSpeed);
 
@@ -254,9 +254,9 @@ namespace DEVICE_BRTM39
             .SetID("ADAPGAINMAXGAIN")
             .SetUnit("dB");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.15.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.16.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.17.1", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.15.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.16.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.15.1.17.1", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             _adapGainMaxGain = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(AdapGainMaxGain);
 
@@ -265,18 +265,18 @@ namespace DEVICE_BRTM39
             // rest.
             fieldConfig.SetDisplayName("Comp. DL Low Pow. En.").SetID("LPOW");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.3.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.11.1.4.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             CompositeDownlinkLowPowerEnable = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(CompositeDownlinkLowPowerEnable);
 
             fieldConfig = new CommandFieldConfig();
             fieldConfig.SetDisplayName("Comp. DL Low Pow. Lev.").SetID("COMPLPOWL").SetUnit("dBm");
             field = new CommandField(fieldConfig, _deviceparameters);
-            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
-            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            readfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.2.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.3.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
+            writeField2 = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.12.1.4.0", Lextm.SharpSnmpLib.SnmpType.Integer32, readConfig, field.DisplayName);
             CompositeDownlinkLowPower = new SNMPCommandField(field, readfield, writeField, writeField2);
             _fieldlist.Add(CompositeDownlinkLowPower);
         }

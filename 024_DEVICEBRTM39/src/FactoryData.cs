@@ -227,19 +227,19 @@ namespace DEVICE_BRTM39
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("Fan State"), _deviceparameters);
             // Fan State is read through InOnOffErrorConverter, and its alarm level is driven by
             // RefreshAlarms from alarm index 7.
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.6.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _fanstate = new SNMPCommandField(_cfield, _sfield, null, null, TetraDigitOffAirParameterBase.InOnOffErrorConverter, null, null);
             _fieldlist.Add(this.FanState);
 
             // Fan on/off
             _cfield = new CommandField("Man. Fan", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.5.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.5.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _fanonoff = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(this.FanOnOff);
 
             // Fan Current
             _cfield = new CommandField("Fan Current", "A", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.5.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _fancurrent = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(this.FanCurrent);
 
@@ -248,7 +248,7 @@ namespace DEVICE_BRTM39
             _cfield = new CommandField("FEAT", "", "FEAT", "", _deviceparameters, "---", Visibility.Visible);
             // FEAT holds the feature bit mask. RefreshFEAT decodes it into _featoptions, and
             // SetFeat rebuilds it from them.
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.1.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.1.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _feat = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(this.FEAT);
 
@@ -256,91 +256,91 @@ namespace DEVICE_BRTM39
             _cfield = new CommandField("SDRFEAT UPLINK", "", "SDRFEAT UPLINK", "", _deviceparameters, "---", Visibility.Visible);
             // Uplink SDR values live under the ...100.15.1.15.100 subtree, and the downlink
             // counterparts under ...100.15.5.15.100.
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.15.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.15.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _sdrfeatuplink = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(this.SDRFEATUplink);
 
             // BEGIN SDRFEAT DOWNLINK
             _cfield = new CommandField("SDRFEAT DOWNLINK", "", "SDRFEAT DOWNLINK", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.15.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.15.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _sdrfeatdownlink = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(this.SDRFEATDownlink);
 
             // Bandwidth
             _cfield = new CommandField("Bandwidth", "", "SETBANDWIDTH", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.7.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _factorybandwidth = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryBandwidth);
 
             // Serial
             _cfield = new CommandField("Serial Number", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.1.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _factoryserial = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactorySerial);
 
             // ManDate
             _cfield = new CommandField("Man. Date", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.5.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _factorymandate = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryManDate);
 
             // FreqCodes
             _cfield = new CommandField("Freq. Code", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.60.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _factoryfreq = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryFreq);
 
             // Duplex Distance
             _cfield = new CommandField("Duplex Dist.", "kHz", "DUPLEXDIST", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.47.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _factoryduplexdistance = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(FactoryDuplexDistance);
 
             // Up Freq 1 Correction
             _cfield = new CommandField("Up Freq1 Corr.", "", "FREQC1UP", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.10.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.10.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _upfreq1correction = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpFreq1Correction);
 
             // Up Freq 2 Correction
             _cfield = new CommandField("Up Freq2 Corr.", "", "FREQC2UP", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.11.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.11.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _upfreq2correction = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpFreq2Correction);
 
             // Down Freq 1 Correction
             _cfield = new CommandField("Down Freq1 Corr.", "", "FREQC1DOWN", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.30.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.30.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _downfreq1correction = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownFreq1Correction);
 
             // Down Freq 2 Correction
             _cfield = new CommandField("Down Freq2 Corr.", "", "FREQC2DOWN", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.31.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.31.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _downfreq2correction = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownFreq2Correction);
 
             // Up ISOL Offset
             _cfield = new CommandField("Up ISOL Corr.", "", "ISOLCUP", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.85.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.85.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _upisoloffset = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpISOLOffset);
 
             // Down ISOL Offset
             _cfield = new CommandField("Down ISOL Corr.", "", "ISOLCDOWN", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.90.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.2.100.90.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _downisoloffset = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownISOLOffset);
 
             // Up Forward Volt
             _cfield = new CommandField("Up FWPM Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.20.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _upforwardvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpForwardVolt);
 
             // Down Forward Volt
             _cfield = new CommandField("Down FWPM Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.40.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _downforwardvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownForwardVolt);
 
@@ -354,14 +354,14 @@ namespace DEVICE_BRTM39
 
             // Up ALC Volt
             _cfield = new CommandField("Up ALC Volt", "V", "FACALC", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.25.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _upalcvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpALCVolt);
 
 
             // Down ALC Volt
             _cfield = new CommandField("Down ALC Volt", "V", "FACALC", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.45.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _downalcvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownALCVolt);
 
@@ -372,13 +372,13 @@ namespace DEVICE_BRTM39
 
             // Up Overd Volt
             _cfield = new CommandField("Up Overd Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.15.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _upoverdvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpOverdVolt);
 
             // Down Overd Volt
             _cfield = new CommandField("Down Overd Volt", "V", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.35.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _downoverdvolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownOverdVolt);
 
@@ -389,7 +389,7 @@ namespace DEVICE_BRTM39
 
             // Up Mute Volt
             _cfield = new CommandField("Up Mute Volt", "V", "FACMUTE", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.27.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.100.27.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             _upmutevolt = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UpMuteVolt);
 
@@ -398,19 +398,19 @@ namespace DEVICE_BRTM39
 
             // Uplink Turbo
             _cfield = new CommandField("Uplink Turbo(dB)", "", "FACTURBO", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.5.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.1.4.1.5.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _uplinkTurbo = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UplinkTurbo);
 
             // Downlink Turbo
             _cfield = new CommandField("Downlink Turbo(dB)", "", "FACTURBO", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.5.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.5.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _downlinkTurbo = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownlinkTurbo);
 
             // BEGIN  MISCELLANEOUS LIST
             _cfield = new CommandField("CNVM", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField(".1.3.6.1.4.1.38142.2.2.40.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             _cnvm = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(CNVM);
             // END MISCELLANEOUS LIST
@@ -419,96 +419,96 @@ namespace DEVICE_BRTM39
 
             // DKF PARAMETERS
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Power Offset").SetID("DKFOFFSETPOWER"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.5.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.5.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             UplinkPowerOffset = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UplinkPowerOffset);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Input Offset").SetID("DKFOFFSETINPUT"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.10.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.10.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             UplinkInputDKFOffset = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(UplinkInputDKFOffset);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Power Offset").SetID("DKFOFFSETPOWER"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.5.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.5.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             DownlinkPowerOffset = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownlinkPowerOffset);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Input Offset").SetID("DKFOFFSETINPUT"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.10.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.10.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             DownlinkInputDKFOffset = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DownlinkInputDKFOffset);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Limited Channels").SetID("SDRUPLIMITEDCHANNELS"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.20.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.20.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRUpLimitedChannels = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRUpLimitedChannels);
 
             // The "Original" channel and band fields set no ID, unlike their "Limited"
             // counterparts.
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Up Original MAX Channels"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.21.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.21.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRUpOriginalChannels = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRUpOriginalChannels);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Limited Channels").SetID("SDRDOWNLIMITEDCHANNELS"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.20.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.20.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRDownLimitedChannels = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRDownLimitedChannels);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Original MAX Channels"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.21.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.21.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRDownOriginalChannels = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRDownOriginalChannels);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Limited Bands").SetID("SDRUPLIMITEDBANDS"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.25.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.25.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRUpLimitedBands = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRUpLimitedBands);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Up Original MAX Band"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.26.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.15.100.26.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRUpOriginalBands = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRUpOriginalBands);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Limited Bands").SetID("SDRDOWNLIMITEDBANDS"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.25.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.25.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRDownLimitedBands = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRDownLimitedBands);
 
             _cfield = new CommandField(new CommandFieldConfig().SetDisplayName("SDR Down Original MAX Band"), _deviceparameters);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.26.0", (byte)SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.15.100.26.0", SnmpType.Integer32, _config, _idprefix + _cfield.DisplayName);
             SDRDownOriginalBands = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(SDRDownOriginalBands);
 
             // These SDR identification and ALC settings use the ...2.2.100 subtree, next to the
             // unit's own serial and date under ...2.2.
             _cfield = new CommandField("SDR Serial Number", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.1.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.1.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             DKFULSerialNumber = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULSerialNumber);
 
             _cfield = new CommandField("SDR Man. Date", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.5.0", (byte)SnmpType.OctetString, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.5.0", SnmpType.OctetString, _config, _cfield.DisplayName);
             DKFULManDate = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULManDate);
 
             _cfield = new CommandField("SDR Cross Path", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.10.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.10.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             DKFULCrossPath = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULCrossPath);
 
             _cfield = new CommandField("ALC Mode", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.15.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.15.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             DKFULFactorySettingsAlcModeSet = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULFactorySettingsAlcModeSet);
 
             _cfield = new CommandField("ALC Averaging Factor", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.17.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.17.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             DKFULFactorySettingsAlcAveragingFactorSet = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULFactorySettingsAlcAveragingFactorSet);
 
             _cfield = new CommandField("ALC Update Rate", "", "", "", _deviceparameters, "---", Visibility.Visible);
-            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.19.0", (byte)SnmpType.Integer32, _config, _cfield.DisplayName);
+            _sfield = new SNMPField("1.3.6.1.4.1.38142.2.2.100.19.0", SnmpType.Integer32, _config, _cfield.DisplayName);
             DKFULFactorySettingsAlcUpdateRateSet = new SNMPCommandField(_cfield, _sfield);
             _fieldlist.Add(DKFULFactorySettingsAlcUpdateRateSet);
 
