@@ -475,54 +475,54 @@ namespace DEVICE_BRTM39
             // The three live-state fields get no ID, while every mask and polarity field gets one.
             // GetFieldConfig filters on that ID.
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0", SnmpType.Integer32, config, crvo.DisplayName);
             _centeralarmmom = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(CenterAlarmMom);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms Trap Mask").SetID("TRAPMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0", SnmpType.Integer32, config, crvo.DisplayName);
             _centeralarmtrapmask = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(CenterAlarmTrapMask);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("DKFUpAlarms"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.1.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.1.0", SnmpType.Integer32, config, crvo.DisplayName);
             _dkfupalarmmom = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(DKFUpAlarmMom);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("DKFUpTrapMask").SetID("TRAPMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.10.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.10.0", SnmpType.Integer32, config, crvo.DisplayName);
             _dkfuptrapmask = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(DKFUpTrapMask);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("DKFUpDryMask").SetID("TRAPMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.15.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.15.0", SnmpType.Integer32, config, crvo.DisplayName);
             _dkfupdrymask = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(DKFUpDryMask);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("DKFDownAlarms"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.1.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.1.0", SnmpType.Integer32, config, crvo.DisplayName);
             _dkfdownalarmmom = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(DKFDownAlarmMom);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("DKFDownTrapMask").SetID("TRAPMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.10.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.10.0", SnmpType.Integer32, config, crvo.DisplayName);
             _dkfdowntrapmask = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(DKFDownTrapMask);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("DKFDownDryMask").SetID("TRAPMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.15.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.15.0", SnmpType.Integer32, config, crvo.DisplayName);
             _dkfdowndrymask = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(DKFDownDryMask);
 
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms DRY Mask").SetID("DRYMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0", SnmpType.Integer32, config, crvo.DisplayName);
             _centeralarmdrymask = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(CenterAlarmDryMask);
 
             // Kept in _fieldlist like the masks, and the only field checked by
             // IsParameterMismatch.
             crvo = new CommandField(new CommandFieldConfig().SetDisplayName("Dry Contact Polarity").SetID("TRAPMASK"));
-            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0", 2, config, crvo.DisplayName);
+            toadd = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0", SnmpType.Integer32, config, crvo.DisplayName);
             _centeralarmdrypolarity = new SNMPCommandField(crvo, toadd);
             _fieldlist.Add(CenterAlarmDryPolarity);
         }

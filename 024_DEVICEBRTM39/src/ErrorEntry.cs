@@ -36,42 +36,42 @@ namespace DEVICE_BRTM39
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Data Index"), null, "---");
             // From field to field only the OID, the second argument and the name change. The
             // remaining arguments are the same for all eight.
-            SNMPField dataIndexSNMP = new SNMPField(dataIndexOid, 2, cFg, dataIndexField.DisplayName, -1, 2, 1500 );
+            SNMPField dataIndexSNMP = new SNMPField(dataIndexOid, SnmpType.Integer32, cFg, dataIndexField.DisplayName, -1, 2, 1500 );
             DataIndex = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Timestamp"), null, "---");
-            dataIndexSNMP = new SNMPField(timeStampOid, 4, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(timeStampOid, SnmpType.OctetString, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             TimeStamp = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Type"), null, "---");
-            dataIndexSNMP = new SNMPField(typeOid, 66, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(typeOid, SnmpType.Gauge32, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             Type = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Alarm Value 1"), null, "---");
-            dataIndexSNMP = new SNMPField(alarmValue1Oid, 66, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(alarmValue1Oid, SnmpType.Gauge32, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             AlarmValue1 = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Alarm Value 2"), null, "---");
-            dataIndexSNMP = new SNMPField(alarmValue2Oid, 66, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(alarmValue2Oid, SnmpType.Gauge32, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             AlarmValue2 = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Alarm Value 3"), null, "---");
-            dataIndexSNMP = new SNMPField(alarmValue3Oid, 66, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(alarmValue3Oid, SnmpType.Gauge32, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             AlarmValue3 = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Alarm Value 4"), null, "---");
-            dataIndexSNMP = new SNMPField(alarmValue4Oid, 66, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(alarmValue4Oid, SnmpType.Gauge32, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             AlarmValue4 = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
 
             dataIndexField = new CommonHelpers.CommandField(
                 new CommonHelpers.CommandFieldConfig().SetDisplayName("Record ID"), null, "---");
-            dataIndexSNMP = new SNMPField(recordIDOid, 66, cFg, dataIndexField.DisplayName, -1, 2, 1500);
+            dataIndexSNMP = new SNMPField(recordIDOid, SnmpType.Gauge32, cFg, dataIndexField.DisplayName, -1, 2, 1500);
             RecordID = new SNMPCommandField(dataIndexField, dataIndexSNMP, null, null, null, null, null);
         }
 

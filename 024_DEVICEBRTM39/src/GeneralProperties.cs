@@ -142,53 +142,53 @@ namespace DEVICE_BRTM39
             this._downlinkfreq = new CommandField("Downlink:", "", "", "", _deviceparameters, "---");
 
             CommandField config__DeviceType = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters);
-            SNMPField field__DeviceType = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", 4, snmpconfig, config__DeviceType.DisplayName);
+            SNMPField field__DeviceType = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", SnmpType.OctetString, snmpconfig, config__DeviceType.DisplayName);
             this._deviceType = new SNMPCommandField(config__DeviceType, field__DeviceType, null);
             this._fieldlist.Add(this.DeviceType);
 
             CommandField config_SerialNumber = new CommandField(new CommandFieldConfig().SetDisplayName("Serial Number"), _deviceparameters);
-            SNMPField field_SerialNumber = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.3.0", 4, snmpconfig, config_SerialNumber.DisplayName);
+            SNMPField field_SerialNumber = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.3.0", SnmpType.OctetString, snmpconfig, config_SerialNumber.DisplayName);
             this._serialnumber = new SNMPCommandField(config_SerialNumber, field_SerialNumber, null);
             this._fieldlist.Add(this.SerialNumber);
 
             CommandField config_Version = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters);
-            SNMPField field_Version = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", 4, snmpconfig, config_Version.DisplayName);
+            SNMPField field_Version = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", SnmpType.OctetString, snmpconfig, config_Version.DisplayName);
             this._version = new SNMPCommandField(config_Version, field_Version, null);
             this._fieldlist.Add(this.Version);
 
             CommandField config_ManDate = new CommandField(new CommandFieldConfig().SetDisplayName("Manufact. Date"), _deviceparameters);
-            SNMPField field_ManDate = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.5.0", 4, snmpconfig, config_ManDate.DisplayName);
+            SNMPField field_ManDate = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.5.0", SnmpType.OctetString, snmpconfig, config_ManDate.DisplayName);
             this._mandate = new SNMPCommandField(config_ManDate, field_ManDate, null);
             this._fieldlist.Add(this.ManDate);
 
             // The ID set here is the key SyncData uses to store the frequency code in the device
             // parameters.
             CommandField config_FreqCode = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency Code").SetID("FREQCODE"), _deviceparameters);
-            SNMPField field_FreqCode = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", 4, snmpconfig, config_FreqCode.DisplayName);
+            SNMPField field_FreqCode = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.6.0", SnmpType.OctetString, snmpconfig, config_FreqCode.DisplayName);
             this._freqcode = new SNMPCommandField(config_FreqCode, field_FreqCode, null);
             this._fieldlist.Add(this.FreqCode);
 
             CommandField config_BandWidth = new CommandField(new CommandFieldConfig().SetDisplayName("Bandwidth(MHz)"), _deviceparameters);
-            SNMPField field_BandWidth = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.7.0", 4, snmpconfig, config_BandWidth.DisplayName);
+            SNMPField field_BandWidth = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.7.0", SnmpType.OctetString, snmpconfig, config_BandWidth.DisplayName);
             this._bandwidth = new SNMPCommandField(config_BandWidth, field_BandWidth, null);
             this._fieldlist.Add(this.BandWidth);
 
             // Shown as "Remark" with ID "REMARK". It is the only field returned by GetFieldConfig
             // when onlyconfig is true.
             CommandField config_Iden = new CommandField(new CommandFieldConfig().SetDisplayName("Remark").SetID("REMARK"), _deviceparameters);
-            SNMPField field_Iden = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0", 4, snmpconfig, config_Iden.DisplayName);
+            SNMPField field_Iden = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.9.0", SnmpType.OctetString, snmpconfig, config_Iden.DisplayName);
             this._iden = new SNMPCommandField(config_Iden, field_Iden, null);
             this._fieldlist.Add(this.Iden);
 
             // ActUserPrivilege and FirstTimeSetup are polled with the other fields but are left
             // out of GetFieldConfig.
             CommandField config_ActUserPrivilege = new CommandField(new CommandFieldConfig().SetDisplayName("ActUserPriv"), _deviceparameters);
-            SNMPField field_ActUserPrivilege = new SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", 2, snmpconfig, config_ActUserPrivilege.DisplayName);
+            SNMPField field_ActUserPrivilege = new SNMPField("1.3.6.1.4.1.38142.2.1.6.60.0", SnmpType.Integer32, snmpconfig, config_ActUserPrivilege.DisplayName);
             this._actuserprivilege = new SNMPCommandField(config_ActUserPrivilege, field_ActUserPrivilege, null);
             this._fieldlist.Add(this.ActUserPrivilege);
 
             CommandField config_FirstTimeSetup = new CommandField(new CommandFieldConfig().SetDisplayName("FirstTimeSetup"), _deviceparameters);
-            SNMPField field_FirstTimeSetup = new SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", 2, snmpconfig, config_FirstTimeSetup.DisplayName);
+            SNMPField field_FirstTimeSetup = new SNMPField("1.3.6.1.4.1.38142.2.1.6.55.0", SnmpType.Integer32, snmpconfig, config_FirstTimeSetup.DisplayName);
             this._firsttimesetup = new SNMPCommandField(config_FirstTimeSetup, field_FirstTimeSetup, null);
             this._fieldlist.Add(this.FirstTimeSetup);
 
@@ -197,7 +197,7 @@ namespace DEVICE_BRTM39
                 .SetDisplayName("Hardware Version"),
             _deviceparameters);
 
-            SNMPField field_HWVersion = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", 4, snmpconfig, config_HWVersion.DisplayName);
+            SNMPField field_HWVersion = new SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.25.0", SnmpType.OctetString, snmpconfig, config_HWVersion.DisplayName);
             this._hwversion = new SNMPCommandField(config_HWVersion, field_HWVersion, null);
             this._fieldlist.Add(this.HWVersion);
         }

@@ -60,66 +60,66 @@ namespace DEVICE_BRTM39
             this._fieldlist = new List<SNMPCommandField>();
             SNMPConfig snmpconfig = SNMPConfig.GetConfig(actparameters);
             CommandField commandField = new CommandField("Type", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            SNMPChannel.SNMPField snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.5.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            SNMPChannel.SNMPField snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.5.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._managertype = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.ManagerType);
             commandField = new CommandField("HW. Version", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.10.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.10.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._managerhw = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.ManagerHW);
             commandField = new CommandField("FW. Version", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.15.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.15.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._managerfw = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.ManagerFW);
             // IsBlockError compares this field's text with CONNECTED. If the converter wording
             // changes, the whole block is flagged as an error.
             commandField = new CommandField("Connection", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", (byte)2, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.5.20.0", SnmpType.Integer32, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._managerconnected = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InConnectedConverter, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.ManagerConnected);
             commandField = new CommandField("Main Supply", "V", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.5.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.5.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._mainsupply = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.MainSupply);
             commandField = new CommandField("Battery Supply", "V", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.10.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.10.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._batterysupply = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.BatterySupply);
             // Both supply states use the same converter. Their alarm levels are set separately, in
             // RefreshAlarms.
             commandField = new CommandField("Main Supply State", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.15.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.15.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._mainsupplystate = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InLowOkConverter, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.MainSupplyState);
             commandField = new CommandField("Battery State", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.20.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.20.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._batterysupplystate = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InLowOkConverter, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.BatterySupplyState);
             commandField = new CommandField("Relay State", "", "", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.25.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.10.25.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._relaystate = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InRelayConverter, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.RelayState);
             // Only the five threshold fields pass a third CommandField argument. The same five are
             // compared in IsParameterMismatch and returned by GetFieldConfig when onlyconfig is
             // set. Adding or removing a threshold means changing all three places.
             commandField = new CommandField("Main to Battery", "V", "PMMTB", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.5.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.5.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._maintobattery = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.MainToBattery);
             commandField = new CommandField("Battery to Main", "V", "PMBTM", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.10.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.10.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._batterytomain = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.BatterytoMain);
             commandField = new CommandField("Battery Guard Voltage", "V", "PMBGU", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.15.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.15.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._batteryguard = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.BatteryGuard);
             commandField = new CommandField("Battery Turn On Voltage", "V", "PMBTO", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.20.0", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.20.0", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._batteryturnon = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.BatteryTurnOn);
             commandField = new CommandField("Battery Timeout", "s", "PMBSOT", "", this._deviceparameters, "---", System.Windows.Visibility.Visible);
-            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.25.0", (byte)2, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.10.15.25.0", SnmpType.Integer32, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._batteryswitchofftime = new SNMPCommandField(commandField: commandField, snmpfield: snmpField, snmpfieldfallback: null, snmpfieldini: null, fieldvalueconverter: null, fieldalarmconverter: null, sendvalueconverter: null);
             this._fieldlist.Add(this.BatterySwitchOffTime);
         }

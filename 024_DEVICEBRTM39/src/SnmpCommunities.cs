@@ -37,19 +37,19 @@ namespace DEVICE_BRTM39
             this._fieldlist = new List<SNMPCommandField>();
             SNMPConfig snmpconfig = SNMPConfig.GetConfig(actparameters);
             CommandField commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 1"), this._deviceparameters, "---");
-            SNMPChannel.SNMPField snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            SNMPChannel.SNMPField snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._readCommunity1 = new SNMPCommandField(commandfield: commandField, snmpfield: snmpField, inisnmpfield: null, factorysnmpfield: null, fieldconverter: null, alarmconverter: null, sendconverter: null);
             this._fieldlist.Add(this.ReadCommunity1);
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Read Community 2"), this._deviceparameters, "---");
-            snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._readCommunity2 = new SNMPCommandField(commandfield: commandField, snmpfield: snmpField, inisnmpfield: null, factorysnmpfield: null, fieldconverter: null, alarmconverter: null, sendconverter: null);
             this._fieldlist.Add(this.ReadCommunity2);
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 1"), this._deviceparameters, "---");
-            snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._writeCommunity1 = new SNMPCommandField(commandfield: commandField, snmpfield: snmpField, inisnmpfield: null, factorysnmpfield: null, fieldconverter: null, alarmconverter: null, sendconverter: null);
             this._fieldlist.Add(this.WriteCommunity1);
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Write Community 2"), this._deviceparameters, "---");
-            snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", (byte)4, snmpconfig, commandField.DisplayName, -1, 2, 1500);
+            snmpField = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", SnmpType.OctetString, snmpconfig, commandField.DisplayName, -1, 2, 1500);
             this._writeCommunity2 = new SNMPCommandField(commandfield: commandField, snmpfield: snmpField, inisnmpfield: null, factorysnmpfield: null, fieldconverter: null, alarmconverter: null, sendconverter: null);
             this._fieldlist.Add(this.WriteCommunity2);
         }
