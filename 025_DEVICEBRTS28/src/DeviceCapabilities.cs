@@ -250,102 +250,102 @@ namespace DEVICE_BRTS28
 
             // The text of this field is parsed by GetVersion for the capability 23 rule.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("FirmwareVersion"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", 4, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.1.4.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _firmwareVersion = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(FirmwareVersion);
 
             // The text of this field is searched for "RTS28" by FunctionBySoftwareVersion.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", 4, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.1.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _deviceType = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(DeviceType);
 
             // This value is the bit field that IsFunctionAvailable tests with the capability
             // index.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.15.127.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.15.127.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _deviceOptions = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(DeviceOptions);
 
             // Each option field below backs one or more capability indexes in _optionDictionary. A
             // value above zero marks those indexes as installed.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("DryContactOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.15.1.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.15.1.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _dryContactOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(DryContactOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("FanOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.10.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _fanOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(FanOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.20.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _extAlarmOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(ExtAlarmOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("ModemOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.30.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.30.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _modemOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(ModemOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("DigitKFOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _digitKFOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(DigitKFOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("TamperOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.40.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.40.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _tamperOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(TamperOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("TurboOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _turboOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(TurboOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _adapGainOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(AdapGainOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("MuteOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _muteOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(MuteOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("ErrorLogOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.72.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.72.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _errorLogOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(ErrorLogOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("RTCOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.74.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.74.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _rtcOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(RTCOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("ALCInDBmOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _alcInDbmOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(AlcInDbmOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("MultiGainOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.76.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.76.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _multiGainOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(MultiGainOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("AutoTurboOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _autoTurboOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(AutoTurboOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainSpeedOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _adapGainSpeedOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(AdapGainSpeedOption);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("PowerManagerOption"), null, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _powerManagerOption = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(PowerManagerOption);
         }

@@ -60,12 +60,12 @@ namespace DEVICE_BRTS28
             config = MelveTro.SNMPConfig.GetConfig(actparameters);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Min. SNMP Version").SetID("MINSNMP"), _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _minsnmpversion = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(MinSNMPVersion);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("SNMP Context Name"), _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", 4, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0", Lextm.SharpSnmpLib.SnmpType.OctetString, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _snmpContext = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(SNMPContext);
 
@@ -73,24 +73,24 @@ namespace DEVICE_BRTS28
             // so reads and writes use one mapping.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Global Trap Enable").SetID("GLOBALTRAPEN").SetFieldValueConverter(BRTS28Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRTS28Parameters.InEnabledDisabledConverter), 
                 _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _globaltrapen = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(GlobalTrapEn);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Trap Enable").SetID("HBEN").SetFieldValueConverter(BRTS28Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRTS28Parameters.InEnabledDisabledConverter), 
                 _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _hbenable = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(HBEnable);
 
             // Both interval fields are shown in seconds.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Alarm Trap Interval").SetID("TFI").SetUnit("s"), _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _trapintervalfailed = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(TrapintervalFailed);
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Heartbeat Interval").SetID("THBI").SetUnit("s"), _deviceparameters, "---");
-            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", 2, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
+            snmpfld = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, cf.DisplayName, index: -1, retries: 2, timeout: 1500);
             _trapintervalhb = new SNMPCommandField(cf, snmpfld);
             _fieldlist.Add(TrapintervalHB);
 
