@@ -1,11 +1,11 @@
 using Lextm.SharpSnmpLib;
+using CommonDeviceModules;
 using CommonDeviceModules.ParameterBlock;
 using CommonHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using CDM23 = CommonDeviceModules;
 using CH = CommonHelpers;
 
 namespace OPTICAL_SLAVE
@@ -20,12 +20,12 @@ namespace OPTICAL_SLAVE
         private int _rfIndex = 1;
         private int _slaveIndex = 1;
 
-        private CDM23.SNMPCommandField _ldMonitorV;
-        private CDM23.SNMPCommandField _ldMonitordBm;
+        private SNMPCommandField _ldMonitorV;
+        private SNMPCommandField _ldMonitordBm;
         private CommandField _ldAlarm;
 
-        private CDM23.SNMPCommandField _pdMonitorV;
-        private CDM23.SNMPCommandField _pdMonitordBm;
+        private SNMPCommandField _pdMonitorV;
+        private SNMPCommandField _pdMonitordBm;
         private CommandField _pdAlarm;
 
         private CommandField _ldMonitorA;
@@ -44,25 +44,25 @@ namespace OPTICAL_SLAVE
         private CommandField _rssiAlarmA;
         private CommandField _rssiAlarmB;
 
-        private CDM23.SNMPCommandField _centerTemperature;
-        private CDM23.SNMPCommandField _centervoltage;
-        private CDM23.SNMPCommandField _supplyVoltageA;
-        private CDM23.SNMPCommandField _supplyVoltageB;
+        private SNMPCommandField _centerTemperature;
+        private SNMPCommandField _centervoltage;
+        private SNMPCommandField _supplyVoltageA;
+        private SNMPCommandField _supplyVoltageB;
 
-        private CDM23.SNMPCommandField _fanState;
+        private SNMPCommandField _fanState;
 
-        private CDM23.SNMPCommandField _rfstate;
-        private CDM23.SNMPCommandField _rfonoff;
+        private SNMPCommandField _rfstate;
+        private SNMPCommandField _rfonoff;
 
-        private CDM23.SNMPCommandField _autoShen;
-        private CDM23.SNMPCommandField _autoShState;
+        private SNMPCommandField _autoShen;
+        private SNMPCommandField _autoShState;
 
-        private CDM23.SNMPCommandField _adapen;
-        private CDM23.SNMPCommandField _adaplevel;
+        private SNMPCommandField _adapen;
+        private SNMPCommandField _adaplevel;
 
-        private CDM23.SNMPCommandField _tamper;
+        private SNMPCommandField _tamper;
 
-        private CDM23.SNMPCommandField _fancurrent;
+        private SNMPCommandField _fancurrent;
 
         /// <summary>
         /// Every OID template below starts with this prefix, and GenerateOid receives the prefix
@@ -83,12 +83,12 @@ namespace OPTICAL_SLAVE
         }
 
 
-        public CDM23.SNMPCommandField LDMonitorV { get => _ldMonitorV; }
-        public CDM23.SNMPCommandField LDMonitordBm { get => _ldMonitordBm; }
+        public SNMPCommandField LDMonitorV { get => _ldMonitorV; }
+        public SNMPCommandField LDMonitordBm { get => _ldMonitordBm; }
         public CommandField LDAlarm { get => _ldAlarm; }
 
-        public CDM23.SNMPCommandField PDMonitorV { get => _pdMonitorV; }
-        public CDM23.SNMPCommandField PDMonitordBm { get => _pdMonitordBm; }
+        public SNMPCommandField PDMonitorV { get => _pdMonitorV; }
+        public SNMPCommandField PDMonitordBm { get => _pdMonitordBm; }
         public CommandField PDAlarm { get => _pdAlarm; }
 
         public CommandField LDMonitorA { get => _ldMonitorA; }
@@ -107,23 +107,23 @@ namespace OPTICAL_SLAVE
         public CommandField RSSIAlarmA { get => _rssiAlarmA; }
         public CommandField RSSIAlarmB { get => _rssiAlarmB; }
 
-        public CDM23.SNMPCommandField CenterTemperature { get => _centerTemperature; }
-        public CDM23.SNMPCommandField CenterVoltage { get => _centervoltage; }
-        public CDM23.SNMPCommandField SupplyVoltageA { get => _supplyVoltageA; }
-        public CDM23.SNMPCommandField SupplyVoltageB { get => _supplyVoltageB; }
+        public SNMPCommandField CenterTemperature { get => _centerTemperature; }
+        public SNMPCommandField CenterVoltage { get => _centervoltage; }
+        public SNMPCommandField SupplyVoltageA { get => _supplyVoltageA; }
+        public SNMPCommandField SupplyVoltageB { get => _supplyVoltageB; }
 
-        public CDM23.SNMPCommandField FanState { get => _fanState; }
-        public CDM23.SNMPCommandField RFState { get => _rfstate; }
+        public SNMPCommandField FanState { get => _fanState; }
+        public SNMPCommandField RFState { get => _rfstate; }
        
-        public CDM23.SNMPCommandField RFOnOff { get => _rfonoff; }
-        public CDM23.SNMPCommandField AutoShEn { get => _autoShen; }
-        public CDM23.SNMPCommandField AutoShState { get => _autoShState; }
+        public SNMPCommandField RFOnOff { get => _rfonoff; }
+        public SNMPCommandField AutoShEn { get => _autoShen; }
+        public SNMPCommandField AutoShState { get => _autoShState; }
        
-        public CDM23.SNMPCommandField AdapEn { get => _adapen; }
-        public CDM23.SNMPCommandField AdapLevel { get => _adaplevel; }
+        public SNMPCommandField AdapEn { get => _adapen; }
+        public SNMPCommandField AdapLevel { get => _adaplevel; }
 
-        public CDM23.SNMPCommandField Tamper { get => _tamper; }
-        public CDM23.SNMPCommandField FanCurrent { get => _fancurrent; }
+        public SNMPCommandField Tamper { get => _tamper; }
+        public SNMPCommandField FanCurrent { get => _fancurrent; }
 
         /// <summary>
         /// Only fields in the list get the new index. The collapsed alarm and state fields keep
@@ -146,7 +146,7 @@ namespace OPTICAL_SLAVE
             // collapsed alarm and state fields built next are never added. That keeps them out of
             // SyncData, ChangeDisplayIndex, IsBlockError and the SNMP lists; their alarm levels
             // change only through RefreshAlarms.
-            _fieldlist = new List<CDM23.SNMPCommandField>();
+            _fieldlist = new List<SNMPCommandField>();
 
             MelveTro.SNMPConfig defconfig = MelveTro.SNMPConfig.GetConfig(actparameters);
             CommandField define1extfield;
@@ -243,7 +243,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.1.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _ldMonitorV = new CDM23.SNMPCommandField(define1extfield, extfield1);
+            _ldMonitorV = new SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(LDMonitorV);
 
             conf = new CommandFieldConfig()
@@ -255,7 +255,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.2.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _pdMonitorV = new CDM23.SNMPCommandField(define1extfield, extfield1);
+            _pdMonitorV = new SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(PDMonitorV);
 
             conf = new CommandFieldConfig()
@@ -264,7 +264,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.20.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _ldMonitordBm = new CDM23.SNMPCommandField(define1extfield, extfield1);
+            _ldMonitordBm = new SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(LDMonitordBm);
 
             conf = new CommandFieldConfig()
@@ -273,7 +273,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.13.8.25.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _pdMonitordBm = new CDM23.SNMPCommandField(define1extfield, extfield1);
+            _pdMonitordBm = new SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(PDMonitordBm);
             #endregion
           
@@ -289,7 +289,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.4.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _centerTemperature = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
+            _centerTemperature = new SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(CenterTemperature);
 
             conf = new CommandFieldConfig()
@@ -299,7 +299,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.65.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _centervoltage = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
+            _centervoltage = new SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(CenterVoltage);
 
             conf = new CommandFieldConfig()
@@ -315,7 +315,7 @@ namespace OPTICAL_SLAVE
             // Tamper has no SNMP objects of its own. Its value and alarm level are both set in
             // RefreshAlarms from alarm bit 11, so it shows "---" until the first alarm list
             // arrives.
-            _tamper = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
+            _tamper = new SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(Tamper);
 
             // Auto shutdown state has no alarm-list bit. Its alarm level comes from
@@ -328,7 +328,7 @@ namespace OPTICAL_SLAVE
 
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
-            _autoShState = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
+            _autoShState = new SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(AutoShState);
 
             conf = new CommandFieldConfig()
@@ -337,7 +337,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _rfstate = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null, SlaveBaseParameters.InOnOffErrorConverter);
+            _rfstate = new SNMPCommandField(define1extfield, extfield1, null, null, SlaveBaseParameters.InOnOffErrorConverter);
             _fieldlist.Add(RFState);
 
             conf = new CommandFieldConfig()
@@ -347,7 +347,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.5.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _supplyVoltageA = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
+            _supplyVoltageA = new SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(SupplyVoltageA);
 
             conf = new CommandFieldConfig()
@@ -357,7 +357,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.6.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _supplyVoltageB = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null);
+            _supplyVoltageB = new SNMPCommandField(define1extfield, extfield1, null, null);
             _fieldlist.Add(SupplyVoltageB);
 
             conf = new CommandFieldConfig()
@@ -365,7 +365,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.9.0", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _fanState = new CDM23.SNMPCommandField(define1extfield, extfield1, null, null, SlaveBaseParameters.InOnOffErrorConverter);
+            _fanState = new SNMPCommandField(define1extfield, extfield1, null, null, SlaveBaseParameters.InOnOffErrorConverter);
             _fieldlist.Add(FanState);
 
             ///////////////Fan Current
@@ -376,7 +376,7 @@ namespace OPTICAL_SLAVE
             define1extfield = new CommandField(conf, _deviceparameters, "---");
             extfield1 = new MelveTro.SNMPChannel.SNMPField((".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.7.0"), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
 
-            _fancurrent = new CDM23.SNMPCommandField(define1extfield, extfield1);
+            _fancurrent = new SNMPCommandField(define1extfield, extfield1);
             _fieldlist.Add(FanCurrent);
 
             #endregion
@@ -397,7 +397,7 @@ namespace OPTICAL_SLAVE
             extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.5.4.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
 
-            _rfonoff = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
+            _rfonoff = new SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(RFOnOff);
 
             // Adaptive gain enable uses the same three-OID scheme, at indexes 2 to 4 under entry
@@ -412,7 +412,7 @@ namespace OPTICAL_SLAVE
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
-            _adapen = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
+            _adapen = new SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(AdapEn);
 
             // The level is read and sent as an octet string, not an integer, with all three
@@ -426,7 +426,7 @@ namespace OPTICAL_SLAVE
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.5.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
             extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.6.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
             extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.35.1.7.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.OctetString, defconfig, define1extfield.DisplayName);
-            _adaplevel = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
+            _adaplevel = new SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(AdapLevel);
 
 
@@ -442,7 +442,7 @@ namespace OPTICAL_SLAVE
             extfield1 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.2.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             extfield2 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.3.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
             extfield3 = new MelveTro.SNMPChannel.SNMPField((HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.4.1", _oidPreTag, _rfIndex, _slaveIndex)), SnmpType.Integer32, defconfig, define1extfield.DisplayName);
-            _autoShen = new CDM23.SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
+            _autoShen = new SNMPCommandField(define1extfield, extfield1, extfield2, extfield3);
             _fieldlist.Add(AutoShEn);
 
 
@@ -515,7 +515,7 @@ namespace OPTICAL_SLAVE
         /// </summary>
         public override bool IsParameterMismatch(CheckMode checkMode)
         {
-            List<CDM23.SNMPCommandField> fieldlistToCompare = new List<CDM23.SNMPCommandField>();
+            List<SNMPCommandField> fieldlistToCompare = new List<SNMPCommandField>();
 
             fieldlistToCompare.Add(RFOnOff);
             fieldlistToCompare.Add(AdapEn);
@@ -559,7 +559,7 @@ namespace OPTICAL_SLAVE
 
         }
 
-        public override List<CDM23.SNMPCommandField> GetFields()
+        public override List<SNMPCommandField> GetFields()
         {
             return FieldList;
         }
