@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using CH = CommonHelpers;
 
 namespace OPTICAL_SLAVE
 {
