@@ -229,21 +229,21 @@ namespace DEVICE_DDAS.UserControls
                 }
             }
             DataPoint uplinkMax = UplinkISOLSeries.Points.FindMaxByValue();
-            DataPoint dwonlinkMax = DownlinkISOLSeries.Points.FindMaxByValue();
+            DataPoint downlinkMax = DownlinkISOLSeries.Points.FindMaxByValue();
             DataPoint uplinkMin = UplinkISOLSeries.Points.FindMinByValue();
-            DataPoint dwonlinkMin = DownlinkISOLSeries.Points.FindMinByValue();
+            DataPoint downlinkMin = DownlinkISOLSeries.Points.FindMinByValue();
             // ChartAreas[0] is FreqChart, the first area declared in the XAML, so this method
             // adjusts only its Y axis. The limits are only ever widened here, never
             // narrowed.
-            if (DummyChart.ChartAreas[0].AxisY.Maximum < Math.Max(uplinkMax.YValues[0], dwonlinkMax.YValues[0]))
+            if (DummyChart.ChartAreas[0].AxisY.Maximum < Math.Max(uplinkMax.YValues[0], downlinkMax.YValues[0]))
             {
                 // Adds five percent headroom above the combined peak: a 40 dB peak sets the
                 // maximum to 42.
-                DummyChart.ChartAreas[0].AxisY.Maximum = Math.Max(uplinkMax.YValues[0], dwonlinkMax.YValues[0]) + Math.Abs(Math.Max(uplinkMax.YValues[0], dwonlinkMax.YValues[0])) * 0.05;
+                DummyChart.ChartAreas[0].AxisY.Maximum = Math.Max(uplinkMax.YValues[0], downlinkMax.YValues[0]) + Math.Abs(Math.Max(uplinkMax.YValues[0], downlinkMax.YValues[0])) * 0.05;
             }
-            if (DummyChart.ChartAreas[0].AxisY.Minimum > Math.Min(uplinkMin.YValues[0], dwonlinkMin.YValues[0]))
+            if (DummyChart.ChartAreas[0].AxisY.Minimum > Math.Min(uplinkMin.YValues[0], downlinkMin.YValues[0]))
             {
-                DummyChart.ChartAreas[0].AxisY.Minimum = Math.Min(uplinkMin.YValues[0], dwonlinkMin.YValues[0]) - Math.Abs(Math.Min(uplinkMin.YValues[0], dwonlinkMin.YValues[0])) * 0.05;
+                DummyChart.ChartAreas[0].AxisY.Minimum = Math.Min(uplinkMin.YValues[0], downlinkMin.YValues[0]) - Math.Abs(Math.Min(uplinkMin.YValues[0], downlinkMin.YValues[0])) * 0.05;
             }
             DummyChart.Invalidate();
             return false;
@@ -291,16 +291,16 @@ namespace DEVICE_DDAS.UserControls
                 }
             }
             DataPoint uplinkMax = UplinkTimeSeries.Points.FindMaxByValue();
-            DataPoint dwonlinkMax = DownlinkTimeSeries.Points.FindMaxByValue();
+            DataPoint downlinkMax = DownlinkTimeSeries.Points.FindMaxByValue();
             DataPoint uplinkMin = UplinkTimeSeries.Points.FindMinByValue();
-            DataPoint dwonlinkMin = DownlinkTimeSeries.Points.FindMinByValue();
-            if (TimeChart.AxisY.Maximum < Math.Max(uplinkMax.YValues[0], dwonlinkMax.YValues[0]))
+            DataPoint downlinkMin = DownlinkTimeSeries.Points.FindMinByValue();
+            if (TimeChart.AxisY.Maximum < Math.Max(uplinkMax.YValues[0], downlinkMax.YValues[0]))
             {
-                TimeChart.AxisY.Maximum = Math.Max(uplinkMax.YValues[0], dwonlinkMax.YValues[0]) + Math.Abs(Math.Max(uplinkMax.YValues[0], dwonlinkMax.YValues[0])) * 0.05;
+                TimeChart.AxisY.Maximum = Math.Max(uplinkMax.YValues[0], downlinkMax.YValues[0]) + Math.Abs(Math.Max(uplinkMax.YValues[0], downlinkMax.YValues[0])) * 0.05;
             }
-            if (TimeChart.AxisY.Minimum > Math.Min(uplinkMin.YValues[0], dwonlinkMin.YValues[0]))
+            if (TimeChart.AxisY.Minimum > Math.Min(uplinkMin.YValues[0], downlinkMin.YValues[0]))
             {
-                TimeChart.AxisY.Minimum = Math.Min(uplinkMin.YValues[0], dwonlinkMin.YValues[0]) - Math.Abs(Math.Min(uplinkMin.YValues[0], dwonlinkMin.YValues[0])) * 0.05;
+                TimeChart.AxisY.Minimum = Math.Min(uplinkMin.YValues[0], downlinkMin.YValues[0]) - Math.Abs(Math.Min(uplinkMin.YValues[0], downlinkMin.YValues[0])) * 0.05;
             }
             DummyChart.Invalidate();
             return false;
