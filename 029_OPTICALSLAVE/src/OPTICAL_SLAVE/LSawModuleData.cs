@@ -106,81 +106,81 @@ namespace OPTICAL_SLAVE
       CommandField commandField1 = new CommandField(new CommandFieldConfig().SetDisplayName("RF State").SetFieldValueConverter(SlaveBaseParameters.InOnOffErrorConverter).SetFieldAlarmConverter(SlaveBaseParameters.OnOffAlarmConverter), this._deviceparameters, "---");
       // Each OID template is combined with _oidPreTag, _rfIndex and _slaveIndex, so the same
       // template serves every slave and RF position.
-      SNMPChannel.SNMPField readGetObject = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.4.0", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField1.DisplayName);
+      SNMPChannel.SNMPField readGetObject = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.4.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField1.DisplayName);
       this._rfState = new SNMPCommandField(commandField1, readGetObject, null, null, null, null, null);
       this._fieldlist.Add(this.RFState);
       CommandField commandField2 = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive State").SetFieldValueConverter(SlaveBaseParameters.InOverdriveConverter).SetFieldAlarmConverter(SlaveBaseParameters.OverdriveAlarmConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject1 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.6.0", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField2.DisplayName);
+      SNMPChannel.SNMPField readGetObject1 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.6.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField2.DisplayName);
       this._overdrivestate = new SNMPCommandField(commandField2, readGetObject1, null, null, null, null, null);
       this._fieldlist.Add(this.OverdriveState);
       CommandField commandField3 = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB").SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject2 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.17.0", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField3.DisplayName);
+      SNMPChannel.SNMPField readGetObject2 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.17.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField3.DisplayName);
       this._overdriveLevel = new SNMPCommandField(commandField3, readGetObject2, null, null, null, null, null);
       this._fieldlist.Add(this.OverdriveLevel);
       CommandField commandField4 = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm").SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject3 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.7.0", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField4.DisplayName);
+      SNMPChannel.SNMPField readGetObject3 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.7.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField4.DisplayName);
       this._forwardpower = new SNMPCommandField(commandField4, readGetObject3, null, null, null, null, null);
       this._fieldlist.Add(this.ForwardPower);
       CommandField commandField5 = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A").SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.8.0", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField5.DisplayName);
+      SNMPChannel.SNMPField readGetObject4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.8.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField5.DisplayName);
       this._current = new SNMPCommandField(commandField5, readGetObject4, null, null, null, null, null);
       this._fieldlist.Add(this.Current);
       // The control is collapsed in the view, but the value is still read and synced like the
       // other status fields.
       CommandField commandField6 = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V").SetControlVisible(Visibility.Collapsed).SetFieldValueConverter(SlaveBaseParameters.LimitDecPlacesConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject5 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.5.0", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField6.DisplayName);
+      SNMPChannel.SNMPField readGetObject5 = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.5.0", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField6.DisplayName);
       this._alcregvolt = new SNMPCommandField(commandField6, readGetObject5, null, null, null, null, null);
       this._fieldlist.Add(this.ALCRegVolt);
       CommandField commandField7 = new CommandField(new CommandFieldConfig().SetDisplayName("Mute State").SetFieldValueConverter(SlaveBaseParameters.InActiveConverter).SetFieldAlarmConverter(SlaveBaseParameters.ActiveAlarmConverter).SetControlVisible(Visibility.Visible), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject6 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.5.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField7.DisplayName);
+      SNMPChannel.SNMPField readGetObject6 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.5.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField7.DisplayName);
       this._mutestate = new SNMPCommandField(commandField7, readGetObject6, null, null, null, null, null);
       this._fieldlist.Add(this.MuteState);
       CommandField commandField8 = new CommandField(new CommandFieldConfig().SetDisplayName("Gain").SetUnit("dB").SetID("GAIN").SetGroupID("SETPARAM"), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject7 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField8.DisplayName);
+      SNMPChannel.SNMPField readGetObject7 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField8.DisplayName);
       // For settable fields, the read OID and the two extra OIDs sit in neighbouring columns of
       // the same row: 2, 3 and 4 here.
-      SNMPChannel.SNMPField setObject1 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField8.DisplayName);
-      SNMPChannel.SNMPField snmpField1 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField8.DisplayName);
+      SNMPChannel.SNMPField setObject1 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField8.DisplayName);
+      SNMPChannel.SNMPField snmpField1 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField8.DisplayName);
       this._gain = new SNMPCommandField(commandField8, readGetObject7, setObject1, snmpField1, null, null, null);
       this._fieldlist.Add(this.Gain);
       CommandField commandField9 = new CommandField(new CommandFieldConfig().SetDisplayName("Gain (B)").SetUnit("dB").SetID("GAIN").SetGroupID("SETPARAM"), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject8 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.5.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField9.DisplayName);
-      SNMPChannel.SNMPField setObject2 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.6.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField9.DisplayName);
-      SNMPChannel.SNMPField snmpField2 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.7.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField9.DisplayName);
+      SNMPChannel.SNMPField readGetObject8 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.5.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField9.DisplayName);
+      SNMPChannel.SNMPField setObject2 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.6.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField9.DisplayName);
+      SNMPChannel.SNMPField snmpField2 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.2.1.7.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField9.DisplayName);
       this._gainB = new SNMPCommandField(commandField9, readGetObject8, setObject2, snmpField2, null, null, null);
       this._fieldlist.Add(this.GainB);
       // TruncConverter shapes the displayed ALC level. The unit is dBm.
       CommandField commandField10 = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALCUP").SetGroupID("SETPARAM").SetFieldValueConverter(SlaveBaseParameters.TruncConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject9 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.1.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField10.DisplayName);
-      SNMPChannel.SNMPField setObject3 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.1.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField10.DisplayName);
-      SNMPChannel.SNMPField snmpField3 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.1.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 4, (IConfigSNMP) config, prename + commandField10.DisplayName);
+      SNMPChannel.SNMPField readGetObject9 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.1.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField10.DisplayName);
+      SNMPChannel.SNMPField setObject3 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.1.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField10.DisplayName);
+      SNMPChannel.SNMPField snmpField3 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.1.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 4, config, prename + commandField10.DisplayName);
       this._alc = new SNMPCommandField(commandField10, readGetObject9, setObject3, snmpField3, null, null, null);
       this._fieldlist.Add(this.ALC);
       // The same converter is used for display and for sending, so the text shown is the text
       // converted back on write.
       CommandField commandField11 = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetID("OVERP").SetGroupID("SETPARAM").SetFieldValueConverter(SlaveBaseParameters.InEnabledDisabledConverter).SetSendValueConverter(SlaveBaseParameters.InEnabledDisabledConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject10 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
-      SNMPChannel.SNMPField setObject4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
-      SNMPChannel.SNMPField snmpField4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField11.DisplayName);
+      SNMPChannel.SNMPField readGetObject10 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField11.DisplayName);
+      SNMPChannel.SNMPField setObject4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField11.DisplayName);
+      SNMPChannel.SNMPField snmpField4 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.3.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField11.DisplayName);
       this._overdriveprot = new SNMPCommandField(commandField11, readGetObject10, setObject4, snmpField4, null, null, null);
       this._fieldlist.Add(this.OverdriveProt);
       CommandField commandField12 = new CommandField(new CommandFieldConfig().SetDisplayName("Mute").SetID("MUTE").SetGroupID("SETPARAM").SetFieldValueConverter(SlaveBaseParameters.InEnabledDisabledConverter).SetSendValueConverter(SlaveBaseParameters.InEnabledDisabledConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject11 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField12.DisplayName);
-      SNMPChannel.SNMPField setObject5 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField12.DisplayName);
-      SNMPChannel.SNMPField snmpField5 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField12.DisplayName);
+      SNMPChannel.SNMPField readGetObject11 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.2.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField12.DisplayName);
+      SNMPChannel.SNMPField setObject5 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.3.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField12.DisplayName);
+      SNMPChannel.SNMPField snmpField5 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.4.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField12.DisplayName);
       this._muteen = new SNMPCommandField(commandField12, readGetObject11, setObject5, snmpField5, null, null, null);
       this._fieldlist.Add(this.MuteEn);
       // TruncConverter shapes the displayed mute level. The unit is dBm.
       CommandField commandField13 = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Level").SetID("MUTEL").SetUnit("dBm").SetGroupID("SETPARAM").SetFieldValueConverter(SlaveBaseParameters.TruncConverter), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject12 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.9.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField13.DisplayName);
-      SNMPChannel.SNMPField setObject6 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.10.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField13.DisplayName);
-      SNMPChannel.SNMPField snmpField6 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.11.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField13.DisplayName);
+      SNMPChannel.SNMPField readGetObject12 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.9.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField13.DisplayName);
+      SNMPChannel.SNMPField setObject6 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.10.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField13.DisplayName);
+      SNMPChannel.SNMPField snmpField6 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.11.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField13.DisplayName);
       this._mutelevel = new SNMPCommandField(commandField13, readGetObject12, setObject6, snmpField6, null, null, null);
       this._fieldlist.Add(this.MuteLevel);
       CommandField commandField14 = new CommandField(new CommandFieldConfig().SetDisplayName("Mute Time").SetID("MUTES").SetUnit("(s)").SetGroupID("SETPARAM"), this._deviceparameters, "---");
-      SNMPChannel.SNMPField readGetObject13 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.6.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField14.DisplayName);
-      SNMPChannel.SNMPField setObject7 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.7.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField14.DisplayName);
-      SNMPChannel.SNMPField snmpField7 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.8.1", this._oidPreTag, this._rfIndex, this._slaveIndex), (byte) 2, (IConfigSNMP) config, prename + commandField14.DisplayName);
+      SNMPChannel.SNMPField readGetObject13 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.6.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField14.DisplayName);
+      SNMPChannel.SNMPField setObject7 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.7.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField14.DisplayName);
+      SNMPChannel.SNMPField snmpField7 = new SNMPChannel.SNMPField(HelperClass.GenerateOid("1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.4.25.1.8.1", this._oidPreTag, this._rfIndex, this._slaveIndex), 2, config, prename + commandField14.DisplayName);
       this._mutespeed = new SNMPCommandField(commandField14, readGetObject13, setObject7, snmpField7, null, null, null);
       this._fieldlist.Add(this.MuteSpeed);
     }
