@@ -326,15 +326,15 @@ namespace DEVICE_DDAS
                 if (alarmlist != null) {
                     // The (byte) cast types the conditional as byte, because the constant 2 fits
                     // in a byte. Flag set gives level 2, otherwise 0.
-                    CenterVoltage.FieldObject.SetAlarmLevel((alarmlist[5]) ? 2 : (byte)0);
-                    CenterCurrent.FieldObject.SetAlarmLevel((alarmlist[6]) ? 2 : (byte)0);
-                    LModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[10]) ? 2 : (byte)0);
-                    HModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[11]) ? 2 : (byte)0);
-                    FanState.FieldObject.SetAlarmLevel((alarmlist[7]) ? 2 : (byte)0);
+                    CenterVoltage.FieldObject.SetAlarmLevel((alarmlist[5]) ? 2 : 0);
+                    CenterCurrent.FieldObject.SetAlarmLevel((alarmlist[6]) ? 2 : 0);
+                    LModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[10]) ? 2 : 0);
+                    HModuleVoltage.FieldObject.SetAlarmLevel((alarmlist[11]) ? 2 : 0);
+                    FanState.FieldObject.SetAlarmLevel((alarmlist[7]) ? 2 : 0);
                     // The RF alarm ignores the alarm flags and comes from the converted text
                     // alone. Any text containing OFF, in any letter case, raises level 2.
-                    RFState.FieldObject.SetAlarmLevel((RFState.FieldObject.MomText.ToUpper().Contains("OFF")) ? 2 : (byte)0);
-                    Tamper.FieldObject.SetAlarmLevel((alarmlist[4]) ? 2 : (byte)0);
+                    RFState.FieldObject.SetAlarmLevel((RFState.FieldObject.MomText.ToUpper().Contains("OFF")) ? 2 : 0);
+                    Tamper.FieldObject.SetAlarmLevel((alarmlist[4]) ? 2 : 0);
                     // Tamper has no SNMP objects, so this call is the only place its value is set.
                     // OPEN or CLOSED follows flag 4.
                     Tamper.FieldObject.SetMomValue((alarmlist[4]) ? "OPEN" : "CLOSED", false, false, true);
@@ -344,7 +344,7 @@ namespace DEVICE_DDAS
                     if (PowerManagerState.FieldObject.MomText.ToUpper() == "CONNECTED") {
                         // The non-short-circuit | reads both flags, so index 29 must exist even
                         // when flag 28 is already set.
-                        PowerManagerState.FieldObject.SetAlarmLevel((alarmlist[28] | alarmlist[29]) ? 2 : (byte)0);
+                        PowerManagerState.FieldObject.SetAlarmLevel((alarmlist[28] | alarmlist[29]) ? 2 : 0);
                     } else {
                         PowerManagerState.FieldObject.SetAlarmLevel(2);
                     }
