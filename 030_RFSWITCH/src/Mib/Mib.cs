@@ -581,7 +581,7 @@ namespace RF_SWITCH.Mib
                     }
                 }
                 /// <summary>
-                /// Inside this class, Alarms and MonitoresParameters resolve to
+                /// Inside this class, Alarms and MonitoredParameters resolve to
                 /// SwitchMatrix.CenterProperties' own nested classes, not the same-named ones under
                 /// Pam.
                 /// </summary>
@@ -591,7 +591,7 @@ namespace RF_SWITCH.Mib
                     {
                         MonitoredValues.Initialize();
                         Alarms.Initialize();
-                        MonitoresParameters.Initialize();
+                        MonitoredParameters.Initialize();
                         Settings.Initialize();
                         MibBlock._initDone = true;
                     }
@@ -695,7 +695,7 @@ namespace RF_SWITCH.Mib
                     /// <summary>
                     /// Monitored scalars under ...10.15.10, numbered 1, 5, 10, 15 and 20.
                     /// </summary>
-                    internal class MonitoresParameters : MibBlock
+                    internal class MonitoredParameters : MibBlock
                     {
                         public static readonly MibEntry ixvefenBPBS84MainSupplyVoltage = new MibEntry("ixvefenBPBS84MainSupplyVoltage", ".1.3.6.1.4.1.38142.5.1.30.20.10.15.10.1.0", 4);
                         public static readonly MibEntry ixvefenBPBS84MainSupplyCurrent = new MibEntry("ixvefenBPBS84MainSupplyCurrent", ".1.3.6.1.4.1.38142.5.1.30.20.10.15.10.5.0", 4);
@@ -725,7 +725,7 @@ namespace RF_SWITCH.Mib
                             public const string ixvefenBPBS84RFSwitchstateMonitor = ".1.3.6.1.4.1.38142.5.1.30.20.10.15.10.20.0";
                         }
 
-                        static MonitoresParameters()
+                        static MonitoredParameters()
                         {
                             MibBlock._entries.Add(ixvefenBPBS84MainSupplyVoltage);
                             MibBlock._entries.Add(ixvefenBPBS84MainSupplyCurrent);
