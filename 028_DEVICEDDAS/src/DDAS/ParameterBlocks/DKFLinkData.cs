@@ -197,7 +197,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // holds runtime state, and .15 holds settings. The trailing .0 marks a scalar
             // instance.
             snMpvalue = linkid + ".5.2.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.OctetString, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
 
             _typeDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(TypeDKF);
@@ -206,49 +206,49 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             cfg = new CommandFieldConfig().SetDisplayName("SDR Serial");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.5.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.OctetString, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
             _serialDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(SerialDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Man. Date");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.10.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.OctetString, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
             _mandateDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(ManDateDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR HW. Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.15.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.OctetString, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
             _hwverDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(HwVerDkf);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR CPU Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.20.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.OctetString, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
             _cpuDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(CPUDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR FPGA Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.25.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.OctetString, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
             _fpgaDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(FPGADKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR MAX Ch.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.30.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _maxchDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(MaxChDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR MAX Band");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.35.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _maxbandDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(MaxBandDKF);
             
@@ -257,49 +257,49 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // HandleDKFState treats this field as connected only when its display text is exactly
             // "1".
             snMpvalue = linkid + ".5.40.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _connectedDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(ConnectedDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR ICE");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.70.1.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _ice = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(ICE);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR UNIBAND");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.70.5.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _uniband = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(UniBand);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR ISOL");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.70.10.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _isol = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(ISOL);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR 7MHz");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.70.15.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _mhz7 = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(MHz7);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Timed Mute");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.70.20.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _timedmute = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(TimedMute);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Spec. Anal.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".5.70.25.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _spectanal = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(SpectAnal);
             
@@ -307,7 +307,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetUnit("A");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".10.1.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _supplycurrenttDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(SupplyCurrentDKF);
             
@@ -315,7 +315,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetUnit("°C");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".10.5.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _tempDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(TempDKF);
             
@@ -324,7 +324,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // HandleDKFState parses the raw text of this field as an integer to tell booting from
             // connected.
             snMpvalue = linkid + ".10.10.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _statusDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(StatusDKF);
             
@@ -336,7 +336,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                  ;
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".10.15.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _overdrivestateDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(OverdriveStateDKF);            
 
@@ -345,7 +345,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 ;
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".10.16.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _overdrivelevelDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(OverdriveLevelDKF);
             
@@ -354,9 +354,9 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // Table entries end in .1 rather than .0. Columns .2 to .4 of the same row sit beside
             // the value column.
             snMpvalue = linkid + ".15.1.1.2.1";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
-            SNMPField snmpactive = new SNMPField(linkid + ".15.1.1.3.1", (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
-            SNMPField snmpfactory = new SNMPField(linkid + ".15.1.1.4.1", (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            SNMPField snmpactive = new SNMPField(linkid + ".15.1.1.3.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            SNMPField snmpfactory = new SNMPField(linkid + ".15.1.1.4.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _attenDKF = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(AttenDKF);
 
@@ -364,9 +364,9 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetID("MUTE");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".15.3.1.2.1";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
-            snmpactive = new SNMPField(linkid + ".15.3.1.3.1", (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
-            snmpfactory = new SNMPField(linkid + ".15.3.1.4.1", (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpactive = new SNMPField(linkid + ".15.3.1.3.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfactory = new SNMPField(linkid + ".15.3.1.4.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _alcDKFen = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(ALCDKFEn);
             
@@ -374,9 +374,9 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetID("ALC");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".15.3.1.5.1";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
-            snmpactive = new SNMPField(linkid + ".15.3.1.6.1", (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
-            snmpfactory = new SNMPField(linkid + ".15.3.1.7.1", (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpactive = new SNMPField(linkid + ".15.3.1.6.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfactory = new SNMPField(linkid + ".15.3.1.7.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             // Of the link-level fields, only the ALC level gets its extra column objects passed
             // in. That gives it more than one SNMP object in GetSNMPFields.
             _alcDKFLevel = new SNMPCommandField(field, snMpField, snmpactive, snmpfactory);
@@ -387,7 +387,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             field = new CommandField(cfg, _deviceparameters, "---");
             // Offset and feature values are scalars (.0) under .15.100, not table rows.
             snMpvalue = linkid + ".15.100.5.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _poweroffset = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(PowerOffset);
 
@@ -395,14 +395,14 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetID("DKFOFFSETINPUT");
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".15.100.10.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _inputdkfoffset = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(InputDKFOffset);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR FEAT");                
             field = new CommandField(cfg, _deviceparameters, "---");
             snMpvalue = linkid + ".15.100.15.0";
-            snMpField = new SNMPField(snMpvalue, (byte)SnmpType.Integer32, (IConfigSNMP)temp, strtemp + field.DisplayName);
+            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             _featmask = new SNMPCommandField(field, snMpField);
             _fieldlist.Add(FeatMask);
             #endregion
