@@ -179,8 +179,8 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             _fieldlist = new List<SNMPCommandField>();
             SNMPConfig temp = null;
             CommandField field = null;
-            string snMpvalue = "";
-            SNMPField snMpField = null;
+            string snmpvalue = "";
+            SNMPField snmpfield = null;
             CommandFieldConfig cfg = null;
 
             // One SNMP configuration from the parameters is shared by every field of this block.
@@ -196,136 +196,136 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // Scalars under .5 hold identity and version data, .5.70 holds feature flags, .10
             // holds runtime state, and .15 holds settings. The trailing .0 marks a scalar
             // instance.
-            snMpvalue = linkid + ".5.2.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpvalue = linkid + ".5.2.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
 
-            _typeDKF = new SNMPCommandField(field, snMpField);
+            _typeDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TypeDKF);
             
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Serial");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.5.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
-            _serialDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.5.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            _serialDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(SerialDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Man. Date");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.10.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
-            _mandateDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.10.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            _mandateDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ManDateDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR HW. Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.15.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
-            _hwverDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.15.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            _hwverDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(HwVerDkf);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR CPU Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.20.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
-            _cpuDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.20.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            _cpuDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(CPUDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR FPGA Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.25.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
-            _fpgaDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.25.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            _fpgaDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FPGADKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR MAX Ch.");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.30.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _maxchDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.30.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _maxchDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MaxChDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR MAX Band");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.35.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _maxbandDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.35.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _maxbandDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MaxBandDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Connected");
             field = new CommandField(cfg, _deviceparameters, "---");
             // HandleDKFState treats this field as connected only when its display text is exactly
             // "1".
-            snMpvalue = linkid + ".5.40.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _connectedDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.40.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _connectedDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ConnectedDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR ICE");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.70.1.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _ice = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.70.1.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _ice = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ICE);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR UNIBAND");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.70.5.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _uniband = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.70.5.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _uniband = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UniBand);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR ISOL");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.70.10.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _isol = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.70.10.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _isol = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ISOL);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR 7MHz");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.70.15.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _mhz7 = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.70.15.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _mhz7 = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MHz7);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Timed Mute");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.70.20.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _timedmute = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.70.20.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _timedmute = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TimedMute);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Spec. Anal.");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".5.70.25.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _spectanal = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".5.70.25.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _spectanal = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(SpectAnal);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Supply Current")
                 .SetUnit("A");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".10.1.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _supplycurrenttDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".10.1.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _supplycurrenttDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(SupplyCurrentDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Temperature")
                 .SetUnit("°C");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".10.5.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _tempDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".10.5.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _tempDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TempDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Status");
             field = new CommandField(cfg, _deviceparameters, "---");
             // HandleDKFState parses the raw text of this field as an integer to tell booting from
             // connected.
-            snMpvalue = linkid + ".10.10.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _statusDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".10.10.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _statusDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(StatusDKF);
             
             // SyncData passes the IsAlarm of this field to every channel block, so the converters
@@ -335,75 +335,75 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetFieldAlarmConverter(DDASParameters.OverdriveAlarmConverter)
                  ;
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".10.15.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _overdrivestateDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".10.15.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _overdrivestateDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(OverdriveStateDKF);            
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Overdrive Level")
                .SetUnit("dB")
                 ;
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".10.16.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _overdrivelevelDKF = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".10.16.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _overdrivelevelDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(OverdriveLevelDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Attenuator");
             field = new CommandField(cfg, _deviceparameters, "---");
             // Table entries end in .1 rather than .0. Columns .2 to .4 of the same row sit beside
             // the value column.
-            snMpvalue = linkid + ".15.1.1.2.1";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpvalue = linkid + ".15.1.1.2.1";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             SNMPField snmpactive = new SNMPField(linkid + ".15.1.1.3.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             SNMPField snmpfactory = new SNMPField(linkid + ".15.1.1.4.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _attenDKF = new SNMPCommandField(field, snMpField);
+            _attenDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AttenDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR ALC En.")
                 .SetID("MUTE");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".15.3.1.2.1";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpvalue = linkid + ".15.3.1.2.1";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             snmpactive = new SNMPField(linkid + ".15.3.1.3.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             snmpfactory = new SNMPField(linkid + ".15.3.1.4.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _alcDKFen = new SNMPCommandField(field, snMpField);
+            _alcDKFen = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ALCDKFEn);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR ALC Level")
                 .SetID("ALC");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".15.3.1.5.1";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpvalue = linkid + ".15.3.1.5.1";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
             snmpactive = new SNMPField(linkid + ".15.3.1.6.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             snmpfactory = new SNMPField(linkid + ".15.3.1.7.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
             // Of the link-level fields, only the ALC level gets its extra column objects passed
             // in. That gives it more than one SNMP object in GetSNMPFields.
-            _alcDKFLevel = new SNMPCommandField(field, snMpField, snmpactive, snmpfactory);
+            _alcDKFLevel = new SNMPCommandField(field, snmpfield, snmpactive, snmpfactory);
             _fieldlist.Add(ALCDKFLevel);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Power Offset")
                 .SetID("DKFOFFSETPOWER");
             field = new CommandField(cfg, _deviceparameters, "---");
             // Offset and feature values are scalars (.0) under .15.100, not table rows.
-            snMpvalue = linkid + ".15.100.5.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _poweroffset = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".15.100.5.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _poweroffset = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(PowerOffset);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Input Offset")
                 .SetID("DKFOFFSETINPUT");
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".15.100.10.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _inputdkfoffset = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".15.100.10.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _inputdkfoffset = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(InputDKFOffset);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR FEAT");                
             field = new CommandField(cfg, _deviceparameters, "---");
-            snMpvalue = linkid + ".15.100.15.0";
-            snMpField = new SNMPField(snMpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            _featmask = new SNMPCommandField(field, snMpField);
+            snmpvalue = linkid + ".15.100.15.0";
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            _featmask = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FeatMask);
             #endregion
 
