@@ -177,14 +177,14 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // OIDs below are relative to this prefix, so both links share one layout.
             string linkid = _link == LinkID.UPLINK ? "1.3.6.1.4.1.38142.5.1.1.1.100.15.1" : "1.3.6.1.4.1.38142.5.1.1.1.100.15.5";
             _fieldlist = new List<SNMPCommandField>();
-            SNMPConfig temp = null;
+            SNMPConfig config = null;
             CommandField field = null;
             string snmpvalue = "";
             SNMPField snmpfield = null;
             CommandFieldConfig cfg = null;
 
             // One SNMP configuration from the parameters is shared by every field of this block.
-            temp = SNMPConfig.GetConfig(actparameters);
+            config = SNMPConfig.GetConfig(actparameters);
             cfg = new CommandFieldConfig().SetDisplayName("SDR Status");
             // This field has no SNMP object and is never added to _fieldlist. It is not polled,
             // not counted in IsBlockError, and changes only through HandleDKFState.
@@ -197,7 +197,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // holds runtime state, and .15 holds settings. The trailing .0 marks a scalar
             // instance.
             snmpvalue = linkid + ".5.2.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, config, strtemp + field.DisplayName);
 
             _typeDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TypeDKF);
@@ -206,49 +206,49 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             cfg = new CommandFieldConfig().SetDisplayName("SDR Serial");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.5.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, config, strtemp + field.DisplayName);
             _serialDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(SerialDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Man. Date");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.10.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, config, strtemp + field.DisplayName);
             _mandateDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ManDateDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR HW. Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.15.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, config, strtemp + field.DisplayName);
             _hwverDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(HwVerDkf);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR CPU Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.20.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, config, strtemp + field.DisplayName);
             _cpuDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(CPUDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR FPGA Ver.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.25.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.OctetString, config, strtemp + field.DisplayName);
             _fpgaDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FPGADKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR MAX Ch.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.30.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _maxchDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MaxChDKF);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR MAX Band");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.35.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _maxbandDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MaxBandDKF);
             
@@ -257,49 +257,49 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // HandleDKFState treats this field as connected only when its display text is exactly
             // "1".
             snmpvalue = linkid + ".5.40.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _connectedDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ConnectedDKF);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR ICE");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.70.1.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _ice = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ICE);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR UNIBAND");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.70.5.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _uniband = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(UniBand);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR ISOL");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.70.10.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _isol = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ISOL);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR 7MHz");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.70.15.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _mhz7 = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(MHz7);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR Timed Mute");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.70.20.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _timedmute = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TimedMute);
             
             cfg = new CommandFieldConfig().SetDisplayName("SDR Spec. Anal.");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".5.70.25.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _spectanal = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(SpectAnal);
             
@@ -307,7 +307,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetUnit("A");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".10.1.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _supplycurrenttDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(SupplyCurrentDKF);
             
@@ -315,7 +315,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetUnit("°C");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".10.5.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _tempDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(TempDKF);
             
@@ -324,7 +324,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // HandleDKFState parses the raw text of this field as an integer to tell booting from
             // connected.
             snmpvalue = linkid + ".10.10.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _statusDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(StatusDKF);
             
@@ -336,7 +336,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                  ;
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".10.15.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _overdrivestateDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(OverdriveStateDKF);            
 
@@ -345,7 +345,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 ;
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".10.16.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _overdrivelevelDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(OverdriveLevelDKF);
             
@@ -354,9 +354,9 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             // Table entries end in .1 rather than .0. Columns .2 to .4 of the same row sit beside
             // the value column.
             snmpvalue = linkid + ".15.1.1.2.1";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            SNMPField snmpactive = new SNMPField(linkid + ".15.1.1.3.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            SNMPField snmpfactory = new SNMPField(linkid + ".15.1.1.4.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
+            SNMPField snmpactive = new SNMPField(linkid + ".15.1.1.3.1", SnmpType.Integer32, config, strtemp + field.DisplayName);
+            SNMPField snmpfactory = new SNMPField(linkid + ".15.1.1.4.1", SnmpType.Integer32, config, strtemp + field.DisplayName);
             _attenDKF = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(AttenDKF);
 
@@ -364,9 +364,9 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetID("MUTE");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".15.3.1.2.1";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            snmpactive = new SNMPField(linkid + ".15.3.1.3.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            snmpfactory = new SNMPField(linkid + ".15.3.1.4.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
+            snmpactive = new SNMPField(linkid + ".15.3.1.3.1", SnmpType.Integer32, config, strtemp + field.DisplayName);
+            snmpfactory = new SNMPField(linkid + ".15.3.1.4.1", SnmpType.Integer32, config, strtemp + field.DisplayName);
             _alcDKFen = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(ALCDKFEn);
             
@@ -374,9 +374,9 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetID("ALC");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".15.3.1.5.1";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            snmpactive = new SNMPField(linkid + ".15.3.1.6.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
-            snmpfactory = new SNMPField(linkid + ".15.3.1.7.1", SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
+            snmpactive = new SNMPField(linkid + ".15.3.1.6.1", SnmpType.Integer32, config, strtemp + field.DisplayName);
+            snmpfactory = new SNMPField(linkid + ".15.3.1.7.1", SnmpType.Integer32, config, strtemp + field.DisplayName);
             // Of the link-level fields, only the ALC level gets its extra column objects passed
             // in. That gives it more than one SNMP object in GetSNMPFields.
             _alcDKFLevel = new SNMPCommandField(field, snmpfield, snmpactive, snmpfactory);
@@ -387,7 +387,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
             field = new CommandField(cfg, _deviceparameters, "---");
             // Offset and feature values are scalars (.0) under .15.100, not table rows.
             snmpvalue = linkid + ".15.100.5.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _poweroffset = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(PowerOffset);
 
@@ -395,14 +395,14 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks
                 .SetID("DKFOFFSETINPUT");
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".15.100.10.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _inputdkfoffset = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(InputDKFOffset);
 
             cfg = new CommandFieldConfig().SetDisplayName("SDR FEAT");                
             field = new CommandField(cfg, _deviceparameters, "---");
             snmpvalue = linkid + ".15.100.15.0";
-            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, temp, strtemp + field.DisplayName);
+            snmpfield = new SNMPField(snmpvalue, SnmpType.Integer32, config, strtemp + field.DisplayName);
             _featmask = new SNMPCommandField(field, snmpfield);
             _fieldlist.Add(FeatMask);
             #endregion
