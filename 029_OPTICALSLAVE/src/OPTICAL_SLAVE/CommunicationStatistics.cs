@@ -51,16 +51,16 @@ namespace OPTICAL_SLAVE
         protected override void InitFields(Dictionary<string, string> actparameters)
         {
             _fieldlist = new List<SNMPCommandField>();
-            SNMPConfig _sernmpconfig = null;
+            SNMPConfig snmpconfig = null;
             CommandField _commandneutral;
 
             SNMPChannel.SNMPField readoid;
 
-            _sernmpconfig = SNMPConfig.GetConfig(actparameters);
+            snmpconfig = SNMPConfig.GetConfig(actparameters);
 
             #region PacketsSent
             _commandneutral = new CommandField(new CommandFieldConfig().SetDisplayName("Packets Sent"), _deviceparameters);
-            readoid = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.25.5.0", _oidPreTag, _rfIndex, _slaveIndex), 4, _sernmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
+            readoid = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.25.5.0", _oidPreTag, _rfIndex, _slaveIndex), 4, snmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
             _packetsSent = new SNMPCommandField(_commandneutral, readoid, null, null);
             // The backing field is assigned before the property is added, otherwise a null would
             // go into the list.
@@ -69,14 +69,14 @@ namespace OPTICAL_SLAVE
 
             #region PacketsLost
             _commandneutral = new CommandField(new CommandFieldConfig().SetDisplayName("Packets Lost"), _deviceparameters);
-            readoid = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.25.10.0", _oidPreTag, _rfIndex, _slaveIndex), 4, _sernmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
+            readoid = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.25.10.0", _oidPreTag, _rfIndex, _slaveIndex), 4, snmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
             _packetsLost = new SNMPCommandField(_commandneutral, readoid, null, null);
             _fieldlist.Add(PacketsLost);
             #endregion
 
             #region OpticalLoss
             _commandneutral = new CommandField(new CommandFieldConfig().SetDisplayName("Optical Loss"), _deviceparameters);
-            readoid = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.70.0", _oidPreTag, _rfIndex, _slaveIndex), 4, _sernmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
+            readoid = new SNMPChannel.SNMPField(CommonHelpers.HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.70.0", _oidPreTag, _rfIndex, _slaveIndex), 4, snmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
             _opticalLoss = new SNMPCommandField(_commandneutral, readoid, null, null);
             _fieldlist.Add(OpticalLoss);
             #endregion
