@@ -53,23 +53,23 @@ namespace RF_SWITCH
         protected override void InitFields(Dictionary<string, string> actparameters)
         {
             _fieldlist = new List<SNMPCommandField>();
-            SNMPConfig _sernmpconfig = null;
+            SNMPConfig snmpconfig = null;
             CommandField _commandneutral;
             SNMPChannel.SNMPField readoid;
 
             // SNMP settings come from the same parameters dictionary the base constructor
             // received.
-            _sernmpconfig = SNMPConfig.GetConfig(actparameters);
+            snmpconfig = SNMPConfig.GetConfig(actparameters);
 
             _commandneutral = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C").SetFieldValueConverter(new FieldValueConverter(SwitchBaseParameters.LimitDecPlacesConverter)), _deviceparameters);
-            readoid = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.3.1.2.0", 4, _sernmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
+            readoid = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.3.1.2.0", 4, snmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
             _centerTemperature = new SNMPCommandField(_commandneutral, readoid, null, null);
             // Added through the property, so the backing field must be assigned first or a null
             // would go into the list.
             _fieldlist.Add(CenterTemperature);
 
             _commandneutral = new CommandField(new CommandFieldConfig().SetDisplayName("Center Voltage").SetUnit("V").SetFieldValueConverter(new FieldValueConverter(SwitchBaseParameters.LimitDecPlacesConverter)), _deviceparameters);
-            readoid = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.3.1.1.0", 4, _sernmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
+            readoid = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.50.20.3.1.1.0", 4, snmpconfig, _commandneutral.DisplayName, -1, 2, 1500);
             _centervoltage = new SNMPCommandField(_commandneutral, readoid, null, null);
             _fieldlist.Add(CenterVoltage);
 
