@@ -107,13 +107,13 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
                 .SetFieldValueConverter(InModemStateConverter),
                 _deviceparameters);
             // State is read as an Integer. InModemStateConverter turns it into display text.
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _modemState = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ModemState);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Cell ID").SetUnit(string.Empty), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _modemCellID = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ModemCellID);
@@ -121,19 +121,19 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("RSSI Level (dBm)").SetUnit("dBm"), _deviceparameters);
             // RSSI, Cell ID, Timing Advance and Last Error arrive as OctetString. The "dBm" unit
             // is only a display label; no numeric conversion happens here.
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.30.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.30.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _modemRSSI = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ModemRSSI);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Timing Advance").SetUnit(string.Empty), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.40.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.40.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _modemTimingAdvance = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ModemTimingAdvance);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Last Error Code").SetUnit(string.Empty), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.100.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.100.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _modemLastError = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ModemLastError);
@@ -144,13 +144,13 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
                 _deviceparameters);
             // The same converter is used for display and for sending. Reading and writing
             // therefore map enabled/disabled the same way.
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _smsEnabled = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsEnabled);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SMS Phone Number").SetUnit(string.Empty).SetID("MODEMPARAM"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _smsPhoneNumber = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsPhoneNumber);
@@ -158,13 +158,13 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             // The SMS fields set an ID because GetFieldConfig with onlyconfig keeps only fields
             // whose ID differs from string.Empty.
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SMS Min. Interval").SetUnit("(s)").SetID("SMSMININTERVAL"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.25.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.25.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _smsMinInterval = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsMinInterval);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SMS Alarm Interval").SetUnit("(s)").SetID("SMSALARMINTERVAL"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.30.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.30.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _smsAlarmInterval = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsAlarmInterval);
@@ -172,7 +172,7 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Heartbeat Sending").SetID("MODEMPARAM")
                 .SetUnit(string.Empty).SetFieldValueConverter(BRTS31Parameters.InEnabledDisabledConverter).SetSendValueConverter(BRTS31Parameters.InEnabledDisabledConverter),
                 _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.40.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.40.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _smsHeartbeatEnabled = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsHeartbeatEnabled);
@@ -180,13 +180,13 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             // Uses the same ID as SMS Alarm Interval, so both fields are grouped together wherever
             // fields are looked up by ID.
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SMS Heartbeat Interval").SetUnit("(s)").SetID("SMSALARMINTERVAL"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.50.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.50.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _smsHeartbeatInterval = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsHeartbeatInterval);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("SMS Send Now").SetUnit(string.Empty).SetID("MODEMPARAM"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.60.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.60.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _smsSendNow = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.SmsSendNow);
@@ -194,19 +194,19 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             // GPRS Parameters
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Server IP").SetUnit(string.Empty), _deviceparameters);
             // Sent and read as the SNMP IpAddress type, not as a string.
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", (byte)Lextm.SharpSnmpLib.SnmpType.IPAddress
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", Lextm.SharpSnmpLib.SnmpType.IPAddress
                         , cfg, fieldobj.DisplayName);
             _gprsIpAddress = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.GprsIpAddress);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Server Port").SetUnit(string.Empty), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.Integer32
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32
                         , cfg, fieldobj.DisplayName);
             _gprsPort = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.GprsPort);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("APN").SetUnit(string.Empty), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _gprsAPN = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.GprsAPN);
@@ -214,13 +214,13 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("IMEI").SetUnit(string.Empty), _deviceparameters);
             // The IMEI sits under the modem info branch (…10.10.60) but is added after the GPRS
             // fields. It therefore comes later in sync and output order.
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.60.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.60.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             _modemImei = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ModemImei);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Select Operator MCC/MCN").SetUnit(string.Empty), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.20.0", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.5.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString
                         , cfg, fieldobj.DisplayName);
             // Assigned through the property, because this field has no backing field.
             this.ModemSelectOperatorNumeric = new SNMPCommandField(fieldobj, SNMPobj);

@@ -38,22 +38,22 @@ namespace DEVICE_BRTS31.BRTS31.ParameterBlocks
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Read Community 1"), _deviceparameters);
             // The read OIDs end in 6.1.1.2.x and the write OIDs end in 6.2.1.2.x. Only the final
             // index, 1 or 2, separates the two entries of each kind.
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
             _readCommunity1 = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ReadCommunity1);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Read Community 2"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
             _readCommunity2 = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.ReadCommunity2);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Write Community 1"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
             _writeCommunity1 = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.WriteCommunity1);
 
             fieldobj = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Write Community 2"), _deviceparameters);
-            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", (byte)Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
+            SNMPobj = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, cfg, fieldobj.DisplayName);
             _writeCommunity2 = new SNMPCommandField(fieldobj, SNMPobj);
             _fieldlist.Add(this.WriteCommunity2);
         }
