@@ -208,7 +208,7 @@ namespace DEVICE_BRTL44
                     .SetSendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter),
                    _deviceparameters);
 
-            snmp = new SNMPChannel.SNMPField(GetOid(_row, RowFields.ENABLE), (byte)2, snmpconfig, cmd.DisplayName);
+            snmp = new SNMPChannel.SNMPField(GetOid(_row, RowFields.ENABLE), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmd.DisplayName);
 
             _trapenable = new SNMPCommandField(cmd, snmp);
 
@@ -216,14 +216,14 @@ namespace DEVICE_BRTL44
 
             //---------------------------------------------
             cmd = new CommandField("Trap Community", string.Empty, "TCO", string.Empty, _deviceparameters, "---", Visibility.Visible);
-            snmp = new SNMPChannel.SNMPField(GetOid(_row, RowFields.COMMUNITY), (byte)4, snmpconfig, cmd.DisplayName);
+            snmp = new SNMPChannel.SNMPField(GetOid(_row, RowFields.COMMUNITY), Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmd.DisplayName);
             _trapcommunity = new SNMPCommandField(cmd, snmp);
 
             _fieldlist.Add(TrapCommunity);
 
             //---------------------------------------------
             cmd = new CommandField("Trap Target", string.Empty, "TTA", string.Empty, _deviceparameters, "---", Visibility.Visible);
-            snmp = new SNMPChannel.SNMPField(GetOid(_row, RowFields.TARGET), (byte)64, snmpconfig, cmd.DisplayName);
+            snmp = new SNMPChannel.SNMPField(GetOid(_row, RowFields.TARGET), Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, cmd.DisplayName);
             _traptarget = new SNMPCommandField(cmd, snmp);
 
             _fieldlist.Add(TrapTarget);
@@ -600,7 +600,7 @@ namespace DEVICE_BRTL44
             //---------------------------------------------
             cfg = new CommonHelpers.CommandFieldConfig().SetDisplayName("Spectrum State");
             cmd = new CommandField(cfg, _deviceparameters);
-            snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".8.0", (byte)2, snmpconfig, cmd.DisplayName);
+            snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".8.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmd.DisplayName);
             _specanalstate = new SNMPCommandField(cmd, snmp);
 
             _fieldlist.Add(SpecAnalState);
@@ -608,7 +608,7 @@ namespace DEVICE_BRTL44
             //---------------------------------------------
             cfg = new CommonHelpers.CommandFieldConfig().SetDisplayName("Spectrum StartStop");
             cmd = new CommandField(cfg, _deviceparameters);
-            snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".5.0", (byte)2, snmpconfig, cmd.DisplayName);
+            snmp = new SNMPChannel.SNMPField(GetBaseOid(_link) + ".5.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmd.DisplayName);
             _specanalstart = new SNMPCommandField(cmd, snmp);
 
             _fieldlist.Add(SpecAnalStart);

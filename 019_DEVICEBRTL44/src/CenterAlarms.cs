@@ -457,7 +457,7 @@ namespace DEVICE_BRTL44
             // The three alarm-status fields get no SetID, so GetFieldConfig leaves them out.
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms"), null, "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.1.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -470,7 +470,7 @@ namespace DEVICE_BRTL44
                                   null,
                                   "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.3.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -481,7 +481,7 @@ namespace DEVICE_BRTL44
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("DKFUpAlarms"), null, "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.1.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -494,7 +494,7 @@ namespace DEVICE_BRTL44
                                   null,
                                   "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.10.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -507,7 +507,7 @@ namespace DEVICE_BRTL44
                                   null,
                                   "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.1.10.70.15.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -520,7 +520,7 @@ namespace DEVICE_BRTL44
                                   null,
                                   "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.1.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -533,7 +533,7 @@ namespace DEVICE_BRTL44
                                   null,
                                   "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.10.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -546,7 +546,7 @@ namespace DEVICE_BRTL44
                                   null,
                                   "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.15.5.10.70.15.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -557,7 +557,7 @@ namespace DEVICE_BRTL44
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("CenterAlarms DRY Mask").SetID("DRYMASK"), null, "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.4.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,
@@ -568,7 +568,7 @@ namespace DEVICE_BRTL44
 
             cf = new CommandField(new CommandFieldConfig().SetDisplayName("Dry Contact Polarity").SetID("TRAPMASK"), null, "---");
             f = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.25.5.0",
-                                          2,
+                                          Lextm.SharpSnmpLib.SnmpType.Integer32,
                                           config,
                                           cf.DisplayName,
                                           -1,

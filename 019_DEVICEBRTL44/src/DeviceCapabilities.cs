@@ -314,88 +314,88 @@ namespace DEVICE_BRTL44
 
             config = SNMPConfig.GetConfig(actparameters);
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("DeviceCapabilities"), null, "---");
-            snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(devOpt, (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(devOpt, Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._deviceOptions = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DeviceOptions);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("DryContactOption"), null, "---");
-            snmpFieldPID = new SNMPField("1.3.6.1.4.1.38142.3.15.1.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField("1.3.6.1.4.1.38142.3.15.1.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._dryContactOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DryContactOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("FanOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.10.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._fanOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(FanOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("ExtAlarmOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.20.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._extAlarmOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(ExtAlarmOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("ModemOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.30.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.30.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._modemOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(ModemOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("DigitKFOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.35.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._digitKFOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DigitKFOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("TamperOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.40.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.40.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._tamperOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(TamperOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("TurboOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.50.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._turboOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(TurboOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.60.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._adapGainOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(AdapGainOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("MuteOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.70.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._muteOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(MuteOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("ErrorLogOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.72.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.72.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._errorLogOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(ErrorLogOption);
 
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("RTCOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.74.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.74.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._rtcOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(RTCOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("ALCInDBmOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.75.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._alcInDbmOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(AlcInDbmOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("MultiGainOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.76.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.76.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._multiGainOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(MultiGainOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("AutoTurboOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.78.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._autoTurboOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(AutoTurboOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("AdapGainSpeedOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.80.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._adapGainSpeedOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(AdapGainSpeedOption);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("PowerManagerOption"), null, "---");
-            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+            snmpFieldPID = new SNMPField(".1.3.6.1.4.1.38142.3.15.82.0", Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._powerManagerOption = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(PowerManagerOption);
         }

@@ -87,51 +87,51 @@ namespace DEVICE_BRTL44
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("SAVEINI"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.2.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._saveini = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(SaveINI);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("RECALLINI"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.3.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._recallini = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(RecallINI);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("RECALLFACTORY"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.4.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._recallfactory = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(RecallFactory);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("SAVEFACTORY"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.3.5.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._savefactory = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(SaveFactory);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("SETDEBUG"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.20.3.0",
-                (byte)0x04, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.OctetString, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._setdebug = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(SetDebug);
 
             
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("INDEPFREQ"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.2.22.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._indepfreq = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(IndepFreq);
 
             
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("SETBOOTMODE"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.1.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._setbootmode = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(SetBootMode);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("REBOOT"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.3.2.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._reboot = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(Reboot);
         }

@@ -81,13 +81,13 @@ namespace DEVICE_BRTL44
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("Default IP").SetID("DEFIP"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.3.0",
-                (byte)0x40, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.IPAddress, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._defaultip = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DefaultIP);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("IP Mask").SetID("DEFIPMASK"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.4.0",
-                (byte)0x40, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.IPAddress, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._ipmask = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(IPMask);
 
@@ -99,13 +99,13 @@ namespace DEVICE_BRTL44
                 .SetSendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter), 
                 this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.5.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._dhcp = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DHCP);
 
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("Gateway").SetID("DEFGATE"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.7.0",
-                (byte)0x40, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.IPAddress, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._gateway = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(Gateway);
 
@@ -117,7 +117,7 @@ namespace DEVICE_BRTL44
                 .SetSendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter),
                 this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.10.0",
-                (byte)0x02, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.Integer32, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._discoveryen = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DiscoveryEn);
 
@@ -125,7 +125,7 @@ namespace DEVICE_BRTL44
             // the ID filter in GetFieldConfig.
             MomCommandField = new CommandField(new CommandFieldConfig().SetDisplayName("MAC Address"), this._deviceparameters, "---");
             snmpFieldPID = new MelveTro.SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.1.2.0",
-                (byte)0x04, config, MomCommandField.DisplayName, -1, 2, 1500);
+                Lextm.SharpSnmpLib.SnmpType.OctetString, config, MomCommandField.DisplayName, -1, 2, 1500);
             this._deviceMAC = new SNMPCommandField(MomCommandField, snmpFieldPID, null, null, null, null, null);
             _fieldlist.Add(DeviceMAC);
 

@@ -79,7 +79,7 @@ namespace DEVICE_BRTL44
                       new CommandFieldConfig().SetDisplayName("Min. SNMP Version").SetID("MINSNMP"),
                       _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.40.0",
-                                       (byte)2, config,
+                                       Lextm.SharpSnmpLib.SnmpType.Integer32, config,
                                        f.DisplayName, -1, 2, 1500);
             _minsnmpversion = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(MinSNMPVersion);
@@ -88,7 +88,7 @@ namespace DEVICE_BRTL44
                       new CommandFieldConfig().SetDisplayName("Max. SNMP Version").SetID("MINSNMP"),
                       _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.65.0",
-                                       (byte)2, config,
+                                       Lextm.SharpSnmpLib.SnmpType.Integer32, config,
                                        f.DisplayName, -1, 2, 1500);
             _maxsnmpversion = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(MaxSNMPVersion);
@@ -101,7 +101,7 @@ namespace DEVICE_BRTL44
             // This is the only scalar field without SetID. GetFieldConfig skips fields whose ID is
             // empty.
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.70.0",
-                                       (byte)4, config,
+                                       Lextm.SharpSnmpLib.SnmpType.OctetString, config,
                                        f.DisplayName, -1, 2, 1500);
             _snmpContext = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(SNMPContext);
@@ -114,7 +114,7 @@ namespace DEVICE_BRTL44
             // The same converter is used for display and for sending, so a value shown can be
             // written back unchanged.
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.3.0",
-                                       (byte)2, config,
+                                       Lextm.SharpSnmpLib.SnmpType.Integer32, config,
                                        f.DisplayName, -1, 2, 1500);
             _globaltrapen = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(GlobalTrapEn);
@@ -125,7 +125,7 @@ namespace DEVICE_BRTL44
                                   .SetSendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter),
                       _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.7.0",
-                                       (byte)2, config,
+                                       Lextm.SharpSnmpLib.SnmpType.Integer32, config,
                                        f.DisplayName, -1, 2, 1500);
             _hbenable = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(HBEnable);
@@ -135,7 +135,7 @@ namespace DEVICE_BRTL44
                       .SetUnit("s"),
                       _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.5.0",
-                                       (byte)2, config,
+                                       Lextm.SharpSnmpLib.SnmpType.Integer32, config,
                                        f.DisplayName, -1, 2, 1500);
             _trapintervalfailed = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(TrapintervalFailed);
@@ -145,7 +145,7 @@ namespace DEVICE_BRTL44
                                    .SetUnit("s"),
                       _deviceparameters, "---");
             snmpfield = new SNMPField(".1.3.6.1.4.1.38142.2.1.6.6.0",
-                                       (byte)2, config,
+                                       Lextm.SharpSnmpLib.SnmpType.Integer32, config,
                                        f.DisplayName, -1, 2, 1500);
             _trapintervalhb = new SNMPCommandField(f, snmpfield);
             _fieldlist.Add(TrapintervalHB);

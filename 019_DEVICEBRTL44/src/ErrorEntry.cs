@@ -34,50 +34,50 @@ namespace DEVICE_BRTL44
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Data Index"),
                       null, "---");
-            snmpfield = new SNMPField(dataIndexOid, (byte)2, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(dataIndexOid, Lextm.SharpSnmpLib.SnmpType.Integer32, config, f.DisplayName, -1, 2, 1500);
             DataIndex = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Timestamp"),
                       null, "---");
             // The timestamp uses a different type byte from every other field of the record.
-            snmpfield = new SNMPField(timeStampOid, (byte)4, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(timeStampOid, Lextm.SharpSnmpLib.SnmpType.OctetString, config, f.DisplayName, -1, 2, 1500);
             TimeStamp = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Type"),
                       null, "---");
-            snmpfield = new SNMPField(typeOid, (byte)66, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(typeOid, Lextm.SharpSnmpLib.SnmpType.Gauge32, config, f.DisplayName, -1, 2, 1500);
             Type = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Alarm Value 1"),
                       null, "---");
-            snmpfield = new SNMPField(alarmValue1Oid, (byte)66, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(alarmValue1Oid, Lextm.SharpSnmpLib.SnmpType.Gauge32, config, f.DisplayName, -1, 2, 1500);
             AlarmValue1 = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Alarm Value 2"),
                       null, "---");
-            snmpfield = new SNMPField(alarmValue2Oid, (byte)66, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(alarmValue2Oid, Lextm.SharpSnmpLib.SnmpType.Gauge32, config, f.DisplayName, -1, 2, 1500);
             AlarmValue2 = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Alarm Value 3"),
                       null, "---");
-            snmpfield = new SNMPField(alarmValue3Oid, (byte)66, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(alarmValue3Oid, Lextm.SharpSnmpLib.SnmpType.Gauge32, config, f.DisplayName, -1, 2, 1500);
             AlarmValue3 = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Alarm Value 4"),
                       null, "---");
-            snmpfield = new SNMPField(alarmValue4Oid, (byte)66, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(alarmValue4Oid, Lextm.SharpSnmpLib.SnmpType.Gauge32, config, f.DisplayName, -1, 2, 1500);
             AlarmValue4 = new SNMPCommandField(f, snmpfield);
 
             f = new CommandField(
                       new CommandFieldConfig().SetDisplayName("Record ID"),
                       null, "---");
-            snmpfield = new SNMPField(recordIDOid, (byte)66, config, f.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPField(recordIDOid, Lextm.SharpSnmpLib.SnmpType.Gauge32, config, f.DisplayName, -1, 2, 1500);
             RecordID = new SNMPCommandField(f, snmpfield);
 
         }

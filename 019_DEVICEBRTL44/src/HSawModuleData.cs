@@ -152,62 +152,62 @@ namespace DEVICE_BRTL44
             // ISModuleDisabled finds this field by the ID MCONN, so that ID must stay unique
             // within the block.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Connected").SetID("MCONN").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InConnectedConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(TetraDigitOffAirParameterBase.OnOffAlarmConverter)), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.1.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.1.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _moduleconnected = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(ModuleConnected);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Version"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.2.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.2.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _moduleversion = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(ModuleVersion);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Synthesizer").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InLockUnlockConverter)), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.5.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.5.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _synt = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(Synt);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Temperature").SetUnit("°C"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.6.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _temperature = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(Temperature);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive State").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InOverdriveConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(TetraDigitOffAirParameterBase.OverdriveAlarmConverter)), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.8.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.8.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _overdrivestate = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(OverdriveState);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Level").SetUnit("dB"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.9.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.9.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _overdrivelevel = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(OverdriveLevel);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Forward Power").SetUnit("dBm"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.10.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.10.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _forwardpower = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(ForwardPower);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Module Current").SetUnit("A"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.13.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.13.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _current = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(Current);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Supply Voltage").SetUnit("V"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.14.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.14.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _supplyvoltage = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(SupplyVoltage);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Module State").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InPamConverter)).SetFieldAlarmConverter(new FieldAlarmConverter(TetraDigitOffAirParameterBase.PamAlarmConverter)), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.15.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.15.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _pamstate = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(PAMState);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Reg. Voltage").SetUnit("V"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.20.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _alcregvolt = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(ALCRegVolt);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("PAM Current").SetUnit("A"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.25.0", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.25.0", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _pamcurrent = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(PAMCurrent);
 
@@ -219,46 +219,46 @@ namespace DEVICE_BRTL44
             _fieldlist.Add(LowPowerAlarmState);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Gain Min").SetUnit("dB"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.11.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.11.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
             _gainmin = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(GainMin);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Gain Max").SetUnit("dB"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.12.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.12.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
             _gainmax = new SNMPCommandField(field, snmpObject);
             _fieldlist.Add(GainMax);
 
             // GAINDOWN is the key SyncData uses to pass the module's gain limits to the parameter
             // store.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Gain").SetUnit("dB").SetID("GAINDOWN"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.8.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.9.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.10.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.8.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.9.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.4.1.10.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
             // The current, ini and factory objects are all passed on GetSNMPFields, so all three
             // are requested together.
             _gain = new SNMPCommandField(field, snmpObject, snmpObjectini, snmpObjectfact, null, null, null);
             _fieldlist.Add(Gain);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("ALC Level").SetUnit("dBm").SetID("ALC").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.TruncConverter)), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.2.1", (byte)4, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.3.1", (byte)4, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.4.1", (byte)4, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.3.1", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.3.1.4.1", Lextm.SharpSnmpLib.SnmpType.OctetString, rootoid, RepeaterType + field.DisplayName);
             _alc = new SNMPCommandField(field, snmpObject, snmpObjectini, snmpObjectfact, null, null, null);
             _fieldlist.Add(ALC);
 
             // The same converter is used for values read and values sent, so the shown text is
             // converted back before it is written.
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Overdrive Prot.").SetID("OVERP").SetFieldValueConverter(new FieldValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter)).SetSendValueConverter(new SendValueConverter(TetraDigitOffAirParameterBase.InEnabledDisabledConverter)), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.2.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.3.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.4.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.7.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
             _overdriveprot = new SNMPCommandField(field, snmpObject, snmpObjectini, snmpObjectfact, null, null, null);
             _fieldlist.Add(OverdriveProt);
 
             field = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency ").SetID("FREQDOWN").SetUnit("MHz"), _deviceparameters, "---");
-            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.2.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.3.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
-            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.4.1", (byte)2, rootoid, RepeaterType + field.DisplayName);
+            snmpObject = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.2.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectini = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.3.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
+            snmpObjectfact = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.4.2.30.1.4.1", Lextm.SharpSnmpLib.SnmpType.Integer32, rootoid, RepeaterType + field.DisplayName);
             _freq = new SNMPCommandField(field, snmpObject, snmpObjectini, snmpObjectfact, null, null, null);
             _fieldlist.Add(Freq);
 

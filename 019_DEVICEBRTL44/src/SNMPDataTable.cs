@@ -96,7 +96,7 @@ namespace DEVICE_BRTL44
 
                 cmdfield = new CommandField(
                   new CommandFieldConfig().SetDisplayName("Device Type"), _deviceparameters, "---");
-                snmpfield = new SNMPChannel.SNMPField(cs, (byte)0x04, snmpconfig, cmdfield.DisplayName);
+                snmpfield = new SNMPChannel.SNMPField(cs, Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName);
                 SNMPCommandField wrapfield = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
 
                 // Each point sits in both collections, so syncing _fieldlist also updates the

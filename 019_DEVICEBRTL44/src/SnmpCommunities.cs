@@ -34,19 +34,19 @@ namespace DEVICE_BRTL44
             _fieldlist = new List<SNMPCommandField>();
             var mysnmpconfig = SNMPConfig.GetConfig(actparameters);
             var fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Read Community 1"), _deviceparameters);
-            var snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", 4, mysnmpconfig, fieldobject.DisplayName);
+            var snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, mysnmpconfig, fieldobject.DisplayName);
             _readCommunity1 = new SNMPCommandField(fieldobject, snmpinfo);
             _fieldlist.Add(ReadCommunity1);
             fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Read Community 2"), _deviceparameters);
-            snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", 4, mysnmpconfig, fieldobject.DisplayName);
+            snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.1.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, mysnmpconfig, fieldobject.DisplayName);
             _readCommunity2 = new SNMPCommandField(fieldobject, snmpinfo);
             _fieldlist.Add(ReadCommunity2);
             fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Write Community 1"), _deviceparameters);
-            snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", 4, mysnmpconfig, fieldobject.DisplayName);
+            snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.1", Lextm.SharpSnmpLib.SnmpType.OctetString, mysnmpconfig, fieldobject.DisplayName);
             _writeCommunity1 = new SNMPCommandField(fieldobject, snmpinfo);
             _fieldlist.Add(WriteCommunity1);
             fieldobject = new CommonHelpers.CommandField(new CommonHelpers.CommandFieldConfig().SetDisplayName("Write Community 2"), _deviceparameters);
-            snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", 4, mysnmpconfig, fieldobject.DisplayName);
+            snmpinfo = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.1.6.2.1.2.2", Lextm.SharpSnmpLib.SnmpType.OctetString, mysnmpconfig, fieldobject.DisplayName);
             _writeCommunity2 = new SNMPCommandField(fieldobject, snmpinfo);
             _fieldlist.Add(WriteCommunity2);
         }

@@ -102,13 +102,13 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             // Column 2 holds the frequency. The display name must be set before the SNMP field is
             // built, because DisplayName is passed to it.
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Frequency Value"), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(GetOid(_actlink, _rowindex, 2), 2, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(GetOid(_actlink, _rowindex, 2), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _freqvalue = new SNMPCommandField(cmdfield, snmpfield, snmpfieldini, snmpfieldfac, null, null, null);
             _fieldlist.Add(FreqValue);
 
             // Column 3 holds the amplitude. Of the two fields, only this one is given an ID.
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Amplitude Value").SetID("FREQAMP"), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(GetOid(_actlink, _rowindex, 3), 2, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(GetOid(_actlink, _rowindex, 3), Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _ampvalue = new SNMPCommandField(cmdfield, snmpfield, snmpfieldini, snmpfieldfac, null, null, null);
             _fieldlist.Add(AmpValue);
 

@@ -159,27 +159,27 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
             // The first five fields report modem status. They are read-only in use here and are
             // left out of IsParameterMismatch.
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Modem State").SetUnit(string.Empty).SetFieldValueConverter(new FieldValueConverter(InModemStateConverter)), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.10.0", 2, snmpconfig, cmdfield.DisplayName, -1,2,1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1,2,1500);
             _modemState = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModemState);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Cell ID").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.20.0", 4, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
             _modemCellID = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModemCellID);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("RSSI Level (dBm)").SetUnit("dBm"), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.30.0", 4, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.30.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
             _modemRSSI = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModemRSSI);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Timing Advance").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.40.0", 4, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.2.10.10.40.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _modemTimingAdvance = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModemTimingAdvance);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Last Error Code").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.100.0", 4, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.10.100.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _modemLastError = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(ModemLastError);
 
@@ -189,22 +189,22 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                 SetUnit(string.Empty).
                 SetFieldValueConverter(new CommonHelpers.FieldValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter)).
                 SetSendValueConverter(new CommonHelpers.SendValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter)), _deviceparameters, "---") ;
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.10.0", 2, snmpconfig, cmdfield.DisplayName, -1,2 ,1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.10.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1,2 ,1500);
             _smsEnabled = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsEnabled);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("SMS Phone Number").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.20.0", 4, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.20.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _smsPhoneNumber = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsPhoneNumber);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("SMS Min. Interval").SetUnit("(s)").SetID("SMSMININTERVAL"), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.25.0", 2, snmpconfig, cmdfield.DisplayName, -1,2 , 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.25.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1,2 , 1500);
             _smsMinInterval = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsMinInterval);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("SMS Alarm Interval").SetUnit("(s)").SetID("SMSALARMINTERVAL"), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.30.0", 2, snmpconfig, cmdfield.DisplayName, -1,2 , 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.30.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1,2 , 1500);
             _smsAlarmInterval = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsAlarmInterval);
 
@@ -213,34 +213,34 @@ namespace DEVICE_BRTL44.BRTL44.ParameterBlocks
                 SetUnit(string.Empty).
                 SetFieldValueConverter(new CommonHelpers.FieldValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter)).
                 SetSendValueConverter(new CommonHelpers.SendValueConverter(CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir.TetraDigitOffAirParameterBase.InEnabledDisabledConverter)), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.40.0", 2, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.40.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _smsHeartbeatEnabled = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsHeartbeatEnabled);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("SMS Heartbeat Interval").SetUnit("(s)").SetID("SMSALARMINTERVAL"), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.50.0", 2, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.50.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1, 2, 1500);
             _smsHeartbeatInterval = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsHeartbeatInterval);
 
             // SMS Send Now is not compared in IsParameterMismatch, so a pending value here never
             // counts as a mismatch.
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("SMS Send Now").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.60.0", 2, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.20.60.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
             _smsSendNow = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(SmsSendNow);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Server IP").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", 0x40, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.10.0", Lextm.SharpSnmpLib.SnmpType.IPAddress, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
             _gprsIpAddress = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(GprsIpAddress);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("Server Port").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", 2, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.20.0", Lextm.SharpSnmpLib.SnmpType.Integer32, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
             _gprsPort = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(GprsPort);
 
             cmdfield = new CommandField(new CommandFieldConfig().SetDisplayName("APN").SetUnit(string.Empty), _deviceparameters, "---");
-            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", 4, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
+            snmpfield = new SNMPChannel.SNMPField(".1.3.6.1.4.1.38142.2.10.30.30.0", Lextm.SharpSnmpLib.SnmpType.OctetString, snmpconfig, cmdfield.DisplayName, -1,2, 1500);
             _gprsAPN = new SNMPCommandField(cmdfield, snmpfield, null, null, null, null, null);
             _fieldlist.Add(GprsAPN);
 
