@@ -1,3 +1,4 @@
+using CommonDeviceModules.ParameterDecriptors;
 using CommonDeviceModules.ParameterDecriptors.TetraDigitOffAir;
 using Xunit;
 
@@ -10,6 +11,13 @@ namespace RepeaterPlugins.Tests.CommonDeviceModules
         {
             Assert.True(new TetraDigitOffAirParameterBase().ValidateValue("FREQUP", "", "", "415000000", out string validvalue));
             Assert.Equal("415000000", validvalue);
+        }
+
+        [Fact]
+        public void DeviceParametersBase_ValidateValue_NegativeAdaptiveGainLevelInRangeIsValid()
+        {
+            Assert.True(new DeviceParametersBase().ValidateValue("ADAPGAINLEVEL", "", "", "-5", out string validvalue));
+            Assert.Equal("-5.0", validvalue);
         }
     }
 }

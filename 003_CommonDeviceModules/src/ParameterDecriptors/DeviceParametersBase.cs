@@ -742,10 +742,10 @@ namespace CommonDeviceModules.ParameterDecriptors
                 case ParameterIDs.TRAPFAILINT_ID:
                 case ParameterIDs.TRAPHBINT_ID:
 
-                    // AllowDecimalPoint alone rejects a sign, spaces and thousands separators.
-                    // Such input, including any negative number, returns false with validvalue
+                    // A leading sign and a decimal point are accepted, so a negative adaptive gain
+                    // level parses. Spaces and thousands separators return false with validvalue
                     // left empty.
-                    if (decimal.TryParse(paramvalue, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dec))
+                    if (decimal.TryParse(paramvalue, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dec))
                     {
                         validvalue = ValidateDecimal(fieldID, dec);
                         return true;
