@@ -46,5 +46,35 @@ namespace RepeaterPlugins.Tests.Devices.BRTF22
                 Assert.Equal("FIBRE-EAST", remark.FieldReadbackValue);
             }
         }
+
+        /// <summary>
+        /// A device that acknowledges every set but keeps its old value: each read-back round fails
+        /// (about 30 s), so the apply is an upload error even though the final list send is
+        /// acknowledged.
+        /// </summary>
+        [Fact]
+        public void ApplyConfig_AValueTheDeviceDoesNotTake_IsAnUploadError()
+        {
+            var config = new DeviceConfigData();
+
+            Assert.False(config.ApplyConfig(new List<SNMPConfigParameter> { new SNMPConfigParameter(RemarkOid, "FIBRE-WEST", 4, "Remark", true) },
+                                            new KeepsItsValue()));
+            Assert.Equal("Upload Error", config.AppliedFileName);
+        }
+
+        private sealed class KeepsItsValue : IConnection
+        {
+            public bool Close(Dictionary<string, string> closeparameters, params object[] extracloseparameters) => true;
+            public bool Connect(Dictionary<string, string> connectionparameters, params object[] extraconnectionparameters) => true;
+            public bool Read(List<object> datatoread, out List<object> datareaded, params object[] readparameters)
+            {
+                datareaded = datatoread;
+                return true;
+            }
+            public bool Send(List<object> data, Dictionary<string, string> sendparameters = null) => true;
+            public bool IsConnected() => true;
+            public object GetConnectionStatus() => null;
+            public Dictionary<string, string> GetConnectionParameters() => new Dictionary<string, string>();
+        }
     }
 }

@@ -197,14 +197,14 @@ namespace DEVICE_BRDF38.BRTS28.ConfigManagement
                   readbackresult = ReadBack(connection, new List<object> { item });
                 sendresult &= readbackresult;
               }
-              error &= sendresult;
+              error |= !sendresult;
               _progress++;
               this.SendInfo();
               System.Threading.Thread.Sleep(10);      // give the device some time to react
             }
-            // After the per-item pass the whole list is sent again in one request. The single |
+            // After the per-item pass the whole list is sent again in one request. The single &
             // evaluates both sides, so this send always runs.
-            if (connection.Send(sendlist) | error)
+            if (connection.Send(sendlist) & !error)
             {
               _appliedfilename = _selectedfilename;
               _progress = ProgressMax;
