@@ -360,7 +360,7 @@ namespace DEVICE_BRDF38
             _fieldlist.Add(LowPowerEn);
 
             //LowPowerLevel
-            config = new CommandFieldConfig().SetDisplayName("Low Power Lvl").SetFieldValueConverter(BRDFBaseParameters.TruncConverter).SetID("ADAPGAINLEVEL").SetUnit("dBm");
+            config = new CommandFieldConfig().SetDisplayName("Low Power Lvl").SetFieldValueConverter(BRDFBaseParameters.TruncConverter).SetID("LPOWL").SetUnit("dBm");
             cfield = new CommandField(config, _deviceparameters, "---");
             prettytag = ".1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.5.35.1.5.1";
             prettytag = ReplaceOid(prettytag, _oldOidPart, _newOidPart);
