@@ -351,6 +351,12 @@ namespace DEVICE_BRMF38
             _snmpsettings = new DeviceSNMPSettings(connectionparameters, _deviceparameters);
 
 
+            _subModules = new Dictionary<int, ISubModule>();
+            // Runs the SNMP probes that fill _subModules and the slot fields ModulesTable watches.
+            // TreeHandler and ManualConfigView below receive that same dictionary, so they are
+            // created after it.
+            _subModuleTypes = InitSubmodules();
+
             _modulesTable = new ModulesTable(connectionparameters, _deviceparameters, _subModuleTypes);
             _modulesTable.OnModuleStateChanged += _modulesTable_OnModuleStateChanged;
 
@@ -415,11 +421,6 @@ namespace DEVICE_BRMF38
             _snmpv2OptionsState = new CommandField("", "", "", "", null, "---", Visibility.Visible);
 
             _paramComboBoxVM = new ParamComboBoxViewModel(this._snmpsettings.MinSNMPVersion.FieldObject, this._snmpsettings.MaxSNMPVersion.FieldObject);
-            _subModules = new Dictionary<int, ISubModule>();
-            // Runs the SNMP probes that fill _subModules. TreeHandler and ManualConfigView below
-            // receive that same dictionary, so they are created after it.
-            _subModuleTypes = InitSubmodules();
-
             _treeData = new ViewModels.TreeHandler(_modulesTable, _subModules, _genprops, HasAnyError);
             _manualConfig = new ManualConfigView(_modulesTable, _subModules, _devcommands, _centerprop);
 
