@@ -44,7 +44,8 @@ namespace DEVICE_BRSC10.UserControls
         /// <summary>
         /// Both checkbox click events are routed here, but the value sent is always taken from box
         /// one: "1" when checked, "0" otherwise. If the sender or its DataContext is not the
-        /// expected type, the exception is swallowed and nothing is sent.
+        /// expected type, the exception is swallowed and nothing is sent. After sending, the box
+        /// shows the field's value again.
         /// </summary>
         private void Check_Changed(object sender, EventArgs e)
         {
@@ -52,6 +53,8 @@ namespace DEVICE_BRSC10.UserControls
             {
                 String isEnable = (sender as LabelLampTwoCheckBox).IsCBOneChecked ? "1" : "0";
                 (((Control)(sender as LabelLampTwoCheckBox)).DataContext as CommandField).SetCommandValue(isEnable);
+                // The click set the box's own value; clearing it lets the box follow the field again.
+                (sender as LabelLampTwoCheckBox).ClearValue(LabelLampTwoCheckBox.IsCBOneCheckedProperty);
             }
             catch (Exception ex)
             {
