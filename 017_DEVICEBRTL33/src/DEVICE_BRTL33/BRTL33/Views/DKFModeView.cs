@@ -89,7 +89,6 @@ namespace DEVICE_BRTL33.BRTL33.Views
             switch (maxchannels)
             {
                 case 0:
-                case 3:
                     break;
                 case 1:
                     newmodes.Add("1Ch");
@@ -98,6 +97,7 @@ namespace DEVICE_BRTL33.BRTL33.Views
                     newmodes.Add("1Ch");
                     newmodes.Add("2Ch");
                     break;
+                case 3:
                 case 4:
                     newmodes.Add("1Ch");
                     newmodes.Add("2Ch");
