@@ -80,10 +80,10 @@ namespace DEVICE_BRTL33
                 default:
                     snmptimeout = snmptimeout > 0 ? snmptimeout : 3000;
                     snmpconfig = new SNMPConfig(SNMPVersions.SNMPv2c, parameters["IP"], Convert.ToInt32(parameters["PORT"]), parameters["READCOMMUNITY"], parameters["WRITECOMMUNITY"], SNMPv3Security.NoAuthNoPriv, "", "", "", SNMPv3PrivModes.AES, SNMPv3AuthModes.MD5);
-                    _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, 1500);
-                    _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, 1500);
-                    _maxUplinkCH = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, 1500);
-                    _maxDownlinkCH = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, 1500);
+                    _devtypefield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.2.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout);
+                    _serialfield = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.3.3.0", (byte)SnmpType.OctetString, snmpconfig, "", -1, 2, snmptimeout);
+                    _maxUplinkCH = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.1.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
+                    _maxDownlinkCH = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.1.100.15.5.5.30.0", (byte)SnmpType.Integer32, snmpconfig, "", -1, 2, snmptimeout);
                     break;
             }
 

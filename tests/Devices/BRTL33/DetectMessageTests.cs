@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using DEVICE_BRTL33;
 using DeviceAgent;
 using Lextm.SharpSnmpLib;
@@ -68,6 +71,45 @@ namespace RepeaterPlugins.Tests.Devices.BRTL33
 
             Assert.False(message.ExecuteMessage(Settings(), null));
             Assert.False(message.DevFound);
+        }
+
+        [Fact]
+        public void ExecuteMessage_SlowDeviceWithinTheDefaultTimeoutIsFound()
+        {
+            // a relay that answers each request 2 s late: within the 3000 ms default, past 1500 ms
+            using (var relay = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                var agent = new IPEndPoint(IPAddress.Loopback, _agent.Port);
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            var client = new IPEndPoint(IPAddress.Any, 0);
+                            var request = relay.Receive(ref client);
+                            new Thread(() =>
+                            {
+                                Thread.Sleep(2000);
+                                using (var upstream = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                                {
+                                    upstream.Send(request, request.Length, agent);
+                                    var from = new IPEndPoint(IPAddress.Any, 0);
+                                    var reply = upstream.Receive(ref from);
+                                    try { relay.Send(reply, reply.Length, client); } catch (ObjectDisposedException) { }
+                                }
+                            }) { IsBackground = true }.Start();
+                        }
+                    }
+                    catch (SocketException) { }
+                    catch (ObjectDisposedException) { }
+                }) { IsBackground = true }.Start();
+                var settings = Settings();
+                settings["PORT"] = ((IPEndPoint)relay.Client.LocalEndPoint).Port.ToString();
+                var message = new DetectMessage(CommunicationChannels.UDP, settings);
+
+                Assert.True(message.ExecuteMessage(settings, null));
+            }
         }
 
         [Fact]
