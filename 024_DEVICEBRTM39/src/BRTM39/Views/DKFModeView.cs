@@ -184,7 +184,6 @@ namespace DEVICE_BRTM39.BRTM39.Views
                     modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
                     break;
                 case 3:
-                    break;
                 case 4:
                     modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE1, "1Ch"));
                     modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
