@@ -156,7 +156,7 @@ namespace DEVICE_BRTM39.BRTM39.Views
         /// <summary>
         /// The direction with fewer channels limits the offer. For example, uplink 8 and downlink 4
         /// give 4, so the list is BAND (if supported), 1Ch, 2Ch and 4Ch. Zero channels leave BAND
-        /// at most, and more than 10 channels offer 16Ch instead of 10Ch.
+        /// at most, and more than 10 channels offer the level-4 mode (CHANNELMODE10) as 16Ch.
         /// </summary>
         public void ValidateandChangeModesCollection(int maxuplinkchannels, int maxdownlinkchannels, bool bandSupported)
         {
@@ -211,7 +211,7 @@ namespace DEVICE_BRTM39.BRTM39.Views
                     modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE2, "2Ch"));
                     modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE4, "4Ch"));
                     modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE8, "8Ch"));
-                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE16, "16Ch"));
+                    modes.Add(new ChannelMode((int)DKFChannelMode.CHANNELMODE10, "16Ch"));
                     break;
             }
 
