@@ -182,7 +182,7 @@ namespace DEVICE_DDAS.DDAS.ParameterBlocks.DemoData
 
 
             fld = new CommandField("TX ALC", "?", "TXALC", "", _deviceparameters);
-            objfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.15.10.40.1.10.1.35.2.0", (Byte)2, config, fld.DisplayName);
+            objfld = new SNMPChannel.SNMPField("1.3.6.1.4.1.38142.5.1.1.15.10.40.1.10.1.40.2.0", (Byte)2, config, fld.DisplayName);
             _txALC = new SNMPCommandField(fld, objfld, null, null);
             _fieldlist.Add(TXALC);
 
