@@ -170,7 +170,7 @@ namespace DEVICE_OPTICAL_SLAVE.OPTICALSLAVE.ParameterBlocks
             commandField = new CommandField(new CommandFieldConfig().SetDisplayName("Default RF Mode").SetID("RFMODE"), _deviceparameters, "---");
             defaultRFValueSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.12.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             defaultRFProvisionedSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.13.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
-            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.15.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
+            defaultRFCurrentSNMPField = new SNMPChannel.SNMPField(HelperClass.GenerateOid(".1.3.6.1.4.1.38142.5.1.1.1.10.4.1.4.3.30.1.14.1", _oidPreTag, _rfIndex, _slaveIndex), (byte)SnmpType.Integer32, snmpConfig, commandField.DisplayName);
             _defaultRFState = new SNMPCommandField(commandField, defaultRFValueSNMPField, defaultRFProvisionedSNMPField, defaultRFCurrentSNMPField);
             _fieldlist.Add(DefaultRFState);
 
