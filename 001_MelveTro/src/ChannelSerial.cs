@@ -786,6 +786,10 @@ namespace MelveTro
                                 byte[] psendframed = SerialFramedSNMP.CreateSerialFrame(psend, iReceivedData);
                                 if (serialPort != null && serialPort.IsOpen)
                                 {
+                                    // Recorded before the write, so an answer that comes back at
+                                    // once finds the request pending, and kept even if the write
+                                    // throws. The request then waits for a reply or the timeout.
+                                    pendingSyncUDPMsg.RecordPendingMessage(psendframed, (IPEndPoint)rsfrom);
                                     try
                                     {
                                         serialPort.Write(psendframed, 0, psendframed.Length);
@@ -797,9 +801,6 @@ namespace MelveTro
                                         //We cannot know what to do eg. ports could be changed in the meantime
                                         //we will just keep going for now...
                                     }
-                                    // Recorded whenever the port was open, even if the write
-                                    // threw. The request then waits for a reply or the timeout.
-                                    pendingSyncUDPMsg.RecordPendingMessage(psendframed, (IPEndPoint)rsfrom);
                                 }
                             }
                         } //Sync Request timeouted... nothing to do for now with SYNC request...
