@@ -166,6 +166,7 @@ namespace DEVICE_BRDF38
             _parameterDescriptors.Add(ALC_DOWN_ID, new ParameterSummary(ALC_DOWN_MIN, ALC_DOWN_MAX, ALC_STEP, "0"));
             _parameterDescriptors.Add(GAIN_ID, new ParameterSummary(GAIN_MIN, GAIN_MAX, GAIN_STEP, GAIN_FORMAT));
             _parameterDescriptors.Add(LOWPOWLEVEL_ID, new ParameterSummary(LPOW_MIN, LPOW_MAX, LPOW_STEP, LPOW_FORMAT));
+            _parameterDescriptors.Add(RETURNLOSS_ID, new ParameterSummary(LPOW_MIN, LPOW_MAX, LPOW_STEP, LPOW_FORMAT));
             _parameterDescriptors.Add(MUTELEVEL_ID, new ParameterSummary(MUTE_MIN, MUTE_MAX, MUTE_STEP, MUTE_FORMAT));
             _parameterDescriptors.Add(MUTETIME_ID, new ParameterSummary(MUTETIME_MIN, MUTETIME_MAX, MUTETIME_STEP, MUTETIME_FORMAT));
             // The range is written inline here, not taken from fields, and both trap intervals
@@ -320,6 +321,7 @@ namespace DEVICE_BRDF38
         public const string OVERDPROT_ID = "OVERP";
         public const string LOWPOW_ID = "LPOW";
         public const string LOWPOWLEVEL_ID = "LPOWL";
+        public const string RETURNLOSS_ID = "RLOSS";
 
         public const string MUTE_ID = "MUTE";
         public const string MUTELEVEL_ID = "MUTEL";

@@ -330,7 +330,7 @@ namespace DEVICE_BRDF38
             _fieldlist.Add(OverdriveProt);
 
             //ReturnLossAlarm
-            config = new CommandFieldConfig().SetDisplayName("Ret. Loss Alarm Lvl").SetID("LPOWL").SetUnit("dBm");
+            config = new CommandFieldConfig().SetDisplayName("Ret. Loss Alarm Lvl").SetID("RLOSS").SetUnit("dBm");
             cfield = new CommandField(config, _deviceparameters, "---");
             prettytag = "1.3.6.1.4.1.38142.5.1.1.2.103.4.1.4.5.22.1.2.1";
             prettytag = ReplaceOid(prettytag, _oldOidPart, _newOidPart);
