@@ -229,7 +229,7 @@ namespace CommonHelpers
 		/// its 100 MHz base (417.5 MHz gives 700). An uplink frequency is first moved up by the duplex
 		/// spacing: 10 MHz below 500 MHz, 45 MHz above (the 800 MHz band).
 		/// </summary>
-		public static string ChannelNumberFromFreq(int frequency, bool isUplink)
+		public static string ChannelNumberFromFreq(long frequency, bool isUplink)
 		{
 			long downlink = isUplink ? frequency + DuplexSpacing(frequency) : frequency;
 			return ((long)Math.Round((downlink % 100000000) / 25000.0)).ToString(CultureInfo.InvariantCulture);

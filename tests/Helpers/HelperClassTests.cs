@@ -131,6 +131,13 @@ namespace RepeaterPlugins.Tests.Helpers
         }
 
         [Fact]
+        public void ChannelNumberFromFreq_AFrequencyAboveTheIntRangeGivesItsCarrierNumber()
+        {
+            // 2150.025 MHz, a DDAS spectrum point: 50.025 MHz above its 100 MHz base, in 25 kHz steps.
+            Assert.Equal("2001", HelperClass.ChannelNumberFromFreq(2150025L * 1000, false));
+        }
+
+        [Fact]
         public void SplitIntoChunks_CutsInOrderWithAShortLastChunk()
         {
             var chunks = HelperClass.SplitIntoChunks(new List<object> { 1, 2, 3, 4, 5 }, 2);

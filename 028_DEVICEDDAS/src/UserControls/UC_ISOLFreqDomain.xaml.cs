@@ -298,7 +298,7 @@ namespace DEVICE_DDAS.UserControls
                     SignalDisplay.ActFreq.Content = (StartUpFreq / 1000.0 + uplist.ElementAt(0).XValue * 0.1).ToString("0.000");
 
                     // The MHz value times 1e6 passes Hz. Example: 417.5 MHz becomes 417500000.
-                    SignalDisplay.L1.Content = HelperClass.ChannelNumberFromFreq((int)((StartUpFreq / 1000.0 + uplist.ElementAt(0).XValue * 0.1) * 1000 * 1000), true);
+                    SignalDisplay.L1.Content = HelperClass.ChannelNumberFromFreq((long)((StartUpFreq / 1000.0 + uplist.ElementAt(0).XValue * 0.1) * 1000 * 1000), true);
                 }
                 else
                 {
@@ -327,7 +327,7 @@ namespace DEVICE_DDAS.UserControls
 
                     SignalDisplay.HoldFreq.Content = (StartDownFreq / 1000.0 + downlist.ElementAt(0).XValue * 0.1).ToString("0.000");
 
-                    SignalDisplay.L2.Content = HelperClass.ChannelNumberFromFreq((int)((StartDownFreq / 1000.0 + downlist.ElementAt(0).XValue * 0.1) * 1000 * 1000), false);
+                    SignalDisplay.L2.Content = HelperClass.ChannelNumberFromFreq((long)((StartDownFreq / 1000.0 + downlist.ElementAt(0).XValue * 0.1) * 1000 * 1000), false);
                 }
                 else
                 {

@@ -486,9 +486,9 @@ namespace DEVICE_DDAS.UserControls
                     // The X value is divided by 1000 for the readout. Example: 1850025 shows as
                     // "1850.025".
                     SignalDisplay.ActFreq.Content = (actpoint.ElementAt(0).XValue / 1000.0).ToString("0.000");
-                    // The cast binds before the multiplication, so this is int arithmetic. X
-                    // values above 2147483 exceed the int range after multiplying by 1000.
-                    SignalDisplay.L1.Content = HelperClass.ChannelNumberFromFreq((int)actpoint.ElementAt(0).XValue*1000, IsUplink);
+                    // The cast binds before the multiplication, so whole kHz are passed as Hz in long
+                    // arithmetic, which holds frequencies above 2.147 GHz too.
+                    SignalDisplay.L1.Content = HelperClass.ChannelNumberFromFreq((long)actpoint.ElementAt(0).XValue*1000, IsUplink);
                 }
                 else
                 {
@@ -507,7 +507,7 @@ namespace DEVICE_DDAS.UserControls
                     {
                         SignalDisplay.HolddBLbl.Content = holdpoint.ElementAt(0).YValues[0];
                         SignalDisplay.HoldFreq.Content = (holdpoint.ElementAt(0).XValue / 1000.0).ToString("0.000");
-                        SignalDisplay.L2.Content = HelperClass.ChannelNumberFromFreq((int)holdpoint.ElementAt(0).XValue * 1000, IsUplink);
+                        SignalDisplay.L2.Content = HelperClass.ChannelNumberFromFreq((long)holdpoint.ElementAt(0).XValue * 1000, IsUplink);
                     }
                     else
                     {
