@@ -76,7 +76,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("BAND MODE", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("BAND MODE", "DKF", fileNames);
           }));
 
 
@@ -87,7 +87,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-1", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-1", "DKF", fileNames);
           }));
 
 
@@ -98,7 +98,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-2", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-2", "DKF", fileNames);
           }));
           
           Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -156,7 +156,7 @@ namespace DEVICE_BRTL44
           {
             window1?.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=A\"M", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=A\"M", "DKF", fileNames);
           }));
 
           this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
@@ -166,7 +166,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=G\"C", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=G\"C", "DKF", fileNames);
           }));
 
           this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
@@ -176,7 +176,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=DISPLAY=", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL-" + CHIndex.ToString() + "=DISPLAY=", "DKF", fileNames);
           }));
         }
 
@@ -190,7 +190,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("HISTORY", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("HISTORY", "DKF", fileNames);
           }));
         }
 
@@ -204,7 +204,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("2OUT PARAMS", "DKF");
+            window1 = Helpers.WindowUtilities.ShowScreenView("2OUT PARAMS", "DKF", fileNames);
           }));
         }
 
@@ -216,6 +216,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
+            window1 = Helpers.WindowUtilities.ShowScreenView("MODEM_PARAMS", "MODEM_PARAMS", fileNames);
           }));
         }
 
@@ -227,6 +228,7 @@ namespace DEVICE_BRTL44
           {
             window1?.Close();
             window1 = null;
+            window1 = Helpers.WindowUtilities.ShowScreenView("GPRSMODEM_PARAMS", "GPRSMODEM_PARAMS", fileNames);
           }));
         }
 
@@ -238,6 +240,7 @@ namespace DEVICE_BRTL44
           {
             window1?.Close();
             window1 = null;
+            window1 = Helpers.WindowUtilities.ShowScreenView("AUTO_SUPPRESS", "AUTOTEST_MASK", fileNames);
           }));
         }
 
@@ -248,7 +251,7 @@ namespace DEVICE_BRTL44
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
             window1?.Close();
-            window1 = null; window1 = Helpers.WindowUtilities.ShowScreenView("ERROS MASK", "DKF");
+            window1 = null; window1 = Helpers.WindowUtilities.ShowScreenView("ERROS MASK", "DKF", fileNames);
           }));
         }
 
@@ -262,7 +265,7 @@ namespace DEVICE_BRTL44
         {
           window1?.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("ALL ALARMS", "DKF");
+          window1 = Helpers.WindowUtilities.ShowScreenView("ALL ALARMS", "DKF", fileNames);
         }));
 
         // Makes all three masks visible again, then hides the down-mask entries whose Link
@@ -280,7 +283,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("ALARMS FILTER", "DKF");
+          window1 = Helpers.WindowUtilities.ShowScreenView("ALARMS FILTER", "DKF", fileNames);
         }));
 
         // Restores the general alarm mask to visible after the filter capture.
@@ -292,6 +295,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
+          window1 = Helpers.WindowUtilities.ShowScreenView("NORM_OUT1_ACTION", "OUT_ACTION", fileNames);
         }));
 
         this._tabselect.MomText = 4.ToString();
@@ -300,6 +304,7 @@ namespace DEVICE_BRTL44
         {
           window1?.Close();
           window1 = null;
+          window1 = Helpers.WindowUtilities.ShowScreenView("NORM_OUT2_ACTION", "OUT_ACTION", fileNames);
         }));
 
         this._tabselect.MomText = 8.ToString();
@@ -308,6 +313,7 @@ namespace DEVICE_BRTL44
         {
           window1?.Close();
           window1 = null;
+          window1 = Helpers.WindowUtilities.ShowScreenView("DIGITKF LOG", "DKF_LOG", fileNames);
         }));
 
         this._tabselect.MomText = FILTERSCREEN.ToString();
@@ -316,6 +322,7 @@ namespace DEVICE_BRTL44
         {
           window1?.Close();
           window1 = null;
+          window1 = Helpers.WindowUtilities.ShowScreenView("LOG_FILTERS", "LOG_FILTERS", fileNames);
         }));
 
 
@@ -335,7 +342,7 @@ namespace DEVICE_BRTL44
           {
             window1?.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#1", "FACTORY1");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#1", "FACTORY1", fileNames);
           }));
 
           this._factoryTabIndex.MomText = 1.ToString();
@@ -344,7 +351,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#2", "FACTORY2");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#2", "FACTORY2", fileNames);
           }));
 
           this._factoryTabIndex.MomText = 2.ToString();
@@ -353,7 +360,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#3", "FACTORY3");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#3", "FACTORY3", fileNames);
           }));
 
           // The point-name prefix is rollfactor - 10 in two digits: 10 gives "00", 20 gives "10",
@@ -394,7 +401,7 @@ namespace DEVICE_BRTL44
             {
               window1.Close();
               window1 = null;
-              window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#4", "FACTORY4");
+              window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#4", "FACTORY4", fileNames);
             }));
           }
 
@@ -434,7 +441,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("ABT", "FACTORY4");
+            window1 = Helpers.WindowUtilities.ShowScreenView("ABT", "FACTORY4", fileNames);
           }));
 
           // переключим на экран 
@@ -444,7 +451,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("ABT", "FACTORY4");
+            window1 = Helpers.WindowUtilities.ShowScreenView("ABT", "FACTORY4", fileNames);
           }));
 
           // переключим на экран 
@@ -454,7 +461,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("PROTECTION", "FACTORY5");
+            window1 = Helpers.WindowUtilities.ShowScreenView("PROTECTION", "FACTORY5", fileNames);
           }));
 
           this._factoryTabIndex.MomText = 6.ToString();
@@ -465,7 +472,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DISPLAY0", "DISPLAY0");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DISPLAY0", "DISPLAY0", fileNames);
           }));
 
           this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
@@ -474,7 +481,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DISPLAY1", "DISPLAY1");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DISPLAY1", "DISPLAY1", fileNames);
           }));
 
           this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
@@ -484,7 +491,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DISPLAY2", "DISPLAY2");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DISPLAY2", "DISPLAY2", fileNames);
           }));
         }
 
@@ -499,7 +506,7 @@ namespace DEVICE_BRTL44
           window1?.Close();
           window1 = null;
 
-          window1 = Helpers.WindowUtilities.ShowScreenView("Плата ЦВК ДКФ", "Информация");
+          window1 = Helpers.WindowUtilities.ShowScreenView("Плата ЦВК ДКФ", "Информация", fileNames);
         }));
         System.Threading.Thread.Sleep(500);
 
@@ -582,7 +589,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL_P", "CHANNEL_P");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL_P", "CHANNEL_P", fileNames);
           }));
 
           this.ParseCommand(CommandCode.CHANGEDIPSLAY, "1");
@@ -591,7 +598,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL_I", "CHANNEL_I");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL_I", "CHANNEL_I", fileNames);
           }));
 
           this.ParseCommand(CommandCode.CHANGEDIPSLAY, "2");
@@ -600,7 +607,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL_D", "CHANNEL_D");
+            window1 = Helpers.WindowUtilities.ShowScreenView("CHANNEL_D", "CHANNEL_D", fileNames);
           }));
         }
 
@@ -613,7 +620,7 @@ namespace DEVICE_BRTL44
             window1.Close();
             window1 = null;
 
-            window1 = Helpers.WindowUtilities.ShowScreenView("LOG_PARAMS", "LOG_PARAMS");
+            window1 = Helpers.WindowUtilities.ShowScreenView("LOG_PARAMS", "LOG_PARAMS", fileNames);
           }));
         }
 
@@ -626,7 +633,7 @@ namespace DEVICE_BRTL44
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
             window1.Close(); window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("OUT2_PARAMS", "2OUT_PARAMS");
+            window1 = Helpers.WindowUtilities.ShowScreenView("OUT2_PARAMS", "2OUT_PARAMS", fileNames);
           }));
         }
 
@@ -638,7 +645,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("MODEM_PARAMS", "MODEM_PARAMS");
+            window1 = Helpers.WindowUtilities.ShowScreenView("MODEM_PARAMS", "MODEM_PARAMS", fileNames);
           }));
         }
 
@@ -650,7 +657,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("GPRSMODEM_PARAMS", "GPRSMODEM_PARAMS");
+            window1 = Helpers.WindowUtilities.ShowScreenView("GPRSMODEM_PARAMS", "GPRSMODEM_PARAMS", fileNames);
           }));
         }
 
@@ -662,7 +669,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("AUTO_SUPPRESS", "AUTOTEST_MASK");
+            window1 = Helpers.WindowUtilities.ShowScreenView("AUTO_SUPPRESS", "AUTOTEST_MASK", fileNames);
           }));
         }
 
@@ -673,7 +680,7 @@ namespace DEVICE_BRTL44
           Application.Current.Dispatcher.Invoke(new Action(() =>
           {
             window1.Close();
-            window1 = null; window1 = Helpers.WindowUtilities.ShowScreenView("ERROS MASK", "DKF");
+            window1 = null; window1 = Helpers.WindowUtilities.ShowScreenView("ERROS MASK", "DKF", fileNames);
           }));
         }
 
@@ -685,7 +692,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("ALARM_MASK_8CH", "ALARM_MASK_8CH");
+          window1 = Helpers.WindowUtilities.ShowScreenView("ALARM_MASK_8CH", "ALARM_MASK_8CH", fileNames);
         }));
 
         this.CenterAlarm.AlarmMask.ForEach(param => param.ControlVisible.MomText = 1.ToString());
@@ -702,7 +709,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("ALARM_MASK_8CH2", "ALARM_MASK_8CH2");
+          window1 = Helpers.WindowUtilities.ShowScreenView("ALARM_MASK_8CH2", "ALARM_MASK_8CH2", fileNames);
         }));
 
         this.CenterAlarm.AlarmMask.ForEach(param => param.ControlVisible.MomText = 1.ToString());
@@ -713,7 +720,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("NORM_OUT1_ACTION", "OUT_ACTION");
+          window1 = Helpers.WindowUtilities.ShowScreenView("NORM_OUT1_ACTION", "OUT_ACTION", fileNames);
         }));
 
         this._tabselect.MomText = 4.ToString();
@@ -722,7 +729,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("NORM_OUT2_ACTION", "OUT_ACTION");
+          window1 = Helpers.WindowUtilities.ShowScreenView("NORM_OUT2_ACTION", "OUT_ACTION", fileNames);
         }));
 
         // The SNMP pages are captured only when their option controls are visible. Both sides are
@@ -735,7 +742,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("SNMPv3", "SNMPv3");
+            window1 = Helpers.WindowUtilities.ShowScreenView("SNMPv3", "SNMPv3", fileNames);
           }));
         }
 
@@ -747,7 +754,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("COMMUNITY", "ADD_NET_SETTINGS");
+            window1 = Helpers.WindowUtilities.ShowScreenView("COMMUNITY", "ADD_NET_SETTINGS", fileNames);
           }));
         }
 
@@ -758,7 +765,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("DIGITKF LOG", "DKF_LOG");
+          window1 = Helpers.WindowUtilities.ShowScreenView("DIGITKF LOG", "DKF_LOG", fileNames);
         }));
 
         this._tabselect.MomText = FILTERSCREEN.ToString();
@@ -767,7 +774,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("LOG_FILTERS", "LOG_FILTERS");
+          window1 = Helpers.WindowUtilities.ShowScreenView("LOG_FILTERS", "LOG_FILTERS", fileNames);
         }));
 
         if (this._factorymode)
@@ -780,7 +787,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#1", "FACTORY1");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#1", "FACTORY1", fileNames);
           }));
 
           this._factoryTabIndex.MomText = 1.ToString();
@@ -789,7 +796,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#2", "FACTORY2");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#2", "FACTORY2", fileNames);
           }));
 
           this._factoryTabIndex.MomText = 2.ToString();
@@ -798,7 +805,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#3", "FACTORY3");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#3", "FACTORY3", fileNames);
           }));
 
           // Same roll walk as in the full-screenshot branch: prefixes "00" to "40", with
@@ -831,7 +838,7 @@ namespace DEVICE_BRTL44
             {
               window1.Close();
               window1 = null;
-              window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#4 Roll=0-10", "FACTORY4 Roll=0-10");
+              window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#4 Roll=0-10", "FACTORY4 Roll=0-10", fileNames);
             }));
           }
 
@@ -869,7 +876,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#5", "FACTORY5");
+            window1 = Helpers.WindowUtilities.ShowScreenView("DKF.FACTORY#5", "FACTORY5", fileNames);
           }));
           // переключим на экран DKF.FACTORY#6
           this._factoryTabIndex.MomText = 4.ToString();
@@ -878,7 +885,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("ABT", "FACTORY6");
+            window1 = Helpers.WindowUtilities.ShowScreenView("ABT", "FACTORY6", fileNames);
           }));
 
           // переключим на экран DKF.FACTORY#7
@@ -888,7 +895,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("PROTECTION", "FACTORY7");
+            window1 = Helpers.WindowUtilities.ShowScreenView("PROTECTION", "FACTORY7", fileNames);
           }));
 
           // переключим на экран DKF.FACTORY#7.1
@@ -898,7 +905,7 @@ namespace DEVICE_BRTL44
           {
             window1.Close();
             window1 = null;
-            window1 = Helpers.WindowUtilities.ShowScreenView("PROTECTION", "FACTORY71");
+            window1 = Helpers.WindowUtilities.ShowScreenView("PROTECTION", "FACTORY71", fileNames);
           }));
         }
 
@@ -906,7 +913,7 @@ namespace DEVICE_BRTL44
         {
           window1.Close();
           window1 = null;
-          window1 = Helpers.WindowUtilities.ShowScreenView("Плата ЦВК ДКФ", "Информация");
+          window1 = Helpers.WindowUtilities.ShowScreenView("Плата ЦВК ДКФ", "Информация", fileNames);
         }));
         Thread.Sleep(500);
 

@@ -1,4 +1,5 @@
 using CommonHelpers;
+using System.Collections.Generic;
 using System.Windows;
 
 namespace DEVICE_BRTL44
@@ -32,11 +33,20 @@ namespace DEVICE_BRTL44
         public static class WindowUtilities
         {
             /// <summary>
-            /// Shows, on top, a window naming the screen being walked and its page, and returns it;
-            /// the caller closes it when it moves on.
+            /// Captures the main window, which shows the screen being walked, into screens for the
+            /// document, then shows on top a window naming the screen and its page, and returns it;
+            /// the caller closes it when it moves on. Runs on the UI thread.
             /// </summary>
-            public static Window ShowScreenView(string screenName, string pageName)
+            public static Window ShowScreenView(string screenName, string pageName, List<string> screens)
             {
+                // A screen that cannot be captured is left out of the document, as the other
+                // parts' captures do.
+                try
+                {
+                    HelperClass.CreateScreenShot(Application.Current.MainWindow, out string screenFile, "");
+                    screens.Add(screenFile);
+                }
+                catch { }
                 Window window = HelperClass.CreateInfoMessageBox(pageName + ": " + screenName);
                 window.Show();
                 return window;
